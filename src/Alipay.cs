@@ -1,0 +1,6 @@
+using UnityEngine;
+using PayPlatInfo;
+
+public class Alipay : MonoBehaviour
+{
+}

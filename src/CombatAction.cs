@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CombatAction
+{
+    #region property
+
+    #endregion
+    #region func
+
+    #endregion
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CombatStage
+{
+    #region property
+    #endregion
+    #region func
+    #endregion
+}

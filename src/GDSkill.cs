@@ -1,0 +1,5 @@
+using UnityEngine;
+using Logic;
+
+public class GDSkill : MonoBehaviour {
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using PayPlatInfo;
+using Logic.Communicate;
+
+public class IAP : MonoBehaviour
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+public class MapBlockClick : MonoBehaviour
+{
+    void OnPress(bool press)
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[RequireComponent(typeof(UITexture))]
+[RequireComponent(typeof(MapTextureLoader))]
+[ExecuteInEditMode]
+public class MapTextureEditor : MonoBehaviour
+{
+    void Update()
+    {
+    }
+}

@@ -1,0 +1,3 @@
+public class SDK91_iphone
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class VellaNo:MonoBehaviour{
+	public VellaNo()
+	{
+	}
+}
