@@ -1,0 +1,11 @@
+// Stand-in for the DataEye analytics SDK (not its code): records the calls, sends nothing.
+using System.Collections.Generic;
+
+public static class DataEyeSupport
+{
+    public static readonly List<string> calls = new List<string>();
+
+    public static void SetLevel(int level) { calls.Add("SetLevel " + level); }
+
+    public static void Logout() { calls.Add("Logout"); }
+}

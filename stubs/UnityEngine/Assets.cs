@@ -1,0 +1,184 @@
+// Stand-in for UnityEngine's assets and Resources (not Unity's code). Resources.Load reads text assets from
+// the Resources folder beside the program, builds prefabs from Resources/prefabs.txt (`path: Type, Type`,
+// fields of Object types wired to blank placeholder children), and gives blank placeholders for art.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public byte[] bytes;
+
+        public string text { get { return Encoding.UTF8.GetString(bytes ?? new byte[0]).TrimStart('\uFEFF'); } }
+    }
+
+    public class Texture : Object
+    {
+        public int width = 1, height = 1;
+    }
+
+    public class Texture2D : Texture
+    {
+        Color[] pixels;
+
+        public Texture2D() : this(1, 1) { }
+
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+            pixels = new Color[width * height];
+        }
+
+        public Color[] GetPixels() { return (Color[])pixels.Clone(); }
+
+        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
+
+        public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
+
+        public void Apply() { }
+
+        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object
+    {
+        public Texture mainTexture = new Texture2D();
+        public Color color = Color.white;
+        public Shader shader;
+
+        public Material() { }
+
+        public Material(Shader shader) { this.shader = shader; }
+
+        public Material(Material source) { mainTexture = source.mainTexture; color = source.color; shader = source.shader; }
+
+        public bool HasProperty(string propertyName) { return propertyName == "_Color" || propertyName == "_MainTex"; }
+
+        public void SetColor(string propertyName, Color c) { if (propertyName == "_Color") color = c; }
+    }
+
+    public class Font : Object
+    {
+        public Material material = new Material();
+
+        public void RequestCharactersInTexture(string characters) { }
+
+        public void RequestCharactersInTexture(string characters, int size) { }
+    }
+
+    public class AudioClip : Object { }
+
+    public static class Resources
+    {
+        static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+        static Dictionary<string, string[]> prefabs;
+
+        public static string root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+        public static Object Load(string path, Type type)
+        {
+            Object o;
+            if (!loaded.TryGetValue(path, out o))
+            {
+                o = (Object)LoadPrefab(path) ?? LoadText(path);
+                if (o != null) loaded[path] = o;
+            }
+            if (o != null) return type.IsInstanceOfType(o) ? o : null;
+            if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) || type == typeof(TextAsset)) return null;
+            // art: a blank placeholder of the kind asked for
+            Type kind = type == typeof(Object) ? typeof(Texture2D) : type == typeof(Texture) ? typeof(Texture2D) : type;
+            if (kind.IsAbstract) return null;
+            o = (Object)Activator.CreateInstance(kind, true);
+            o.name = Path.GetFileName(path);
+            return o;
+        }
+
+        public static void UnloadUnusedAssets() { }
+
+        static TextAsset LoadText(string path)
+        {
+            string file = Path.Combine(root, path);
+            string dir = Path.GetDirectoryName(file);
+            string found = File.Exists(file) ? file : File.Exists(file + ".txt") ? file + ".txt"
+                : Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(file) + ".*").FirstOrDefault() : null;
+            if (found == null) return null;
+            return new TextAsset { name = Path.GetFileName(path), bytes = File.ReadAllBytes(found) };
+        }
+
+        static GameObject LoadPrefab(string path)
+        {
+            if (prefabs == null)
+            {
+                prefabs = new Dictionary<string, string[]>();
+                string file = Path.Combine(root, "prefabs.txt");
+                if (File.Exists(file))
+                    foreach (string raw in File.ReadAllLines(file))
+                    {
+                        string line = raw.Trim();
+                        int colon = line.IndexOf(':');
+                        if (line.Length == 0 || line.StartsWith("#") || colon < 0) continue;
+                        prefabs[line.Substring(0, colon).Trim()] = line.Substring(colon + 1)
+                            .Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(s => s.Trim()).ToArray();
+                    }
+            }
+            string[] types;
+            if (!prefabs.TryGetValue(path, out types)) return null;
+            GameObject g = new GameObject(Path.GetFileName(path), true);
+            foreach (string name in types)
+            {
+                Type t = Engine.FindType(name);
+                if (t == null) throw new InvalidOperationException("prefabs.txt: no type " + name + " for " + path);
+                g.AddComponent(t);
+            }
+            foreach (Component c in g.components.ToArray()) Wire(c, 0);
+            return g;
+        }
+
+        // fill the Object fields left empty, as the prefab's wiring would: a child for a GameObject or
+        // component, a blank asset for art
+        static void Wire(Component c, int depth)
+        {
+            for (Type t = c.GetType(); t != null && t.Namespace != "UnityEngine"; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                    Type ft = f.FieldType;
+                    if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || !ReferenceEquals(f.GetValue(c), null)) continue;
+                    if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
+                    {
+                        if (depth >= 2 || ft == typeof(Transform)) continue;
+                        GameObject child = new GameObject(f.Name, false);
+                        child.transform.AttachTo(c.transform);
+                        if (ft == typeof(GameObject)) f.SetValue(c, child);
+                        else
+                        {
+                            Component added = child.AddComponent(ft);
+                            f.SetValue(c, added);
+                            Wire(added, depth + 1);
+                        }
+                    }
+                    else
+                    {
+                        Object art = (Object)Activator.CreateInstance(ft, true);
+                        art.name = f.Name;
+                        f.SetValue(c, art);
+                    }
+                }
+        }
+    }
+}

@@ -1,0 +1,86 @@
+// Stand-in for UnityEngine.MonoBehaviour and the yield instructions (not Unity's code): coroutines and
+// Invoke run on the frames that Engine.Frame drives.
+using System;
+using System.Collections;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, started;
+        public bool useGUILayout = true;
+
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+
+        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+
+        public Coroutine StartCoroutine(string methodName, object value)
+        {
+            object r = Engine.Invoke(this, methodName, value);
+            return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r, methodName) : null;
+        }
+
+        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+
+        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, r => r.methodName == methodName); }
+
+        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, r => r.Runs(routine)); }
+
+        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, r => r.handle == routine); }
+
+        public void StopAllCoroutines() { Engine.StopCoroutines(this, r => true); }
+
+        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+
+        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+
+        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+
+        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
+
+        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public class YieldInstruction { }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal bool done;
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+    public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+    public sealed class SerializeField : Attribute { }
+
+    public sealed class HideInInspector : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ExecuteInEditMode : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public RequireComponent(Type type) { }
+
+        public RequireComponent(Type type, Type type2) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute
+    {
+        public AddComponentMenu(string menuName) { }
+    }
+}

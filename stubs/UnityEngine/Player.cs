@@ -1,0 +1,163 @@
+// Stand-in for UnityEngine's player services (not Unity's code): Time, Application, Screen, Input (no input),
+// PlayerPrefs (in memory), Debug (to the console), SystemInfo, QualitySettings and the enums the scripts name.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float time, deltaTime, unscaledDeltaTime, realtimeSinceStartup;
+        public static float timeScale = 1;
+        public static int frameCount;
+    }
+
+    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer }
+
+    public static class Application
+    {
+        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+        public static bool isPlaying = true;
+        public static bool isWebPlayer = false;
+        public static bool isEditor = false;
+        public static int targetFrameRate = -1;
+        public static string absoluteURL = string.Empty;
+        /// <summary>What the stand-in was asked to do that a player would do outside the game.</summary>
+        public static readonly List<string> calls = new List<string>();
+        public static bool quit;
+        public static string loadedLevelName = string.Empty;
+
+        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/'); } }
+
+        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                string p = Path.Combine(Path.GetTempPath(), "game-persistent");
+                Directory.CreateDirectory(p);
+                return p;
+            }
+        }
+
+        public static void Quit() { quit = true; calls.Add("Quit"); }
+
+        public static void CancelQuit() { quit = false; }
+
+        public static void OpenURL(string url) { calls.Add("OpenURL " + url); }
+
+        public static void ExternalEval(string script) { calls.Add("ExternalEval " + script); }
+
+        public static void ExternalCall(string functionName, params object[] args) { calls.Add("ExternalCall " + functionName); }
+
+        public static void LoadLevel(string name) { loadedLevelName = name; }
+
+        public static void LoadLevel(int index) { loadedLevelName = index.ToString(); }
+    }
+
+    public static class Screen
+    {
+        public static int width = 960, height = 640;
+        public static bool fullScreen, showCursor = true;
+        public static int sleepTimeout;
+
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+    }
+
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, KeypadEnter = 271 }
+
+    public static class Input
+    {
+        public static Vector3 mousePosition { get { return Vector3.zero; } }
+
+        public static bool GetKeyDown(KeyCode key) { return false; }
+
+        public static bool GetKey(KeyCode key) { return false; }
+
+        public static bool GetMouseButtonDown(int button) { return false; }
+
+        public static bool GetMouseButton(int button) { return false; }
+    }
+
+    public static class PlayerPrefs
+    {
+        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        public static bool HasKey(string key) { return values.ContainsKey(key); }
+        public static void DeleteKey(string key) { values.Remove(key); }
+        public static void DeleteAll() { values.Clear(); }
+        public static void Save() { }
+        public static void SetInt(string key, int value) { values[key] = value; }
+        public static void SetFloat(string key, float value) { values[key] = value; }
+        public static void SetString(string key, string value) { values[key] = value; }
+        public static int GetInt(string key) { return GetInt(key, 0); }
+        public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
+        public static float GetFloat(string key) { return GetFloat(key, 0); }
+        public static float GetFloat(string key, float defaultValue) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
+        public static string GetString(string key) { return GetString(key, string.Empty); }
+        public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+    }
+
+    public static class Debug
+    {
+        /// <summary>Every line logged, for the host and the tests to read.</summary>
+        public static readonly List<string> lines = new List<string>();
+        public static bool echo = true;
+
+        static void Write(string kind, object message)
+        {
+            string line = kind + (message == null ? "Null" : message.ToString());
+            lines.Add(line);
+            if (echo) Console.WriteLine(line);
+        }
+
+        public static void Log(object message) { Write(string.Empty, message); }
+        public static void Log(object message, Object context) { Write(string.Empty, message); }
+        public static void LogWarning(object message) { Write("Warning: ", message); }
+        public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
+        public static void LogError(object message) { Write("Error: ", message); }
+        public static void LogError(object message, Object context) { Write("Error: ", message); }
+        public static void LogException(Exception e) { Write("Exception: ", e); }
+        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+        public static void DrawLine(Vector3 start, Vector3 end) { }
+    }
+
+    public static class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
+        public static string deviceModel { get { return "stand-in"; } }
+        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+    }
+
+    public static class QualitySettings
+    {
+        public static string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
+        static int level = 3;
+
+        public static int GetQualityLevel() { return level; }
+        public static void SetQualityLevel(int index) { level = index; }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
+    }
+
+    public struct LayerMask
+    {
+        static readonly List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+
+        public static int NameToLayer(string name)
+        {
+            int i = layers.IndexOf(name);
+            if (i < 0) { layers.Add(name); i = layers.Count - 1; }
+            return i;
+        }
+
+        public static string LayerToName(int layer) { return layer >= 0 && layer < layers.Count ? layers[layer] : string.Empty; }
+    }
+}
