@@ -2,7 +2,6 @@ using UnityEngine;
 using Util;
 using Logic;
 using Logic.LPC;
-using Scheduler = Logic.Scheduler;
 using Property = Logic.Property;
 using Item = Logic.Item;
 using System.Collections.Generic;

@@ -5,7 +5,6 @@ using Logic;
 using Logic.LPC;
 using Logic.Operation;
 using UnityEngine;
-using Coroutine = Logic.Util.Coroutine;
 using Random = UnityEngine.Random;
 
 public class InstanceRaffleUI : MonoBehaviour

@@ -6,7 +6,6 @@ public partial class ScriptM
 {
 #region Script/crosswar/scripts/calc.ls
 	private static string rank;
-	private static string desc;
 	
 	////////////////////////////////////////////////////////////
 	static private object CALC_CROSSWAR_DESC(bool isFinal, string levelStage)

@@ -1,5 +1,3 @@
-namespace Logic
-{
 	using Logic.LPC;
 	using UnityEngine;
 	using System;
@@ -764,4 +762,3 @@ namespace Logic
 			return null;
 		}
 	}
-}

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using Logic.LPC;
+
+namespace Logic
+{
+    /// <summary>
+    /// 数据库：一个映射，按 "a/b/c" 路径查询和设置；设置或删除时触发关注该字段的任务
+    /// </summary>
+    public class Dbase
+    {
+        class Trigger
+        {
+            public string name;
+            public string[] fields;
+            public Task task;
+        }
+
+        LPCMapping data;
+        List<Trigger> triggers = new List<Trigger>();
+
+        public Dbase()
+            : this(new LPCMapping())
+        {
+        }
+
+        public Dbase(LPCMapping data)
+        {
+            this.data = data;
+        }
+
+        public LPCMapping QueryEntireDbase()
+        {
+            return data;
+        }
+
+        public void ReplaceEntireDbase(LPCMapping m)
+        {
+            LPCMapping old = data;
+            data = m;
+            foreach (Trigger t in triggers.ToArray())
+                foreach (string f in t.fields)
+                    if (old.ContainsKey(f) || m.ContainsKey(f))
+                    {
+                        t.task.Go(f, m[f]);
+                        break;
+                    }
+        }
+
+        public LPCValue Query(string path)
+        {
+            string[] keys = path.Split('/');
+            LPCMapping m = data;
+            for (int i = 0; i < keys.Length; i++)
+            {
+                LPCValue v = m[keys[i]];
+                if (v == null || i == keys.Length - 1) return v;
+                if (!v.IsMapping) return null;
+                m = v.AsMapping;
+            }
+            return null;
+        }
+
+        public T Query<T>(string path)
+        {
+            return Convert<T>(Query(path), default(T));
+        }
+
+        public T Query<T>(string path, T def)
+        {
+            return Convert<T>(Query(path), def);
+        }
+
+        public void Set(string path, LPCValue v)
+        {
+            string[] keys = path.Split('/');
+            LPCMapping m = data;
+            for (int i = 0; i < keys.Length - 1; i++)
+            {
+                LPCValue sub = m[keys[i]];
+                if (sub == null || !sub.IsMapping)
+                {
+                    sub = LPCValueFactory.CreateMapping();
+                    m[keys[i]] = sub;
+                }
+                m = sub.AsMapping;
+            }
+            m[keys[keys.Length - 1]] = v;
+            Fire(path, v);
+        }
+
+        public void Set(string path, int v) { Set(path, LPCValueFactory.Create(v)); }
+
+        public void Set(string path, float v) { Set(path, LPCValueFactory.Create(v)); }
+
+        public void Set(string path, string v) { Set(path, LPCValueFactory.Create(v)); }
+
+        public void Delete(string path)
+        {
+            int i = path.LastIndexOf('/');
+            LPCValue parent = i < 0 ? LPCValueFactory.Create(data) : Query(path.Substring(0, i));
+            if (parent == null || !parent.IsMapping) return;
+            parent.AsMapping.Remove(path.Substring(i + 1));
+            Fire(path, null);
+        }
+
+        public void RegisterTriggerField(string name, string[] fields, Task task)
+        {
+            RemoveTriggerField(name);
+            triggers.Add(new Trigger { name = name, fields = fields, task = task });
+        }
+
+        public void RemoveTriggerField(string name)
+        {
+            triggers.RemoveAll(t => t.name == name);
+        }
+
+        // 路径或它的上级字段被关注时触发
+        void Fire(string path, LPCValue v)
+        {
+            foreach (Trigger t in triggers.ToArray())
+                foreach (string f in t.fields)
+                    if (path == f || path.StartsWith(f + "/") || f.StartsWith(path + "/"))
+                    {
+                        t.task.Go(path, v);
+                        break;
+                    }
+        }
+
+        /// <summary>
+        /// LPC值转成调用者要的类型，没有值时用缺省值
+        /// </summary>
+        public static T Convert<T>(LPCValue v, T def)
+        {
+            if (v == null || v.IsUndefined) return def;
+            Type t = typeof(T);
+            object r;
+            if (t == typeof(LPCValue) || t == typeof(object)) r = v;
+            else if (t == typeof(int)) r = v.IsString ? int.Parse(v.AsString) : v.AsInt;
+            else if (t == typeof(float)) r = v.IsString ? float.Parse(v.AsString) : v.AsFloat;
+            else if (t == typeof(bool)) r = v.AsInt != 0;
+            else if (t == typeof(string)) r = v.IsString ? v.AsString : v.IsInt ? v.AsInt.ToString() : LPCSaveString.SaveToString(v);
+            else if (t == typeof(LPCMapping)) r = v.AsMapping;
+            else if (t == typeof(LPCArray)) r = v.AsArray;
+            else if (t == typeof(byte[])) r = v.AsBuffer;
+            else r = def;
+            return (T)r;
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using UnityEngine;
+
+namespace Logic
+{
+    /// <summary>
+    /// 玩家自己
+    /// </summary>
+    public static class ME
+    {
+        public delegate void LoginOKHook();
+
+        public static User user;
+        public static Dbase dbase = new Dbase();
+        public static bool isInGame;
+        public static int serverID;
+        public static int privilege;
+        public static event LoginOKHook eventLoginOK;
+        public static event LoginOKHook eventStartGame;
+
+        public static string GetRid() { return user == null ? null : user.GetRid(); }
+
+        // 模型所在的房间、位置和朝向
+        public static void SetModelPos(int rno, Vector3 pos, Vector3 euler)
+        {
+            dbase.Set("model_rno", rno);
+            dbase.Set("model_pos", string.Format("{0},{1},{2},{3},{4},{5}", pos.x, pos.y, pos.z, euler.x, euler.y, euler.z));
+        }
+
+        public static bool GetModelPos(ref int rno, ref Vector3 pos, ref Vector3 euler)
+        {
+            string[] v = dbase.Query<string>("model_pos", string.Empty).Split(',');
+            if (v.Length < 6) return false;
+            rno = dbase.Query<int>("model_rno");
+            pos = new Vector3(float.Parse(v[0]), float.Parse(v[1]), float.Parse(v[2]));
+            euler = new Vector3(float.Parse(v[3]), float.Parse(v[4]), float.Parse(v[5]));
+            return rno >= 0;
+        }
+    }
+}

@@ -1,0 +1,76 @@
+using System;
+using Logic;
+using Logic.LPC;
+using Xunit;
+
+public class LpcTests
+{
+    [Fact]
+    public void ValueSavedIntoAConfigRowRestoresEqual()
+    {
+        LPCValue v = LPCValueFactory.CreateMapping();
+        v.AsMapping.Add("name", LPCValueFactory.Create("a \"b\"\n\\c"));
+        v.AsMapping.Add(3, LPCValueFactory.Create(1.5f));
+        LPCValue arr = LPCValueFactory.CreateArray();
+        arr.AsArray.Add(LPCValueFactory.Create(-7));
+        arr.AsArray.Add(LPCValueFactory.CreateMapping());
+        arr.AsArray.Add(LPCValueFactory.Create(new byte[] { 1, 255 }));
+        v.AsMapping.Add("list", arr);
+
+        // a string column keeps an LPC value in its text form, as IRow.Set does
+        IRow row = new IRow(new UnityEngine.GameObject().AddComponent<GameConfig_item>());
+        row.Set(15, v);
+        LPCValue back = LPCRestoreString.RestoreFromString(row.Query<string>("dbase"));
+
+        Assert.Equal(LPCSaveString.SaveToString(v), LPCSaveString.SaveToString(back));
+        Assert.Equal("a \"b\"\n\\c", back.AsMapping["name"].AsString);
+        Assert.True(back.AsMapping[3].IsFloat);
+        Assert.Equal(-7, back.AsMapping["list"].AsArray[0].AsInt);
+        Assert.Equal(new byte[] { 1, 255 }, back.AsMapping["list"].AsArray[2].AsBuffer);
+    }
+
+    [Fact]
+    public void BrokenTextIsRefused()
+    {
+        Assert.Throws<FormatException>(() => LPCRestoreString.RestoreFromString("({ 1, 2"));
+        Assert.Throws<FormatException>(() => LPCRestoreString.RestoreFromString("([ \"a\" 1 ])"));
+        Assert.Throws<FormatException>(() => LPCRestoreString.RestoreFromString("\"open"));
+        Assert.Throws<FormatException>(() => LPCRestoreString.RestoreFromString("1 2"));
+    }
+
+    [Fact]
+    public void DbasePathsSetQueryDeleteAndFireTheirTriggers()
+    {
+        Dbase d = new Dbase();
+        int fired = 0;
+        d.RegisterTriggerField("ui", new string[] { "current_room" }, new Task((para, list) => fired++));
+
+        d.Set("current_room/rno", 12);
+        Assert.Equal(12, d.Query<int>("current_room/rno"));
+        Assert.Equal(1, fired);
+        Assert.Null(d.Query("current_room/none"));
+        Assert.Equal(7, d.Query("x/y", 7));
+        d.Set("other", "no trigger");
+        Assert.Equal(1, fired);
+
+        d.Delete("current_room/rno");
+        Assert.Null(d.Query("current_room/rno"));
+        Assert.Equal(2, fired);
+
+        d.RemoveTriggerField("ui");
+        d.Set("current_room/rno", 1);
+        Assert.Equal(2, fired);
+    }
+
+    [Fact]
+    public void ValuesOfTheWrongKindAreNotReadAsAnother()
+    {
+        LPCValue s = LPCValueFactory.Create("12");
+        Assert.Throws<InvalidCastException>(() => s.AsInt);
+        Assert.Equal(2.0f, LPCValueFactory.Create(2).AsFloat);
+        Assert.Equal(-1, LPCValueFactory.CreateArray().AsArray.IndexOf(LPCValueFactory.Create(5)));
+        LPCValue a = LPCValueFactory.CreateArray();
+        a.AsArray.Add(LPCValueFactory.Create(5));
+        Assert.Equal(0, a.AsArray.IndexOf(LPCValueFactory.Create(5)));
+    }
+}
