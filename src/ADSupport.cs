@@ -4,7 +4,7 @@
  * */
 using UnityEngine;
 
-using Logic.Communicate;
+using static Logic.Communicate;
 
 public class ADSupport : MonoBehaviour
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 using Logic.LPC;
 
 public class AlliesGambleItem : MonoBehaviour

@@ -5,7 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 using Logic.LPC;
 
 public class AlliesGambleUI : MonoBehaviour 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Logic;
-using Logic.Operation;
-using Logic.Operation.CustomerService;
+using static Logic.Operation;
 using LitJson;
 
 public class AnswersItem : MonoBehaviour {

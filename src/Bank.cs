@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class Bank : MonoBehaviour
 {

@@ -1,4 +1,4 @@
-using Logic.Operation;
+using static Logic.Operation;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using Logic;
 using Logic.LPC;
 using NS_Map;
-using Logic.Operation;
+using static Logic.Operation;
 using Logic.Derived;
 using Logic.Shared;
 

@@ -3,7 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class CrossWarFight : MonoBehaviour 
 {

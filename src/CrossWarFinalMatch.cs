@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Logic;
 using Logic.LPC;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class CrossWarFinalMatch : MonoBehaviour 
 {

@@ -6,7 +6,7 @@ using UnityEngine;
 using LitJson;
 
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class CustomerServiceUI : MonoBehaviour {
     public static CustomerServiceUI instance;

@@ -4,7 +4,7 @@ using System;
 using Logic;
 using Logic.LPC;
 using Table;
-using Logic.Operation;
+using static Logic.Operation;
 
 /// <summary>
 /// 描述：每日任务界面

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class EnchantUI : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
  
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 using System;
 
  

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class GDLibrary : MonoBehaviour
 {

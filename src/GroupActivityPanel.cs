@@ -3,7 +3,7 @@ using System;
 using UnityEngine;
 using Logic;
 using Logic.LPC;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class GroupActivityPanel : MonoBehaviour
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Logic;
 using Logic.LPC;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class GroupMemberPanel : MonoBehaviour
 {

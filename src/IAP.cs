@@ -1,6 +1,6 @@
 using UnityEngine;
 using PayPlatInfo;
-using Logic.Communicate;
+using static Logic.Communicate;
 
 public class IAP : MonoBehaviour
 {

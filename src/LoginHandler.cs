@@ -1,5 +1,5 @@
 using UnityEngine;
-using Logic.Operation;
+using static Logic.Operation;
 
 /// <summary>
 /// 登录界面处理

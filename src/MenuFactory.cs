@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 using Logic.LPC;
 
 public class MenuFactory

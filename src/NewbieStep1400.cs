@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 using Logic;
 using Logic.LPC;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class NewbieStep1400 : MonoBehaviour
 {

@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 using Logic;
 using Logic.LPC;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class NewbieStep1500 : MonoBehaviour
 {

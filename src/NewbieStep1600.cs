@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Logic.LPC;
-using Logic.Operation;
+using static Logic.Operation;
 using Logic.Equipment.Props;
 
 public class NewbieStep1600 : MonoBehaviour {

@@ -1,6 +1,6 @@
 using Logic;
 using Logic.LPC;
-using Logic.Operation;
+using static Logic.Operation;
 using UnityEngine;
 
 public class PetGrowthUI : PetStore

@@ -4,7 +4,7 @@ using System.Linq;
 using Logic;
 using UnityEngine;
 using Logic.LPC;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class QualifyingPlayerPanel : MonoBehaviour
 {

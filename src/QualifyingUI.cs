@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Logic;
 using Logic.LPC;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class QualifyingUI : MonoBehaviour {
     public UILabel title1;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Logic;
 using Logic.LPC;
-using Logic.Operation;
+using static Logic.Operation;
 
 public  class RankSelectItem : MonoBehaviour
 {

@@ -9,7 +9,7 @@ using MelmeTor.Tools;
 using MelmeTor.Encode;
 using System;
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 using Logic.LPC;
 using Ionic.Zlib;
 using System.Collections.Generic;

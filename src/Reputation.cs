@@ -8,7 +8,7 @@ using MelmeTor.Http;
 using System;
 using MelmeTor.Tools;
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 using System.Collections.Generic;
 using Ionic.Zlib;
 

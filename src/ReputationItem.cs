@@ -9,7 +9,7 @@ using System;
 using System.Collections.Generic;
 using MelmeTor.Tools;
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class ReputationItem : MonoBehaviour {
     public UILabel itemCount;

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Logic;
-using Logic.Operation;
+using static Logic.Operation;
 
 public class ReputationUI : MonoBehaviour
 {

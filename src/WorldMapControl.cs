@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Logic;
 using System;
-using Logic.Operation;
+using static Logic.Operation;
 using Client;
 using Logic.LPC;
 

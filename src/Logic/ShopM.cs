@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Logic.LPC;
 using UnityEngine;
-using Operation;
+using static Logic.Operation;
 
 namespace Logic
 {

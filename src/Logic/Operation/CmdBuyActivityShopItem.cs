@@ -1,0 +1,13 @@
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdBuyActivityShopItem
+        {
+            public static void Go(int id, string gem, int count)
+            {
+                Communicate.Send2GS("CMD_BUY_ACTIVITY_SHOP_ITEM", PackArgs("id", id, "gem", gem, "count", count));
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdComposeEquipment
+        {
+            public static void Go(string strSelRID, int need, int arg2)
+            {
+                Communicate.Send2GS("CMD_COMPOSE_EQUIPMENT", PackArgs("str_sel_rid", strSelRID, "need", need, "arg2", arg2));
+            }
+        }
+    }
+}

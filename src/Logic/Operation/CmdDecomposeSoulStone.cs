@@ -1,0 +1,13 @@
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdDecomposeSoulStone
+        {
+            public static void Go(string strSelRID, int count)
+            {
+                Communicate.Send2GS("CMD_DECOMPOSE_SOUL_STONE", PackArgs("str_sel_rid", strSelRID, "count", count));
+            }
+        }
+    }
+}

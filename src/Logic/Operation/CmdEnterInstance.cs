@@ -1,0 +1,13 @@
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdEnterInstance
+        {
+            public static void Go(object cn)
+            {
+                Communicate.Send2GS("CMD_ENTER_INSTANCE", PackArgs("cn", cn));
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdGetExtendLibraryBonus
+        {
+            public static void Go(int floorIndex)
+            {
+                Communicate.Send2GS("CMD_GET_EXTEND_LIBRARY_BONUS", PackArgs("floor_index", floorIndex));
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdGetLadderRankingBonus
+        {
+            public static void Go(int getWarFameBonusID)
+            {
+                Communicate.Send2GS("CMD_GET_LADDER_RANKING_BONUS", PackArgs("get_war_fame_bonus_id", getWarFameBonusID));
+            }
+        }
+    }
+}

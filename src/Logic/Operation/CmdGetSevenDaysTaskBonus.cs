@@ -1,0 +1,13 @@
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdGetSevenDaysTaskBonus
+        {
+            public static void Go(int selectedDetailID)
+            {
+                Communicate.Send2GS("CMD_GET_SEVEN_DAYS_TASK_BONUS", PackArgs("selected_detail_id", selectedDetailID));
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdGetTopTargetInfo
+        {
+            public static void Go(string value, string recordType)
+            {
+                Communicate.Send2GS("CMD_GET_TOP_TARGET_INFO", PackArgs("value", value, "record_type", recordType));
+            }
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Logic.LPC;
+
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdLoadExistedChar
+        {
+            public static void Go(string list, LPCValue loginArgs)
+            {
+                Communicate.Send2GS("CMD_LOAD_EXISTED_CHAR", PackArgs("list", list, "login_args", loginArgs));
+            }
+        }
+    }
+}

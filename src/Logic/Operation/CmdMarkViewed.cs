@@ -1,0 +1,15 @@
+using Logic.LPC;
+
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdMarkViewed
+        {
+            public static void Go(LPCValue v)
+            {
+                Communicate.Send2GS("CMD_MARK_VIEWED", PackArgs("v", v));
+            }
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdMiracle
+        {
+            public static void Go(object miracleId)
+            {
+                Communicate.Send2GS("CMD_MIRACLE", PackArgs("miracle_id", miracleId));
+            }
+        }
+    }
+}

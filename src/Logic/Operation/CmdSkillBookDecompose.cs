@@ -1,0 +1,13 @@
+namespace Logic
+{
+    public static partial class Operation
+    {
+        public class CmdSkillBookDecompose
+        {
+            public static void Go(object strSelRID)
+            {
+                Communicate.Send2GS("CMD_SKILL_BOOK_DECOMPOSE", PackArgs("str_sel_rid", strSelRID));
+            }
+        }
+    }
+}
