@@ -441,7 +441,7 @@ namespace UnityEngine
         {
             foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
             {
-                Type t = asm.GetType(name);
+                Type t = asm.GetType(name) ?? asm.GetType("UnityEngine." + name);
                 if (t != null) return t;
             }
             return null;

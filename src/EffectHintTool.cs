@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// 挂在按钮上的提示光效
+/// </summary>
+public class EffectHintTool : MonoBehaviour
+{
+    public GameObject effectOb;
+    string path;
+
+    public static EffectHintTool Get(GameObject go)
+    {
+        EffectHintTool tool = go.GetComponent<EffectHintTool>();
+        return tool != null ? tool : go.AddComponent<EffectHintTool>();
+    }
+
+    public void AttachEffect(string path, Transform parent)
+    {
+        AttachEffect(path, parent, Vector3.zero);
+    }
+
+    public void AttachEffect(string path, Transform parent, Vector3 localPosition)
+    {
+        if (effectOb != null && this.path == path) return;
+        DetachEffect();
+        this.path = path;
+        ResourceCtr.DownLoad(path, delegate(Object ob)
+        {
+            if (this == null || this.path != path || ob == null) return;
+            effectOb = GameObjectLoader.InstantiateLayer(ob as GameObject, parent);
+            effectOb.transform.localPosition = localPosition;
+        });
+    }
+
+    public void DetachEffect()
+    {
+        path = null;
+        if (effectOb != null) Destroy(effectOb);
+        effectOb = null;
+    }
+}

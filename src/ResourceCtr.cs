@@ -1,0 +1,64 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 资源下载：DownLoad排队，按优先级在以后的帧里载入并回调（由Coroutine服务推进）
+/// </summary>
+public static class ResourceCtr
+{
+    public enum PRIORITY
+    {
+        HIGHT,
+        NORMAL,
+        LOW,
+    }
+
+    public delegate void DownLoadHook(Object ob);
+
+    class Request
+    {
+        public string path;
+        public DownLoadHook hook;
+        public PRIORITY priority;
+        public float time;
+    }
+
+    static List<Request> queue = new List<Request>();
+    static bool running;
+
+    // delay：至少等待的毫秒数
+    public static void DownLoad(string path, DownLoadHook hook, PRIORITY priority = PRIORITY.NORMAL, int delay = 0)
+    {
+        queue.Add(new Request { path = path, hook = hook, priority = priority, time = Time.realtimeSinceStartup + delay / 1000f });
+        if (!running)
+        {
+            running = true;
+            Coroutine.DispatchService(Load());
+        }
+    }
+
+    public static int GetCount(PRIORITY priority)
+    {
+        return queue.FindAll(r => r.priority == priority).Count;
+    }
+
+    static IEnumerator Load()
+    {
+        while (queue.Count > 0)
+        {
+            yield return null;
+            foreach (PRIORITY p in new PRIORITY[] { PRIORITY.HIGHT, PRIORITY.NORMAL, PRIORITY.LOW })
+            {
+                foreach (Request r in queue.FindAll(x => x.priority == p && x.time <= Time.realtimeSinceStartup))
+                {
+                    queue.Remove(r);
+                    Object ob = Resources.Load(r.path);
+                    if (ob == null) Debug.LogWarning("资源不存在：" + r.path);
+                    if (r.hook != null) r.hook(ob);
+                }
+            }
+        }
+        running = false;
+    }
+}

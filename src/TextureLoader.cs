@@ -1,0 +1,79 @@
+using Logic;
+
+/// <summary>
+/// 各种图标的资源路径
+/// </summary>
+public static class TextureLoader
+{
+    public static string GetItemIconTexture(string icon)
+    {
+        return "Textures/ItemIcon/" + icon;
+    }
+
+    // 道具的图标取自item表
+    public static string GetItemIconTexture(int classId)
+    {
+        IRow row = GameConfig_item.FindByClassId(classId);
+        return GetItemIconTexture(row == null ? classId.ToString() : row.Query<int>("icon").ToString());
+    }
+
+    public static string GetPlayerPortraitIcon(int id)
+    {
+        return "Textures/Portrait/portrait_" + id;
+    }
+
+    public static string GetPlayerPortraitIcon(string id)
+    {
+        return "Textures/Portrait/portrait_" + id;
+    }
+
+    public static string GetMyPortraitIcon()
+    {
+        return GetPlayerPortraitIcon(ME.user.Query<int>("portrait_id"));
+    }
+
+    public static string GetPlayerBigIcon(int style)
+    {
+        return "Textures/PlayerIcon/big_" + style;
+    }
+
+    public static string GetPlayerSmallIcon(int style)
+    {
+        return "Textures/PlayerIcon/small_" + style;
+    }
+
+    public static string GetPlayerAttribTexture(int style)
+    {
+        return "Textures/PlayerIcon/attrib_" + style;
+    }
+
+    public static string GetMonsterIcon(string icon)
+    {
+        return "Textures/MonsterIcon/" + icon;
+    }
+
+    public static string GetMonsterIconbyClassId(int classId)
+    {
+        return GetMonsterIcon(classId.ToString());
+    }
+
+    public static string GetMonsterHalfIconbyClassId(int classId)
+    {
+        return "Textures/monsterHalfIcon/monsterhalficon_" + classId;
+    }
+
+    public static string GetSkillIconTexture(int skillId)
+    {
+        return "Textures/SkillIcon/" + skillId;
+    }
+
+    public static string GetGappIcon(string icon)
+    {
+        return "Textures/GappIcon/" + icon;
+    }
+
+    public static string GetMiracleChipTexture(string id)
+    {
+        return "Textures/MiracleChip/" + id;
+    }
+}

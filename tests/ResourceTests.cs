@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ResourceTests
+{
+    // Scheduler.Update drives the game's coroutine service each frame
+    static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            Coroutine.Update();
+            Engine.Frame();
+        }
+    }
+
+    [Fact]
+    public void EffectPrefabComesUpWithItsComponentsUnderTheButton()
+    {
+        GameObject btn = new GameObject("activeBtn");
+        btn.layer = 5;
+        EffectHintTool.Get(btn).AttachEffect("EffectPrefabs/ef_ui_008_1", btn.transform, new Vector3(-162.5f, 49.5f, 0));
+        Assert.Equal(1, ResourceCtr.GetCount(ResourceCtr.PRIORITY.NORMAL));
+        Assert.Null(EffectHintTool.Get(btn).effectOb);
+
+        Frames(2);
+        GameObject effect = EffectHintTool.Get(btn).effectOb;
+        Assert.NotNull(effect);
+        Assert.Equal(0, ResourceCtr.GetCount(ResourceCtr.PRIORITY.NORMAL));
+        Assert.Same(btn.transform, effect.transform.parent);
+        Assert.NotNull(effect.GetComponent<Animation>());
+        Assert.Equal(5, effect.layer);
+        Assert.Equal(new Vector3(-162.5f, 49.5f, 0), effect.transform.localPosition);
+
+        EffectHintTool.Get(btn).DetachEffect();
+        Frames(1);
+        Assert.True(effect == null);
+    }
+
+    [Fact]
+    public void DownloadsRunByPriorityAndDelay()
+    {
+        List<string> order = new List<string>();
+        ResourceCtr.DownLoad("etc/game/send", ob => order.Add("low"), ResourceCtr.PRIORITY.LOW);
+        ResourceCtr.DownLoad("etc/game/send", ob => order.Add("late"), ResourceCtr.PRIORITY.HIGHT, 300);
+        ResourceCtr.DownLoad("etc/game/send", ob => order.Add("high " + (ob is TextAsset)), ResourceCtr.PRIORITY.HIGHT);
+        ResourceCtr.DownLoad("etc/game/send", ob => order.Add("normal"), ResourceCtr.PRIORITY.NORMAL);
+        Frames(2);
+        Assert.Equal(new[] { "high True", "normal", "low" }, order);
+        Assert.Equal(1, ResourceCtr.GetCount(ResourceCtr.PRIORITY.HIGHT));
+        Frames(10);
+        Assert.Equal("late", order[3]);
+    }
+}
