@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.WWW and WWWForm (not Unity's code). It reads file paths (file:// or plain, a
-// query after '?' ignored) and HTTP on this machine (127.0.0.1, localhost); any other host gives an error.
+// Stand-in for UnityEngine.WWW and WWWForm (not Unity's code). It reads file paths (file:// or plain, relative
+// ones from the player's folder, a query after '?' ignored) and HTTP on this machine (127.0.0.1, localhost); any other host gives an error.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,6 +42,7 @@ namespace UnityEngine
             Uri uri;
             string path = url.Split('?')[0];
             if (url.StartsWith("file://")) path = path.Substring("file://".Length);
+            else if (!url.Contains("://")) path = Path.Combine(AppContext.BaseDirectory, path);
             if (!url.Contains("://") || url.StartsWith("file://"))
             {
                 if (File.Exists(path)) _bytes = File.ReadAllBytes(path);

@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 Arena
+/// </summary>
+public class ArenaScene : Scene
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 CharCreate
+/// </summary>
+public class CharCreateScene : Scene
+{
+}

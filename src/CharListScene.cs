@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 CharList
+/// </summary>
+public class CharListScene : Scene
+{
+}

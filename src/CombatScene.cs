@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 Combat
+/// </summary>
+public class CombatScene : Scene
+{
+}

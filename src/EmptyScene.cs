@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 Empty
+/// </summary>
+public class EmptyScene : Scene
+{
+}

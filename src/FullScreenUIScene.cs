@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 FullScreenUI
+/// </summary>
+public class FullScreenUIScene : Scene
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 Instance
+/// </summary>
+public class InstanceScene : Scene
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 Login
+/// </summary>
+public class LoginScene : Scene
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 Newbie
+/// </summary>
+public class NewbieScene : Scene
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 Pathing
+/// </summary>
+public class PathingScene : Scene
+{
+}

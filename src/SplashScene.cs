@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 Splash
+/// </summary>
+public class SplashScene : Scene
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 StaticMap
+/// </summary>
+public class StaticMapScene : Scene
+{
+}

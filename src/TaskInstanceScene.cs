@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 TaskInstance
+/// </summary>
+public class TaskInstanceScene : Scene
+{
+}

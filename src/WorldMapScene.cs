@@ -1,0 +1,6 @@
+/// <summary>
+/// 场景 WorldMap
+/// </summary>
+public class WorldMapScene : Scene
+{
+}
