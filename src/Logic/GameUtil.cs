@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using UnityEngine;
 
 namespace Logic
 {
@@ -7,6 +9,32 @@ namespace Logic
     /// </summary>
     public static class GameUtil
     {
+        // 毫秒计时
+        public static int Tick
+        {
+            get { return (int)(Time.realtimeSinceStartup * 1000); }
+        }
+
+        // 从现在到服务器时间t还有多久
+        public static TimeSpan GetTimeSpan(int t)
+        {
+            return TimeSpan.FromSeconds(t - Communicate.ServerTime);
+        }
+
+        // 服务器时间（秒）对应的本地时间
+        public static DateTime GetServerTime(int t)
+        {
+            return DateTimeOffset.FromUnixTimeSeconds(t).LocalDateTime;
+        }
+
+        // 键, 值, 键, 值 ...
+        public static Dictionary<string, object> NewMapping(params object[] args)
+        {
+            Dictionary<string, object> m = new Dictionary<string, object>();
+            for (int i = 0; i + 1 < args.Length; i += 2) m[(string)args[i]] = args[i + 1];
+            return m;
+        }
+
         // 按分隔符拆开，丢掉空段
         public static string[] Explode(string s, string sep)
         {

@@ -9,5 +9,11 @@ namespace Logic
             : base(dbase)
         {
         }
+
+        // 钻石（不含商城赠送的）
+        public int QueryGem()
+        {
+            return QueryAttrib("gem");
+        }
     }
 }

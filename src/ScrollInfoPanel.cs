@@ -1,0 +1,159 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Logic;
+
+/// <summary>
+/// 信息面板：上面是滚动的说明文字和玩家的若干属性，下面一排按钮（编号从1开始），按钮可带花费
+/// </summary>
+public class ScrollInfoPanel : MonoBehaviour
+{
+    public delegate void ButtonClickCallBack(int index);
+
+    public UIScrollTextList scrollText;
+    public UIGrid attribGrid;
+    public UIGrid buttonGrid;
+
+    List<GameObject> buttons = new List<GameObject>();
+    List<string> strings = new List<string>();
+
+    public void UpdateText(string text)
+    {
+        strings.Clear();
+        scrollText.UpdateText(text);
+    }
+
+    public void UpdateText(List<string> text)
+    {
+        strings.Clear();
+        scrollText.UpdateText(text);
+    }
+
+    public void AddString(string text)
+    {
+        strings.Add(text);
+        scrollText.UpdateText(strings);
+    }
+
+    public void Clear()
+    {
+        strings.Clear();
+        scrollText.UpdateText(string.Empty);
+    }
+
+    // 显示玩家的一项属性
+    public void AddAttribInfo(string attrib, Texture icon)
+    {
+        GameObject item = new GameObject(attrib);
+        item.transform.parent = attribGrid.transform;
+        item.AddComponent<UITexture>().mainTexture = icon;
+        GameObject value = new GameObject("Label");
+        value.transform.parent = item.transform;
+        value.AddComponent<UILabel>().text = ME.user == null ? "0" : ME.user.QueryAttrib(attrib).ToString();
+        attribGrid.repositionNow = true;
+    }
+
+    public void ClearAttrib()
+    {
+        foreach (Transform t in attribGrid.transform) Destroy(t.gameObject);
+    }
+
+    public GameObject AddButton(Texture icon, ButtonClickCallBack callback, string sound = "ef_btn_001")
+    {
+        GameObject btn = new GameObject("Button" + (buttons.Count + 1));
+        btn.transform.parent = buttonGrid.transform;
+        btn.AddComponent<UITexture>().mainTexture = icon;
+        GameObject label = new GameObject("Label");
+        label.transform.parent = btn.transform;
+        label.AddComponent<UILabel>();
+        buttons.Add(btn);
+        btn.AddComponent<CButton>().ClickHandler += delegate(GameObject sender)
+        {
+            if (GrayCtr.IsGray(sender)) return;
+            SoundPlay.Play(sound, false, false, SoundPlay.SoundPlayMode.INTERRUPT);
+            callback(GetButtonIndex(sender));
+        };
+        buttonGrid.repositionNow = true;
+        return btn;
+    }
+
+    public GameObject GetButton(int index)
+    {
+        return isExsitButton(index) ? buttons[index - 1] : null;
+    }
+
+    public int GetButtonIndex(GameObject btn)
+    {
+        return buttons.IndexOf(btn) + 1;
+    }
+
+    public bool isExsitButton(int index)
+    {
+        return index >= 1 && index <= buttons.Count && buttons[index - 1] != null;
+    }
+
+    public string GetButtonTextureName(int index)
+    {
+        Texture tex = GetButton(index).GetComponent<UITexture>().mainTexture;
+        return tex == null ? string.Empty : tex.name;
+    }
+
+    // effect：可用时加上提示光效
+    public void EnableButton(int index, bool enable, bool effect = true)
+    {
+        GameObject btn = GetButton(index);
+        if (btn == null) return;
+        GrayCtr.SetGrayType(btn, !enable);
+        if (enable && effect) EffectHintTool.Get(btn).AttachEffect("EffectPrefabs/ef_ui_008_1", btn.transform);
+        else EffectHintTool.Get(btn).DetachEffect();
+    }
+
+    public void ShowButton(int index, bool show)
+    {
+        if (isExsitButton(index)) buttons[index - 1].SetActive(show);
+        buttonGrid.repositionNow = true;
+    }
+
+    public void SetButtonString(int index, string text)
+    {
+        if (isExsitButton(index)) buttons[index - 1].GetComponentInChildren<UILabel>().text = text;
+    }
+
+    public void SetButtonCost(int index, int cost, Texture icon)
+    {
+        if (!isExsitButton(index)) return;
+        SetButtonString(index, cost.ToString());
+        GameObject ob = U3DUtil.FindChild(buttons[index - 1], "Label");
+        UITexture costIcon = ob.GetComponent<UITexture>() ?? ob.AddComponent<UITexture>();
+        costIcon.mainTexture = icon;
+    }
+
+    public void SetButtonShowFree(int index)
+    {
+        SetButtonString(index, L.ScrollInfoPanel_1);
+    }
+
+    public void ClearButtonCost(int index)
+    {
+        SetButtonString(index, string.Empty);
+    }
+
+    public void ClearButton()
+    {
+        foreach (GameObject btn in buttons) if (btn != null) Destroy(btn);
+        buttons.Clear();
+    }
+
+    public void ClearButton(int index)
+    {
+        DestroyButton(index);
+    }
+
+    // 按钮位置空出，后面按钮的编号不变
+    public void DestroyButton(int index)
+    {
+        if (!isExsitButton(index)) return;
+        Destroy(buttons[index - 1]);
+        buttons[index - 1] = null;
+        buttonGrid.repositionNow = true;
+    }
+}
