@@ -7,6 +7,9 @@ using Logic.LPC;
 /// </summary>
 public partial class ScriptM
 {
+    // 周返利礼包，由CALC_WEEK_REBATE等填写
+    static LPCValue weekRebates;
+
     public static T Formula<T>(string name, params object[] args)
     {
         return (T)To(Formula(name, args), typeof(T));

@@ -35,6 +35,25 @@ namespace Logic
             return m;
         }
 
+        // LPC的格式串（%d %s %f ...）改成C#的（{0} {1} ...）
+        public static string ConvertToCSFormat(string format)
+        {
+            int n = 0;
+            return System.Text.RegularExpressions.Regex.Replace(format.Replace("{", "{{").Replace("}", "}}"), @"%[-+ 0#]*\d*(\.\d+)?[a-zA-Z]", m => "{" + n++ + "}");
+        }
+
+        // 向下取整，但不小于min
+        public static int FormulaFloor(float v, int min)
+        {
+            return Math.Max((int)Math.Floor(v), min);
+        }
+
+        // 符号：-1、0或1
+        public static int Sig(int v)
+        {
+            return Math.Sign(v);
+        }
+
         // 按分隔符拆开，丢掉空段
         public static string[] Explode(string s, string sep)
         {

@@ -37,6 +37,8 @@ namespace Logic
         // 属性值就是数据库里同名的整数
         public int QueryAttrib(string name) { return dbase.Query<int>(name); }
 
+        public int QueryAttrib(string name, bool raw) { return QueryAttrib(name); }
+
         public void Set(string path, LPCValue v) { dbase.Set(path, v); }
 
         public void Set(string path, int v) { dbase.Set(path, v); }

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// 全屏界面：载入界面的预设交给调用者挂到FullScreenHardPoint下，并遮黑后面的场景；关闭时清掉
+/// </summary>
+public static class FullScreenUICtr
+{
+    public delegate void OpenFunc(GameObject prefab);
+
+    public static void Open(string path, OpenFunc func)
+    {
+        ResourceCtr.DownLoad(path, delegate(Object ob)
+        {
+            FullScreenHardPoint.ShowBlack(true);
+            func(ob as GameObject);
+        }, ResourceCtr.PRIORITY.HIGHT);
+    }
+
+    public static void Close()
+    {
+        FullScreenHardPoint.Close();
+        FullScreenHardPoint.ShowBlack(false);
+    }
+}
