@@ -38,6 +38,12 @@ public static class ResourceCtr
         }
     }
 
+    // 目录加文件名
+    public static void DownLoad(string dir, string name, DownLoadHook hook, PRIORITY priority = PRIORITY.NORMAL, int delay = 0)
+    {
+        DownLoad(dir + name, hook, priority, delay);
+    }
+
     public static int GetCount(PRIORITY priority)
     {
         return queue.FindAll(r => r.priority == priority).Count;

@@ -193,7 +193,7 @@ namespace Client
 			}
 			else
 			{
-				Coroutine.DispatchService(_DelayDoEnterRoom(), null, null, string.Empty);
+				global::Coroutine.DispatchService(_DelayDoEnterRoom(), null, null, string.Empty);
 			}
 		}
 

@@ -24,6 +24,11 @@ namespace Logic
         {
         }
 
+        public Dbase(LPCValue data)
+            : this(data.AsMapping)
+        {
+        }
+
         public Dbase(LPCMapping data)
         {
             this.data = data;

@@ -27,6 +27,35 @@ namespace Logic
             return DateTimeOffset.FromUnixTimeSeconds(t).LocalDateTime;
         }
 
+        // 今天某点钟的服务器时间（秒）
+        public static int GetTodayTime(int hour)
+        {
+            return GetSeconds(GetServerTime(Communicate.ServerTime).Date.AddHours(hour));
+        }
+
+        public static int GetYestodayTime(int hour)
+        {
+            return GetTodayTime(hour) - 24 * 3600;
+        }
+
+        // 上次领取的时间是否在最近一次hour点刷新之后
+        public static bool IsGetReward(int lastTime, int hour)
+        {
+            int reset = Communicate.ServerTime >= GetTodayTime(hour) ? GetTodayTime(hour) : GetYestodayTime(hour);
+            return lastTime >= reset;
+        }
+
+        public static DateTime TimeToDate(string time)
+        {
+            return DateTime.Parse(time, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        // 本地时间对应的服务器时间（秒）
+        public static int GetSeconds(DateTime time)
+        {
+            return (int)new DateTimeOffset(time).ToUnixTimeSeconds();
+        }
+
         // 键, 值, 键, 值 ...
         public static Dictionary<string, object> NewMapping(params object[] args)
         {
