@@ -83,6 +83,20 @@ public class MessagingTests : IDisposable
     }
 
     [Fact]
+    public void EnteredRoomIsKnownBeforeTheHooksRun()
+    {
+        // App.Init starts AroundM; MsgCB's hook on MSG_ENTER_ROOM reads the room it recorded
+        AroundM.Init();
+        int seen = 0;
+        MsgM.RegisterDoneHook("MSG_ENTER_ROOM", "test", (cmd, para) => seen = AroundM.dbase.Query("current_room/rno", 0));
+        Assert.True(Frames(() => server.ClientCount == 1));
+        server.Push("msg_enter_room", Map("rno", 31002));
+        Assert.True(Frames(() => seen != 0));
+        Assert.Equal(31002, seen);
+        MsgM.RemoveDoneHook("MSG_ENTER_ROOM", "test");
+    }
+
+    [Fact]
     public void WaitedMessageRunsItsTaskOrTimesOut()
     {
         string result = null;
