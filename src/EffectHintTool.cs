@@ -10,8 +10,7 @@ public class EffectHintTool : MonoBehaviour
 
     public static EffectHintTool Get(GameObject go)
     {
-        EffectHintTool tool = go.GetComponent<EffectHintTool>();
-        return tool != null ? tool : go.AddComponent<EffectHintTool>();
+        return U3DUtil.Get<EffectHintTool>(go);
     }
 
     public void AttachEffect(string path, Transform parent)

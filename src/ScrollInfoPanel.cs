@@ -122,9 +122,7 @@ public class ScrollInfoPanel : MonoBehaviour
     {
         if (!isExsitButton(index)) return;
         SetButtonString(index, cost.ToString());
-        GameObject ob = U3DUtil.FindChild(buttons[index - 1], "Label");
-        UITexture costIcon = ob.GetComponent<UITexture>() ?? ob.AddComponent<UITexture>();
-        costIcon.mainTexture = icon;
+        U3DUtil.Get<UITexture>(U3DUtil.FindChild(buttons[index - 1], "Label")).mainTexture = icon;
     }
 
     public void SetButtonShowFree(int index)
