@@ -345,7 +345,7 @@ public class BaggageContainerUI : MonoBehaviour
         
         foreach (BaggageItem item in items)
         {
-            if (item != null && item.rid == pro.rid.GetRid() && selected == null)
+            if (item != null && item.rid == pro.GetRid() && selected == null)
                 this.selected = item;
         }
     }

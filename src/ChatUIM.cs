@@ -4,7 +4,7 @@ using System.Text;
 using Logic;
 using Logic.LPC;
 
-public class ChatUIM
+public partial class ChatUIM
 {
 	public static bool isBig = false;
 	public static List<int> chatTypes = new List<int> {

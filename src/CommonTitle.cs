@@ -13,6 +13,12 @@ public class CommonTitle : MonoBehaviour {
         ChangeClue(clue);
     }
 
+    public void SetTitle(Texture icon, string title)
+    {
+        ChangeIcon(icon);
+        ChangeTitle(title);
+    }
+
     public void ChangeIcon(Texture icon)
     {
         this.icon.mainTexture = icon;

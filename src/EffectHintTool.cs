@@ -20,6 +20,16 @@ public class EffectHintTool : MonoBehaviour
 
     public void AttachEffect(string path, Transform parent, Vector3 localPosition)
     {
+        AttachEffect(path, parent, localPosition, Vector3.one);
+    }
+
+    public void AttachEffectAsScale(string path, Transform parent, Vector3 localScale)
+    {
+        AttachEffect(path, parent, Vector3.zero, localScale);
+    }
+
+    public void AttachEffect(string path, Transform parent, Vector3 localPosition, Vector3 localScale)
+    {
         if (effectOb != null && this.path == path) return;
         DetachEffect();
         this.path = path;
@@ -28,6 +38,17 @@ public class EffectHintTool : MonoBehaviour
             if (this == null || this.path != path || ob == null) return;
             effectOb = GameObjectLoader.InstantiateLayer(ob as GameObject, parent);
             effectOb.transform.localPosition = localPosition;
+            effectOb.transform.localScale = localScale;
+        });
+    }
+
+    // 一次性的光效，可以同时有几个
+    public void AddEffects(string path, Transform parent)
+    {
+        ResourceCtr.DownLoad(path, delegate(Object ob)
+        {
+            if (this != null && ob != null)
+                GameObjectLoader.InstantiateLayer(ob as GameObject, parent);
         });
     }
 

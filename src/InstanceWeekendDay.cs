@@ -45,7 +45,7 @@ public class InstanceWeekendDay : InstanceMapRound
 	{
 		get
 		{
-			if (ActivitySceneM.curASType == Logic.ActivityM.ActivityType.WEEKEND && ActivitySceneM.weekendEnable)
+			if (ActivitySceneM.curASType == ActivitySceneM.ASType.Weekend && ActivitySceneM.weekendEnable)
 			{
 				int cp = ME.user.Query<int>("weekend_cp");
 				if (ParentName == "Weekendday2")

@@ -43,8 +43,13 @@ public static class LanguageSupport
 
     public static string StringValue(LanguageKey key)
     {
+        return StringValue(key.ToString());
+    }
+
+    public static string StringValue(string key)
+    {
         string text;
         if (texts == null) Apply();
-        return texts.TryGetValue(key.ToString(), out text) ? text : key.ToString();
+        return texts.TryGetValue(key, out text) ? text : key;
     }
 }

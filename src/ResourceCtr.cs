@@ -44,6 +44,25 @@ public static class ResourceCtr
         DownLoad(dir + name, hook, priority, delay);
     }
 
+    // 载入失败时调用 failHook；cache 是否缓存：资源每次都直接从 Resources 载入，不另外缓存
+    public static void DownLoad(string path, DownLoadHook hook, DownLoadHook failHook, PRIORITY priority, bool cache, int delay)
+    {
+        DownLoad(path, delegate(Object ob)
+        {
+            if (ob == null && failHook != null) failHook(ob);
+            else if (hook != null) hook(ob);
+        }, priority, delay);
+    }
+
+    // 载入的图贴到 UITexture 上
+    public static void DownLoad(string path, UITexture target, PRIORITY priority = PRIORITY.NORMAL)
+    {
+        DownLoad(path, delegate(Object ob)
+        {
+            if (target != null && ob != null) target.mainTexture = ob as Texture;
+        }, priority);
+    }
+
     public static int GetCount(PRIORITY priority)
     {
         return queue.FindAll(r => r.priority == priority).Count;

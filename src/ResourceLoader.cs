@@ -12,3 +12,14 @@ public static class ResourceLoader<T, P> where T : Object
         return ob;
     }
 }
+
+/// <summary>
+/// 同步载入预制件
+/// </summary>
+public static class ResourceLoader
+{
+    public static GameObject RawObject(string path)
+    {
+        return ResourceLoader<GameObject, DefaultParser>.RawObject(path);
+    }
+}

@@ -353,7 +353,7 @@ public class SkillBookExpand : MonoBehaviour
         var attrs = new Logic.Dbase();
         attrs.Set("skill_id", skillId);
         attrs.Set("skill_level", 3);
-        infoPanel.UpdateText(PropertyDescM.GetSkillBookDesc(SkillBookColor, attrs, false));
+        infoPanel.UpdateText(PropertyDescM.GetSkillBookDesc(SkillBookColor, attrs, false, false));
 
     }
 

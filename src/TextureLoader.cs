@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Logic;
 
 /// <summary>
@@ -5,6 +6,9 @@ using Logic;
 /// </summary>
 public static class TextureLoader
 {
+    // 屏蔽的图标（etc/game/ban_icons）
+    public static List<int> banIcons = new List<int>();
+
     public static string GetItemIconTexture(string icon)
     {
         return "Textures/ItemIcon/" + icon;

@@ -41,7 +41,7 @@ public class WorldActivityItem : WorldMapItem
 		{
 			case 1:
 			{
-				if (ActivitySceneM.curASType != ActivityM.ActivityType.WEEKEND || !ActivitySceneM.weekendEnable)
+				if (ActivitySceneM.curASType != ActivitySceneM.ASType.Weekend || !ActivitySceneM.weekendEnable)
 				{
 					MessageM.ShowMessage(L.WorldActivityItem_1);
 				}

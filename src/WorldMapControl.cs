@@ -194,7 +194,7 @@ public class WorldMapControl : MonoBehaviour
         }
         if (!isQualifyingBefore)
         {
-            if (QualifyingM.IsLevelConform() && QualifyingM.GetTimeStep() == QualifyingM.TimeStep.Start && QualifyingM.signUpRound == 0)
+            if (QualifyingM.IsLevelConform() && QualifyingM.GetTimeStep() == QualifyingTimeStep.SignUp && QualifyingM.signUpRound == 0)
             {
                 isQualifyingBefore = true;
                 MessageM.ShowMessage(L.QualifyingM_17);

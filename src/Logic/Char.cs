@@ -3,7 +3,7 @@ namespace Logic
     /// <summary>
     /// 角色
     /// </summary>
-    public class Char : Property
+    public class Char : Container
     {
         public Char(Dbase dbase)
             : base(dbase)

@@ -109,6 +109,22 @@ namespace Logic
             Fire(path, null);
         }
 
+        public void Clear()
+        {
+            ReplaceEntireDbase(new LPCMapping());
+        }
+
+        // 在一个映射里按路径查询和设置
+        public static T ExpressQuery<T>(string path, LPCMapping m, T def)
+        {
+            return new Dbase(m).Query<T>(path, def);
+        }
+
+        public static void ExpressSet(string path, LPCMapping m, LPCValue v)
+        {
+            new Dbase(m).Set(path, v);
+        }
+
         public void RegisterTriggerField(string name, string[] fields, Task task)
         {
             RemoveTriggerField(name);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Logic.LPC;
 
 namespace Logic
 {
@@ -87,6 +88,43 @@ namespace Logic
         public static string[] Explode(string s, string sep)
         {
             return s.Split(new string[] { sep }, StringSplitOptions.RemoveEmptyEntries);
+        }
+
+        public static int atoi(string s)
+        {
+            int v;
+            return int.TryParse(s, out v) ? v : 0;
+        }
+
+        // 容器位置：页-行-列，一页只用一行
+        public static string MakePos(int page, int index)
+        {
+            return page + "-0-" + index;
+        }
+
+        public static List<LPCValue> SortLPCArray(LPCArray arr, Comparison<LPCValue> cmp)
+        {
+            arr.Values.Sort(cmp);
+            return arr.Values;
+        }
+
+        public static int StringCompare(string x, string y)
+        {
+            return string.CompareOrdinal(x, y);
+        }
+
+        // 取整到第二个参数的倍数
+        public static float Fxn(object[] args)
+        {
+            float v = System.Convert.ToSingle(args[0]), unit = System.Convert.ToSingle(args[1]);
+            return Mathf.Floor(v / unit) * unit;
+        }
+
+        static readonly string[] weekStr = { "日", "一", "二", "三", "四", "五", "六" };
+
+        public static string GetWeekStr(int t)
+        {
+            return weekStr[(int)GetServerTime(t).DayOfWeek];
         }
     }
 }

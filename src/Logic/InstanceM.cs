@@ -1101,6 +1101,7 @@ namespace Logic
         public enum InstanceType
         {
             NORMAL = 0,
+            Normal = NORMAL,
             Elite,
             ABYSS,
             DEMONCITY,

@@ -9,5 +9,16 @@ namespace Logic
             : base(dbase)
         {
         }
+
+        public bool IsEquipment()
+        {
+            return PropertyM.IsEquipment(this);
+        }
+
+        // 穿在身上
+        public bool IsEquipped()
+        {
+            return ContainerConfig.IS_EQUIP_POS(move.GetPos());
+        }
     }
 }

@@ -3707,6 +3707,11 @@ namespace Logic
         public static string WorldMoorSearchCost_1;
         public static string WorldMoorSearchCost_2;
         public static string WorldMoorSearchCost_4;
-        public static string _;
+
+        // 按键名取文本，没有时就是键名本身
+        public static string _(string key)
+        {
+            return LanguageSupport.StringValue(key);
+        }
     }
 }

@@ -17,6 +17,12 @@ namespace Logic
         public static event LoginOKHook eventLoginOK;
         public static event LoginOKHook eventStartGame;
 
+        // 背包（第1页）没有空位
+        public static bool IsBaggageFull
+        {
+            get { return user.baggage.GetFreePos(1) == string.Empty; }
+        }
+
         public static string GetRid() { return user == null ? null : user.GetRid(); }
 
         // 模型所在的房间、位置和朝向

@@ -9,5 +9,10 @@ namespace Logic
             : base(dbase)
         {
         }
+
+        public Monster(Logic.LPC.LPCMapping data)
+            : base(new Dbase(data))
+        {
+        }
     }
 }

@@ -9,12 +9,20 @@ namespace Logic
     {
         public Dbase dbase;
         public string rid;
+        public Move move;
+        public Status status;
+        public SkillTable skill;
+        public Domain domain;
 
         public Property(Dbase dbase)
         {
             this.dbase = dbase;
             rid = dbase.Query<string>("rid");
             if (!string.IsNullOrEmpty(rid)) Rid.objects[rid] = this;
+            move = new Move(this);
+            status = new Status(this);
+            skill = new SkillTable(this);
+            domain = new Domain(this);
         }
 
         public string GetRid() { return rid; }
@@ -34,10 +42,23 @@ namespace Logic
 
         public T Query<T>(string path, T def) { return dbase.Query<T>(path, def); }
 
+        public T Query<T>(string path, bool raw) { return dbase.Query<T>(path); }
+
         // 属性值就是数据库里同名的整数
         public int QueryAttrib(string name) { return dbase.Query<int>(name); }
 
         public int QueryAttrib(string name, bool raw) { return QueryAttrib(name); }
+
+        // 技能等级
+        public int GetSkill(int skillId) { return skill.GetFixedSkill(skillId); }
+
+        public int GetFixedSkill(int skillId) { return skill.GetFixedSkill(skillId); }
+
+        // 神器装备编号，不是神器为0
+        public int GetGodEquipId() { return dbase.Query<int>("god_equip_id"); }
+
+        // 装备的属性
+        public LPCValue GetEquipProp() { return dbase.Query("prop"); }
 
         public void Set(string path, LPCValue v) { dbase.Set(path, v); }
 

@@ -10,6 +10,11 @@ namespace Logic
         {
         }
 
+        public int GetPrivilege()
+        {
+            return ME.privilege;
+        }
+
         // 钻石（不含商城赠送的）
         public int QueryGem()
         {

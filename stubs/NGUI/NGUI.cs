@@ -64,6 +64,18 @@ public class UILabel : UIWidget
     public string text { get { return mText; } set { mText = value ?? string.Empty; } }
 
     public UIFont font { get { return mFont; } set { mFont = value; } }
+
+    // 文字占的大小，以字号为单位：最长一行的字数、行数
+    public Vector2 relativeSize
+    {
+        get
+        {
+            string[] lines = mText.Split('\n');
+            int width = 0;
+            foreach (string l in lines) width = Math.Max(width, l.Length);
+            return new Vector2(width, lines.Length);
+        }
+    }
 }
 
 public class UIAtlas : MonoBehaviour

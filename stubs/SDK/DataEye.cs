@@ -8,4 +8,10 @@ public static class DataEyeSupport
     public static void SetLevel(int level) { calls.Add("SetLevel " + level); }
 
     public static void Logout() { calls.Add("Logout"); }
+
+    public static void Login(string account) { calls.Add("Login " + account); }
+
+    public static void Register(string account) { calls.Add("Register " + account); }
+
+    public static void OnEvent(string name, Dictionary<string, string> values) { calls.Add("OnEvent " + name + " " + values.Count); }
 }

@@ -5,9 +5,18 @@ public static class TalkingDataGA
 {
     public static readonly List<string> calls = new List<string>();
 
+    public static void OnStart(string appId, string channelId) { calls.Add("OnStart " + appId + " " + channelId); }
+
     public static void OnEnd() { calls.Add("OnEnd"); }
 }
 
 public class TDGAAccount
 {
+    public string accountId;
+
+    public static TDGAAccount SetAccount(string accountId)
+    {
+        TalkingDataGA.calls.Add("SetAccount " + accountId);
+        return new TDGAAccount { accountId = accountId };
+    }
 }

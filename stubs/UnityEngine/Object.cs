@@ -113,6 +113,8 @@ namespace UnityEngine
 
         public Transform transform { get { return (Transform)components[0]; } }
 
+        public Animation animation { get { return GetComponent<Animation>(); } }
+
         public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return _active; } }

@@ -23,6 +23,7 @@ namespace UnityEngine
         public static bool isEditor = false;
         public static int targetFrameRate = -1;
         public static string absoluteURL = string.Empty;
+        public static string bundleIdentifier = "com.example.game";
         /// <summary>What the stand-in was asked to do that a player would do outside the game.</summary>
         public static readonly List<string> calls = new List<string>();
         public static bool quit;
@@ -135,6 +136,8 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
         public static string deviceModel { get { return "stand-in"; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+        // 兆字节
+        public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
     }
 
     public static class QualitySettings

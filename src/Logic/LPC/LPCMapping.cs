@@ -12,7 +12,7 @@ namespace Logic.LPC
 
         public int Count { get { return keys.Count; } }
 
-        public List<object> Keys { get { return new List<object>(keys); } }
+        public List<dynamic> Keys { get { return new List<dynamic>(keys); } }
 
         public List<LPCValue> Values
         {

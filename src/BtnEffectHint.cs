@@ -1,0 +1,30 @@
+using UnityEngine;
+
+/// <summary>
+/// 按钮上提示有事可做的特效
+/// </summary>
+public class BtnEffectHint : MonoBehaviour
+{
+    public bool isPlaying;
+
+    public static BtnEffectHint Get(GameObject go)
+    {
+        return U3DUtil.Get<BtnEffectHint>(go);
+    }
+
+    public void Play()
+    {
+        if (isPlaying)
+            return;
+        isPlaying = true;
+        EffectHintTool.Get(gameObject).AttachEffect("EffectPrefabs/ef_ui_008_1", transform, Vector3.zero, Vector3.one);
+    }
+
+    public void Stop()
+    {
+        if (!isPlaying)
+            return;
+        isPlaying = false;
+        EffectHintTool.Get(gameObject).DetachEffect();
+    }
+}

@@ -1,0 +1,175 @@
+using System.Collections.Generic;
+using Logic;
+using Logic.LPC;
+
+/// <summary>
+/// 副本面板上的一关。关卡的各个进度（普通、困难……）是 instance_final_bonus 表的行，
+/// 玩家的进度在 ins_bonus 数组：第 id-1 个数的第1位是通过了，第2位是领过奖励了。
+/// 宝典厅、深渊这样按层排的关卡 step 是层数，普通关卡 step 为 -1。
+/// </summary>
+public class InstanceMapRound
+{
+    public const int PASSED = 0x1;
+    public const int RECEIVED = 0x2;
+
+    public int index;
+    public int step = -1;
+    public bool isActivity;
+    public string En = string.Empty;
+    public string Title = string.Empty;
+    public string Level = string.Empty;
+    public string Icon = string.Empty;
+    public string PanelIconPath = string.Empty;
+    public string Texture = string.Empty;
+    public int Vigor;
+    // 进度id → 进度状态
+    public Dictionary<int, int> RoundBonusID = new Dictionary<int, int>();
+    protected string cn = string.Empty;
+    LPCMapping extra = new LPCMapping();
+
+    public InstanceMapRound()
+    {
+    }
+
+    // 章节里的一个普通关卡
+    public InstanceMapRound(string cn, int index)
+    {
+        this.index = index;
+        this.cn = cn;
+        IRow row = GameConfig_instance.FindByName(cn);
+        if (row != null)
+        {
+            Title = InstanceM.GetOriginalName(cn);
+            Level = row.Query<int>("request_level").ToString();
+            Vigor = row.Query<int>("vigor");
+            PanelIconPath = row.Query<string>("type");
+            Texture = row.Query<string>("category");
+            LPCValue d = LPCRestoreString.RestoreFromString(row.Query<string>("dbase"));
+            if (d != null && d.IsMapping)
+                extra = d.AsMapping;
+            Icon = extra["icon"] != null ? extra["icon"].AsInt.ToString() : string.Empty;
+        }
+        En = InstanceM.GetInstanceNameEn(cn);
+        LoadBonus();
+    }
+
+    // 宝典厅（isAbyss 为假）或深渊的一层
+    public InstanceMapRound(bool isAbyss, int index, int step)
+    {
+        this.index = index;
+        this.step = step;
+        GameConfigBase table = isAbyss ? (GameConfigBase)GameConfig_abyss_instance.instance : GameConfig_devil_instance.instance;
+        IRow row = table == null ? null : table.FindByKey("step", step);
+        if (row != null)
+        {
+            cn = row.Query<string>("name");
+            Title = row.Query<string>("title");
+            Level = row.Query<int>("level").ToString();
+            Icon = row.Query<int>("icon").ToString();
+            Texture = row.Query<string>("texture");
+        }
+        En = InstanceM.GetInstanceNameEn(cn);
+        LoadBonus();
+    }
+
+    void LoadBonus()
+    {
+        RoundBonusID.Clear();
+        LPCValue bonus = ME.user == null ? null : ME.user.Query("ins_bonus");
+        foreach (int id in InstanceM.GetRoundBonusIDByName(cn))
+            RoundBonusID[id] = bonus != null && bonus.IsArray && id - 1 < bonus.AsArray.Count ? bonus.AsArray[id - 1].AsInt : 0;
+    }
+
+    public string Cn()
+    {
+        return cn;
+    }
+
+    public string DemonCityRoundCn()
+    {
+        return Title;
+    }
+
+    public bool EnterEnable
+    {
+        get { return step != -1 || InstanceM.IsInstanceEnable(cn); }
+    }
+
+    public int GetSort()
+    {
+        return InstanceM.GetSortByCn(cn);
+    }
+
+    // 某个进度的状态位
+    public bool CheckStatus(string progress, int flag)
+    {
+        foreach (KeyValuePair<int, int> kv in RoundBonusID)
+            if (InstanceM.GetRoundProgress(kv.Key) == progress)
+                return (kv.Value & flag) == flag;
+        return false;
+    }
+
+    public bool HasRecvBonus()
+    {
+        foreach (int v in RoundBonusID.Values)
+            if ((v & RECEIVED) == 0)
+                return false;
+        return RoundBonusID.Count > 0;
+    }
+
+    // 通过了还没领的进度奖励
+    public int CanRecvBonusNum()
+    {
+        int n = 0;
+        foreach (int v in RoundBonusID.Values)
+            if ((v & PASSED) != 0 && (v & RECEIVED) == 0)
+                n++;
+        return n;
+    }
+
+    public bool CanRecvBouns()
+    {
+        return CanRecvBonusNum() > 0;
+    }
+
+    public List<string> GetRoundBonusDesc()
+    {
+        List<string> ret = new List<string>();
+        foreach (int id in RoundBonusID.Keys)
+            ret.Add(InstanceM.GetRoundBonusDesc(id));
+        return ret;
+    }
+
+    // 扫荡：所有进度都通过了才能扫荡；花费和每天次数在关卡的 dbase 里
+    public bool MopupEnable
+    {
+        get
+        {
+            foreach (int v in RoundBonusID.Values)
+                if ((v & PASSED) == 0)
+                    return false;
+            return RoundBonusID.Count > 0;
+        }
+    }
+
+    public int MopupRemain
+    {
+        get { return (extra["mopup_times"] != null ? extra["mopup_times"].AsInt : 0) - ME.user.Query<int>("mopup/" + En); }
+    }
+
+    public LPCArray MopupCost
+    {
+        get { return extra["mopup_cost"] != null ? extra["mopup_cost"].AsArray : new LPCArray(); }
+    }
+
+    public LPCArray AcMopupCost
+    {
+        get { return extra["ac_mopup_cost"] != null ? extra["ac_mopup_cost"].AsArray : new LPCArray(); }
+    }
+
+    // 打开了但还没通关的关卡：玩家当前要打的那一关
+    public static bool LastCanEnterInstance(string cn)
+    {
+        return InstanceM.IsInstanceEnable(cn) && !InstanceM.IsInstanceFinished(cn);
+    }
+}

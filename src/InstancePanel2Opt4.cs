@@ -1,0 +1,49 @@
+using UnityEngine;
+
+/// <summary>
+/// 周末副本的三个宝箱：能领的宝箱闪
+/// </summary>
+public class InstancePanel2Opt4 : MonoBehaviour
+{
+    public static int btnCount = 3;
+    public static float initAlpha = 0.6f;
+    public static float shineTimeSpan = 1f;
+    public static float waitShineTimeSpan = 3f;
+
+    public UITexture btn1;
+    public UITexture btn2;
+    public UITexture btn3;
+
+    UITexture[] Buttons
+    {
+        get { return new UITexture[] { btn1, btn2, btn3 }; }
+    }
+
+    // 宝箱打开过的用打开的图
+    public void SetBtnIcon()
+    {
+        for (int i = 0; i < btnCount; i++)
+        {
+            UITexture btn = Buttons[i];
+            if (btn == null)
+                continue;
+            int id = i + 1;
+            ResourceCtr.DownLoad("Textures/Instance/Weekend_" + id + (ActivitySceneM.HasGetWeekendBonus(id) ? "_open" : string.Empty), delegate(Object tex)
+            {
+                if (btn != null && tex != null)
+                    btn.mainTexture = tex as Texture;
+            });
+        }
+    }
+
+    public void SetBtnShine()
+    {
+        for (int i = 0; i < btnCount; i++)
+            if (Buttons[i] != null)
+            {
+                TextureScaleFade fade = U3DUtil.Get<TextureScaleFade>(Buttons[i].gameObject);
+                fade.enabled = ActivitySceneM.CanGetBonusBox(i + 1);
+                fade.timeSpace = shineTimeSpan;
+            }
+    }
+}

@@ -1,0 +1,28 @@
+using UnityEngine;
+using Logic;
+
+/// <summary>
+/// 拼图界面：一套拼图的名字和收集进度
+/// </summary>
+public class JigsawUI : MonoBehaviour
+{
+    public UILabel nameLabel;
+    public UILabel progressLabel;
+    public int suitID;
+    public JigsawActivityType activityType;
+
+    public void InitGrid(int suitID)
+    {
+        this.suitID = suitID;
+        if (nameLabel != null)
+            nameLabel.text = JigsawM.GetJigsawName(suitID);
+        if (progressLabel != null)
+            progressLabel.text = JigsawM.GetJigsawProgress(suitID);
+    }
+
+    public void ShowActivityJigsaw(JigsawActivityType type, int suitID)
+    {
+        activityType = type;
+        InitGrid(suitID);
+    }
+}

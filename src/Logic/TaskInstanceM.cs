@@ -1,0 +1,67 @@
+using System.Collections.Generic;
+using Logic.LPC;
+
+namespace Logic
+{
+    /// <summary>
+    /// 任务副本（深渊、押镖、宝藏……）：当前房间的 current_room/task_instance 是副本类型；
+    /// msg_taskinstance_monsters 送来 房间号 → 房间里看得见的怪物，旧的记作上一次的怪物
+    /// </summary>
+    public static class TaskInstanceM
+    {
+        static Dictionary<int, Dbase> visible = new Dictionary<int, Dbase>();
+        static Dictionary<int, Dbase> previous = new Dictionary<int, Dbase>();
+
+        public class TaskInstanceMonsters : MsgHandler
+        {
+            public string GetName()
+            {
+                return "msg_taskinstance_monsters";
+            }
+
+            public void Go(LPCValue para)
+            {
+                if (para == null || !para.IsMapping)
+                    return;
+                foreach (var rno in para.AsMapping.Keys)
+                {
+                    int no = System.Convert.ToInt32(rno);
+                    Dbase old;
+                    if (visible.TryGetValue(no, out old))
+                        previous[no] = old;
+                    visible[no] = new Dbase(para.AsMapping[rno]);
+                }
+            }
+        }
+
+        static string Kind
+        {
+            get { return AroundM.dbase.Query<string>("current_room/task_instance", string.Empty); }
+        }
+
+        public static bool IsInTaskInstance() { return Kind != string.Empty; }
+
+        public static bool IsInEscortInstance() { return Kind == "escort"; }
+
+        public static bool IsTreasureInstanceRoom() { return Kind == "treasure"; }
+
+        public static Dbase GetVisibleData(int rno)
+        {
+            Dbase d;
+            return visible.TryGetValue(rno, out d) ? d : null;
+        }
+
+        public static Dbase GetPreMonster(int rno)
+        {
+            Dbase d;
+            return previous.TryGetValue(rno, out d) ? d : GetVisibleData(rno);
+        }
+
+        // 这个房间已经进去打过了
+        public static bool CheckEnter(int rno)
+        {
+            Dbase d = GetVisibleData(rno);
+            return d != null && d.Query<int>("fighted") != 0;
+        }
+    }
+}

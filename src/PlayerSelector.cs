@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Logic;
+
+/// <summary>
+/// 选人条：玩家自己和出战的宠物（背包第2页），点一个就选中它
+/// </summary>
+public class PlayerSelector : MonoBehaviour
+{
+    public delegate void PlayerSelectedHandler(string rid);
+
+    public static PlayerSelector singleton;
+    public const int LINE_SIZE = 5;
+
+    public GameObject iconPrefab;
+    public List<PlayerSelectorIcon> playerIcons = new List<PlayerSelectorIcon>();
+    public string selectedRid;
+    public PlayerSelectedHandler playerSelected;
+
+    void Awake()
+    {
+        singleton = this;
+    }
+
+    void OnDestroy()
+    {
+        if (singleton == this)
+            singleton = null;
+    }
+
+    // 按玩家和宠物重建图标
+    void Refresh()
+    {
+        foreach (PlayerSelectorIcon icon in playerIcons)
+            if (icon != null)
+                Destroy(icon.gameObject);
+        playerIcons.Clear();
+        if (ME.user == null)
+            return;
+        List<string> rids = new List<string> { ME.user.GetRid() };
+        foreach (Property pet in ME.user.baggage.GetPageCarry(2).Values)
+            rids.Add(pet.GetRid());
+        foreach (string rid in rids)
+        {
+            GameObject go = iconPrefab != null ? GameObjectLoader.Instantiate(iconPrefab, transform) : new GameObject("icon");
+            go.transform.parent = transform;
+            PlayerSelectorIcon icon = U3DUtil.Get<PlayerSelectorIcon>(go);
+            icon.rid = rid;
+            playerIcons.Add(icon);
+        }
+        if (string.IsNullOrEmpty(selectedRid) || Rid.FindObjectByRid(selectedRid) == null)
+            selectedRid = ME.user.GetRid();
+    }
+
+    public void Show()
+    {
+        gameObject.SetActive(true);
+        Refresh();
+    }
+
+    public void ShowWithEffect()
+    {
+        Show();
+        EffectHintTool.Get(gameObject).AttachEffect("EffectPrefabs/ef_ui_008_1", transform);
+    }
+
+    public void Hide()
+    {
+        gameObject.SetActive(false);
+    }
+
+    void ShowLine(int line)
+    {
+        Show();
+        for (int i = 0; i < playerIcons.Count; i++)
+            playerIcons[i].gameObject.SetActive(i / LINE_SIZE == line);
+    }
+
+    public void ShowFirstLine()
+    {
+        ShowLine(0);
+    }
+
+    public void ShowSecondLine()
+    {
+        ShowLine(1);
+    }
+
+    public void SelectRid(string rid)
+    {
+        selectedRid = rid;
+        if (playerSelected != null)
+            playerSelected(rid);
+    }
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using Logic.LPC;
+
+/// <summary>
+/// 排行榜里看一个玩家的属性和装备
+/// </summary>
+public class RankAttributeUI : MonoBehaviour
+{
+    public static RankAttributeUI singleton;
+    public UILabel nameLabel;
+    public UILabel levelLabel;
+    public LPCValue data;
+
+    void Awake()
+    {
+        singleton = this;
+    }
+
+    void OnDestroy()
+    {
+        if (singleton == this)
+            singleton = null;
+    }
+
+    public void Init(LPCValue data)
+    {
+        this.data = data;
+        nameLabel.text = Logic.Dbase.ExpressQuery("name", data.AsMapping, string.Empty);
+        levelLabel.text = Logic.Dbase.ExpressQuery("level", data.AsMapping, 0).ToString();
+    }
+}

@@ -1,0 +1,26 @@
+/// <summary>
+/// 世界地图的一张分图
+/// </summary>
+public class WorldMapElite : WorldMap
+{
+    // 上次看的页，再打开时回到这页
+    public static int lastElitePage = 1;
+
+    public override void OpenMap()
+    {
+        gameObject.SetActive(true);
+        CurPage = lastElitePage;
+        UpdatePage(CurPage);
+    }
+
+    protected override void UpdatePage(int page)
+    {
+        lastElitePage = page;
+        base.UpdatePage(page);
+    }
+
+    public override void CloseMap()
+    {
+        gameObject.SetActive(false);
+    }
+}

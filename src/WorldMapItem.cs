@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// 世界地图上的一个入口：在第几页，对应哪个章节（instanceName），点了进入
+/// </summary>
+public class WorldMapItem : MonoBehaviour
+{
+    public int page = 1;
+    public int index;
+    public string instanceName;
+    public bool isActive;
+
+    void Awake()
+    {
+        initOnAwake();
+    }
+
+    protected virtual void initOnAwake()
+    {
+        UIEventListener.Get(gameObject).onClick = OnClickEventHandler;
+    }
+
+    protected virtual void OnClickEventHandler(GameObject sender)
+    {
+        InstancePanel2.Show(instanceName, Logic.InstanceM.InstanceType.NORMAL);
+        WorldMapControl.lastInstance = instanceName;
+    }
+
+    // 显示出来，章节没解锁的不显示
+    public virtual void SetVisible()
+    {
+        isActive = string.IsNullOrEmpty(instanceName) || Logic.InstanceM.ChapterEnable(instanceName);
+        gameObject.SetActive(isActive);
+        if (isActive)
+            SetIcon(instanceName);
+    }
+
+    public virtual void SetIcon(string instanceName)
+    {
+    }
+}
