@@ -34,7 +34,7 @@ public static class PhoneTool
 
     public static void OnTDStart()
     {
-        TalkingDataGA.OnStart(TelveNo.AppID, TelveNo.DistributeSign);
+        TalkingDataGA.OnStart(GetBundleName());
     }
 
     public static void OnTDEnd()

@@ -23,9 +23,11 @@ public class SceneM : MonoBehaviour
         scenes[name] = scene;
     }
 
+    // 场景管理器在第一个场景里，那个场景就是当前场景
     void Awake()
     {
         Instance = this;
+        currScene = Application.loadedLevelName;
         DontDestroyOnLoad(gameObject);
     }
 

@@ -100,9 +100,9 @@ public class MessagingTests : IDisposable
     public void WaitedMessageRunsItsTaskOrTimesOut()
     {
         string result = null;
-        Communicate.GSConnector.WaitMsgArrival("msg_existed_char_list", 5f, new Task((p, l) => result = "arrived"), new Task((p, l) => result = "timeout"));
+        Communicate.GSConnector.WaitMsgArrival("msg_duel_time", 5f, new Task((p, l) => result = "arrived"), new Task((p, l) => result = "timeout"));
         Assert.True(Frames(() => server.ClientCount == 1));
-        server.Push("msg_existed_char_list", LPCValueFactory.CreateMapping());
+        server.Push("msg_duel_time", LPCValueFactory.CreateMapping());
         Assert.True(Frames(() => result != null));
         Assert.Equal("arrived", result);
 

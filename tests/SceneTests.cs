@@ -10,6 +10,7 @@ public class SceneTests
         // as App.RegisterScene does, with SceneM on the first scene's object
         SceneM.RegisterScene("Login", new LoginScene());
         SceneM.RegisterScene("CharCreate", new CharCreateScene());
+        Application.LoadLevel("Splash");
         new GameObject("SceneM").AddComponent<SceneM>();
         List<string> events = new List<string>();
         SceneHook unload = s => events.Add("unload " + s), loaded = s => events.Add("loaded " + s);
@@ -30,7 +31,7 @@ public class SceneTests
         Assert.Equal("CharCreate", SceneM.CurrScene);
         Assert.Equal("Login", SceneM.PreScene);
         Assert.Equal("CharCreate", Application.loadedLevelName);
-        Assert.Equal(new[] { "loaded Login", "unload Login", "loaded CharCreate" }, events);
+        Assert.Equal(new[] { "unload Splash", "loaded Login", "unload Login", "loaded CharCreate" }, events);
 
         SceneM.eventUnload -= unload;
         SceneM.eventLoaded -= loaded;

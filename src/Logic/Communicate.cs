@@ -22,6 +22,24 @@ namespace Logic
         // 当前登录过程中的信息（角色列表等）
         public static Dictionary<string, object> CurrInfo = new Dictionary<string, object>();
 
+        // 帐号下已有的角色：消息是角色的数组（rid，或带 rid 的映射），记成 CurrInfo["char_list"]
+        public class ExistedCharList : MsgHandler
+        {
+            public string GetName()
+            {
+                return "msg_existed_char_list";
+            }
+
+            public void Go(LPCValue para)
+            {
+                List<string> list = new List<string>();
+                if (para != null && para.IsArray)
+                    foreach (LPCValue c in para.AsArray.Values)
+                        list.Add(c.IsMapping ? c.AsMapping["rid"].AsString : c.AsString);
+                CurrInfo["char_list"] = list;
+            }
+        }
+
         // 服务器时间（秒）
         public static int ServerTime
         {

@@ -16,9 +16,11 @@ namespace Logic
         }
 
         // 每行：消息名 编号
+        // 载入服务器消息表，再按消息名登记所有的消息处理器
         public static void LoadCommDescFile(string kind, string text, EncapType encap)
         {
             MsgM.LoadMessageFile(kind, GameUtil.Explode(text.Replace("\r", string.Empty), "\n"));
+            RegisterCmds.Init();
         }
 
         public static byte[] Pack(int id, LPCValue v)

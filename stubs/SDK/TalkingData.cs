@@ -5,7 +5,7 @@ public static class TalkingDataGA
 {
     public static readonly List<string> calls = new List<string>();
 
-    public static void OnStart(string appId, string channelId) { calls.Add("OnStart " + appId + " " + channelId); }
+    public static void OnStart(string appId) { calls.Add("OnStart " + appId); }
 
     public static void OnEnd() { calls.Add("OnEnd"); }
 }

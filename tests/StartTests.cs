@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The program's start as the host runs it (host/Program.Start), once for all tests here.
+public class StartTests
+{
+    static readonly bool started = Program.Start();
+
+    [Fact]
+    public void StartInitialisesTheGameInItsFirstScene()
+    {
+        Assert.True(started);
+        Assert.True(GameInitCtr.init);
+        Assert.True(App.IsInit);
+        Assert.Equal("Splash", SceneM.CurrScene);
+        Assert.Equal(17777, GameSetting.GetAAAPort());
+        Assert.NotNull(App.uiFont);
+        Assert.NotNull(GameConfig_item.instance);
+    }
+
+    [Fact]
+    public void AppInitRegistersEveryScene()
+    {
+        Assert.True(started);
+        foreach (string scene in new[] { "Login", "CharList", "CharCreate", "Pathing", "Instance", "Combat", "StaticMap",
+            "Arena", "TaskInstance", "Newbie", "FullScreenUI", "WorldMap", "Empty", "Splash" })
+        {
+            SceneM.Instance.Load(scene, false);
+            Engine.Frame();
+            Assert.Equal(scene, Application.loadedLevelName);
+        }
+    }
+
+    [Fact]
+    public void EveryMessageHandlerIsRegisteredForItsMessage()
+    {
+        Assert.True(started);
+        var handlers = typeof(App).Assembly.GetExportedTypes()
+            .Where(t => typeof(MsgHandler).IsAssignableFrom(t) && !t.IsAbstract)
+            .Select(t => ((MsgHandler)Activator.CreateInstance(t)).GetName().ToUpper()).ToList();
+        Assert.True(handlers.Count > 30);
+        Assert.All(handlers, name => Assert.NotEqual(0, MsgM.MsgID(name)));
+        Assert.DoesNotContain(Debug.lines, l => l.Contains("没有定义相关的消息"));
+
+        // a server menu reaches MenuM through its registered handler
+        LPCValue menu = LPCValueFactory.CreateMapping();
+        menu.AsMapping["content"] = LPCValueFactory.Create("hello");
+        MsgM.Receive(MsgM.MsgID("MSG_MENU_OPENED"), menu);
+        MsgM.Update();
+        Assert.Equal("hello", MenuM.CurrMenu.AsMapping["content"].AsString);
+    }
+
+    [Fact]
+    public void AnUnreadableServerListShowsTheAlertAndQuits()
+    {
+        Assert.True(started);
+        string config = Path.Combine(Application.streamingAssetsPath, "config.txt");
+        string keep = File.ReadAllText(config);
+        try
+        {
+            File.WriteAllText(config, "serverlist=StreamingAssets/no-such-list.txt\n");
+            new GameObject("GameInitCtr").AddComponent<GameInitCtr>();
+            Engine.Frame();
+            Assert.Equal(L.GameInitCtr_2, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+            Assert.False(Application.quit);
+            for (int i = 0; i < 6 && !Application.quit; i++)
+                Engine.Frame(1f);
+            Assert.True(Application.quit);
+        }
+        finally
+        {
+            File.WriteAllText(config, keep);
+            Application.quit = false;
+        }
+    }
+}
