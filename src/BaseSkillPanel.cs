@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Logic;
+using Char = Logic.Char;
 using System;
 
 public class BaseSkillPanel : MonoBehaviour {

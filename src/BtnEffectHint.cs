@@ -17,7 +17,7 @@ public class BtnEffectHint : MonoBehaviour
         if (isPlaying)
             return;
         isPlaying = true;
-        EffectHintTool.Get(gameObject).AttachEffect("EffectPrefabs/ef_ui_008_1", transform, Vector3.zero, Vector3.one);
+        EffectHintTool.Get(gameObject).ShowEffect();
     }
 
     public void Stop()

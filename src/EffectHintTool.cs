@@ -5,6 +5,8 @@ using UnityEngine;
 /// </summary>
 public class EffectHintTool : MonoBehaviour
 {
+    const string DEFAULT_EFFECT = "EffectPrefabs/ef_ui_008_1";
+
     public GameObject effectOb;
     string path;
 
@@ -40,6 +42,28 @@ public class EffectHintTool : MonoBehaviour
             effectOb.transform.localPosition = localPosition;
             effectOb.transform.localScale = localScale;
         });
+    }
+
+    // 按钮上默认的提示光效
+    public void ShowEffect()
+    {
+        ShowEffect(null);
+    }
+
+    // parent 为空时挂在自己下面
+    public void ShowEffect(Transform parent)
+    {
+        AttachEffect(DEFAULT_EFFECT, parent ?? transform);
+    }
+
+    public void Play()
+    {
+        Play(DEFAULT_EFFECT);
+    }
+
+    public void Play(string path)
+    {
+        AttachEffect(path, transform);
     }
 
     // 一次性的光效，可以同时有几个

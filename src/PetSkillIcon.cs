@@ -152,7 +152,7 @@ public class PetSkillIcon : MonoBehaviour
 		isTalent = true;
 		this.groupName = groupName;
 		if (iconLock != null) iconLock.SetActive(false);
-		IRow dbase = TalentM.GetTalentGroupInfo(groupName);
+		Dbase dbase = TalentM.GetTalentGroupInfo(groupName);
 		if (dbase == null) return;
 		
 		int iconid = dbase.Query<int>("icon");

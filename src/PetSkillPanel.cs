@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Logic;
+using Char = Logic.Char;
 using Logic.LPC;
 
 // 师魔技能列表面板

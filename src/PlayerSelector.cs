@@ -61,7 +61,7 @@ public class PlayerSelector : MonoBehaviour
     public void ShowWithEffect()
     {
         Show();
-        EffectHintTool.Get(gameObject).AttachEffect("EffectPrefabs/ef_ui_008_1", transform);
+        EffectHintTool.Get(gameObject).ShowEffect();
     }
 
     public void Hide()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Logic;
+using Player = Logic;
 using Logic.LPC;
 
 using UnityEngine;
@@ -96,7 +97,7 @@ public class SkillPanelController : MonoBehaviour
                 PlayerSelector.singleton.playerSelected -= PlayerChanged;
             }
 
-            if (Logic.Player.ME.isInGame)
+            if (Logic.ME.isInGame)
             {
                 Player.ME.user.dbase.RemoveTriggerField(this.gameObject.GetInstanceID().ToString());
             }

@@ -13,3 +13,28 @@ public class ScriptMTests
         Assert.Throws<MissingMethodException>(() => ScriptM.Formula<int>("CALC_CAMP_SKILL_COST", 3));
     }
 }
+
+public class DescriptionTests
+{
+    [Fact]
+    public void KylinPropsFollowTheSkillLevel()
+    {
+        LPCArray levels = ScriptM.Formula<LPCValue>("CALC_KYLIN_PROP", 7).AsArray;
+        Assert.Equal(350, levels[0].AsMapping["prop"].AsArray[1].AsInt);
+        Assert.Equal(40, levels[1].AsMapping["prop"].AsArray[1].AsInt);
+        Assert.Equal("?", ScriptM.Formula<LPCValue>("CALC_KYLIN_PROP", 3).AsArray[1].AsMapping["prop"].AsArray[1].AsString);
+    }
+
+    [Fact]
+    public void ItemDescriptionComesFromItsRowAndDbase()
+    {
+        UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("etc/GameConfig"));
+        Logic.Dbase d = new Logic.Dbase();
+        d.Set("rid", "item-desc-1");
+        d.Set("class_id", 1001);
+        d.Set("amount", 3);
+        Logic.Item potion = new Logic.Item(d);
+        System.Collections.Generic.List<string> desc = PropertyDescM.GetDesc(potion, potion.GetRid());
+        Assert.Contains(desc, l => l.Contains("生命药水"));
+    }
+}

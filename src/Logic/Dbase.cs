@@ -131,6 +131,11 @@ namespace Logic
             triggers.Add(new Trigger { name = name, fields = fields, task = task });
         }
 
+        public void RegisterTriggerField(string name, string[] fields, Task.taskFunc func)
+        {
+            RegisterTriggerField(name, fields, new Task(func));
+        }
+
         public void RemoveTriggerField(string name)
         {
             triggers.RemoveAll(t => t.name == name);
