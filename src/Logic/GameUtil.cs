@@ -90,6 +90,12 @@ namespace Logic
             return s.Split(new string[] { sep }, StringSplitOptions.RemoveEmptyEntries);
         }
 
+        // 宠物栏满了
+        public static bool CheckPetFull()
+        {
+            return ME.user.baggage.GetFreePos(AliasM.GetInt("POS_PET_GROUP")) == string.Empty;
+        }
+
         public static int atoi(string s)
         {
             int v;
