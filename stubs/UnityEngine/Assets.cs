@@ -139,14 +139,35 @@ namespace UnityEngine
             string[] types;
             if (!prefabs.TryGetValue(path, out types)) return null;
             GameObject g = new GameObject(Path.GetFileName(path), true);
+            AddComponents(g, types, path);
+            // lines "path/child/...: Type" give the prefab named children (scripts find them by name)
+            foreach (KeyValuePair<string, string[]> kv in prefabs.Where(p => p.Key.StartsWith(path + "/")).OrderBy(p => p.Key.Length))
+            {
+                Transform parent = g.transform;
+                foreach (string part in kv.Key.Substring(path.Length + 1).Split('/'))
+                {
+                    Transform child = parent.Find(part);
+                    if (child == null)
+                    {
+                        child = new GameObject(part, false).transform;
+                        child.AttachTo(parent);
+                    }
+                    parent = child;
+                }
+                AddComponents(parent.gameObject, kv.Value, kv.Key);
+            }
+            foreach (Component c in g.GetComponentsInChildren<Component>(true)) Wire(c, 0);
+            return g;
+        }
+
+        static void AddComponents(GameObject g, string[] types, string path)
+        {
             foreach (string name in types)
             {
                 Type t = Engine.FindType(name);
                 if (t == null) throw new InvalidOperationException("prefabs.txt: no type " + name + " for " + path);
                 g.AddComponent(t);
             }
-            foreach (Component c in g.components.ToArray()) Wire(c, 0);
-            return g;
         }
 
         // fill the Object fields left empty, as the prefab's wiring would: a child for a GameObject or
@@ -161,7 +182,15 @@ namespace UnityEngine
                     if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || !ReferenceEquals(f.GetValue(c), null)) continue;
                     if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                     {
-                        if (depth >= 2 || ft == typeof(Transform)) continue;
+                        if (ft == typeof(Transform)) continue;
+                        // a child that prefabs.txt names after the field is the one wired to it
+                        Transform named = c.transform.Find(f.Name);
+                        if (named != null)
+                        {
+                            f.SetValue(c, ft == typeof(GameObject) ? (object)named.gameObject : named.gameObject.GetComponent(ft) ?? named.gameObject.AddComponent(ft));
+                            continue;
+                        }
+                        if (depth >= 2) continue;
                         GameObject child = new GameObject(f.Name, false);
                         child.transform.AttachTo(c.transform);
                         if (ft == typeof(GameObject)) f.SetValue(c, child);

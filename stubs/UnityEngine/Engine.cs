@@ -437,6 +437,8 @@ namespace UnityEngine
             return v;
         }
 
+        // in the loaded assemblies, then in those they reference that are not loaded yet (as Unity has every
+        // script assembly loaded)
         internal static Type FindType(string name)
         {
             foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
@@ -444,6 +446,17 @@ namespace UnityEngine
                 Type t = asm.GetType(name) ?? asm.GetType("UnityEngine." + name);
                 if (t != null) return t;
             }
+            foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (AssemblyName r in asm.GetReferencedAssemblies())
+                {
+                    if (AppDomain.CurrentDomain.GetAssemblies().Any(a => a.GetName().Name == r.Name)) continue;
+                    try
+                    {
+                        Type t = Assembly.Load(r).GetType(name);
+                        if (t != null) return t;
+                    }
+                    catch (System.IO.IOException) { }
+                }
             return null;
         }
     }

@@ -1,0 +1,89 @@
+using System.Threading;
+using GameServerStandIn;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// MenuFactory's dialogs, as the screens open them, under the UI root "Model" of the first scene
+public class DialogTests
+{
+    static DialogTests()
+    {
+        Object.Instantiate(Resources.Load("etc/GameConfig"));
+        if (GameObject.Find("Model") == null)
+            new GameObject("Model");
+    }
+
+    // what Scheduler.Update does each frame
+    static void Frames(int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            Communicate.Update();
+            MsgM.Update();
+            Coroutine.Update();
+            Engine.Frame();
+        }
+    }
+
+    static void Click(GameObject dialog, string button)
+    {
+        U3DUtil.FindChildDeep(dialog, button).SendMessage("OnClick");
+    }
+
+    [Fact]
+    public void YesNoDialogShowsItsTextAndRunsTheChosenHandler()
+    {
+        string chosen = null;
+        GameObject dialog = MenuFactory.ShowBoolDialog("Sell it?", "tip", d => chosen = "ok", d => chosen = "cancel");
+        Frames(1);
+        Assert.Equal("Sell it?", U3DUtil.FindChildDeep(dialog, "content").GetComponent<UILabel>().text);
+        Click(dialog, "confirmButton");
+        Assert.Equal("ok", chosen);
+
+        dialog = MenuFactory.ShowBoolDialog("Leave?", string.Empty, d => chosen = "ok", d => chosen = "cancel");
+        Frames(1);
+        Click(dialog, "cancelButton");
+        Assert.Equal("cancel", chosen);
+    }
+
+    [Fact]
+    public void NumberInputHandsOnTheNumberAndRefusesAnEmptyOne()
+    {
+        int got = -1;
+        GameObject dialog = MenuFactory.ShowBoolInputIntDialog("How many?", n => got = n);
+        dialog.GetComponent<BoolInputIntDialog>().input.text = "12";
+        dialog.GetComponent<BoolInputIntDialog>().ok.SendMessage("OnClick");
+        Assert.Equal(12, got);
+
+        got = -1;
+        dialog = MenuFactory.ShowBoolInputIntDialog("How many?", n => got = n);
+        dialog.GetComponent<BoolInputIntDialog>().input.text = string.Empty;
+        dialog.GetComponent<BoolInputIntDialog>().ok.SendMessage("OnClick");
+        Assert.Equal(-1, got);
+    }
+
+    [Fact]
+    public void ServerMenuOpensTheTalkDialogAndTheChosenItemGoesBack()
+    {
+        using (GameServer server = new GameServer(0))
+        {
+            Assert.True(Communicate.Connect("127.0.0.1", server.port));
+            LPCValue menu = LPCRestoreString.RestoreFromString("([\"content\":\"hi\",\"tip\":\"\",\"items\":({([\"name\":\"buy\",\"type\":\"shop\",]),([\"name\":\"bye\",\"type\":\"close\",]),}),])");
+            ME.dbase.Set("current_menu/parsed", menu);
+            Assert.True(MenuFactory.ShowMenu());
+            Frames(20);
+            GameObject item = Dialog.items[0];
+            Assert.Equal("[d9d9d9]buy", item.GetComponent<DialogItem>().stOb.text);
+            item.SendMessage("OnClick");
+            for (int i = 0; i < 100 && server.Last("CMD_SELECT_MENU_ITEM") == null; i++)
+            {
+                Thread.Sleep(5);
+                Frames(1);
+            }
+            Assert.Equal("buy", server.Last("CMD_SELECT_MENU_ITEM").AsMapping["curr_menu"].AsMapping["name"].AsString);
+            Communicate.Disconnect();
+        }
+    }
+}
