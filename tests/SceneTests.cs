@@ -10,6 +10,7 @@ public class SceneTests
         // as App.RegisterScene does, with SceneM on the first scene's object
         SceneM.RegisterScene("Login", new LoginScene());
         SceneM.RegisterScene("CharCreate", new CharCreateScene());
+        Engine.Frame(); // a scene load other tests left pending finishes first
         Application.LoadLevel("Splash");
         new GameObject("SceneM").AddComponent<SceneM>();
         List<string> events = new List<string>();
@@ -31,7 +32,7 @@ public class SceneTests
         Assert.Equal("CharCreate", SceneM.CurrScene);
         Assert.Equal("Login", SceneM.PreScene);
         Assert.Equal("CharCreate", Application.loadedLevelName);
-        Assert.Equal(new[] { "unload Splash", "loaded Login", "unload Login", "loaded CharCreate" }, events);
+        Assert.Equal(new[] { "unload Splash", "loaded Login", "unload Login", "loaded CharCreate" }, events.ToArray());
 
         SceneM.eventUnload -= unload;
         SceneM.eventLoaded -= loaded;

@@ -9,7 +9,7 @@ using Xunit;
 // The program's start as the host runs it (host/Program.Start), once for all tests here.
 public class StartTests
 {
-    static readonly bool started = Program.Start();
+    internal static readonly bool started = Program.Start();
 
     [Fact]
     public void StartInitialisesTheGameInItsFirstScene()
@@ -76,6 +76,36 @@ public class StartTests
         {
             File.WriteAllText(config, keep);
             Application.quit = false;
+        }
+    }
+}
+
+public class EnterRoomTests
+{
+    [Fact]
+    public void EnteringARoomLoadsTheSceneOfItsKind()
+    {
+        Assert.True(StartTests.started);
+        Dbase d = new Dbase();
+        d.Set("rid", "enter-room-user");
+        ME.user = new User(d);
+        ME.isInGame = true;
+        try
+        {
+            MsgM.Receive(MsgM.MsgID("MSG_ENTER_ROOM"), LPCRestoreString.RestoreFromString("([\"rno\":1001,])"));
+            MsgM.Update();
+            Engine.Frame();
+            Assert.Equal("WorldMap", SceneM.CurrScene);
+
+            MsgM.Receive(MsgM.MsgID("MSG_ENTER_ROOM"), LPCRestoreString.RestoreFromString("([\"rno\":1002,])"));
+            MsgM.Update();
+            Engine.Frame();
+            Assert.Equal("StaticMap", SceneM.CurrScene);
+            Assert.Equal("StaticMap", Application.loadedLevelName);
+        }
+        finally
+        {
+            ME.isInGame = false;
         }
     }
 }
