@@ -1,8 +1,11 @@
 // The program's start: does Unity's part and no more. It loads the first level (Splash) and puts up its objects
 // as Unity would (the Scheduler heart with SceneM and App, the UI root "Model", Pool, the full-screen loading
-// UI and GameInitCtr), runs frames until the game is initialised, and starts the game server stand-in on the
-// port of the server list that the game read.
+// UI and GameInitCtr), runs frames until the game is initialised, starts the game server stand-in on the port
+// of the server list that the game read, and goes to the Login level as the Splash level does.
+// With `-- --account NAME` it then plays the player's part: logs in with NAME (password NAME), creates a
+// character when the account has none, and runs until the character is in its first room.
 using System;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -10,6 +13,7 @@ public static class Program
     // The first level's objects, then frames until GameInitCtr says the start is done.
     public static bool Start()
     {
+        Scenes.Hook();
         Application.LoadLevel("Splash");
         GameObject heart = new GameObject("Scheduler");
         heart.AddComponent<Scheduler>();
@@ -20,6 +24,34 @@ public static class Program
         new GameObject("FullLoadingUI").AddComponent<FullLoadingUI>();
         new GameObject("GameInitCtr").AddComponent<GameInitCtr>();
         return Engine.RunUntil(() => (GameInitCtr.init && App.IsInit) || Application.quit, 2000) && !Application.quit;
+    }
+
+    // frames in real time, for the answers of the server stand-in
+    public static bool RunUntil(Func<bool> done, int maxFrames)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++)
+        {
+            Thread.Sleep(5);
+            Engine.Frame();
+        }
+        return done();
+    }
+
+    // What a player does on the Login and CharCreate levels.
+    public static bool Login(string account)
+    {
+        if (!RunUntil(() => UnityEngine.Object.FindObjectOfType<LoginUI>() != null, 100)) return false;
+        LoginUI ui = UnityEngine.Object.FindObjectOfType<LoginUI>();
+        ui.accountInput.text = account;
+        ui.passwordInput.text = account;
+        ui.startBtn.SendMessage("OnClick");
+        RunUntil(() => SceneM.CurrScene == "CharCreate" || Logic.ME.isInGame, 400);
+        if (SceneM.CurrScene == "CharCreate")
+        {
+            RunUntil(() => UnityEngine.Object.FindObjectOfType<CharCreate>() != null, 100);
+            UnityEngine.Object.FindObjectOfType<CharCreate>().SendMessage("BtnCreatePlayerClick");
+        }
+        return RunUntil(() => Logic.ME.isInGame && !SceneM.IsLoading && SceneM.CurrScene != "CharCreate" && SceneM.CurrScene != "Login", 800);
     }
 
     public static int Main(string[] args)
@@ -33,6 +65,20 @@ public static class Program
         {
             Console.WriteLine("host: game initialised in " + Time.frameCount + " frames, scene " + SceneM.CurrScene
                 + ", game server stand-in on 127.0.0.1:" + server.port);
+            SceneM.Instance.Load("Login", false);
+            Engine.Frame();
+            Console.WriteLine("host: scene " + SceneM.CurrScene);
+            int i = Array.IndexOf(args, "--account");
+            if (i >= 0 && i + 1 < args.Length)
+            {
+                if (!Login(args[i + 1]))
+                {
+                    Console.WriteLine("host: the login did not reach a room (scene " + SceneM.CurrScene + ")");
+                    return 1;
+                }
+                Console.WriteLine("host: " + Logic.ME.user.GetName() + " (" + Logic.ME.GetRid() + ") is in room "
+                    + Logic.AroundM.dbase.Query("current_room/rno").AsInt + ", scene " + SceneM.CurrScene);
+            }
         }
         return 0;
     }

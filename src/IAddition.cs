@@ -11,7 +11,7 @@ using UnityEngine;
 public class IAddition
 {
     //挂起回调函数
-    public delegate Coroutine CoroutineHandle(IEnumerator itr);
+    public delegate UnityEngine.Coroutine CoroutineHandle(IEnumerator itr);
 
     public delegate void NativeCallHandle(string method, string args);
 

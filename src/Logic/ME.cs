@@ -1,4 +1,5 @@
 using UnityEngine;
+using Logic.LPC;
 
 namespace Logic
 {
@@ -21,6 +22,23 @@ namespace Logic
         public static bool IsBaggageFull
         {
             get { return user.baggage.GetFreePos(1) == string.Empty; }
+        }
+
+        // 角色载入完毕：服务器送来玩家的数据，从此在游戏中
+        public class LoginNotifyOk : MsgHandler
+        {
+            public string GetName()
+            {
+                return "msg_login_notify_ok";
+            }
+
+            public void Go(LPCValue para)
+            {
+                user = new User(new Dbase(para));
+                isInGame = true;
+                if (eventLoginOK != null) eventLoginOK();
+                if (eventStartGame != null) eventStartGame();
+            }
         }
 
         public static string GetRid() { return user == null ? null : user.GetRid(); }

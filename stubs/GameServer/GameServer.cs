@@ -1,6 +1,9 @@
 // Stand-in for the game's server (not its code, no game rules): listens on 127.0.0.1, speaks the client's own
 // packet format through the project's codec (PktAnalyser, the etc/game message tables), records every command
-// it gets and lets a test or the host push any server message to the connected clients.
+// it gets and lets a test or the host push any server message to the connected clients. It answers the login
+// handshake: a login (CMD_LOGIN_AAA or CMD_LOGIN) gets the account's characters (msg_existed_char_list), a new
+// character joins that list, and loading a character sends a fresh user (msg_login_notify_ok) and enters
+// FirstRoom (msg_enter_room).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -18,6 +21,12 @@ namespace GameServerStandIn
         readonly List<KeyValuePair<string, LPCValue>> received = new List<KeyValuePair<string, LPCValue>>();
 
         public readonly int port;
+
+        /// <summary>The room a loaded character enters.</summary>
+        public int FirstRoom = 1002;
+
+        readonly Dictionary<TcpClient, string> accounts = new Dictionary<TcpClient, string>();
+        readonly Dictionary<string, List<LPCValue>> chars = new Dictionary<string, List<LPCValue>>();
 
         public GameServer(int port)
         {
@@ -62,11 +71,72 @@ namespace GameServerStandIn
                     int id;
                     LPCValue args;
                     while (PktAnalyser.Unpack(buffer, out id, out args))
+                    {
                         lock (received) received.Add(new KeyValuePair<string, LPCValue>(MsgM.MsgName(id), args));
+                        Answer(c, MsgM.MsgName(id), args);
+                    }
                 }
             }
             catch (Exception) { }
             lock (clients) clients.Remove(c);
+            lock (accounts) accounts.Remove(c);
+        }
+
+        void Send(TcpClient c, string msg, LPCValue args)
+        {
+            byte[] pkt = PktAnalyser.Pack(MsgM.MsgID(msg), args);
+            lock (clients) c.GetStream().Write(pkt, 0, pkt.Length);
+        }
+
+        LPCValue CharList(string account)
+        {
+            LPCValue list = LPCValueFactory.CreateArray();
+            lock (chars)
+                if (chars.ContainsKey(account))
+                    foreach (LPCValue ch in chars[account]) list.AsArray.Add(ch);
+            return list;
+        }
+
+        void Answer(TcpClient c, string cmd, LPCValue args)
+        {
+            string account;
+            switch (cmd)
+            {
+                case "CMD_LOGIN_AAA":
+                case "CMD_LOGIN":
+                    account = args.AsMapping["account"].AsString;
+                    lock (accounts) accounts[c] = account;
+                    Send(c, "msg_existed_char_list", CharList(account));
+                    break;
+                case "CMD_CREATE_NEW_CHAR":
+                    lock (accounts) if (!accounts.TryGetValue(c, out account)) return;
+                    LPCValue ch = LPCValueFactory.CreateMapping();
+                    lock (chars)
+                    {
+                        if (!chars.ContainsKey(account)) chars[account] = new List<LPCValue>();
+                        ch.AsMapping["rid"] = LPCValueFactory.Create(account + "-" + (chars[account].Count + 1));
+                        ch.AsMapping["name"] = args.AsMapping["char_name"];
+                        ch.AsMapping["style"] = args.AsMapping["new_channels"].AsMapping["style"];
+                        chars[account].Add(ch);
+                    }
+                    Send(c, "msg_existed_char_list", CharList(account));
+                    break;
+                case "CMD_LOAD_EXISTED_CHAR":
+                    lock (accounts) if (!accounts.TryGetValue(c, out account)) return;
+                    LPCValue user = null;
+                    foreach (LPCValue one in CharList(account).AsArray)
+                        if (one.AsMapping["rid"].AsString == args.AsMapping["rid"].AsString) user = one;
+                    if (user == null) return;
+                    LPCValue dbase = LPCValueFactory.CreateMapping();
+                    foreach (object k in user.AsMapping.Keys) dbase.AsMapping[k] = user.AsMapping[k];
+                    dbase.AsMapping["level"] = LPCValueFactory.Create(1);
+                    dbase.AsMapping["container_size"] = LPCRestoreString.RestoreFromString("([\"0\":16,\"1\":40,\"2\":5,])");
+                    Send(c, "msg_login_notify_ok", dbase);
+                    LPCValue room = LPCValueFactory.CreateMapping();
+                    room.AsMapping["rno"] = LPCValueFactory.Create(FirstRoom);
+                    Send(c, "msg_enter_room", room);
+                    break;
+            }
         }
 
         /// <summary>The commands received so far, in order: name and arguments.</summary>

@@ -140,17 +140,20 @@ namespace UnityEngine
             if (!prefabs.TryGetValue(path, out types)) return null;
             GameObject g = new GameObject(Path.GetFileName(path), true);
             AddComponents(g, types, path);
-            // lines "path/child/...: Type" give the prefab named children (scripts find them by name)
+            // lines "path/child/...: Type" give the prefab named children (scripts find them by name);
+            // "child=field[i]" also wires the child into that element of an array field
             foreach (KeyValuePair<string, string[]> kv in prefabs.Where(p => p.Key.StartsWith(path + "/")).OrderBy(p => p.Key.Length))
             {
                 Transform parent = g.transform;
-                foreach (string part in kv.Key.Substring(path.Length + 1).Split('/'))
+                foreach (string step in kv.Key.Substring(path.Length + 1).Split('/'))
                 {
+                    string part = step.Split('=')[0];
                     Transform child = parent.Find(part);
                     if (child == null)
                     {
                         child = new GameObject(part, false).transform;
                         child.AttachTo(parent);
+                        if (step.Contains("=")) aliases.Add(child, step.Split('=')[1]);
                     }
                     parent = child;
                 }
@@ -158,6 +161,22 @@ namespace UnityEngine
             }
             foreach (Component c in g.GetComponentsInChildren<Component>(true)) Wire(c, 0);
             return g;
+        }
+
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Transform, string> aliases = new System.Runtime.CompilerServices.ConditionalWeakTable<Transform, string>();
+
+        // a child (at any depth) by its name, or by the field element it was given for
+        static Transform FindWired(Transform parent, string name)
+        {
+            for (int i = 0; i < parent.childCount; i++)
+            {
+                Transform child = parent.GetChild(i);
+                string alias;
+                if (child.name == name || (aliases.TryGetValue(child, out alias) && alias == name)) return child;
+                Transform deeper = FindWired(child, name);
+                if (deeper != null) return deeper;
+            }
+            return null;
         }
 
         static void AddComponents(GameObject g, string[] types, string path)
@@ -179,12 +198,25 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
                     Type ft = f.FieldType;
+                    // an array field takes the children named field[0], field[1] ...
+                    if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && ReferenceEquals(f.GetValue(c), null))
+                    {
+                        Type et = ft.GetElementType();
+                        List<object> found = new List<object>();
+                        for (Transform item; (item = FindWired(c.transform, f.Name + "[" + found.Count + "]")) != null; )
+                            found.Add(et == typeof(GameObject) ? (object)item.gameObject : item.gameObject.GetComponent(et) ?? item.gameObject.AddComponent(et));
+                        if (found.Count == 0) continue;
+                        Array arr = Array.CreateInstance(et, found.Count);
+                        for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
+                        f.SetValue(c, arr);
+                        continue;
+                    }
                     if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || !ReferenceEquals(f.GetValue(c), null)) continue;
                     if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                     {
                         if (ft == typeof(Transform)) continue;
                         // a child that prefabs.txt names after the field is the one wired to it
-                        Transform named = c.transform.Find(f.Name);
+                        Transform named = FindWired(c.transform, f.Name);
                         if (named != null)
                         {
                             f.SetValue(c, ft == typeof(GameObject) ? (object)named.gameObject : named.gameObject.GetComponent(ft) ?? named.gameObject.AddComponent(ft));

@@ -6,9 +6,9 @@ namespace Logic
     {
         public class CmdLoadExistedChar
         {
-            public static void Go(string list, LPCValue loginArgs)
+            public static void Go(string rid, LPCValue loginArgs)
             {
-                Communicate.Send2GS("CMD_LOAD_EXISTED_CHAR", PackArgs("list", list, "login_args", loginArgs));
+                Communicate.Send2GS("CMD_LOAD_EXISTED_CHAR", PackArgs("rid", rid, "login_args", loginArgs));
             }
         }
     }

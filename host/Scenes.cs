@@ -1,0 +1,26 @@
+// Unity's part in loading a level: the objects that level holds come up when SceneM enters it and go when it
+// leaves. They are the prefab "scenes/<name>" of src/Resources/prefabs.txt, where a scene has one.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes
+{
+    static readonly List<GameObject> current = new List<GameObject>();
+    static bool hooked;
+
+    public static void Hook()
+    {
+        if (hooked) return;
+        hooked = true;
+        SceneM.eventUnload += delegate(string scene)
+        {
+            foreach (GameObject go in current) Object.Destroy(go);
+            current.Clear();
+        };
+        SceneM.eventLoaded += delegate(string scene)
+        {
+            GameObject prefab = Resources.Load("scenes/" + scene) as GameObject;
+            if (prefab != null) current.Add((GameObject)Object.Instantiate(prefab));
+        };
+    }
+}

@@ -1,0 +1,40 @@
+using System.Linq;
+using GameServerStandIn;
+using Logic;
+using UnityEngine;
+using Xunit;
+
+// The Login and CharCreate levels as the host puts them up, against the game server stand-in on the port of
+// the server list.
+public class LoginTests
+{
+    [Fact]
+    public void EmptyAccountIsRefusedAndANewOneCreatesItsCharacterAndEntersTheGame()
+    {
+        Assert.True(StartTests.started);
+        using (GameServer server = new GameServer(GameSetting.GetAAAPort()))
+        {
+            SceneM.Instance.Load("Login", true);
+            Assert.True(Program.RunUntil(() => Object.FindObjectOfType<LoginUI>() != null, 100));
+            LoginUI ui = Object.FindObjectOfType<LoginUI>();
+            ui.accountInput.text = string.Empty;
+            ui.startBtn.SendMessage("OnClick");
+            Engine.Frame();
+            Assert.Equal(L.LOGIN_INPUT_ACCOUNT_ERR, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+            Assert.Empty(server.Received);
+
+            Assert.True(Program.Login("newcomer"));
+            Assert.Equal("newcomer", server.Last("CMD_LOGIN_AAA").AsMapping["account"].AsString);
+            Logic.LPC.LPCValue create = server.Last("CMD_CREATE_NEW_CHAR");
+            Assert.Equal(4, create.AsMapping["new_channels"].AsMapping["style"].AsInt);
+            Assert.False(string.IsNullOrEmpty(create.AsMapping["char_name"].AsString));
+            Assert.Equal("newcomer-1", server.Last("CMD_LOAD_EXISTED_CHAR").AsMapping["rid"].AsString);
+            Assert.True(ME.isInGame);
+            Assert.Equal(create.AsMapping["char_name"].AsString, ME.user.GetName());
+            Assert.Equal(1002, AroundM.dbase.Query<int>("current_room/rno"));
+            Assert.Equal("StaticMap", SceneM.CurrScene);
+            Communicate.Disconnect();
+            ME.isInGame = false;
+        }
+    }
+}
