@@ -54,6 +54,11 @@ public static class ResourceCtr
         }, priority, delay);
     }
 
+    public static void DownLoad(string path, DownLoadHook hook, DownLoadHook failHook, PRIORITY priority, int delay)
+    {
+        DownLoad(path, hook, failHook, priority, true, delay);
+    }
+
     // 载入的图贴到 UITexture 上
     public static void DownLoad(string path, UITexture target, PRIORITY priority = PRIORITY.NORMAL)
     {

@@ -1,0 +1,99 @@
+using UnityEngine;
+using Logic;
+
+/// <summary>
+/// 副本地图上的一个房间（物体名是房间号）：状态、驻点、离镜头近时才显示、灯光、贴图的预先载入
+/// </summary>
+public class InstanceRoom : MonoBehaviour
+{
+    public enum RoomStatus
+    {
+        DISABLE,
+        NEW_LAND,
+        OPEN,
+        ARRIVE,
+        CLOSE,
+    }
+
+    public int rno;
+    public RoomStatus status = RoomStatus.DISABLE;
+    public Vector3[] ArrestPoints;
+    // 离镜头多远以内显示
+    public float activeDistance = 3f;
+    public GameObject lightOb;
+    public GameObject guideOb;
+
+    // 房间里还有看得见的东西（怪物、事件）
+    public bool isExist
+    {
+        get { return InstanceM.GetVisibleData(rno) != null; }
+    }
+
+    // 打开的动画在放
+    public bool bPlaying
+    {
+        get
+        {
+            foreach (InstanceRoomAni ani in GetComponentsInChildren<InstanceRoomAni>(true))
+                if (ani.isPlaying)
+                    return true;
+            return false;
+        }
+    }
+
+    public void Init()
+    {
+        rno = GameUtil.atoi(gameObject.name);
+        status = InstanceM.IsArrive(rno) ? RoomStatus.ARRIVE : InstanceM.IsOpen(rno) ? RoomStatus.OPEN : RoomStatus.DISABLE;
+        foreach (InstanceRoomAni ani in GetComponentsInChildren<InstanceRoomAni>(true))
+            ani.Init();
+    }
+
+    public bool CheckActive(Vector3 cameraPos)
+    {
+        return Vector2.Distance(transform.position, cameraPos) <= activeDistance;
+    }
+
+    public void Show()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void Hide()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void LightOn()
+    {
+        if (lightOb != null)
+            lightOb.SetActive(true);
+    }
+
+    public void LightOff()
+    {
+        if (lightOb != null)
+            lightOb.SetActive(false);
+    }
+
+    public void ShowGuide()
+    {
+        if (guideOb != null)
+            guideOb.SetActive(true);
+    }
+
+    public void PreDownload()
+    {
+        foreach (InstanceTextureLoader loader in GetComponentsInChildren<InstanceTextureLoader>(true))
+            if (!loader.loaded)
+                loader.Show();
+    }
+
+    public bool HadDownload()
+    {
+        foreach (InstanceTextureLoader loader in GetComponentsInChildren<InstanceTextureLoader>(true))
+            if (!loader.loaded)
+                return false;
+        return true;
+    }
+}
