@@ -33,6 +33,15 @@ public class LoginTests
             Assert.Equal(create.AsMapping["char_name"].AsString, ME.user.GetName());
             Assert.Equal(1002, AroundM.dbase.Query<int>("current_room/rno"));
             Assert.Equal("StaticMap", SceneM.CurrScene);
+
+            // the announcement after login shows the texts of StreamingAssets/Announcement.txt and closes
+            Assert.True(Program.RunUntil(() => Object.FindObjectOfType<Announcement>() != null
+                && Object.FindObjectOfType<Announcement>().labels.GetComponentsInChildren<UILabel>().Length >= 2, 100));
+            Announcement notice = Object.FindObjectOfType<Announcement>();
+            Assert.Equal(new[] { "Announcement_1", "Announcement_2" }, notice.labels.GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray());
+            notice.button.GetComponentInChildren<CButton>().SendMessage("OnClick");
+            Engine.Frame();
+            Assert.True(notice == null);
             Communicate.Disconnect();
             ME.isInGame = false;
         }

@@ -13,7 +13,7 @@ public class ServerListTests
         Assert.True(string.IsNullOrEmpty(www.error));
         ServerListM.Set(www.text);
 
-        Assert.Equal(new[] { "1" }, ServerListM.GetAllDistNames());
+        Assert.Equal(new[] { "1", "2" }, ServerListM.GetAllDistNames());
         Assert.Equal(new[] { "本机" }, ServerListM.GetAllZones());
         Assert.Equal("127.0.0.1", GameSetting.GetAAAIp());
         Assert.Equal(17777, GameSetting.GetAAAPort());

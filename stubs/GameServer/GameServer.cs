@@ -2,8 +2,8 @@
 // packet format through the project's codec (PktAnalyser, the etc/game message tables), records every command
 // it gets and lets a test or the host push any server message to the connected clients. It answers the login
 // handshake: a login (CMD_LOGIN_AAA or CMD_LOGIN) gets the account's characters (msg_existed_char_list), a new
-// character joins that list, and loading a character sends a fresh user (msg_login_notify_ok) and enters
-// FirstRoom (msg_enter_room).
+// character joins that list, and loading a character enters FirstRoom (msg_enter_room) and sends a fresh
+// user (msg_login_notify_ok).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -131,10 +131,10 @@ namespace GameServerStandIn
                     foreach (object k in user.AsMapping.Keys) dbase.AsMapping[k] = user.AsMapping[k];
                     dbase.AsMapping["level"] = LPCValueFactory.Create(1);
                     dbase.AsMapping["container_size"] = LPCRestoreString.RestoreFromString("([\"0\":16,\"1\":40,\"2\":5,])");
-                    Send(c, "msg_login_notify_ok", dbase);
                     LPCValue room = LPCValueFactory.CreateMapping();
                     room.AsMapping["rno"] = LPCValueFactory.Create(FirstRoom);
                     Send(c, "msg_enter_room", room);
+                    Send(c, "msg_login_notify_ok", dbase);
                     break;
             }
         }

@@ -153,8 +153,8 @@ namespace UnityEngine
                     {
                         child = new GameObject(part, false).transform;
                         child.AttachTo(parent);
-                        if (step.Contains("=")) aliases.Add(child, step.Split('=')[1]);
                     }
+                    if (step.Contains("=")) aliases.AddOrUpdate(child, step.Split('=')[1]);
                     parent = child;
                 }
                 AddComponents(parent.gameObject, kv.Value, kv.Key);
@@ -214,7 +214,6 @@ namespace UnityEngine
                     if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || !ReferenceEquals(f.GetValue(c), null)) continue;
                     if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                     {
-                        if (ft == typeof(Transform)) continue;
                         // a child that prefabs.txt names after the field is the one wired to it
                         Transform named = FindWired(c.transform, f.Name);
                         if (named != null)
@@ -222,6 +221,7 @@ namespace UnityEngine
                             f.SetValue(c, ft == typeof(GameObject) ? (object)named.gameObject : named.gameObject.GetComponent(ft) ?? named.gameObject.AddComponent(ft));
                             continue;
                         }
+                        if (ft == typeof(Transform)) continue;
                         if (depth >= 2) continue;
                         GameObject child = new GameObject(f.Name, false);
                         child.transform.AttachTo(c.transform);

@@ -1,0 +1,68 @@
+using System.Linq;
+using GameServerStandIn;
+using Logic;
+using UnityEngine;
+using Xunit;
+
+// The other screens of the Login level and the announcement after login
+public class LoginScreensTests
+{
+    static GameObject LoginLevel()
+    {
+        Assert.True(StartTests.started);
+        SceneM.Instance.Load("Login", true);
+        Assert.True(Program.RunUntil(() => Object.FindObjectOfType<LoginUI>() != null, 100));
+        return Object.FindObjectOfType<LoginUI>().gameObject;
+    }
+
+    [Fact]
+    public void TheChosenServerIsTheOneLoggedInto()
+    {
+        using (GameServer first = new GameServer(17777))
+        using (GameServer second = new GameServer(17778))
+        {
+            GameObject level = LoginLevel();
+            level.GetComponentInChildren<PhoneRecommendServer>().button.SendMessage("OnClick");
+            Transform servers = level.transform.Find("servers");
+            Assert.True(servers.gameObject.activeSelf);
+            PhoneServerInfoCtr[] listed = servers.GetComponentsInChildren<PhoneServerInfoCtr>().Where(s => s.server != null).ToArray();
+            Assert.Equal(new[] { "1", "2" }, listed.Select(s => s.server).ToArray());
+            listed[1].SendMessage("OnClick");
+            servers.GetComponent<PhoneServerUI>().sureButton.SendMessage("OnClick");
+            Assert.Equal(17778, GameSetting.GetAAAPort());
+            try
+            {
+                Assert.True(Program.Login("chooser"));
+                Assert.NotNull(second.Last("CMD_LOGIN_AAA"));
+                Assert.Null(first.Last("CMD_LOGIN_AAA"));
+            }
+            finally
+            {
+                PlayerPrefs.SetString("recommend_server", "1");
+                Communicate.Disconnect();
+                ME.isInGame = false;
+            }
+        }
+    }
+
+    [Fact]
+    public void AgreementShowsItsTextsAndIsAccepted()
+    {
+        GameObject level = LoginLevel();
+        PlayerPrefs.SetInt("agreement", 0);
+        Object.FindObjectOfType<LoginUI>().agreementBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => AgreementUI.instance != null, 10));
+        AgreementUI agreement = AgreementUI.instance;
+        Program.RunUntil(() => false, 3);
+        Assert.Equal("useAgreement", agreement.agreement1.GetComponentInChildren<UILabel>().text);
+        Assert.Equal("secrecyAgreement", agreement.agreement2.GetComponentInChildren<UILabel>().text);
+        agreement.okBtn.SendMessage("OnClick");
+        Assert.Equal(0, PlayerPrefs.GetInt("agreement", 0));
+        agreement.checkbox1.isChecked = true;
+        agreement.checkbox2.isChecked = true;
+        agreement.okBtn.SendMessage("OnClick");
+        Assert.Equal(GameSetting.GetAgreementVersion(), PlayerPrefs.GetInt("agreement", 0));
+        Engine.Frame();
+        Assert.True(agreement == null);
+    }
+}
