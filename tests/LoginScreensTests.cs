@@ -66,3 +66,31 @@ public class LoginScreensTests
         Assert.True(agreement == null);
     }
 }
+
+public class BindAccountTests
+{
+    [Fact]
+    public void BindingAQuickAccountGoesToTheAccountServiceAndShowsItsAnswer()
+    {
+        Assert.True(StartTests.started);
+        using (AccountWeb web = new AccountWeb(17779))
+        {
+            LoginUI.isQuickLogin = true;
+            Communicate.AccountInfo.Set("account", "qg2quick");
+            // as the system menu opens it
+            GameObject dialog = GameObjectLoader.Instantiate(Resources.Load("prefabs/SystemMenu/ui_bindAccount") as GameObject, GameObject.Find("Model").transform);
+            BindAccount bind = dialog.GetComponent<BindAccount>();
+            Engine.Frame();
+            Assert.True(bind.regBindAccountUI.activeSelf);
+            bind.accountInput.text = "player@example.com";
+            bind.passwordInput.text = "secret1";
+            bind.confPasswordInput.text = "secret1";
+            bind.confirmBtn.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => web.Requests.Count > 0 && bind == null, 200));
+            Assert.StartsWith("/bind?from=qg2quick&account=player%23example.com&pwd=", web.Requests[0]);
+            Assert.Equal(L.BIND_SUCCEED, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+            Assert.Equal("true", Communicate.AccountInfo.Query<string>("isBind"));
+            LoginUI.isQuickLogin = false;
+        }
+    }
+}
