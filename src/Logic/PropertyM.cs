@@ -128,6 +128,57 @@ namespace Logic
             return ret;
         }
 
+        // 服务器更新对象的数据：没有的对象就此创建（宠物是 Monster，其余是 Item），
+        // 有主人（domain_address）和位置（pos）的放进主人的容器
+        public class ObjectUpdated : MsgHandler
+        {
+            public string GetName()
+            {
+                return "msg_object_updated";
+            }
+
+            public void Go(LPCValue para)
+            {
+                string rid = para.AsMapping["rid"].AsString;
+                LPCValue dbase = para.AsMapping["dbase"];
+                Property ob = Rid.FindObjectByRid(rid);
+                if (ob == null)
+                {
+                    Dbase d = new Dbase(dbase == null ? new LPCMapping() : dbase.AsMapping);
+                    d.Set("rid", rid);
+                    ob = GameConfig_monster.FindByClassId(d.Query<int>("class_id")) != null ? (Property)new Monster(d) : new Item(d);
+                    Container master = Rid.FindObjectByRid(DomainAddress.GetRidByDomainAddress(ob.Query<string>("domain_address", string.Empty))) as Container;
+                    if (master != null && ob.Query("pos") != null)
+                        master.baggage.Carry(ob);
+                    return;
+                }
+                if (dbase != null && dbase.IsMapping)
+                    foreach (object k in dbase.AsMapping.Keys)
+                        if (k.ToString() != "pos")
+                            ob.Set(k.ToString(), dbase.AsMapping[k]);
+            }
+        }
+
+        // 对象没有了：从主人的容器和 rid 索引里拿掉
+        public class PropertyVanished : MsgHandler
+        {
+            public string GetName()
+            {
+                return "msg_property_vanished";
+            }
+
+            public void Go(LPCValue para)
+            {
+                Property ob = Rid.FindObjectByRid(para.AsMapping["rid"].AsString);
+                if (ob == null)
+                    return;
+                Container master = Rid.FindObjectByRid(DomainAddress.GetRidByDomainAddress(ob.Query<string>("domain_address", string.Empty))) as Container;
+                if (master != null)
+                    master.baggage.Remove(ob);
+                Rid.objects.Remove(ob.GetRid());
+            }
+        }
+
         // 场景里的NPC
         public static NPC CreateNPC(string name, LPCMapping data)
         {

@@ -82,6 +82,21 @@ namespace GameServerStandIn
             lock (accounts) accounts.Remove(c);
         }
 
+        /// <summary>Gives an account a character before it logs in; returns its rid.</summary>
+        public string AddChar(string account, string name, int style)
+        {
+            LPCValue ch = LPCValueFactory.CreateMapping();
+            lock (chars)
+            {
+                if (!chars.ContainsKey(account)) chars[account] = new List<LPCValue>();
+                ch.AsMapping["rid"] = LPCValueFactory.Create(account + "-" + (chars[account].Count + 1));
+                ch.AsMapping["name"] = LPCValueFactory.Create(name);
+                ch.AsMapping["style"] = LPCValueFactory.Create(style);
+                chars[account].Add(ch);
+            }
+            return ch.AsMapping["rid"].AsString;
+        }
+
         void Send(TcpClient c, string msg, LPCValue args)
         {
             byte[] pkt = PktAnalyser.Pack(MsgM.MsgID(msg), args);

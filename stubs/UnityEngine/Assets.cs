@@ -155,6 +155,7 @@ namespace UnityEngine
                         child.AttachTo(parent);
                     }
                     if (step.Contains("=")) aliases.AddOrUpdate(child, step.Split('=')[1]);
+                    declared.AddOrUpdate(child, part);
                     parent = child;
                 }
                 AddComponents(parent.gameObject, kv.Value, kv.Key);
@@ -164,16 +165,19 @@ namespace UnityEngine
         }
 
         static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Transform, string> aliases = new System.Runtime.CompilerServices.ConditionalWeakTable<Transform, string>();
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Transform, string> declared = new System.Runtime.CompilerServices.ConditionalWeakTable<Transform, string>();
 
-        // a child (at any depth) by its name, or by the field element it was given for
-        static Transform FindWired(Transform parent, string name)
+        // a child (at any depth) by its name, or by the field element it was given for; declaredOnly: only
+        // the children that prefabs.txt names (a reference from elsewhere in the prefab)
+        static Transform FindWired(Transform parent, string name, bool declaredOnly = false)
         {
             for (int i = 0; i < parent.childCount; i++)
             {
                 Transform child = parent.GetChild(i);
                 string alias;
-                if (child.name == name || (aliases.TryGetValue(child, out alias) && alias == name)) return child;
-                Transform deeper = FindWired(child, name);
+                if ((child.name == name || (aliases.TryGetValue(child, out alias) && alias == name))
+                    && (!declaredOnly || declared.TryGetValue(child, out alias))) return child;
+                Transform deeper = FindWired(child, name, declaredOnly);
                 if (deeper != null) return deeper;
             }
             return null;
@@ -198,24 +202,34 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
                     Type ft = f.FieldType;
-                    // an array field takes the children named field[0], field[1] ...
-                    if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()) && ReferenceEquals(f.GetValue(c), null))
+                    // an array or list field takes the children named field[0], field[1] ...
+                    Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
+                    if (et != null && typeof(Object).IsAssignableFrom(et))
                     {
-                        Type et = ft.GetElementType();
                         List<object> found = new List<object>();
                         for (Transform item; (item = FindWired(c.transform, f.Name + "[" + found.Count + "]")) != null; )
                             found.Add(et == typeof(GameObject) ? (object)item.gameObject : item.gameObject.GetComponent(et) ?? item.gameObject.AddComponent(et));
                         if (found.Count == 0) continue;
-                        Array arr = Array.CreateInstance(et, found.Count);
-                        for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
-                        f.SetValue(c, arr);
+                        if (ft.IsArray)
+                        {
+                            if (!ReferenceEquals(f.GetValue(c), null)) continue;
+                            Array arr = Array.CreateInstance(et, found.Count);
+                            for (int i = 0; i < found.Count; i++) arr.SetValue(found[i], i);
+                            f.SetValue(c, arr);
+                        }
+                        else
+                        {
+                            System.Collections.IList list = (System.Collections.IList)(f.GetValue(c) ?? Activator.CreateInstance(ft));
+                            if (list.Count == 0) foreach (object o in found) list.Add(o);
+                            f.SetValue(c, list);
+                        }
                         continue;
                     }
                     if (!typeof(Object).IsAssignableFrom(ft) || ft.IsAbstract || !ReferenceEquals(f.GetValue(c), null)) continue;
                     if (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                     {
                         // a child that prefabs.txt names after the field is the one wired to it
-                        Transform named = FindWired(c.transform, f.Name);
+                        Transform named = FindWired(c.transform, f.Name) ?? FindWired(c.transform.root, f.Name, true);
                         if (named != null)
                         {
                             f.SetValue(c, ft == typeof(GameObject) ? (object)named.gameObject : named.gameObject.GetComponent(ft) ?? named.gameObject.AddComponent(ft));

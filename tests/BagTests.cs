@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using System.Threading;
+using GameServerStandIn;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The bag of a user whose items the server stand-in pushes, opened as the main city's menus open it
+public class BagTests : IDisposable
+{
+    readonly GameServer server = new GameServer(0);
+    readonly string user;
+
+    public BagTests()
+    {
+        Assert.True(StartTests.started);
+        user = server.AddChar("bagger", "bagger", 1);
+        Operation.CmdLogin.Go("bagger", "127.0.0.1", server.port);
+        Assert.True(Program.RunUntil(() => ME.isInGame && SceneM.CurrScene == "StaticMap" && !SceneM.IsLoading && PlayerSelector.singleton != null, 200));
+    }
+
+    public void Dispose()
+    {
+        FullScreenUICtr.Close();
+        Engine.Frame();
+        Communicate.Disconnect();
+        ME.isInGame = false;
+        server.Dispose();
+    }
+
+    void Give(string rid, int classId, string pos, int amount)
+    {
+        server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(string.Format(
+            "([\"rid\":\"{0}\",\"dbase\":([\"class_id\":{1},\"pos\":\"{2}\",\"amount\":{3},\"domain_address\":\"{4}\",]),])", rid, classId, pos, amount, user)));
+    }
+
+    BaggageContainerUI OpenBag()
+    {
+        // as SDTGroupItem.OpenBaggageUI opens it
+        FullScreenUICtr.Open("prefabs/Baggage/Baggage", delegate(GameObject prefab)
+        {
+            PlayerSelector.singleton.Show();
+            FullScreenHardPoint.Attack(prefab);
+        });
+        Assert.True(Program.RunUntil(() => BaggageContainerUI.instance != null && BaggageContainerUI.instance.items.Count == 12, 100));
+        Program.RunUntil(() => false, 3);
+        return BaggageContainerUI.instance;
+    }
+
+    [Fact]
+    public void TheBagListsTheItemsByPage()
+    {
+        for (int i = 0; i < 14; i++)
+            Give("potion-" + i, 1001, GameUtil.MakePos(1, i), 1 + i);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 14, 100));
+        BaggageContainerUI bag = OpenBag();
+        Assert.Equal(12, bag.items.Count(i => !string.IsNullOrEmpty(i.rid)));
+        Assert.Equal("1/4", bag.pageSwitch.pageIndex.text);
+
+        bag.pageSwitch.pageUp.SendMessage("OnClick");
+        Assert.Equal("2/4", bag.pageSwitch.pageIndex.text);
+        Assert.Equal(2, bag.items.Count(i => !string.IsNullOrEmpty(i.rid)));
+    }
+}
