@@ -10,7 +10,7 @@ using Xunit;
 // The bag of a user whose items the server stand-in pushes, opened as the main city's menus open it
 public class BagTests : IDisposable
 {
-    readonly GameServer server = new GameServer(0);
+    internal readonly GameServer server = new GameServer(0);
     readonly string user;
 
     public BagTests()
@@ -30,13 +30,13 @@ public class BagTests : IDisposable
         server.Dispose();
     }
 
-    void Give(string rid, int classId, string pos, int amount)
+    internal void Give(string rid, int classId, string pos, int amount)
     {
         server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(string.Format(
             "([\"rid\":\"{0}\",\"dbase\":([\"class_id\":{1},\"pos\":\"{2}\",\"amount\":{3},\"domain_address\":\"{4}\",]),])", rid, classId, pos, amount, user)));
     }
 
-    BaggageContainerUI OpenBag()
+    internal BaggageContainerUI OpenBag()
     {
         // as SDTGroupItem.OpenBaggageUI opens it
         FullScreenUICtr.Open("prefabs/Baggage/Baggage", delegate(GameObject prefab)
@@ -47,6 +47,18 @@ public class BagTests : IDisposable
         Assert.True(Program.RunUntil(() => BaggageContainerUI.instance != null && BaggageContainerUI.instance.items.Count == 12, 100));
         Program.RunUntil(() => false, 3);
         return BaggageContainerUI.instance;
+    }
+
+    // presses the info panel's button that shows that picture
+    internal bool Press(ScrollInfoPanel info, string button)
+    {
+        for (int i = 1; info.isExsitButton(i); i++)
+            if (info.GetButtonTextureName(i) == button)
+            {
+                info.GetButton(i).SendMessage("OnClick");
+                return true;
+            }
+        return false;
     }
 
     [Fact]
@@ -62,5 +74,33 @@ public class BagTests : IDisposable
         bag.pageSwitch.pageUp.SendMessage("OnClick");
         Assert.Equal("2/4", bag.pageSwitch.pageIndex.text);
         Assert.Equal(2, bag.items.Count(i => !string.IsNullOrEmpty(i.rid)));
+    }
+}
+
+public class BagUseTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    [Fact]
+    public void SellingAndUsingFromTheBagSendTheirCommandsAndAnUnsellableItemHasNoSell()
+    {
+        bag.Give("gem-1", 1003, GameUtil.MakePos(1, 0), 1);
+        bag.Give("potion-a", 1001, GameUtil.MakePos(1, 1), 3);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 2, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ScrollInfoPanel info = BaggageUI.instance.info;
+
+        ui.items.First(i => i.rid == "gem-1").SendMessage("OnClick");
+        Assert.True(bag.Press(info, "btSell"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SELL_PROPERTY") != null, 100));
+        Assert.Equal("gem-1", bag.server.Last("CMD_SELL_PROPERTY").AsMapping["rid"].AsString);
+
+        ui.items.First(i => i.rid == "potion-a").SendMessage("OnClick");
+        Assert.False(bag.Press(info, "btSell"));
+        Assert.True(bag.Press(info, "btUse"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_APPLY") != null, 100));
+        Assert.Equal("potion-a", bag.server.Last("CMD_APPLY").AsMapping["rid"].AsString);
     }
 }

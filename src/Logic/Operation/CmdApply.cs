@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdApply
         {
-            public static void Go(string itemOb, string ob)
+            public static void Go(string rid, string target)
             {
-                Communicate.Send2GS("CMD_APPLY", PackArgs("item_ob", itemOb, "ob", ob));
+                Communicate.Send2GS("CMD_APPLY", PackArgs("rid", rid, "target", target));
             }
         }
     }
