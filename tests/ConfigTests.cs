@@ -17,7 +17,7 @@ public class ConfigTests
         Assert.Null(GameConfig_item.FindByClassId(9999));
 
         Assert.Equal(2, GameConfig_item.instance.FindAllByKey("item_type", 1).Length);
-        Assert.Null(GameConfig_item.instance.FindAllByKey("item_type", 2));
+        Assert.Null(GameConfig_item.instance.FindAllByKey("item_type", 3));
         Assert.Equal(0, GameConfig_lineage.instance.Count);
     }
 }

@@ -10,8 +10,9 @@ public class LoginScreensTests
     static GameObject LoginLevel()
     {
         Assert.True(StartTests.started);
+        Program.RunUntil(() => false, 2); // a scene load other tests left pending goes first
         SceneM.Instance.Load("Login", true);
-        Assert.True(Program.RunUntil(() => Object.FindObjectOfType<LoginUI>() != null, 100));
+        Assert.True(Program.RunUntil(() => !SceneM.IsLoading && Object.FindObjectOfType<LoginUI>() != null, 100));
         return Object.FindObjectOfType<LoginUI>().gameObject;
     }
 

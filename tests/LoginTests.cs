@@ -14,6 +14,7 @@ public class LoginTests
         Assert.True(StartTests.started);
         using (GameServer server = new GameServer(GameSetting.GetAAAPort()))
         {
+            Program.RunUntil(() => false, 2); // a scene load other tests left pending goes first
             SceneM.Instance.Load("Login", true);
             Assert.True(Program.RunUntil(() => Object.FindObjectOfType<LoginUI>() != null, 100));
             LoginUI ui = Object.FindObjectOfType<LoginUI>();
