@@ -104,3 +104,34 @@ public class BagUseTests : IDisposable
         Assert.Equal("potion-a", bag.server.Last("CMD_APPLY").AsMapping["rid"].AsString);
     }
 }
+
+public class BagEquipTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    [Fact]
+    public void EquippingAndUnequippingGoThroughTheServerAndTheViewFollows()
+    {
+        bag.Give("sword-1", 2001, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "sword-1").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btEquip"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_EQUIP") != null, 100));
+        Assert.Equal("sword-1", bag.server.Last("CMD_EQUIP").AsMapping["rid"].AsString);
+        Assert.Equal("0-0-0", bag.server.Last("CMD_EQUIP").AsMapping["pos"].AsString);
+
+        // the server's answer moves it to the weapon slot
+        bag.server.Push("msg_notify_pos_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"sword-1\",\"pos\":\"0-0-0\",])"));
+        BaggageEquipItem weapon = BaggageUI.instance.bec.playerEquipContainer.transform.Find("weapon").GetComponent<BaggageEquipItem>();
+        Assert.True(Program.RunUntil(() => weapon.rid == "sword-1", 100));
+
+        // dragged back onto the bag
+        ui.items[0].SendMessage("OnDrop", weapon.gameObject);
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UNEQUIP") != null, 100));
+        Assert.Equal("sword-1", bag.server.Last("CMD_UNEQUIP").AsMapping["rid"].AsString);
+        Assert.Equal("1-0-0", bag.server.Last("CMD_UNEQUIP").AsMapping["pos"].AsString);
+    }
+}

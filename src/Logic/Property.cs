@@ -29,23 +29,28 @@ namespace Logic
 
         public int GetClassID() { return dbase.Query<int>("class_id"); }
 
-        public string GetName() { return dbase.Query<string>("name", string.Empty); }
+        public string GetName() { return Query<string>("name", string.Empty); }
 
         public int GetAmount() { return dbase.Query<int>("amount", 1); }
 
-        public LPCValue Query(string path) { return dbase.Query(path); }
+        // 自己的数据库里没有的字段查这一类对象的基础数据（配置表）
+        public LPCValue Query(string path)
+        {
+            LPCValue v = dbase.Query(path);
+            return v != null || this is User ? v : PropertyM.BasicQuery(GetClassID(), path);
+        }
 
         // raw：只查自己的数据库
-        public LPCValue Query(string path, bool raw) { return dbase.Query(path); }
+        public LPCValue Query(string path, bool raw) { return raw ? dbase.Query(path) : Query(path); }
 
-        public T Query<T>(string path) { return dbase.Query<T>(path); }
+        public T Query<T>(string path) { return Dbase.Convert<T>(Query(path), default(T)); }
 
-        public T Query<T>(string path, T def) { return dbase.Query<T>(path, def); }
+        public T Query<T>(string path, T def) { return Dbase.Convert<T>(Query(path), def); }
 
-        public T Query<T>(string path, bool raw) { return dbase.Query<T>(path); }
+        public T Query<T>(string path, bool raw) { return Dbase.Convert<T>(Query(path, raw), default(T)); }
 
         // 属性值就是数据库里同名的整数
-        public int QueryAttrib(string name) { return dbase.Query<int>(name); }
+        public int QueryAttrib(string name) { return Query<int>(name); }
 
         public int QueryAttrib(string name, bool raw) { return QueryAttrib(name); }
 

@@ -46,10 +46,19 @@ namespace Logic
             return ToDbase(GameConfig_monster.instance, GameConfig_monster.FindByClassId(classId));
         }
 
-        // 道具、装备或怪物的基础字段
+        static Dictionary<int, Dbase> bases = new Dictionary<int, Dbase>();
+
+        // 道具、装备或怪物的基础字段（每一类的基础数据只做一次）
         public static LPCValue BasicQuery(int classId, string key)
         {
-            return GameConfig_monster.FindByClassId(classId) != null ? QueryMonsterBase(classId).Query(key) : QueryItemBase(classId).Query(key);
+            Dbase d;
+            if (!bases.TryGetValue(classId, out d))
+            {
+                d = GameConfig_monster.FindByClassId(classId) != null ? QueryMonsterBase(classId) : QueryItemBase(classId);
+                if (d.QueryEntireDbase().Count > 0)
+                    bases[classId] = d;
+            }
+            return d.Query(key);
         }
 
         // 服务器给的对象数据补上基础数据

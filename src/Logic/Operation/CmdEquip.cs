@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdEquip
         {
-            public static void Go(string strSelRID, string player, string strPos)
+            public static void Go(string rid, string target, string pos)
             {
-                Communicate.Send2GS("CMD_EQUIP", PackArgs("str_sel_rid", strSelRID, "player", player, "str_pos", strPos));
+                Communicate.Send2GS("CMD_EQUIP", PackArgs("rid", rid, "target", target, "pos", pos));
             }
         }
     }

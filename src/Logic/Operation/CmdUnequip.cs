@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdUnequip
         {
-            public static void Go(string rid, string rid1, string freepos)
+            public static void Go(string rid, string target, string pos)
             {
-                Communicate.Send2GS("CMD_UNEQUIP", PackArgs("rid", rid, "rid1", rid1, "freepos", freepos));
+                Communicate.Send2GS("CMD_UNEQUIP", PackArgs("rid", rid, "target", target, "pos", pos));
             }
         }
     }
