@@ -88,7 +88,8 @@ public class BagUseTests : IDisposable
     {
         bag.Give("gem-1", 1003, GameUtil.MakePos(1, 0), 1);
         bag.Give("potion-a", 1001, GameUtil.MakePos(1, 1), 3);
-        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 2, 100));
+        bag.Give("badge-1", 1004, GameUtil.MakePos(1, 2), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 3, 100));
         BaggageContainerUI ui = bag.OpenBag();
         ScrollInfoPanel info = BaggageUI.instance.info;
 
@@ -102,6 +103,14 @@ public class BagUseTests : IDisposable
         Assert.True(bag.Press(info, "btUse"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_APPLY") != null, 100));
         Assert.Equal("potion-a", bag.server.Last("CMD_APPLY").AsMapping["rid"].AsString);
+
+        // a special item is not sold but moved to the keeping page
+        ui.items.First(i => i.rid == "badge-1").SendMessage("OnClick");
+        Assert.True(bag.Press(info, "btSell"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SWITCH_PROPERTY") != null, 100));
+        Assert.Equal("1-0-2", bag.server.Last("CMD_SWITCH_PROPERTY").AsMapping["pos"].AsString);
+        Assert.Equal("143-0-0", bag.server.Last("CMD_SWITCH_PROPERTY").AsMapping["pos_click"].AsString);
+        Assert.Equal("gem-1", bag.server.Last("CMD_SELL_PROPERTY").AsMapping["rid"].AsString);
     }
 }
 

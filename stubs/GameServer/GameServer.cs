@@ -145,7 +145,7 @@ namespace GameServerStandIn
                     LPCValue dbase = LPCValueFactory.CreateMapping();
                     foreach (object k in user.AsMapping.Keys) dbase.AsMapping[k] = user.AsMapping[k];
                     dbase.AsMapping["level"] = LPCValueFactory.Create(1);
-                    dbase.AsMapping["container_size"] = LPCRestoreString.RestoreFromString("([\"0\":16,\"1\":40,\"2\":5,])");
+                    dbase.AsMapping["container_size"] = LPCRestoreString.RestoreFromString("([\"0\":16,\"1\":40,\"2\":5,\"143\":20,])");
                     LPCValue room = LPCValueFactory.CreateMapping();
                     room.AsMapping["rno"] = LPCValueFactory.Create(FirstRoom);
                     Send(c, "msg_enter_room", room);
