@@ -144,3 +144,26 @@ public class BagEquipTests : IDisposable
         Assert.Equal("1-0-0", bag.server.Last("CMD_UNEQUIP").AsMapping["pos"].AsString);
     }
 }
+
+public class BagDecomposeTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    [Fact]
+    public void DecomposingAnExSkillBookAsksFirstThenSendsItsCommand()
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"book-1\",\"dbase\":([\"class_id\":54508,\"pos\":\"1-0-0\",\"amount\":1,\"ex_skill_id\":26,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "book-1").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btRefine"));
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_EX_SKILL_BOOK_DECOMPOSE"));
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_EX_SKILL_BOOK_DECOMPOSE") != null, 100));
+        Assert.Equal("book-1", bag.server.Last("CMD_EX_SKILL_BOOK_DECOMPOSE").AsMapping["rid"].AsString);
+    }
+}

@@ -107,7 +107,8 @@ namespace Logic
 
         public static bool IsFruit(Property ob) { return Has(ob, "fruit_type"); }
 
-        public static bool IsSkillBook(Property ob) { return ob != null && ob.GetClassID() == 54507; }
+        // 技能书（54507）和超凡技能书（54508）
+        public static bool IsSkillBook(Property ob) { return ob != null && (ob.GetClassID() == 54507 || ob.GetClassID() == 54508); }
 
         public static bool IsSkillItem(Property ob) { return Has(ob, "oper_skill_upgrade") || Has(ob, "oper_skill_extract"); }
 

@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdExSkillBookDecompose
         {
-            public static void Go(string strSelRID)
+            public static void Go(string rid)
             {
-                Communicate.Send2GS("CMD_EX_SKILL_BOOK_DECOMPOSE", PackArgs("str_sel_rid", strSelRID));
+                Communicate.Send2GS("CMD_EX_SKILL_BOOK_DECOMPOSE", PackArgs("rid", rid));
             }
         }
     }

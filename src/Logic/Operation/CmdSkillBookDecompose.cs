@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdSkillBookDecompose
         {
-            public static void Go(object strSelRID)
+            public static void Go(object rid)
             {
-                Communicate.Send2GS("CMD_SKILL_BOOK_DECOMPOSE", PackArgs("str_sel_rid", strSelRID));
+                Communicate.Send2GS("CMD_SKILL_BOOK_DECOMPOSE", PackArgs("rid", rid));
             }
         }
     }
