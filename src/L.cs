@@ -70,6 +70,13 @@ public class ColorLPC
 	public const int NC_NWHITE = 207;
 	public const int NC_NGRAY = 208;
 
+	// 品质
+	public const int WHITE = NC_WHITE;
+	public const int GREEN = NC_GREEN;
+	public const int BLUE = NC_BLUE;
+	public const int GOLD = NC_GOLD;
+	public const int ORANGE = NC_DARKGOLDENROD;
+
 	public const string STR_NC_WHITE = "#1";
 	public const string STR_NC_BLUE = "#2";
 	public const string STR_NC_GOLD = "#3";

@@ -90,6 +90,79 @@ namespace Logic
             return s.Split(new string[] { sep }, StringSplitOptions.RemoveEmptyEntries);
         }
 
+        // 还有多少时间，写成 时:分:秒
+        public static string GetTimeDesc(int seconds)
+        {
+            TimeSpan ts = TimeSpan.FromSeconds(Math.Max(0, seconds));
+            return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
+        }
+
+        // 到下一个某点钟（服务器时间）还有多久
+        public static TimeSpan GetTimeSpanToHour(int hour)
+        {
+            int t = GetTodayTime(hour);
+            return GetTimeSpan(t > Communicate.ServerTime ? t : t + 24 * 3600);
+        }
+
+        // 到下周一5点还有多久
+        public static TimeSpan getNextMonday5TimeSpan()
+        {
+            DateTime now = GetServerTime(Communicate.ServerTime);
+            DateTime next = now.Date.AddHours(5).AddDays(((int)DayOfWeek.Monday - (int)now.DayOfWeek + 7) % 7);
+            if (next <= now) next = next.AddDays(7);
+            return next - now;
+        }
+
+        // 从 since 起72小时还剩多久
+        public static TimeSpan get72HourTimeSpan(int since)
+        {
+            return GetTimeSpan(since + 72 * 3600);
+        }
+
+        public static bool IsSameDay(int t1, int t2)
+        {
+            return GetServerTime(t1).Date == GetServerTime(t2).Date;
+        }
+
+        // 不是中文版
+        public static bool IsInternational()
+        {
+            return TelveNo.GetSetting("Language", "zh_cn") != "zh_cn";
+        }
+
+        // 背包有空位，没有时提示
+        public static bool CheckBaggageFree()
+        {
+            if (ME.user.baggage.GetFreePos(1) != string.Empty)
+                return true;
+            App.alart.Show(L.BaggageItem_6);
+            return false;
+        }
+
+        // 钱够付这些花费，不够时打开充值或兑换
+        public static bool CheckCost(int amount, string kind)
+        {
+            if (kind == "gem" && ME.user.QueryGem() < amount)
+            {
+                MenuFactory.ShowRechargeDialog();
+                return false;
+            }
+            if (kind == "money" && ME.user.Query<int>("money") < amount)
+            {
+                MenuFactory.ShowMoneyExcDialog();
+                return false;
+            }
+            return true;
+        }
+
+        public static bool CheckCost(LPCMapping price)
+        {
+            foreach (object k in price.Keys)
+                if (!CheckCost(price[k].AsInt, k.ToString()))
+                    return false;
+            return true;
+        }
+
         // 宠物栏满了
         public static bool CheckPetFull()
         {

@@ -10,6 +10,14 @@ namespace Logic
     {
         HashSet<string> disabled = new HashSet<string>();
 
+        // 写过的日志，调试窗口（GDLog）显示
+        public List<string> debugLogList = new List<string>();
+
+        void Add(string line)
+        {
+            debugLogList.Add(line);
+        }
+
         public void Init()
         {
             disabled.Clear();
@@ -17,22 +25,26 @@ namespace Logic
 
         public void To(string file, string msg)
         {
+            Add("[" + file + "] " + msg);
             Debug.Log("[" + file + "] " + msg);
         }
 
         public void Trace(string file, string format, params object[] args)
         {
             if (disabled.Contains(file)) return;
+            Add("[" + file + "] " + Format(format, args));
             Debug.Log("[" + file + "] " + Format(format, args));
         }
 
         public void Print(string format, params object[] args)
         {
+            Add(Format(format, args));
             Debug.Log(Format(format, args));
         }
 
         public void Error(string file, string format, object[] args)
         {
+            Add("[" + file + "] " + Format(format, args));
             Debug.LogError("[" + file + "] " + Format(format, args));
         }
 
