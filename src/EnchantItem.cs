@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using Logic;
+using static Logic.Operation;
 
 public class EnchantItem : MonoBehaviour
 {
