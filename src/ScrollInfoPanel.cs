@@ -3,7 +3,7 @@ using UnityEngine;
 using Logic;
 
 /// <summary>
-/// 信息面板：上面是滚动的说明文字和玩家的若干属性，下面一排按钮（编号从1开始），按钮可带花费
+/// 信息面板：上面是滚动的说明文字和玩家的若干属性，下面一排按钮（编号从0开始，0常是返回），按钮可带花费
 /// </summary>
 public class ScrollInfoPanel : MonoBehaviour
 {
@@ -59,7 +59,7 @@ public class ScrollInfoPanel : MonoBehaviour
 
     public GameObject AddButton(Texture icon, ButtonClickCallBack callback, string sound = "ef_btn_001")
     {
-        GameObject btn = new GameObject("Button" + (buttons.Count + 1));
+        GameObject btn = new GameObject("Button" + buttons.Count);
         btn.transform.parent = buttonGrid.transform;
         btn.AddComponent<UITexture>().mainTexture = icon;
         GameObject label = new GameObject("Label");
@@ -78,17 +78,17 @@ public class ScrollInfoPanel : MonoBehaviour
 
     public GameObject GetButton(int index)
     {
-        return isExsitButton(index) ? buttons[index - 1] : null;
+        return isExsitButton(index) ? buttons[index] : null;
     }
 
     public int GetButtonIndex(GameObject btn)
     {
-        return buttons.IndexOf(btn) + 1;
+        return buttons.IndexOf(btn);
     }
 
     public bool isExsitButton(int index)
     {
-        return index >= 1 && index <= buttons.Count && buttons[index - 1] != null;
+        return index >= 0 && index < buttons.Count && buttons[index] != null;
     }
 
     public string GetButtonTextureName(int index)
@@ -109,20 +109,20 @@ public class ScrollInfoPanel : MonoBehaviour
 
     public void ShowButton(int index, bool show)
     {
-        if (isExsitButton(index)) buttons[index - 1].SetActive(show);
+        if (isExsitButton(index)) buttons[index].SetActive(show);
         buttonGrid.repositionNow = true;
     }
 
     public void SetButtonString(int index, string text)
     {
-        if (isExsitButton(index)) buttons[index - 1].GetComponentInChildren<UILabel>().text = text;
+        if (isExsitButton(index)) buttons[index].GetComponentInChildren<UILabel>().text = text;
     }
 
     public void SetButtonCost(int index, int cost, Texture icon)
     {
         if (!isExsitButton(index)) return;
         SetButtonString(index, cost.ToString());
-        U3DUtil.Get<UITexture>(U3DUtil.FindChild(buttons[index - 1], "Label")).mainTexture = icon;
+        U3DUtil.Get<UITexture>(U3DUtil.FindChild(buttons[index], "Label")).mainTexture = icon;
     }
 
     public void SetButtonShowFree(int index)
@@ -141,17 +141,23 @@ public class ScrollInfoPanel : MonoBehaviour
         buttons.Clear();
     }
 
+    // 去掉第 index 个及以后的按钮，前面的不变
     public void ClearButton(int index)
     {
-        DestroyButton(index);
+        while (buttons.Count > index)
+        {
+            if (buttons[buttons.Count - 1] != null) Destroy(buttons[buttons.Count - 1]);
+            buttons.RemoveAt(buttons.Count - 1);
+        }
+        buttonGrid.repositionNow = true;
     }
 
     // 按钮位置空出，后面按钮的编号不变
     public void DestroyButton(int index)
     {
         if (!isExsitButton(index)) return;
-        Destroy(buttons[index - 1]);
-        buttons[index - 1] = null;
+        Destroy(buttons[index]);
+        buttons[index] = null;
         buttonGrid.repositionNow = true;
     }
 }

@@ -52,7 +52,7 @@ public class BagTests : IDisposable
     // presses the info panel's button that shows that picture
     internal bool Press(ScrollInfoPanel info, string button)
     {
-        for (int i = 1; info.isExsitButton(i); i++)
+        for (int i = 0; info.isExsitButton(i); i++)
             if (info.GetButtonTextureName(i) == button)
             {
                 info.GetButton(i).SendMessage("OnClick");
@@ -74,6 +74,15 @@ public class BagTests : IDisposable
         bag.pageSwitch.pageUp.SendMessage("OnClick");
         Assert.Equal("2/4", bag.pageSwitch.pageIndex.text);
         Assert.Equal(2, bag.items.Count(i => !string.IsNullOrEmpty(i.rid)));
+
+        // a new item shown on the page is marked viewed
+        Assert.Null(server.Last("CMD_MARK_VIEWED"));
+        server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"potion-13\",\"dbase\":([\"is_new\":1,]),])"));
+        Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Values.Any(p => p.Query<int>("is_new") == 1), 100);
+        bag.pageSwitch.pageDown.SendMessage("OnClick");
+        bag.pageSwitch.pageUp.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => server.Last("CMD_MARK_VIEWED") != null, 100));
+        Assert.Equal("potion-13", server.Last("CMD_MARK_VIEWED").AsMapping["rids"].AsArray[0].AsString);
     }
 }
 
@@ -165,5 +174,100 @@ public class BagDecomposeTests : IDisposable
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_EX_SKILL_BOOK_DECOMPOSE") != null, 100));
         Assert.Equal("book-1", bag.server.Last("CMD_EX_SKILL_BOOK_DECOMPOSE").AsMapping["rid"].AsString);
+    }
+}
+
+public class BagComposeTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    [Fact]
+    public void SoulStonesComposeOnlyWhenEnoughAndDecomposeByTheChosenCount()
+    {
+        // 10 stones (item 3001) compose the pet of ios_pet 1
+        bag.Give("stone-few", 3001, GameUtil.MakePos(1, 0), 4);
+        bag.Give("stone-many", 3001, GameUtil.MakePos(1, 1), 12);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 2, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ScrollInfoPanel info = BaggageUI.instance.info;
+
+        ui.items.First(i => i.rid == "stone-few").SendMessage("OnClick");
+        Assert.True(bag.Press(info, "btSynthetic"));
+        Program.RunUntil(() => false, 2);
+        Assert.True(MenuFactory.dialog == null);
+
+        ui.items.First(i => i.rid == "stone-many").SendMessage("OnClick");
+        Assert.True(bag.Press(info, "btSynthetic"));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_COMPOSE_SOUL_STONE") != null, 100));
+        Assert.Equal("stone-many", bag.server.Last("CMD_COMPOSE_SOUL_STONE").AsMapping["rid"].AsString);
+
+        Assert.True(bag.Press(info, "btRefine"));
+        Program.RunUntil(() => false, 2);
+        BuyInputDialog count = UnityEngine.Object.FindObjectOfType<BuyInputDialog>();
+        count.rightBtn.SendMessage("OnClick");
+        count.rightBtn.SendMessage("OnClick");
+        Assert.Equal("3", count.lbCount.text);
+        count.confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DECOMPOSE_SOUL_STONE") != null, 100));
+        Assert.Equal("stone-many", bag.server.Last("CMD_DECOMPOSE_SOUL_STONE").AsMapping["rid"].AsString);
+        Assert.Equal(3, bag.server.Last("CMD_DECOMPOSE_SOUL_STONE").AsMapping["amount"].AsInt);
+    }
+}
+
+public class BagComposeFruitTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    [Fact]
+    public void ComposingFruitCostsGemsAndWithTooFewAsksForARecharge()
+    {
+        bag.Give("fruit-1", 52294, GameUtil.MakePos(1, 0), 3);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "fruit-1").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btSynthetic"));
+        Assert.True(Program.RunUntil(() => MenuFactory.dialog != null, 50));
+        Assert.Null(bag.server.Last("CMD_COMPOSE_FRUIT"));
+
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"gem\":98,]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 98, 100));
+        Assert.True(bag.Press(BaggageUI.instance.info, "btSynthetic"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_COMPOSE_FRUIT") != null, 100));
+        Assert.Equal("fruit-1", bag.server.Last("CMD_COMPOSE_FRUIT").AsMapping["rid"].AsString);
+    }
+}
+
+public class BagComposePetTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    [Fact]
+    public void ThePetIsComposedOnlyFromAllItsPartsForItsGems()
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"gem\":" + COST.PET_COMPOSE_COST + ",]),])"));
+        bag.Give("part-1", 48030, GameUtil.MakePos(1, 0), 1);
+        bag.Give("part-2", 48031, GameUtil.MakePos(1, 1), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 2, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "part-1").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Program.RunUntil(() => false, 2);
+        Assert.True(MenuFactory.dialog == null);
+
+        bag.Give("part-3", 48032, GameUtil.MakePos(1, 2), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 3, 100));
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_COMPOSE_PET") != null, 100));
+        Assert.Equal(255, bag.server.Last("CMD_COMPOSE_PET").AsMapping["pet_id"].AsInt);
     }
 }

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(string strSelRID, int need, int arg2)
             {
-                Communicate.Send2GS("CMD_COMPOSE_EQUIPMENT", PackArgs("str_sel_rid", strSelRID, "need", need, "arg2", arg2));
+                Communicate.Send2GS("CMD_COMPOSE_EQUIPMENT", PackArgs("rid", strSelRID, "amount", need, "arg2", arg2));
             }
         }
     }

@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdComposePet
         {
-            public static void Go(int arg0)
+            public static void Go(int petID)
             {
-                Communicate.Send2GS("CMD_COMPOSE_PET", PackArgs("arg0", arg0));
+                Communicate.Send2GS("CMD_COMPOSE_PET", PackArgs("pet_id", petID));
             }
         }
     }

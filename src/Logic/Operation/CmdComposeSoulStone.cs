@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(string strSelRID)
             {
-                Communicate.Send2GS("CMD_COMPOSE_SOUL_STONE", PackArgs("str_sel_rid", strSelRID));
+                Communicate.Send2GS("CMD_COMPOSE_SOUL_STONE", PackArgs("rid", strSelRID));
             }
         }
     }

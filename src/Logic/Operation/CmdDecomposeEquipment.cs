@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(string strSelRID, int count)
             {
-                Communicate.Send2GS("CMD_DECOMPOSE_EQUIPMENT", PackArgs("str_sel_rid", strSelRID, "count", count));
+                Communicate.Send2GS("CMD_DECOMPOSE_EQUIPMENT", PackArgs("rid", strSelRID, "amount", count));
             }
         }
     }

@@ -6,9 +6,9 @@ namespace Logic
     {
         public class CmdMarkViewed
         {
-            public static void Go(LPCValue v)
+            public static void Go(LPCValue rids)
             {
-                Communicate.Send2GS("CMD_MARK_VIEWED", PackArgs("v", v));
+                Communicate.Send2GS("CMD_MARK_VIEWED", PackArgs("rids", rids));
             }
         }
     }
