@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdSkillLearn
         {
-            public static void Go(int selectSkillId, int arg1)
+            public static void Go(int skillId, int times)
             {
-                Communicate.Send2GS("CMD_SKILL_LEARN", PackArgs("select_skill_id", selectSkillId, "arg1", arg1));
+                Communicate.Send2GS("CMD_SKILL_LEARN", PackArgs("skill_id", skillId, "times", times));
             }
         }
     }

@@ -1,0 +1,58 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The skill panel, opened as the main city's menu opens it, for a fresh user (its basic skill)
+public class SkillTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void SetUser(string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    SkillPanelController OpenSkillPanel()
+    {
+        // as SDTGroupItem.OpenSkillPanel opens it
+        FullScreenUICtr.Open("prefabs/SkillPanel/SkillPanel", delegate(GameObject prefab)
+        {
+            PlayerSelector.singleton.Show();
+            FullScreenHardPoint.Attack(prefab);
+        });
+        Assert.True(Program.RunUntil(() => SkillPanelController.singleton != null && SkillPanelController.singleton.selectSkillId != 0, 100));
+        return SkillPanelController.singleton;
+    }
+
+    [Fact]
+    public void TheBasicSkillIsLearnedWithAPointAndDegradedOnceLearned()
+    {
+        SkillPanelController panel = OpenSkillPanel();
+        Assert.Equal(20141, panel.selectSkillId);
+        ScrollInfoPanel info = panel.infoPanel;
+
+        // no skill point: refused
+        info.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_SKILL_LEARN"));
+        Assert.True(GrayCtr.IsGray(info.GetButton(2)));
+
+        SetUser("([\"skill_point\":1,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("skill_point") == 1, 100));
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_LEARN") != null, 100));
+        Assert.Equal(20141, bag.server.Last("CMD_SKILL_LEARN").AsMapping["skill_id"].AsInt);
+
+        // the server's answer: learned, point spent; degrading is open now
+        SetUser("([\"skill_point\":0,\"skills\":([20141:1,]),])");
+        Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(info.GetButton(2)), 100));
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_DEGRADE") != null, 100));
+        Assert.Equal(20141, bag.server.Last("CMD_SKILL_DEGRADE").AsMapping["skill_id"].AsInt);
+    }
+}
