@@ -55,4 +55,29 @@ public class SkillTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_DEGRADE") != null, 100));
         Assert.Equal(20141, bag.server.Last("CMD_SKILL_DEGRADE").AsMapping["skill_id"].AsInt);
     }
+
+    [Fact]
+    public void ASkillDroppedOnATacticsSlotIsArrangedAndMovesBetweenSlots()
+    {
+        SkillPanelController panel = OpenSkillPanel();
+        Program.RunUntil(() => false, 2);
+        SkillConfigIcon[] slots = panel.skillConfig.skillIcons.ToArray();
+        // not learned yet: it does not move
+        slots[0].SendMessage("OnDrop", panel.baseSkillPanel.baseSkill.gameObject);
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_CHANGE_SKILL_TACTICS"));
+
+        SetUser("([\"skills\":([20141:1,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.GetSkill(20141) == 1, 100));
+        slots[0].SendMessage("OnDrop", panel.baseSkillPanel.baseSkill.gameObject);
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CHANGE_SKILL_TACTICS") != null, 100));
+        Assert.Equal("({20141,})", LPCSaveString.SaveToString(bag.server.Last("CMD_CHANGE_SKILL_TACTICS").AsMapping["stac"]));
+
+        // the server's answer fills the slot; moved onto the third slot, the first is emptied
+        SetUser("([\"stac\":({20141,}),])");
+        Assert.True(Program.RunUntil(() => slots[0].skillId == 20141, 100));
+        slots[2].SendMessage("OnDrop", slots[0].gameObject);
+        Assert.True(Program.RunUntil(() => LPCSaveString.SaveToString(bag.server.Last("CMD_CHANGE_SKILL_TACTICS").AsMapping["stac"]) == "({0,0,20141,})", 100));
+        Assert.Equal(0, slots[0].skillId);
+    }
 }

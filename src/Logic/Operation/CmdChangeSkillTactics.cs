@@ -6,9 +6,9 @@ namespace Logic
     {
         public class CmdChangeSkillTactics
         {
-            public static void Go(string rid, LPCValue value)
+            public static void Go(string rid, LPCValue stac)
             {
-                Communicate.Send2GS("CMD_CHANGE_SKILL_TACTICS", PackArgs("rid", rid, "value", value));
+                Communicate.Send2GS("CMD_CHANGE_SKILL_TACTICS", PackArgs("rid", rid, "stac", stac));
             }
         }
     }
