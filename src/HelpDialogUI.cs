@@ -271,7 +271,7 @@ public class HelpDialogUI : MonoBehaviour
         o.SetActive(true);
     }
 
-    public static IEnumerator _Show(string name, GameObject parent)
+    public static IEnumerator _Show(string name, GameObject parent = null)
     {
         if (NewBie.Step < 2000 || HelpDialogUIM.name2ID.ContainsKey(name) == false)
         {

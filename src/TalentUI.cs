@@ -1,7 +1,8 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 天赋界面：左边是天赋类型（TalentType），选了一类在 detail 里显示它的天赋；
+/// 天赋界面：左边是天赋类型（TalentType，talent_desc 表一行一类），选了一类在 detail 里显示它的天赋；
 /// effect、exp、LevelUp 是经验增加和升级时在图标上播放的模板
 /// </summary>
 public class TalentUI : MonoBehaviour
@@ -10,6 +11,7 @@ public class TalentUI : MonoBehaviour
 
     public ScrollInfoPanel infoPanel;
     public TalentDetail detail;
+    public List<TalentType> types;
     public GameObject effect;
     public GameObject exp;
     public GameObject LevelUp;
@@ -18,6 +20,18 @@ public class TalentUI : MonoBehaviour
     void Awake()
     {
         singleton = this;
+    }
+
+    void Start()
+    {
+        List<IRow> rows = GameConfig_talent_desc.instance.Values;
+        for (int i = 0; i < types.Count; i++)
+        {
+            if (i < rows.Count)
+                types[i].SetData(rows[i]);
+            else
+                types[i].gameObject.SetActive(false);
+        }
     }
 
     void OnDestroy()

@@ -80,4 +80,26 @@ public class SkillTests : IDisposable
         Assert.True(Program.RunUntil(() => LPCSaveString.SaveToString(bag.server.Last("CMD_CHANGE_SKILL_TACTICS").AsMapping["stac"]) == "({0,0,20141,})", 100));
         Assert.Equal(0, slots[0].skillId);
     }
+
+    [Fact]
+    public void ATalentTypeShowsItsTalentsWithTheirLevelsAndATalentItsDetail()
+    {
+        SetUser("([\"talents\":([101:([\"level\":2,\"exp\":5,]),]),])");
+        Assert.True(Program.RunUntil(() => TalentM.GetTalentLevel(101) == 2, 100));
+        PetSkillPanel.OpenPanel("prefabs/Talent/TalentUI");
+        Assert.True(Program.RunUntil(() => TalentUI.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        TalentUI ui = TalentUI.singleton;
+        Assert.Equal("20%", ui.types[0].progress.text);
+        Assert.False(ui.types[2].gameObject.activeSelf);
+
+        ui.types[0].SendMessage("OnClick");
+        Assert.Equal("2", ui.detail.talents[0].levelLabel.text);
+        Assert.Equal(string.Empty, ui.detail.talents[1].levelLabel.text);
+        Assert.True(GrayCtr.IsGray(ui.detail.talents[1].gameObject));
+        Assert.False(ui.detail.talents[2].gameObject.activeSelf);
+
+        ui.detail.talents[0].SendMessage("OnClick");
+        Assert.StartsWith("利爪 Lv.2/5", ui.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+    }
 }

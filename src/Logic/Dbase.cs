@@ -59,6 +59,8 @@ namespace Logic
             for (int i = 0; i < keys.Length; i++)
             {
                 LPCValue v = m[keys[i]];
+                int n;
+                if (v == null && int.TryParse(keys[i], out n)) v = m[n];
                 if (v == null || i == keys.Length - 1) return v;
                 if (!v.IsMapping) return null;
                 m = v.AsMapping;
