@@ -75,7 +75,7 @@ public class SkillTests : IDisposable
 
         // the server's answer fills the slot; moved onto the third slot, the first is emptied
         SetUser("([\"stac\":({20141,}),])");
-        Assert.True(Program.RunUntil(() => slots[0].skillId == 20141, 100));
+        Assert.True(Program.RunUntil(() => ME.user.Query("stac") != null && slots[0].skillId == 20141, 100));
         slots[2].SendMessage("OnDrop", slots[0].gameObject);
         Assert.True(Program.RunUntil(() => LPCSaveString.SaveToString(bag.server.Last("CMD_CHANGE_SKILL_TACTICS").AsMapping["stac"]) == "({0,0,20141,})", 100));
         Assert.Equal(0, slots[0].skillId);
