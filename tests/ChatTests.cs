@@ -1,0 +1,48 @@
+using System;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The main city's chat window (scenes/StaticMap's ChatUI) of a logged-in user
+public class ChatTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    [Fact]
+    public void WorldChatNeedsLevel19AndCoolsDownAndWhatTheServerSendsIsShownWithBannedWordsMasked()
+    {
+        ChatUI chat = UnityEngine.Object.FindObjectOfType<ChatUI>();
+        Assert.NotNull(chat);
+        Program.RunUntil(() => false, 2);
+
+        // a fresh user (level 1) cannot speak in the world channel
+        chat.input.text = "hello";
+        chat.sendBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_SAY"));
+
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"level\":20,]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("level") == 20, 100));
+        Engine.Frame(10f); // ten seconds since anyone spoke
+        chat.input.text = "hello";
+        chat.sendBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SAY") != null, 100));
+        Assert.Equal(3, bag.server.Last("CMD_SAY").AsMapping["send_type"].AsInt);
+        Assert.Equal("hello", bag.server.Last("CMD_SAY").AsMapping["text"].AsString);
+
+        // at once again: cooling down, nothing sent, the wait is shown
+        chat.input.text = "again";
+        chat.sendBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("hello", bag.server.Last("CMD_SAY").AsMapping["text"].AsString);
+        Assert.Contains(L.ChatUIM_1, chat.smallText.GetComponentInChildren<UILabel>().text);
+
+        bag.server.Push("msg_chat", LPCRestoreString.RestoreFromString("([\"type\":3,\"sender_name\":\"bob\",\"message\":\"法轮 hi\",])"));
+        Assert.True(Program.RunUntil(() => chat.smallText.GetComponentInChildren<UILabel>().text.Contains("bob"), 200));
+        Assert.Contains("**hi", chat.smallText.GetComponentInChildren<UILabel>().text);
+        Assert.DoesNotContain("法轮", chat.smallText.GetComponentInChildren<UILabel>().text);
+    }
+}
