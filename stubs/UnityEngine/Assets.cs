@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's assets and Resources (not Unity's code). Resources.Load reads text assets from
 // the Resources folder beside the program, builds prefabs from Resources/prefabs.txt (`path: Type, Type`,
-// fields of Object types wired to blank placeholder children), and gives blank placeholders for art.
+// fields of Object types wired to blank placeholder children; `inactive` in the list: saved inactive), and gives
+// blank placeholders for art.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -187,6 +188,8 @@ namespace UnityEngine
         {
             foreach (string name in types)
             {
+                // "inactive": the object is saved inactive in the prefab (a script activates it)
+                if (name == "inactive") { g.SetActiveFlag(false); continue; }
                 Type t = Engine.FindType(name);
                 if (t == null) throw new InvalidOperationException("prefabs.txt: no type " + name + " for " + path);
                 g.AddComponent(t);
@@ -202,14 +205,14 @@ namespace UnityEngine
                 {
                     if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
                     Type ft = f.FieldType;
-                    // an array or list field takes the children named field[0], field[1] ...
+                    // an array or list field takes the children named field[0], field[1] ... (a list is never null, as Unity saves it)
                     Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
                     if (et != null && typeof(Object).IsAssignableFrom(et))
                     {
                         List<object> found = new List<object>();
                         for (Transform item; (item = FindWired(c.transform, f.Name + "[" + found.Count + "]")) != null; )
                             found.Add(et == typeof(GameObject) ? (object)item.gameObject : item.gameObject.GetComponent(et) ?? item.gameObject.AddComponent(et));
-                        if (found.Count == 0) continue;
+                        if (found.Count == 0 && ft.IsArray) continue;
                         if (ft.IsArray)
                         {
                             if (!ReferenceEquals(f.GetValue(c), null)) continue;

@@ -8,7 +8,7 @@ namespace Logic
         {
             public static void Go(string arg0, LPCValue para)
             {
-                Communicate.Send2GS("CMD_BLACK_SMITH_ACTION", PackArgs("arg0", arg0, "para", para));
+                Communicate.Send2GS("CMD_BLACK_SMITH_ACTION", PackArgs("action", arg0, "para", para));
             }
         }
     }

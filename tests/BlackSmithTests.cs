@@ -1,0 +1,70 @@
+using System;
+using System.Linq;
+using GameServerStandIn;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The blacksmith of an equipment, opened from the bag's remould button, and the devil equipment and lineage screens
+public class BlackSmithTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void User(string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    void Update(string rid, string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + rid + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    int Count(string cmd)
+    {
+        return bag.server.Received.Count(kv => kv.Key == cmd);
+    }
+
+    // a sword with the weapon's totem at 20, its blacksmith opened from the bag
+    BlackSmithUI OpenBlackSmith(string materials)
+    {
+        User("([\"totem\":([\"0-0-0\":20,]),])");
+        User(materials);
+        bag.Give("sword-1", 2001, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && PropertyDescM.GetTotemLevelByEquip("0-0-0") == 20, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "sword-1").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btRemould"));
+        Assert.True(Program.RunUntil(() => BlackSmithUI.singleton != null && BlackSmithUI.singleton.rid == "sword-1" && EnchantUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        return BlackSmithUI.singleton;
+    }
+
+    [Fact]
+    public void EnchantingTakesEnoughMaterialAndTheSlotFollowsTheServer()
+    {
+        BlackSmithUI smith = OpenBlackSmith("([\"blacksmith_enchant\":([1:12,2:3,]),])");
+        EnchantItem fire = EnchantUI.singleton.items.Select(i => i.GetComponent<EnchantItem>()).First(i => i != null && i.propId == 1);
+        fire.SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION") != null, 100));
+        LPCValue cmd = bag.server.Last("CMD_BLACK_SMITH_ACTION");
+        Assert.Equal("enchant", cmd.AsMapping["action"].AsString);
+        Assert.Equal("sword-1", cmd.AsMapping["para"].AsMapping["equipment_rid"].AsString);
+        Assert.Equal(1, cmd.AsMapping["para"].AsMapping["enchant_id"].AsInt);
+
+        Update("sword-1", "([\"enchant_cost\":({({1,}),}),])");
+        EquipEnchantItem slot = EquipEnchantUI.singleton.propItems[0].GetComponent<EquipEnchantItem>();
+        Assert.True(Program.RunUntil(() => slot.propId == 1, 100));
+
+        // 3 of the 10 the sword's level needs: refused
+        EnchantItem ice = EnchantUI.singleton.items.Select(i => i.GetComponent<EnchantItem>()).First(i => i != null && i.propId == 2);
+        ice.SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 5);
+        Assert.Equal(1, Count("CMD_BLACK_SMITH_ACTION"));
+    }
+}
