@@ -11,7 +11,16 @@ public class BlackSmithTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
-    public void Dispose() { bag.Dispose(); }
+    public void Dispose()
+    {
+        // the blacksmith's return button
+        if (BlackSmithUI.singleton != null)
+        {
+            BlackSmithUI.singleton.infoPanel.GetButton(0).SendMessage("OnClick");
+            Program.RunUntil(() => BlackSmithUI.singleton == null, 100);
+        }
+        bag.Dispose();
+    }
 
     void User(string dbase)
     {
@@ -29,16 +38,16 @@ public class BlackSmithTests : IDisposable
     }
 
     // a sword with the weapon's totem at 20, its blacksmith opened from the bag
-    BlackSmithUI OpenBlackSmith(string materials)
+    BlackSmithUI OpenBlackSmith(string sword, string materials)
     {
         User("([\"totem\":([\"0-0-0\":20,]),])");
         User(materials);
-        bag.Give("sword-1", 2001, GameUtil.MakePos(1, 0), 1);
+        bag.Give(sword, 2001, GameUtil.MakePos(1, 0), 1);
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && PropertyDescM.GetTotemLevelByEquip("0-0-0") == 20, 100));
         BaggageContainerUI ui = bag.OpenBag();
-        ui.items.First(i => i.rid == "sword-1").SendMessage("OnClick");
+        ui.items.First(i => i.rid == sword).SendMessage("OnClick");
         Assert.True(bag.Press(BaggageUI.instance.info, "btRemould"));
-        Assert.True(Program.RunUntil(() => BlackSmithUI.singleton != null && BlackSmithUI.singleton.rid == "sword-1" && EnchantUI.singleton != null, 100));
+        Assert.True(Program.RunUntil(() => BlackSmithUI.singleton != null && BlackSmithUI.singleton.rid == sword && EnchantUI.singleton != null, 100));
         Program.RunUntil(() => false, 3);
         return BlackSmithUI.singleton;
     }
@@ -46,17 +55,17 @@ public class BlackSmithTests : IDisposable
     [Fact]
     public void EnchantingTakesEnoughMaterialAndTheSlotFollowsTheServer()
     {
-        BlackSmithUI smith = OpenBlackSmith("([\"blacksmith_enchant\":([1:12,2:3,]),])");
+        BlackSmithUI smith = OpenBlackSmith("sword-enchant", "([\"blacksmith_enchant\":([1:12,2:3,]),])");
         EnchantItem fire = EnchantUI.singleton.items.Select(i => i.GetComponent<EnchantItem>()).First(i => i != null && i.propId == 1);
         fire.SendMessage("OnClick");
         smith.infoPanel.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION") != null, 100));
         LPCValue cmd = bag.server.Last("CMD_BLACK_SMITH_ACTION");
         Assert.Equal("enchant", cmd.AsMapping["action"].AsString);
-        Assert.Equal("sword-1", cmd.AsMapping["para"].AsMapping["equipment_rid"].AsString);
+        Assert.Equal("sword-enchant", cmd.AsMapping["para"].AsMapping["equipment_rid"].AsString);
         Assert.Equal(1, cmd.AsMapping["para"].AsMapping["enchant_id"].AsInt);
 
-        Update("sword-1", "([\"enchant_cost\":({({1,}),}),])");
+        Update("sword-enchant", "([\"enchant_cost\":({({1,}),}),])");
         EquipEnchantItem slot = EquipEnchantUI.singleton.propItems[0].GetComponent<EquipEnchantItem>();
         Assert.True(Program.RunUntil(() => slot.propId == 1, 100));
 
@@ -66,5 +75,36 @@ public class BlackSmithTests : IDisposable
         smith.infoPanel.GetButton(1).SendMessage("OnClick");
         Program.RunUntil(() => false, 5);
         Assert.Equal(1, Count("CMD_BLACK_SMITH_ACTION"));
+    }
+
+    [Fact]
+    public void AGemIsEnchasedWhereItFitsAndTakenOut()
+    {
+        BlackSmithUI smith = OpenBlackSmith("sword-enchase", "([\"blacksmith_enchase\":([1:1,2:1,]),])");
+        smith.menuBtns[1].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => EquipEnchaseUI.singleton != null && EnchaseUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+
+        // the blue gem fits only the head: refused on the sword
+        EnchaseItem blue = EnchaseUI.singleton.GetComponentsInChildren<EnchaseItem>().First(i => i.propId == 2);
+        blue.SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        EnchaseItem red = EnchaseUI.singleton.GetComponentsInChildren<EnchaseItem>().First(i => i.propId == 1);
+        red.SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION") != null, 100));
+        Assert.Equal(1, Count("CMD_BLACK_SMITH_ACTION"));
+        LPCValue cmd = bag.server.Last("CMD_BLACK_SMITH_ACTION");
+        Assert.Equal("enchase", cmd.AsMapping["action"].AsString);
+        Assert.Equal("sword-enchase", cmd.AsMapping["para"].AsMapping["equipment_rid"].AsString);
+        Assert.Equal(1, cmd.AsMapping["para"].AsMapping["enchase_id"].AsInt);
+
+        // the server sets it in; clicked, it is taken out
+        Update("sword-enchase", "([\"enchase_cost\":({({1,}),}),])");
+        Assert.True(Program.RunUntil(() => EquipEnchaseUI.propId == 1, 100));
+        EquipEnchaseUI.singleton.enchaseItem.SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["action"].AsString == "clear_enchase", 100));
+        Assert.Equal("sword-enchase", bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["para"].AsMapping["equipment_rid"].AsString);
     }
 }
