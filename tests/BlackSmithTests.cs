@@ -107,4 +107,46 @@ public class BlackSmithTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["action"].AsString == "clear_enchase", 100));
         Assert.Equal("sword-enchase", bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["para"].AsMapping["equipment_rid"].AsString);
     }
+
+    // six players to rob a chip of lineage 72 from, the first already robbed or not
+    string Targets(int firstKilled)
+    {
+        string list = "";
+        for (int i = 0; i < 6; i++)
+            list += string.Format("({{\"enemy-{0}\",\"enemy{0}\",30,1,\"\",1200,{1},72,2,0,}}),", i, i == 0 ? firstKilled : 0);
+        return "([\"target_list\":({" + list + "}),\"rob_count\":0,])";
+    }
+
+    [Fact]
+    public void ALineageChipIsRobbedFromAPlayerAndTheTargetsRefreshForGems()
+    {
+        bag.server.Push("msg_update_rob_lineage_targets", LPCRestoreString.RestoreFromString(Targets(0)));
+        Assert.True(Program.RunUntil(() => LineageChipM.GetRobTargetList() != null && LineageChipM.GetRobTargetList().AsArray.Count == 6, 100));
+        DevilBlood.Show();
+        Assert.True(Program.RunUntil(() => DevilBlood.singleton != null && DevilBlood.singleton.robPanel.activeInHierarchy, 100));
+        Program.RunUntil(() => false, 3);
+        RobLineage rob = DevilBlood.singleton.robPanel.GetComponent<RobLineage>();
+        ScrollInfoPanel info = DevilBlood.singleton.infoPanel;
+
+        rob.items[0].SendMessage("OnClick");
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ROB_LINEAGE") != null, 100));
+        Assert.Equal("enemy-0", bag.server.Last("CMD_ROB_LINEAGE").AsMapping["rid"].AsString);
+        Assert.False(rob.items[0].transform.Find("Killed").gameObject.activeSelf);
+        bag.server.Push("msg_update_rob_lineage_targets", LPCRestoreString.RestoreFromString(Targets(1)));
+        Assert.True(Program.RunUntil(() => rob.items[0].transform.Find("Killed").gameObject.activeSelf, 100));
+
+        // refreshing the targets costs gems: too few ask for a recharge
+        info.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_REFRESH_ROB_LINEAGE_TARGETS"));
+        User("([\"gem\":" + COST.REFRESH_PLAYERS + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.REFRESH_PLAYERS, 100));
+        info.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REFRESH_ROB_LINEAGE_TARGETS") != null, 100));
+    }
 }

@@ -48,7 +48,13 @@ namespace Logic.LPC
 
         public string AsString
         {
-            get { Check(ValueType.STRING); return (string)refValue; }
+            get
+            {
+                // 整数按其文字取出（掠夺对手的碎片序号既按整数也按文字读）
+                if (type == ValueType.INT) return intValue.ToString();
+                Check(ValueType.STRING);
+                return (string)refValue;
+            }
             set { Set(ValueType.STRING, value); }
         }
 

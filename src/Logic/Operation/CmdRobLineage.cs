@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(string data)
             {
-                Communicate.Send2GS("CMD_ROB_LINEAGE", PackArgs("data", data));
+                Communicate.Send2GS("CMD_ROB_LINEAGE", PackArgs("rid", data));
             }
         }
     }
