@@ -149,4 +149,33 @@ public class BlackSmithTests : IDisposable
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REFRESH_ROB_LINEAGE_TARGETS") != null, 100));
     }
+
+    [Fact]
+    public void ADevilEquipmentIsDegradedForGemsAfterAsking()
+    {
+        User("([\"level\":58,])");
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"devil-1\",\"dbase\":([\"class_id\":49301,\"pos\":\"1-0-0\",\"amount\":1,"
+            + "\"devil_sub\":({3,2,}),\"sub_num\":2,\"max_level\":10,\"metal_cost\":50,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.QueryAttrib("level") == 58, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "devil-1").SendMessage("OnClick");
+
+        // too few gems: a recharge is asked for
+        Assert.True(bag.Press(BaggageUI.instance.info, "btBookdown"));
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_DEGRADE_DEVIL_LEVEL"));
+
+        User("([\"gem\":" + COST.DEGRADE_DEVIL_COST + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.DEGRADE_DEVIL_COST, 100));
+        Assert.True(bag.Press(BaggageUI.instance.info, "btBookdown"));
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_DEGRADE_DEVIL_LEVEL"));
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DEGRADE_DEVIL_LEVEL") != null, 100));
+        Assert.Equal("devil-1", bag.server.Last("CMD_DEGRADE_DEVIL_LEVEL").AsMapping["rid"].AsString);
+
+        // degraded by the server: nothing left to degrade
+        Update("devil-1", "([\"devil_sub\":({1,1,}),\"metal_cost\":0,])");
+        Assert.True(Program.RunUntil(() => !bag.Press(BaggageUI.instance.info, "btBookdown"), 100));
+    }
 }
