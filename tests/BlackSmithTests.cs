@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using GameServerStandIn;
 using Logic;
 using Logic.LPC;
 using UnityEngine;
@@ -24,7 +23,7 @@ public class BlackSmithTests : IDisposable
 
     void User(string dbase)
     {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+        Update(ME.GetRid(), dbase);
     }
 
     void Update(string rid, string dbase)
