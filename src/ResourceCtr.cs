@@ -85,7 +85,9 @@ public static class ResourceCtr
                     queue.Remove(r);
                     Object ob = Resources.Load(r.path);
                     if (ob == null) Debug.LogWarning("资源不存在：" + r.path);
-                    if (r.hook != null) r.hook(ob);
+                    // 一个回调出错不停下后面的载入
+                    try { if (r.hook != null) r.hook(ob); }
+                    catch (System.Exception e) { Debug.LogError(e.ToString()); }
                 }
             }
         }

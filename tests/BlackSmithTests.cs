@@ -1,0 +1,180 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The blacksmith of an equipment, opened from the bag's remould button, and the devil equipment and lineage screens
+public class BlackSmithTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose()
+    {
+        // the blacksmith's return button
+        if (BlackSmithUI.singleton != null)
+        {
+            BlackSmithUI.singleton.infoPanel.GetButton(0).SendMessage("OnClick");
+            Program.RunUntil(() => BlackSmithUI.singleton == null, 100);
+        }
+        bag.Dispose();
+    }
+
+    void User(string dbase)
+    {
+        Update(ME.GetRid(), dbase);
+    }
+
+    void Update(string rid, string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + rid + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    int Count(string cmd)
+    {
+        return bag.server.Received.Count(kv => kv.Key == cmd);
+    }
+
+    // a sword with the weapon's totem at 20, its blacksmith opened from the bag
+    BlackSmithUI OpenBlackSmith(string sword, string materials)
+    {
+        User("([\"totem\":([\"0-0-0\":20,]),])");
+        User(materials);
+        bag.Give(sword, 2001, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && PropertyDescM.GetTotemLevelByEquip("0-0-0") == 20, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == sword).SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btRemould"));
+        Assert.True(Program.RunUntil(() => BlackSmithUI.singleton != null && BlackSmithUI.singleton.rid == sword && EnchantUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        return BlackSmithUI.singleton;
+    }
+
+    [Fact]
+    public void EnchantingTakesEnoughMaterialAndTheSlotFollowsTheServer()
+    {
+        BlackSmithUI smith = OpenBlackSmith("sword-enchant", "([\"blacksmith_enchant\":([1:12,2:3,]),])");
+        EnchantItem fire = EnchantUI.singleton.items.Select(i => i.GetComponent<EnchantItem>()).First(i => i != null && i.propId == 1);
+        fire.SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION") != null, 100));
+        LPCValue cmd = bag.server.Last("CMD_BLACK_SMITH_ACTION");
+        Assert.Equal("enchant", cmd.AsMapping["action"].AsString);
+        Assert.Equal("sword-enchant", cmd.AsMapping["para"].AsMapping["equipment_rid"].AsString);
+        Assert.Equal(1, cmd.AsMapping["para"].AsMapping["enchant_id"].AsInt);
+
+        Update("sword-enchant", "([\"enchant_cost\":({({1,}),}),])");
+        EquipEnchantItem slot = EquipEnchantUI.singleton.propItems[0].GetComponent<EquipEnchantItem>();
+        Assert.True(Program.RunUntil(() => slot.propId == 1, 100));
+
+        // 3 of the 10 the sword's level needs: refused
+        EnchantItem ice = EnchantUI.singleton.items.Select(i => i.GetComponent<EnchantItem>()).First(i => i != null && i.propId == 2);
+        ice.SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 5);
+        Assert.Equal(1, Count("CMD_BLACK_SMITH_ACTION"));
+    }
+
+    [Fact]
+    public void AGemIsEnchasedWhereItFitsAndTakenOut()
+    {
+        BlackSmithUI smith = OpenBlackSmith("sword-enchase", "([\"blacksmith_enchase\":([1:1,2:1,]),])");
+        smith.menuBtns[1].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => EquipEnchaseUI.singleton != null && EnchaseUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+
+        // the blue gem fits only the head: refused on the sword
+        EnchaseItem blue = EnchaseUI.singleton.GetComponentsInChildren<EnchaseItem>().First(i => i.propId == 2);
+        blue.SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        EnchaseItem red = EnchaseUI.singleton.GetComponentsInChildren<EnchaseItem>().First(i => i.propId == 1);
+        red.SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION") != null, 100));
+        Assert.Equal(1, Count("CMD_BLACK_SMITH_ACTION"));
+        LPCValue cmd = bag.server.Last("CMD_BLACK_SMITH_ACTION");
+        Assert.Equal("enchase", cmd.AsMapping["action"].AsString);
+        Assert.Equal("sword-enchase", cmd.AsMapping["para"].AsMapping["equipment_rid"].AsString);
+        Assert.Equal(1, cmd.AsMapping["para"].AsMapping["enchase_id"].AsInt);
+
+        // the server sets it in; clicked, it is taken out
+        Update("sword-enchase", "([\"enchase_cost\":({({1,}),}),])");
+        Assert.True(Program.RunUntil(() => EquipEnchaseUI.propId == 1, 100));
+        EquipEnchaseUI.singleton.enchaseItem.SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["action"].AsString == "clear_enchase", 100));
+        Assert.Equal("sword-enchase", bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["para"].AsMapping["equipment_rid"].AsString);
+    }
+
+    // six players to rob a chip of lineage 72 from, the first already robbed or not
+    string Targets(int firstKilled)
+    {
+        string list = "";
+        for (int i = 0; i < 6; i++)
+            list += string.Format("({{\"enemy-{0}\",\"enemy{0}\",30,1,\"\",1200,{1},72,2,0,}}),", i, i == 0 ? firstKilled : 0);
+        return "([\"target_list\":({" + list + "}),\"rob_count\":0,])";
+    }
+
+    [Fact]
+    public void ALineageChipIsRobbedFromAPlayerAndTheTargetsRefreshForGems()
+    {
+        bag.server.Push("msg_update_rob_lineage_targets", LPCRestoreString.RestoreFromString(Targets(0)));
+        Assert.True(Program.RunUntil(() => LineageChipM.GetRobTargetList() != null && LineageChipM.GetRobTargetList().AsArray.Count == 6, 100));
+        DevilBlood.Show();
+        Assert.True(Program.RunUntil(() => DevilBlood.singleton != null && DevilBlood.singleton.robPanel.activeInHierarchy, 100));
+        Program.RunUntil(() => false, 3);
+        RobLineage rob = DevilBlood.singleton.robPanel.GetComponent<RobLineage>();
+        ScrollInfoPanel info = DevilBlood.singleton.infoPanel;
+
+        rob.items[0].SendMessage("OnClick");
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ROB_LINEAGE") != null, 100));
+        Assert.Equal("enemy-0", bag.server.Last("CMD_ROB_LINEAGE").AsMapping["rid"].AsString);
+        Assert.False(rob.items[0].transform.Find("Killed").gameObject.activeSelf);
+        bag.server.Push("msg_update_rob_lineage_targets", LPCRestoreString.RestoreFromString(Targets(1)));
+        Assert.True(Program.RunUntil(() => rob.items[0].transform.Find("Killed").gameObject.activeSelf, 100));
+
+        // refreshing the targets costs gems: too few ask for a recharge
+        info.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_REFRESH_ROB_LINEAGE_TARGETS"));
+        User("([\"gem\":" + COST.REFRESH_PLAYERS + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.REFRESH_PLAYERS, 100));
+        info.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REFRESH_ROB_LINEAGE_TARGETS") != null, 100));
+    }
+
+    [Fact]
+    public void ADevilEquipmentIsDegradedForGemsAfterAsking()
+    {
+        User("([\"level\":58,])");
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"devil-1\",\"dbase\":([\"class_id\":49301,\"pos\":\"1-0-0\",\"amount\":1,"
+            + "\"devil_sub\":({3,2,}),\"sub_num\":2,\"max_level\":10,\"metal_cost\":50,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.QueryAttrib("level") == 58, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "devil-1").SendMessage("OnClick");
+
+        // too few gems: a recharge is asked for
+        Assert.True(bag.Press(BaggageUI.instance.info, "btBookdown"));
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_DEGRADE_DEVIL_LEVEL"));
+
+        User("([\"gem\":" + COST.DEGRADE_DEVIL_COST + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.DEGRADE_DEVIL_COST, 100));
+        Assert.True(bag.Press(BaggageUI.instance.info, "btBookdown"));
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_DEGRADE_DEVIL_LEVEL"));
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DEGRADE_DEVIL_LEVEL") != null, 100));
+        Assert.Equal("devil-1", bag.server.Last("CMD_DEGRADE_DEVIL_LEVEL").AsMapping["rid"].AsString);
+
+        // degraded by the server: nothing left to degrade
+        Update("devil-1", "([\"devil_sub\":({1,1,}),\"metal_cost\":0,])");
+        Assert.True(Program.RunUntil(() => !bag.Press(BaggageUI.instance.info, "btBookdown"), 100));
+    }
+}
