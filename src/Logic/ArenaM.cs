@@ -36,7 +36,8 @@ namespace Logic
 
         public static LPCValue GetBonus() { return ArenaData("bonus") ?? LPCValueFactory.CreateArray(); }
 
-        public static LPCValue GetTarget(string rid) { return ArenaData("targets/" + rid); }
+        // 对手的资料（arena/targets 是对手的 rid 列表）
+        public static LPCValue GetTarget(string rid) { return ArenaData("target_info/" + rid); }
 
         // 对手的战果：1 打败了
         public static int CheckResult(string rid) { return ME.user.Query<int>("arena/result/" + rid); }

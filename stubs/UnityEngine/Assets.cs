@@ -187,6 +187,8 @@ namespace UnityEngine
         {
             foreach (string name in types)
             {
+                // "inactive": the object is saved inactive (a template that scripts clone and activate)
+                if (name == "inactive") { g.SetActive(false); continue; }
                 Type t = Engine.FindType(name);
                 if (t == null) throw new InvalidOperationException("prefabs.txt: no type " + name + " for " + path);
                 g.AddComponent(t);

@@ -1,0 +1,109 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The arena, ladder, duel tower and qualifying screens of a logged-in user, fed by the server stand-in
+public class ArenaTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void Update(string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    static string Foe(string rid)
+    {
+        return "\"" + rid + "\":([\"rid\":\"" + rid + "\",\"name\":\"" + rid + "\",\"level\":12,\"style\":1,\"rank\":30,\"arena_score\":80,\"arena\":([\"challenge_times\":4,\"win_times\":1,]),]),";
+    }
+
+    // arena data with 15 targets foe0..foe14, the remain challenges, the beaten targets and a lost fight in the record
+    static string ArenaData(int remain, int resets, int maxReset, string result)
+    {
+        string targets = string.Concat(Enumerable.Range(0, 15).Select(i => "\"foe" + i + "\","));
+        string info = string.Concat(Enumerable.Range(0, 15).Select(i => Foe("foe" + i)));
+        return "\"arena\":([\"remain_times\":" + remain + ",\"reset_times\":" + resets + ",\"max_reset_times\":" + maxReset +
+            ",\"targets\":({" + targets + "}),\"target_info\":([" + info + "]),\"bonus\":({0,0,0,}),\"result\":([" + result +
+            "]),\"record\":({([\"type\":2,\"name\":\"foe3\",\"rank\":30,\"time\":\"20261211120000\",]),}),]),";
+    }
+
+    // then the server puts the user in the arena
+    Arena EnterArena(int remain, int resets, int maxReset)
+    {
+        Update("([\"gem\":100,\"status\":([\"ARENA\":1,])," + ArenaData(remain, resets, maxReset, "") + "])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("arena/remain_times") == remain && ME.user.status.CheckStatus("ARENA"), 100));
+
+        // as SDTGroupItem.OpenAernaUI: the server answers by moving the user into the arena room
+        Operation.CmdStartArena.Go();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_START_ARENA") != null, 100));
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":3001,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Arena" && !SceneM.IsLoading && Arena.singleton != null && Arena.singleton.infoPanel != null, 200));
+        Program.RunUntil(() => false, 3);
+        Engine.Frame(6f);
+        return Arena.singleton;
+    }
+
+    static void Confirm()
+    {
+        Assert.NotNull(MenuFactory.dialog);
+        Program.RunUntil(() => false, 1);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+    }
+
+    [Fact]
+    public void ArenaChallengeRefreshAndRevengeGoToTheServerAndTheTargetsFollowIt()
+    {
+        Arena arena = EnterArena(5, 0, 0);
+        arena.buttons[1].SendMessage("OnClick");
+        ChallengePlayers row = arena.challengePanel.playerList[0];
+        Assert.Equal("foe0", row.players[0].rid);
+        Assert.Equal("Lv.12", row.players[0].levelLabel.text);
+
+        row.players[2].SendMessage("OnClick");
+        Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_CHALLENGE") != null, 100));
+        Assert.Equal("foe2", bag.server.Last("CMD_ARENA_CHALLENGE").AsMapping["rid"].AsString);
+
+        // the server's result marks the beaten target
+        Update("([" + ArenaData(4, 0, 0, "\"foe2\":1,") + "])");
+        Assert.True(Program.RunUntil(() => row.players[2].IsKilled, 100));
+        Assert.False(row.players[1].IsKilled);
+
+        Assert.True(bag.Press(arena.infoPanel, "refreshBtn"));
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_REFRESH_TARGET") != null, 100));
+
+        // revenge from the record
+        arena.buttons[3].SendMessage("OnClick");
+        ArenaRecordItem record = arena.recordPanel.grid.GetComponentsInChildren<ArenaRecordItem>().First(r => r.revengeBtn.activeSelf);
+        record.revengeBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_REVENGE") != null, 100));
+        Assert.Equal("foe3", bag.server.Last("CMD_ARENA_REVENGE").AsMapping["player_name"].AsString);
+    }
+
+    [Fact]
+    public void NoChallengesLeftIsRefusedWithoutAVipOrWhenTheResetsAreUsedUp()
+    {
+        Arena arena = EnterArena(0, 0, 0);
+        arena.buttons[3].SendMessage("OnClick");
+        ArenaRecordItem record = arena.recordPanel.grid.GetComponentsInChildren<ArenaRecordItem>().First(r => r.revengeBtn.activeSelf);
+        record.revengeBtn.SendMessage("OnClick");
+        Assert.Equal(L.Arena_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
+        // the resets of the day used up
+        Update("([" + ArenaData(0, 2, 2, "") + "])");
+        Assert.True(Program.RunUntil(() => ArenaM.GetResetTimes() == 2, 100));
+        record.revengeBtn.SendMessage("OnClick");
+        MessageM.Update();
+        Assert.Equal(L.Arena_14, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_ARENA_REVENGE"));
+        Assert.Null(bag.server.Last("CMD_ARENA_RESET_CHALLENGE_TIMES"));
+    }
+}
