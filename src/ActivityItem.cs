@@ -24,7 +24,7 @@ public class ActivityItem : MonoBehaviour
         if (data.AsMapping["name"] != null)
             nameLabel.text = (data.AsMapping["color"] != null ? data.AsMapping["color"].AsString : string.Empty) + data.AsMapping["name"].AsString;
         if (data.AsMapping["icon"] != null)
-            ResourceCtr.DownLoad(TextureLoader.GetItemIconTexture(data.AsMapping["icon"].AsString), icon);
+            ResourceCtr.DownLoad(TextureLoader.GetItemIconTexture(data.AsMapping["icon"].IsInt ? data.AsMapping["icon"].AsInt.ToString() : data.AsMapping["icon"].AsString), icon);
     }
 
     public void SetSelected(bool selected)

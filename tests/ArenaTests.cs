@@ -18,16 +18,16 @@ public class ArenaTests : IDisposable
             "([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
     }
 
-    static string Foe(string rid)
+    static string Foe(string rid, int rank)
     {
-        return "\"" + rid + "\":([\"rid\":\"" + rid + "\",\"name\":\"" + rid + "\",\"level\":12,\"style\":1,\"rank\":30,\"arena_score\":80,\"arena\":([\"challenge_times\":4,\"win_times\":1,]),]),";
+        return "([\"rid\":\"" + rid + "\",\"name\":\"" + rid + "\",\"level\":12,\"style\":1,\"rank\":" + rank + ",\"arena_score\":80,\"arena\":([\"challenge_times\":4,\"win_times\":1,]),]),";
     }
 
     // arena data with 15 targets foe0..foe14, the remain challenges, the beaten targets and a lost fight in the record
     static string ArenaData(int remain, int resets, int maxReset, string result)
     {
         string targets = string.Concat(Enumerable.Range(0, 15).Select(i => "\"foe" + i + "\","));
-        string info = string.Concat(Enumerable.Range(0, 15).Select(i => Foe("foe" + i)));
+        string info = string.Concat(Enumerable.Range(0, 15).Select(i => "\"foe" + i + "\":" + Foe("foe" + i, 30)));
         return "\"arena\":([\"remain_times\":" + remain + ",\"reset_times\":" + resets + ",\"max_reset_times\":" + maxReset +
             ",\"targets\":({" + targets + "}),\"target_info\":([" + info + "]),\"bonus\":({0,0,0,}),\"result\":([" + result +
             "]),\"record\":({([\"type\":2,\"name\":\"foe3\",\"rank\":30,\"time\":\"20261211120000\",]),}),]),";
@@ -105,5 +105,50 @@ public class ArenaTests : IDisposable
         Program.RunUntil(() => false, 5);
         Assert.Null(bag.server.Last("CMD_ARENA_REVENGE"));
         Assert.Null(bag.server.Last("CMD_ARENA_RESET_CHALLENGE_TIMES"));
+    }
+
+    [Fact]
+    public void LadderRankingAndItsBonusThenTheLadderRewardAndALadderFightGoToTheServer()
+    {
+        // the ladder ranking activity, in the activity screen as ChargeBefore opens it; the activity menu chooses the panel
+        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null, 100));
+        WarFame fame = ActivityUI.singleton.GetComponentInChildren<WarFame>();
+        fame.Init();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LADDER_RANKING_INFO") != null, 100));
+        bag.server.Push("msg_notify_ladder_ranking_info", LPCRestoreString.RestoreFromString("([\"rank\":3,\"ladder_ranking_info\":({([\"name\":\"foe1\",\"level\":20,]),}),])"));
+        Assert.True(Program.RunUntil(() => ActivityM.GetWarFameRank() == 3 && fame.items.Count == 5, 100));
+        Assert.Contains("foe1", fame.items[0].data.AsMapping["desc"].AsString);
+
+        // the server grants the second bonus
+        Update("([\"ladder_rank_bonus\":2,])");
+        Assert.True(Program.RunUntil(() => fame.selectedItem == fame.items[1], 100));
+        fame.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LADDER_RANKING_BONUS") != null, 100));
+        Assert.Equal(2, bag.server.Last("CMD_GET_LADDER_RANKING_BONUS").AsMapping["id"].AsInt);
+        FullScreenUICtr.Close();
+
+        // the arena's ladder: targets from the server's message, the user in the last place
+        Update("([\"ladder_rank\":5,\"last_ladder_rank\":6,\"ladder_bonus_time\":0,])");
+        Arena arena = EnterArena(5, 0, 0);
+        arena.buttons[0].SendMessage("OnClick");
+        bag.server.Push("msg_notify_ladder_targets", LPCRestoreString.RestoreFromString("([\"targets\":({" +
+            string.Concat(Enumerable.Range(1, 4).Select(i => Foe("foe" + i, i))) + "}),])"));
+        ArenaLadderPanel ladder = arena.ladderPanel;
+        Assert.True(Program.RunUntil(() => ladder.players[1].playerName.text == "[b6ff83]foe2", 100));
+        Assert.Equal(ME.GetRid(), ladder.players[4].Rid);
+
+        // the last ranking's reward first
+        ladder.players[1].SendMessage("OnClick");
+        Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
+        Assert.Equal(L.ArenaLadderPanel_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.True(bag.Press(arena.infoPanel, "rewardBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_LADDER_BONUS") != null, 100));
+        Update("([\"ladder_bonus_time\":" + Communicate.ServerTime + ",])");
+        Assert.True(Program.RunUntil(() => GrayCtr.IsGray(arena.infoPanel.GetButton(2)), 100));
+
+        Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LADDER_FIGHT") != null, 100));
+        Assert.Equal("foe2", bag.server.Last("CMD_LADDER_FIGHT").AsMapping["rid"].AsString);
     }
 }

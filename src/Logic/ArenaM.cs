@@ -53,7 +53,7 @@ namespace Logic
 
         public static int GetLadderFailTime() { return ME.user.Query<int>("ladder/fail_time"); }
 
-        public static int GetLadderRewardTime() { return ME.user.Query<int>("ladder/reward_time"); }
+        public static int GetLadderRewardTime() { return ME.user.Query<int>("ladder_bonus_time"); }
 
         // 每天20点结算的天梯奖励领过了
         public static bool IsGetArenaLadderReward() { return GameUtil.IsGetReward(GetLadderRewardTime(), 20); }

@@ -48,7 +48,13 @@ namespace Logic.LPC
 
         public string AsString
         {
-            get { Check(ValueType.STRING); return (string)refValue; }
+            get
+            {
+                // 整数读成字符串时给出它的十进制写法（天梯名次、等级这样读）
+                if (type == ValueType.INT) return intValue.ToString();
+                Check(ValueType.STRING);
+                return (string)refValue;
+            }
             set { Set(ValueType.STRING, value); }
         }
 

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(int getWarFameBonusID)
             {
-                Communicate.Send2GS("CMD_GET_LADDER_RANKING_BONUS", PackArgs("get_war_fame_bonus_id", getWarFameBonusID));
+                Communicate.Send2GS("CMD_GET_LADDER_RANKING_BONUS", PackArgs("id", getWarFameBonusID));
             }
         }
     }
