@@ -59,6 +59,15 @@ public static class ResourceCtr
         DownLoad(path, hook, failHook, priority, true, delay);
     }
 
+    // 载入的预设实例化到 parent 下
+    public static void DownLoad(string path, GameObject parent, PRIORITY priority)
+    {
+        DownLoad(path, delegate(Object ob)
+        {
+            if (parent != null && ob != null) GameObjectLoader.InstantiateLayer(ob as GameObject, parent.transform);
+        }, priority);
+    }
+
     // 载入的图贴到 UITexture 上
     public static void DownLoad(string path, UITexture target, PRIORITY priority = PRIORITY.NORMAL)
     {
@@ -85,7 +94,8 @@ public static class ResourceCtr
                     queue.Remove(r);
                     Object ob = Resources.Load(r.path);
                     if (ob == null) Debug.LogWarning("资源不存在：" + r.path);
-                    if (r.hook != null) r.hook(ob);
+                    // 一个回调出错不停下后面的载入
+                    if (r.hook != null) Scheduler.Call(delegate { r.hook(ob); });
                 }
             }
         }

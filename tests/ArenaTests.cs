@@ -151,4 +151,58 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LADDER_FIGHT") != null, 100));
         Assert.Equal("foe2", bag.server.Last("CMD_LADDER_FIGHT").AsMapping["rid"].AsString);
     }
+
+    [Fact]
+    public void QualifyingSignInAndEnterThenFoodFightAndQuitFollowItsTimeSteps()
+    {
+        // the sign-up step (no file sets the times: no server message carries them)
+        int now = Communicate.ServerTime;
+        QualifyingM.ver = 3;
+        QualifyingM.signUpTime = now - 100;
+        QualifyingM.round1StartTime = now + 3600;
+        QualifyingM.round1EndTime = now + 7200;
+        QualifyingM.round2StartTime = now + 10800;
+        QualifyingM.round2EndTime = now + 14400;
+
+        // as the world map's qualifying entry (WorldActivityItem) opens it
+        QualifyingUI.Show();
+        Assert.True(Program.RunUntil(() => QualifyingUI.singleton != null, 100));
+        QualifyingUI ui = QualifyingUI.singleton;
+        ui.joinBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_SIGN_IN") != null, 100));
+
+        // signed in for the first round, which begins
+        Update("([\"gem\":100,\"qualify\":([\"ver\":31,\"food\":50,\"ftimes\":0,]),])");
+        Assert.True(Program.RunUntil(() => QualifyingM.signUpRound == 1, 100));
+        QualifyingM.round1StartTime = now - 10;
+        ui.joinBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_ENTER") != null, 100));
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_QUALIFY_SIGN_IN");
+
+        // the fight screen (its own ShowInFullScreen; no file calls it)
+        QualifyingFightUI.ShowInFullScreen();
+        Assert.True(Program.RunUntil(() => QualifyingFightUI.instance != null, 100));
+        QualifyingFightUI fight = QualifyingFightUI.instance;
+        ScrollInfoPanel info = QualifyingFightUI.infoPanel;
+
+        // too little food: buy some first
+        Assert.True(bag.Press(info, "fightIcon"));
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_BUY_FOOD") != null, 100));
+        Assert.Null(bag.server.Last("CMD_QUALIFY_FIGHT"));
+        Update("([\"qualify\":([\"ver\":31,\"food\":150,\"ftimes\":1,]),])");
+        Assert.True(Program.RunUntil(() => fight.foodLabel.text.Contains("150"), 100));
+        Assert.True(bag.Press(info, "fightIcon"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_FIGHT") != null, 100));
+
+        Assert.True(bag.Press(info, "returnIcon"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_QUIT") != null, 100));
+
+        // the first round is over: no fight in the rest, and the screen quits by itself
+        QualifyingM.round1EndTime = now - 5;
+        Assert.True(bag.Press(info, "fightIcon"));
+        Assert.Equal(L.QualifyingFightUI_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_QUALIFY_QUIT") == 2, 100));
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_QUALIFY_FIGHT");
+    }
 }
