@@ -5,7 +5,7 @@ using Logic.LPC;
 using UnityEngine;
 using Xunit;
 
-// The arena, ladder, duel tower and qualifying screens of a logged-in user, fed by the server stand-in
+// The arena, ladder and qualifying screens of a logged-in user, fed by the server stand-in
 public class ArenaTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
