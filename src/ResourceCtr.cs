@@ -59,6 +59,15 @@ public static class ResourceCtr
         DownLoad(path, hook, failHook, priority, true, delay);
     }
 
+    // 载入的预设实例化到 parent 下
+    public static void DownLoad(string path, GameObject parent, PRIORITY priority)
+    {
+        DownLoad(path, delegate(Object ob)
+        {
+            if (parent != null && ob != null) GameObjectLoader.InstantiateLayer(ob as GameObject, parent.transform);
+        }, priority);
+    }
+
     // 载入的图贴到 UITexture 上
     public static void DownLoad(string path, UITexture target, PRIORITY priority = PRIORITY.NORMAL)
     {
@@ -86,8 +95,7 @@ public static class ResourceCtr
                     Object ob = Resources.Load(r.path);
                     if (ob == null) Debug.LogWarning("资源不存在：" + r.path);
                     // 一个回调出错不停下后面的载入
-                    try { if (r.hook != null) r.hook(ob); }
-                    catch (System.Exception e) { Debug.LogError(e.ToString()); }
+                    if (r.hook != null) Scheduler.Call(delegate { r.hook(ob); });
                 }
             }
         }

@@ -36,7 +36,8 @@ namespace Logic
 
         public static LPCValue GetBonus() { return ArenaData("bonus") ?? LPCValueFactory.CreateArray(); }
 
-        public static LPCValue GetTarget(string rid) { return ArenaData("targets/" + rid); }
+        // 对手的资料（arena/targets 是对手的 rid 列表）
+        public static LPCValue GetTarget(string rid) { return ArenaData("target_info/" + rid); }
 
         // 对手的战果：1 打败了
         public static int CheckResult(string rid) { return ME.user.Query<int>("arena/result/" + rid); }
@@ -52,7 +53,7 @@ namespace Logic
 
         public static int GetLadderFailTime() { return ME.user.Query<int>("ladder/fail_time"); }
 
-        public static int GetLadderRewardTime() { return ME.user.Query<int>("ladder/reward_time"); }
+        public static int GetLadderRewardTime() { return ME.user.Query<int>("ladder_bonus_time"); }
 
         // 每天20点结算的天梯奖励领过了
         public static bool IsGetArenaLadderReward() { return GameUtil.IsGetReward(GetLadderRewardTime(), 20); }

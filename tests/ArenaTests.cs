@@ -1,0 +1,208 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The arena, ladder and qualifying screens of a logged-in user, fed by the server stand-in
+public class ArenaTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void Update(string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    static string Foe(string rid, int rank)
+    {
+        return "([\"rid\":\"" + rid + "\",\"name\":\"" + rid + "\",\"level\":12,\"style\":1,\"rank\":" + rank + ",\"arena_score\":80,\"arena\":([\"challenge_times\":4,\"win_times\":1,]),]),";
+    }
+
+    // arena data with 15 targets foe0..foe14, the remain challenges, the beaten targets and a lost fight in the record
+    static string ArenaData(int remain, int resets, int maxReset, string result)
+    {
+        string targets = string.Concat(Enumerable.Range(0, 15).Select(i => "\"foe" + i + "\","));
+        string info = string.Concat(Enumerable.Range(0, 15).Select(i => "\"foe" + i + "\":" + Foe("foe" + i, 30)));
+        return "\"arena\":([\"remain_times\":" + remain + ",\"reset_times\":" + resets + ",\"max_reset_times\":" + maxReset +
+            ",\"targets\":({" + targets + "}),\"target_info\":([" + info + "]),\"bonus\":({0,0,0,}),\"result\":([" + result +
+            "]),\"record\":({([\"type\":2,\"name\":\"foe3\",\"rank\":30,\"time\":\"20261211120000\",]),}),]),";
+    }
+
+    // then the server puts the user in the arena
+    Arena EnterArena(int remain, int resets, int maxReset)
+    {
+        Update("([\"gem\":100,\"status\":([\"ARENA\":1,])," + ArenaData(remain, resets, maxReset, "") + "])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("arena/remain_times") == remain && ME.user.status.CheckStatus("ARENA"), 100));
+
+        // as SDTGroupItem.OpenAernaUI: the server answers by moving the user into the arena room
+        Operation.CmdStartArena.Go();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_START_ARENA") != null, 100));
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":3001,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Arena" && !SceneM.IsLoading && Arena.singleton != null && Arena.singleton.infoPanel != null, 200));
+        Program.RunUntil(() => false, 3);
+        Engine.Frame(6f);
+        return Arena.singleton;
+    }
+
+    static void Confirm()
+    {
+        Assert.NotNull(MenuFactory.dialog);
+        Program.RunUntil(() => false, 1);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+    }
+
+    [Fact]
+    public void ArenaChallengeRefreshAndRevengeGoToTheServerAndTheTargetsFollowIt()
+    {
+        Arena arena = EnterArena(5, 0, 0);
+        arena.buttons[1].SendMessage("OnClick");
+        ChallengePlayers row = arena.challengePanel.playerList[0];
+        Assert.Equal("foe0", row.players[0].rid);
+        Assert.Equal("Lv.12", row.players[0].levelLabel.text);
+
+        row.players[2].SendMessage("OnClick");
+        Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_CHALLENGE") != null, 100));
+        Assert.Equal("foe2", bag.server.Last("CMD_ARENA_CHALLENGE").AsMapping["rid"].AsString);
+
+        // the server's result marks the beaten target
+        Update("([" + ArenaData(4, 0, 0, "\"foe2\":1,") + "])");
+        Assert.True(Program.RunUntil(() => row.players[2].IsKilled, 100));
+        Assert.False(row.players[1].IsKilled);
+
+        Assert.True(bag.Press(arena.infoPanel, "refreshBtn"));
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_REFRESH_TARGET") != null, 100));
+
+        // revenge from the record
+        arena.buttons[3].SendMessage("OnClick");
+        ArenaRecordItem record = arena.recordPanel.grid.GetComponentsInChildren<ArenaRecordItem>().First(r => r.revengeBtn.activeSelf);
+        record.revengeBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_REVENGE") != null, 100));
+        Assert.Equal("foe3", bag.server.Last("CMD_ARENA_REVENGE").AsMapping["player_name"].AsString);
+    }
+
+    [Fact]
+    public void NoChallengesLeftIsRefusedWithoutAVipOrWhenTheResetsAreUsedUp()
+    {
+        Arena arena = EnterArena(0, 0, 0);
+        arena.buttons[3].SendMessage("OnClick");
+        ArenaRecordItem record = arena.recordPanel.grid.GetComponentsInChildren<ArenaRecordItem>().First(r => r.revengeBtn.activeSelf);
+        record.revengeBtn.SendMessage("OnClick");
+        Assert.Equal(L.Arena_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
+        // the resets of the day used up
+        Update("([" + ArenaData(0, 2, 2, "") + "])");
+        Assert.True(Program.RunUntil(() => ArenaM.GetResetTimes() == 2, 100));
+        record.revengeBtn.SendMessage("OnClick");
+        MessageM.Update();
+        Assert.Equal(L.Arena_14, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_ARENA_REVENGE"));
+        Assert.Null(bag.server.Last("CMD_ARENA_RESET_CHALLENGE_TIMES"));
+    }
+
+    [Fact]
+    public void LadderRankingAndItsBonusThenTheLadderRewardAndALadderFightGoToTheServer()
+    {
+        // the ladder ranking activity, in the activity screen as ChargeBefore opens it; the activity menu chooses the panel
+        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null, 100));
+        WarFame fame = ActivityUI.singleton.GetComponentInChildren<WarFame>();
+        fame.Init();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LADDER_RANKING_INFO") != null, 100));
+        bag.server.Push("msg_notify_ladder_ranking_info", LPCRestoreString.RestoreFromString("([\"rank\":3,\"ladder_ranking_info\":({([\"name\":\"foe1\",\"level\":20,]),}),])"));
+        Assert.True(Program.RunUntil(() => ActivityM.GetWarFameRank() == 3 && fame.items.Count == 5, 100));
+        Assert.Contains("foe1", fame.items[0].data.AsMapping["desc"].AsString);
+
+        // the server grants the second bonus
+        Update("([\"ladder_rank_bonus\":2,])");
+        Assert.True(Program.RunUntil(() => fame.selectedItem == fame.items[1], 100));
+        fame.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LADDER_RANKING_BONUS") != null, 100));
+        Assert.Equal(2, bag.server.Last("CMD_GET_LADDER_RANKING_BONUS").AsMapping["id"].AsInt);
+        FullScreenUICtr.Close();
+
+        // the arena's ladder: targets from the server's message, the user in the last place
+        Update("([\"ladder_rank\":5,\"last_ladder_rank\":6,\"ladder_bonus_time\":0,])");
+        Arena arena = EnterArena(5, 0, 0);
+        arena.buttons[0].SendMessage("OnClick");
+        bag.server.Push("msg_notify_ladder_targets", LPCRestoreString.RestoreFromString("([\"targets\":({" +
+            string.Concat(Enumerable.Range(1, 4).Select(i => Foe("foe" + i, i))) + "}),])"));
+        ArenaLadderPanel ladder = arena.ladderPanel;
+        Assert.True(Program.RunUntil(() => ladder.players[1].playerName.text == "[b6ff83]foe2", 100));
+        Assert.Equal(ME.GetRid(), ladder.players[4].Rid);
+
+        // the last ranking's reward first
+        ladder.players[1].SendMessage("OnClick");
+        Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
+        Assert.Equal(L.ArenaLadderPanel_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.True(bag.Press(arena.infoPanel, "rewardBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_LADDER_BONUS") != null, 100));
+        Update("([\"ladder_bonus_time\":" + Communicate.ServerTime + ",])");
+        Assert.True(Program.RunUntil(() => GrayCtr.IsGray(arena.infoPanel.GetButton(2)), 100));
+
+        Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LADDER_FIGHT") != null, 100));
+        Assert.Equal("foe2", bag.server.Last("CMD_LADDER_FIGHT").AsMapping["rid"].AsString);
+    }
+
+    [Fact]
+    public void QualifyingSignInAndEnterThenFoodFightAndQuitFollowItsTimeSteps()
+    {
+        // the sign-up step (no file sets the times: no server message carries them)
+        int now = Communicate.ServerTime;
+        QualifyingM.ver = 3;
+        QualifyingM.signUpTime = now - 100;
+        QualifyingM.round1StartTime = now + 3600;
+        QualifyingM.round1EndTime = now + 7200;
+        QualifyingM.round2StartTime = now + 10800;
+        QualifyingM.round2EndTime = now + 14400;
+
+        // as the world map's qualifying entry (WorldActivityItem) opens it
+        QualifyingUI.Show();
+        Assert.True(Program.RunUntil(() => QualifyingUI.singleton != null, 100));
+        QualifyingUI ui = QualifyingUI.singleton;
+        ui.joinBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_SIGN_IN") != null, 100));
+
+        // signed in for the first round, which begins
+        Update("([\"gem\":100,\"qualify\":([\"ver\":31,\"food\":50,\"ftimes\":0,]),])");
+        Assert.True(Program.RunUntil(() => QualifyingM.signUpRound == 1, 100));
+        QualifyingM.round1StartTime = now - 10;
+        ui.joinBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_ENTER") != null, 100));
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_QUALIFY_SIGN_IN");
+
+        // the fight screen (its own ShowInFullScreen; no file calls it)
+        QualifyingFightUI.ShowInFullScreen();
+        Assert.True(Program.RunUntil(() => QualifyingFightUI.instance != null, 100));
+        QualifyingFightUI fight = QualifyingFightUI.instance;
+        ScrollInfoPanel info = QualifyingFightUI.infoPanel;
+
+        // too little food: buy some first
+        Assert.True(bag.Press(info, "fightIcon"));
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_BUY_FOOD") != null, 100));
+        Assert.Null(bag.server.Last("CMD_QUALIFY_FIGHT"));
+        Update("([\"qualify\":([\"ver\":31,\"food\":150,\"ftimes\":1,]),])");
+        Assert.True(Program.RunUntil(() => fight.foodLabel.text.Contains("150"), 100));
+        Assert.True(bag.Press(info, "fightIcon"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_FIGHT") != null, 100));
+
+        Assert.True(bag.Press(info, "returnIcon"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_QUIT") != null, 100));
+
+        // the first round is over: no fight in the rest, and the screen quits by itself
+        QualifyingM.round1EndTime = now - 5;
+        Assert.True(bag.Press(info, "fightIcon"));
+        Assert.Equal(L.QualifyingFightUI_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_QUALIFY_QUIT") == 2, 100));
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_QUALIFY_FIGHT");
+    }
+}
