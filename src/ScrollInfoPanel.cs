@@ -61,7 +61,9 @@ public class ScrollInfoPanel : MonoBehaviour
     {
         GameObject btn = new GameObject("Button" + buttons.Count);
         btn.transform.parent = buttonGrid.transform;
-        btn.AddComponent<UITexture>().mainTexture = icon;
+        GameObject image = new GameObject("icon");
+        image.transform.parent = btn.transform;
+        image.AddComponent<UITexture>().mainTexture = icon;
         GameObject label = new GameObject("Label");
         label.transform.parent = btn.transform;
         label.AddComponent<UILabel>();
@@ -93,7 +95,7 @@ public class ScrollInfoPanel : MonoBehaviour
 
     public string GetButtonTextureName(int index)
     {
-        Texture tex = GetButton(index).GetComponent<UITexture>().mainTexture;
+        Texture tex = GetButton(index).transform.FindChild("icon").GetComponent<UITexture>().mainTexture;
         return tex == null ? string.Empty : tex.name;
     }
 

@@ -18,7 +18,7 @@ public class BagTests : IDisposable
         Assert.True(StartTests.started);
         user = server.AddChar("bagger", "bagger", 1);
         Operation.CmdLogin.Go("bagger", "127.0.0.1", server.port);
-        Assert.True(Program.RunUntil(() => ME.isInGame && SceneM.CurrScene == "StaticMap" && !SceneM.IsLoading && PlayerSelector.singleton != null, 200));
+        Assert.True(Program.RunUntil(() => ME.isInGame && SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && PlayerSelector.singleton != null, 200));
     }
 
     public void Dispose()

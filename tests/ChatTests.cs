@@ -4,7 +4,7 @@ using Logic.LPC;
 using UnityEngine;
 using Xunit;
 
-// The main city's chat window (scenes/StaticMap's ChatUI) of a logged-in user
+// The main city's chat window (scenes/Pathing's ChatUI) of a logged-in user
 public class ChatTests : IDisposable
 {
     readonly BagTests bag = new BagTests();

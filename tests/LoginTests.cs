@@ -33,7 +33,7 @@ public class LoginTests
             Assert.True(ME.isInGame);
             Assert.Equal(create.AsMapping["char_name"].AsString, ME.user.GetName());
             Assert.Equal(1002, AroundM.dbase.Query<int>("current_room/rno"));
-            Assert.Equal("StaticMap", SceneM.CurrScene);
+            Assert.Equal("Pathing", SceneM.CurrScene);
 
             // the announcement after login shows the texts of StreamingAssets/Announcement.txt and closes
             Assert.True(Program.RunUntil(() => Object.FindObjectOfType<Announcement>() != null

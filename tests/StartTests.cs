@@ -97,11 +97,16 @@ public class EnterRoomTests
             Engine.Frame();
             Assert.Equal("WorldMap", SceneM.CurrScene);
 
-            MsgM.Receive(MsgM.MsgID("MSG_ENTER_ROOM"), LPCRestoreString.RestoreFromString("([\"rno\":1002,])"));
+            MsgM.Receive(MsgM.MsgID("MSG_ENTER_ROOM"), LPCRestoreString.RestoreFromString("([\"rno\":1003,])"));
             MsgM.Update();
             Engine.Frame();
             Assert.Equal("StaticMap", SceneM.CurrScene);
-            Assert.Equal("StaticMap", Application.loadedLevelName);
+
+            MsgM.Receive(MsgM.MsgID("MSG_ENTER_ROOM"), LPCRestoreString.RestoreFromString("([\"rno\":1002,])"));
+            MsgM.Update();
+            Engine.Frame();
+            Assert.Equal("Pathing", SceneM.CurrScene);
+            Assert.Equal("Pathing", Application.loadedLevelName);
         }
         finally
         {

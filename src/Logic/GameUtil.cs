@@ -13,7 +13,7 @@ namespace Logic
         // 毫秒计时
         public static int Tick
         {
-            get { return (int)(Time.realtimeSinceStartup * 1000); }
+            get { return System.Environment.TickCount; }
         }
 
         // 从现在到服务器时间t还有多久

@@ -211,7 +211,8 @@ namespace UnityEngine
                     {
                         List<object> found = new List<object>();
                         for (Transform item; (item = FindWired(c.transform, f.Name + "[" + found.Count + "]")) != null; )
-                            found.Add(et == typeof(GameObject) ? (object)item.gameObject : item.gameObject.GetComponent(et) ?? item.gameObject.AddComponent(et));
+                            found.Add(et == typeof(GameObject) ? (object)item.gameObject : !typeof(Component).IsAssignableFrom(et) ? Art(et, item.name)
+                                : item.gameObject.GetComponent(et) ?? item.gameObject.AddComponent(et));
                         if (found.Count == 0 && ft.IsArray) continue;
                         if (ft.IsArray)
                         {
@@ -250,13 +251,16 @@ namespace UnityEngine
                             Wire(added, depth + 1);
                         }
                     }
-                    else
-                    {
-                        Object art = (Object)Activator.CreateInstance(ft, true);
-                        art.name = f.Name;
-                        f.SetValue(c, art);
-                    }
+                    else f.SetValue(c, Art(ft, f.Name));
                 }
+        }
+
+        // a blank asset (texture, material ...) in place of the art; an art list's element comes with a child line
+        static Object Art(Type t, string name)
+        {
+            Object art = (Object)Activator.CreateInstance(t, true);
+            art.name = name;
+            return art;
         }
     }
 }

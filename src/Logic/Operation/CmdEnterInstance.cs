@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdEnterInstance
         {
-            public static void Go(object cn)
+            public static void Go(object name)
             {
-                Communicate.Send2GS("CMD_ENTER_INSTANCE", PackArgs("cn", cn));
+                Communicate.Send2GS("CMD_ENTER_INSTANCE", PackArgs("name", name));
             }
         }
     }

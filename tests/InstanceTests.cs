@@ -1,0 +1,52 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// A chapter's instances (the Forest chapter of instance.txt), opened as the world map opens them
+public class InstanceTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void SetUser(string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    InstancePanel_Item Item(int i)
+    {
+        return InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>();
+    }
+
+    [Fact]
+    public void AnOpenInstanceIsEnteredWithVigorAndALockedOneIsNot()
+    {
+        // the first instance done, so the second is open and the third still locked
+        SetUser("([\"mainline_cp\":\"森林1\",\"vigor\":3,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 3, 100));
+        InstancePanel2.Show("Forest", InstanceM.InstanceType.Normal);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(1, InstancePanel2.instance.Selected);
+        Assert.False(Item(2).data.EnterEnable);
+
+        // the locked one is not selected: the last open one stays
+        Item(2).background.SendMessage("OnClick");
+        Assert.Equal(1, InstancePanel2.instance.Selected);
+
+        ScrollInfoPanel info = InstancePanel2.instance.info;
+        info.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_ENTER_INSTANCE"));
+
+        SetUser("([\"vigor\":10,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 10, 100));
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
+        Assert.Equal("森林2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+    }
+}
