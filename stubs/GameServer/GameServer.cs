@@ -144,6 +144,7 @@ namespace GameServerStandIn
                     if (user == null) return;
                     LPCValue dbase = LPCValueFactory.CreateMapping();
                     foreach (object k in user.AsMapping.Keys) dbase.AsMapping[k] = user.AsMapping[k];
+                    dbase.AsMapping["account"] = LPCValueFactory.Create(account);
                     dbase.AsMapping["level"] = LPCValueFactory.Create(1);
                     dbase.AsMapping["container_size"] = LPCRestoreString.RestoreFromString("([\"0\":16,\"1\":40,\"2\":5,\"143\":20,])");
                     LPCValue room = LPCValueFactory.CreateMapping();

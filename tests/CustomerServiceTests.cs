@@ -1,0 +1,76 @@
+using System;
+using System.Linq;
+using GameServerStandIn;
+using Logic;
+using UnityEngine;
+using Xunit;
+
+// Customer service (opened as SystemMenu's contact button opens it) over the web stand-in at comm.ini's webgm
+public class CustomerServiceTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+    readonly CustomerServiceWeb web = new CustomerServiceWeb(17780);
+
+    public void Dispose()
+    {
+        web.Dispose();
+        bag.Dispose();
+    }
+
+    static string Info()
+    {
+        return CustomerServiceUI.instance.infoPanel.scrollText.GetComponentInChildren<UILabel>().text;
+    }
+
+    void Menu(int i)
+    {
+        CustomerServiceUI.instance.menus[i].SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+    }
+
+    [Fact]
+    public void AQuestionAskedIsAnsweredByTheGmAndClosedIntoTheHistory()
+    {
+        CustomerServiceUI.selectDefault = 0;
+        FullScreenUICtr.Open("prefabs/CustomerService/ui_CustomerService", prefab =>
+        {
+            GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.gameObject.transform);
+        });
+        Assert.True(Program.RunUntil(() => CustomerServiceUI.instance != null, 100));
+        Program.RunUntil(() => false, 3);
+
+        // the answers of the first kind
+        CS_QuestionAnswerUI qa = CustomerServiceUI.instance.panels[0].GetComponent<CS_QuestionAnswerUI>();
+        AnswersItem answer = qa.grid.GetComponentsInChildren<AnswersItem>().Single();
+        answer.SendMessage("OnClick");
+        Assert.Contains("在登录界面找回密码", Info());
+
+        // asking: nothing is sent without a title and a text
+        Menu(1);
+        CS_AskUI ask = CustomerServiceUI.instance.panels[1].GetComponent<CS_AskUI>();
+        Assert.True(GrayCtr.IsGray(CustomerServiceUI.instance.infoPanel.GetButton(1)));
+        ask.titleInput.text = "卡住了";
+        ask.descInput.text = "进不了副本";
+        ask.descInput.onChanged(ask.descInput.text);
+        CustomerServiceUI.instance.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => web.Titles(ME.user.Query<string>("account"), false).Count == 1, 200));
+
+        // the GM's answer is read in the open questions, which then is closed
+        web.Reply(1, "请重新登录");
+        Menu(2);
+        CS_FeedbackUI feedback = CustomerServiceUI.instance.panels[2].GetComponent<CS_FeedbackUI>();
+        Assert.True(Program.RunUntil(() => feedback.items[0].activeSelf, 200));
+        feedback.items[0].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => Info().Contains("请重新登录"), 200));
+        Assert.Contains("进不了副本", Info());
+
+        CustomerServiceUI.instance.infoPanel.GetButton(3).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => web.Titles(ME.user.Query<string>("account"), true).Count == 1, 200));
+        Menu(3);
+        CS_HistoryUI history = CustomerServiceUI.instance.panels[3].GetComponent<CS_HistoryUI>();
+        Assert.True(Program.RunUntil(() => history.items[0].activeSelf && CustomerServiceUI.instance.feedbackDataCount == 0, 200));
+        Assert.Contains("卡住了", U3DUtil.FindChild(history.items[0], "Desc").GetComponent<UILabel>().text);
+    }
+}
