@@ -1,6 +1,6 @@
 // The program's start: does Unity's part and no more. It loads the first level (Splash) and puts up its objects
 // as Unity would (the Scheduler heart with SceneM and App, the UI root "Model", Pool, the full-screen loading
-// UI and GameInitCtr), runs frames until the game is initialised, starts the game server stand-in on the port
+// UI, GameInitCtr and the GM window), runs frames until the game is initialised, starts the game server stand-in on the port
 // of the server list that the game read, and goes to the Login level as the Splash level does.
 // With `-- --account NAME` it then plays the player's part: logs in with NAME (password NAME), creates a
 // character when the account has none, and runs until the character is in its first room.
@@ -23,6 +23,9 @@ public static class Program
         new GameObject("Pool").AddComponent<Pool>();
         new GameObject("FullLoadingUI").AddComponent<FullLoadingUI>();
         new GameObject("GameInitCtr").AddComponent<GameInitCtr>();
+        GameObject gm = new GameObject("GM");
+        gm.AddComponent<BoxCollider>();
+        gm.AddComponent<GM>();
         return Engine.RunUntil(() => (GameInitCtr.init && App.IsInit) || Application.quit, 2000) && !Application.quit;
     }
 

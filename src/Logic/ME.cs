@@ -35,6 +35,7 @@ namespace Logic
             public void Go(LPCValue para)
             {
                 user = new User(new Dbase(para));
+                privilege = user.Query<int>("privilege");
                 isInGame = true;
                 if (eventLoginOK != null) eventLoginOK();
                 if (eventStartGame != null) eventStartGame();

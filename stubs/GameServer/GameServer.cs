@@ -83,7 +83,7 @@ namespace GameServerStandIn
         }
 
         /// <summary>Gives an account a character before it logs in; returns its rid.</summary>
-        public string AddChar(string account, string name, int style)
+        public string AddChar(string account, string name, int style, int privilege = 0)
         {
             LPCValue ch = LPCValueFactory.CreateMapping();
             lock (chars)
@@ -92,6 +92,7 @@ namespace GameServerStandIn
                 ch.AsMapping["rid"] = LPCValueFactory.Create(account + "-" + (chars[account].Count + 1));
                 ch.AsMapping["name"] = LPCValueFactory.Create(name);
                 ch.AsMapping["style"] = LPCValueFactory.Create(style);
+                if (privilege > 0) ch.AsMapping["privilege"] = LPCValueFactory.Create(privilege);
                 chars[account].Add(ch);
             }
             return ch.AsMapping["rid"].AsString;

@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdAdminForbidSay
         {
-            public static void Go(string userName, int result)
+            public static void Go(string userName, int time)
             {
-                Communicate.Send2GS("CMD_ADMIN_FORBID_SAY", PackArgs("user_name", userName, "result", result));
+                Communicate.Send2GS("CMD_ADMIN_FORBID_SAY", PackArgs("name", userName, "time", time));
             }
         }
     }
