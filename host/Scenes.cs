@@ -20,7 +20,14 @@ public static class Scenes
         SceneM.eventLoaded += delegate(string scene)
         {
             GameObject prefab = Resources.Load("scenes/" + scene) as GameObject;
-            if (prefab != null) current.Add((GameObject)Object.Instantiate(prefab));
+            if (prefab == null) return;
+            GameObject go = (GameObject)Object.Instantiate(prefab);
+            current.Add(go);
+            // 新界面 is one of the scene's root objects in Unity: scripts find it as "/新界面"
+            Transform ui = go.transform.Find("新界面");
+            if (ui == null) return;
+            ui.parent = null;
+            current.Add(ui.gameObject);
         };
     }
 }
