@@ -150,7 +150,7 @@ public class GroupActivityPanel : MonoBehaviour
 						MenuFactory.ShowRechargeDialog();
 					}
 
-				});
+				}, string.Empty);
 			}
 			else
 			{

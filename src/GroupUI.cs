@@ -1,7 +1,9 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 公会界面：各个面板往说明面板（infoPanel）上加的按钮的图
+/// 公会界面：各个面板往说明面板（infoPanel）上加的按钮的图；页签（menus）切换面板（panels：联盟列表、成员、活动），
+/// 在联盟里时先开活动页
 /// </summary>
 public class GroupUI : MonoBehaviour
 {
@@ -18,10 +20,28 @@ public class GroupUI : MonoBehaviour
     public Texture reNameBtn;
     public Texture returnBtn;
     public Texture succeedBtn;
+    public List<GameObject> menus;
+    public List<GameObject> panels;
 
     void Awake()
     {
         singleton = this;
+    }
+
+    void Start()
+    {
+        for (int i = 0; i < menus.Count; i++)
+            menus[i].GetComponent<CButton>().ClickHandler += ShowPanel;
+        ShowPanel(menus[GroupM.IsInGroup() ? 2 : 0]);
+    }
+
+    void ShowPanel(GameObject sender)
+    {
+        int index = menus.IndexOf(sender);
+        for (int i = 0; i < panels.Count; i++)
+            if (i != index)
+                panels[i].SetActive(false);
+        panels[index].SetActive(true);
     }
 
     void OnDestroy()

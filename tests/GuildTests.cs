@@ -48,4 +48,111 @@ public class GuildTests : IDisposable
         Assert.Equal("bob-1", bag.server.Last("CMD_FRIEND_SEND_REQUEST").AsMapping["target_rid"].AsString);
         Assert.True(GrayCtr.IsGray(InfoDialog.singleton.addFriendBtn));
     }
+
+    void Set(string dbase)
+    {
+        bag.server.Push("msg_object_updated", Lpc("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([" + dbase + "]),])"));
+    }
+
+    InputDialog Type(string text)
+    {
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<InputDialog>() != null, 50));
+        InputDialog input = UnityEngine.Object.FindObjectOfType<InputDialog>();
+        input.input.text = text;
+        input.confirmBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        return input;
+    }
+
+    [Fact]
+    public void WithoutAGuildTheGuildsAreListedOneIsAskedToJoinAndOneIsCreatedForGems()
+    {
+        UIManager.InitGroup();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GROUP_LIST") != null, 200));
+        AllGroupPanel list = UnityEngine.Object.FindObjectOfType<AllGroupPanel>();
+        Assert.True(list.gameObject.activeInHierarchy);
+        bag.server.Push("msg_notify_group_summary", Lpc("([\"group_list\":({([\"corps_name\":\"wolves\",\"level\":3,\"name\":\"bob\",\"count\":5,]),}),\"is_end\":1,])"));
+        AllGroupItem first = list.groupItems[0].GetComponent<AllGroupItem>();
+        Assert.True(Program.RunUntil(() => first.desc.text.Contains("wolves"), 100));
+        Assert.Equal("", list.groupItems[1].GetComponent<AllGroupItem>().desc.text);
+
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "joinBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REQUEST_JOIN_GROUP") != null, 100));
+        Assert.Equal("wolves", bag.server.Last("CMD_REQUEST_JOIN_GROUP").AsMapping["group_name"].AsString);
+
+        // no name, then too few gems: nothing is sent
+        list.createBtn.SendMessage("OnClick");
+        Type("");
+        list.createBtn.SendMessage("OnClick");
+        Type("lions");
+        Assert.NotNull(MenuFactory.dialog);
+        Assert.Null(bag.server.Last("CMD_CREATE_GANG"));
+
+        Set("\"gem\":" + COST.CREATE_ALLIES + ",");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.CREATE_ALLIES, 100));
+        list.createBtn.SendMessage("OnClick");
+        Type("lions");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CREATE_GANG") != null, 100));
+        Assert.Equal("lions", bag.server.Last("CMD_CREATE_GANG").AsMapping["name"].AsString);
+    }
+
+    static string Desc(GroupMemberItem item)
+    {
+        return U3DUtil.FindChild(item.gameObject, "Desc").GetComponent<UILabel>().text;
+    }
+
+    void Confirm()
+    {
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+    }
+
+    [Fact]
+    public void TheLeaderSeesTheMembersRemovesOneAnswersRequestsAndDismissesAMemberLeaves()
+    {
+        Set("\"gang_relations\":([101:\"lions\",]),\"my_group_info\":([\"station\":\"" + L.GroupM_5 + "\",\"contribution\":10,]),");
+        Assert.True(Program.RunUntil(() => GroupM.IsGroupLeader(), 100));
+        UIManager.InitGroup();
+        Assert.True(Program.RunUntil(() => GroupUI.singleton != null && UnityEngine.Object.FindObjectOfType<GroupActivityPanel>() != null, 200));
+        GroupUI.singleton.menus[1].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GROUP_MEMBER_LIST") != null, 100));
+        GroupMemberPanel members = UnityEngine.Object.FindObjectOfType<GroupMemberPanel>();
+        bag.server.Push("msg_notify_group_member_list", Lpc("([\"member_info\":({([\"rid\":\"" + ME.GetRid() + "\",\"name\":\"me\",\"station\":\"" + L.GroupM_5 + "\",\"level\":9,\"online\":1,\"contribution\":10,]),"
+            + "([\"rid\":\"amy-1\",\"name\":\"amy\",\"station\":\"member\",\"level\":5,\"online\":1,\"contribution\":0,]),}),\"is_end\":1,])"));
+        GroupMemberItem amy = members.groupItems[1].GetComponent<GroupMemberItem>();
+        Assert.True(Program.RunUntil(() => amy.rid == "amy-1", 100));
+
+        amy.SendMessage("OnClick");
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "removeBtn"));
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REMOVE_GROUP_MEMBER") != null, 100));
+        Assert.Equal("amy-1", bag.server.Last("CMD_REMOVE_GROUP_MEMBER").AsMapping["rid"].AsString);
+
+        // the requests to join: the first accepted, the next refused
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "manageBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GROUP_REQUEST") != null, 100));
+        bag.server.Push("msg_notify_group_request", Lpc("([\"request\":({([\"domain_address\":\"tom-1\",\"name\":\"tom\",\"level\":3,]),([\"domain_address\":\"ann-1\",\"name\":\"ann\",\"level\":4,]),}),])"));
+        GroupMemberItem first = members.groupItems[0].GetComponent<GroupMemberItem>();
+        Assert.True(Program.RunUntil(() => Desc(first).Contains("tom"), 100));
+        first.SendMessage("OnClick");
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "agreeBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ACCEPT_GROUP_JOIN_REQUEST") != null, 100));
+        Assert.Equal("tom-1", bag.server.Last("CMD_ACCEPT_GROUP_JOIN_REQUEST").AsMapping["rid"].AsString);
+        Assert.Contains("ann", Desc(first));
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "refuseBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REFUSE_GROUP_JOIN_REQUEST") != null, 100));
+        Assert.Equal("ann-1", bag.server.Last("CMD_REFUSE_GROUP_JOIN_REQUEST").AsMapping["rid"].AsString);
+
+        members.createBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DISMISS_GANG") != null, 100));
+        Assert.Null(bag.server.Last("CMD_LEFT_GROUP"));
+
+        // a plain member leaves instead
+        Set("\"my_group_info\":([\"station\":\"member\",]),");
+        Assert.True(Program.RunUntil(() => !GroupM.IsGroupLeader(), 100));
+        members.createBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LEFT_GROUP") != null, 100));
+    }
 }

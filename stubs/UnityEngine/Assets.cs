@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's assets and Resources (not Unity's code). Resources.Load reads text assets from
 // the Resources folder beside the program, builds prefabs from Resources/prefabs.txt (`path: Type, Type`,
-// fields of Object types wired to blank placeholder children; `inactive` in the list: saved inactive), and gives
+// fields of Object types wired to blank placeholder children; `inactive` in the list: saved inactive; `field=value`
+// after a type: a value saved in that component's field), and gives
 // blank placeholders for art.
 using System;
 using System.Collections.Generic;
@@ -186,13 +187,23 @@ namespace UnityEngine
 
         static void AddComponents(GameObject g, string[] types, string path)
         {
+            Component last = null;
             foreach (string name in types)
             {
                 // "inactive": the object is saved inactive in the prefab (a script activates it)
                 if (name == "inactive") { g.SetActiveFlag(false); continue; }
+                // "field=value": a value the prefab saves in a field of the component named before it
+                int eq = name.IndexOf('=');
+                if (eq > 0 && last != null)
+                {
+                    FieldInfo f = last.GetType().GetField(name.Substring(0, eq).Trim());
+                    if (f == null) throw new InvalidOperationException("prefabs.txt: no field " + name + " for " + path);
+                    f.SetValue(last, Convert.ChangeType(name.Substring(eq + 1).Trim(), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    continue;
+                }
                 Type t = Engine.FindType(name);
                 if (t == null) throw new InvalidOperationException("prefabs.txt: no type " + name + " for " + path);
-                g.AddComponent(t);
+                last = g.AddComponent(t);
             }
         }
 

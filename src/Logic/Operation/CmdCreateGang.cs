@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(string content)
             {
-                Communicate.Send2GS("CMD_CREATE_GANG", PackArgs("content", content));
+                Communicate.Send2GS("CMD_CREATE_GANG", PackArgs("name", content));
             }
         }
     }
