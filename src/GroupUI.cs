@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 公会界面：各个面板往说明面板（infoPanel）上加的按钮的图；页签（menus）切换面板（panels：联盟列表、成员、活动），
+/// 公会界面：各个面板往说明面板（infoPanel）上加的按钮的图；页签（tabs）切换面板（panels：联盟列表、成员、活动），
 /// 在联盟里时先开活动页
 /// </summary>
 public class GroupUI : MonoBehaviour
@@ -20,7 +20,7 @@ public class GroupUI : MonoBehaviour
     public Texture reNameBtn;
     public Texture returnBtn;
     public Texture succeedBtn;
-    public List<GameObject> menus;
+    public List<GameObject> tabs;
     public List<GameObject> panels;
 
     void Awake()
@@ -30,14 +30,14 @@ public class GroupUI : MonoBehaviour
 
     void Start()
     {
-        for (int i = 0; i < menus.Count; i++)
-            menus[i].GetComponent<CButton>().ClickHandler += ShowPanel;
-        ShowPanel(menus[GroupM.IsInGroup() ? 2 : 0]);
+        for (int i = 0; i < tabs.Count; i++)
+            tabs[i].GetComponent<CButton>().ClickHandler += ShowPanel;
+        ShowPanel(tabs[GroupM.IsInGroup() ? 2 : 0]);
     }
 
     void ShowPanel(GameObject sender)
     {
-        int index = menus.IndexOf(sender);
+        int index = tabs.IndexOf(sender);
         for (int i = 0; i < panels.Count; i++)
             if (i != index)
                 panels[i].SetActive(false);

@@ -114,7 +114,7 @@ public class GuildTests : IDisposable
         Assert.True(Program.RunUntil(() => GroupM.IsGroupLeader(), 100));
         UIManager.InitGroup();
         Assert.True(Program.RunUntil(() => GroupUI.singleton != null && UnityEngine.Object.FindObjectOfType<GroupActivityPanel>() != null, 200));
-        GroupUI.singleton.menus[1].SendMessage("OnClick");
+        GroupUI.singleton.tabs[1].SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GROUP_MEMBER_LIST") != null, 100));
         GroupMemberPanel members = UnityEngine.Object.FindObjectOfType<GroupMemberPanel>();
         bag.server.Push("msg_notify_group_member_list", Lpc("([\"member_info\":({([\"rid\":\"" + ME.GetRid() + "\",\"name\":\"me\",\"station\":\"" + L.GroupM_5 + "\",\"level\":9,\"online\":1,\"contribution\":10,]),"
@@ -154,5 +154,79 @@ public class GuildTests : IDisposable
         members.createBtn.SendMessage("OnClick");
         Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LEFT_GROUP") != null, 100));
+    }
+
+    static string Message()
+    {
+        return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+    }
+
+    GroupActivityPanel OpenActivities()
+    {
+        Set("\"gang_relations\":([101:\"lions\",]),\"lineage\":([]),\"gang_stall\":([]),");
+        Assert.True(Program.RunUntil(() => GroupM.IsInGroup(), 100));
+        UIManager.InitGroup();
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<GroupActivityPanel>() != null, 200));
+        Program.RunUntil(() => false, 2);
+        return UnityEngine.Object.FindObjectOfType<GroupActivityPanel>();
+    }
+
+    [Fact]
+    public void TheGuildShopSellsUpToTheGuildLevelForGuildMoneyAndTheDonationHintGoesOnceDonated()
+    {
+        GroupActivityPanel activities = OpenActivities();
+        // the donation button shows that today's donation is still to do
+        UILabel donate = activities.menus[0].GetComponent<ActivityMenuHint>().hint;
+        Assert.True(donate.gameObject.activeSelf);
+        Set("\"donate\":1,");
+        Assert.True(Program.RunUntil(() => !donate.gameObject.activeSelf, 100));
+
+        activities.menus[1].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => GroupShop.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        GroupShopItem vigor = GroupShop.singleton.items[0];
+        Assert.Equal(COST.BUY_ENERGY_LIMIT_COST_ALLIES_COIN[0].ToString(), vigor.money.text);
+
+        // a level 0 guild sells nothing, then too little guild money
+        vigor.buyBtn.SendMessage("OnClick");
+        Assert.Contains(L.GroupShopItem_1, Message());
+        bag.server.Push("msg_notify_group_info", Lpc("([\"value\":([\"name\":\"lions\",\"level\":2,\"exp\":0,]),])"));
+        Assert.True(Program.RunUntil(() => GroupM.GetGroupLevel() == 2, 100));
+        vigor.buyBtn.SendMessage("OnClick");
+        Assert.Contains(L.GroupShopItem_2, Message());
+        Assert.True(MenuFactory.dialog == null);
+
+        Set("\"gang_money\":" + COST.BUY_ENERGY_LIMIT_COST_ALLIES_COIN[0] + ",");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("gang_money") > 0, 100));
+        vigor.buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GROUP_SHOP") != null, 100));
+        Assert.Equal("max_vigor", bag.server.Last("CMD_GROUP_SHOP").AsMapping["property"].AsString);
+    }
+
+    [Fact]
+    public void HumanInvadeOutOfItsTimeIsFinishedForGemsAfterAskingButOnlyAtNight()
+    {
+        GroupActivityPanel activities = OpenActivities();
+        int hour = DateTime.Now.Hour;
+        activities.menus[3].SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        if (hour >= 5 && hour < 15)
+        {
+            // from 5 o'clock to 15 o'clock it is only told when it starts (or nothing at noon)
+            Assert.True(MenuFactory.dialog == null);
+            Assert.Null(bag.server.Last("CMD_FINISH_HUMAN_INVADE"));
+            return;
+        }
+        Confirm();
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_FINISH_HUMAN_INVADE"));
+        Assert.Contains(L.MenuFactory_1, U3DUtil.FindChildDeep(MenuFactory.dialog, "tip").GetComponent<UILabel>().text);
+
+        Set("\"gem\":" + COST.HUMAN_INVADE + ",");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.HUMAN_INVADE, 100));
+        activities.menus[3].SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FINISH_HUMAN_INVADE") != null, 100));
     }
 }

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(string propertyID)
             {
-                Communicate.Send2GS("CMD_GROUP_SHOP", PackArgs("property_id", propertyID));
+                Communicate.Send2GS("CMD_GROUP_SHOP", PackArgs("property", propertyID));
             }
         }
     }
