@@ -4,7 +4,7 @@ using Logic.LPC;
 using UnityEngine;
 using Xunit;
 
-// Friends and the guild (prefabs/Group/Group) of a logged-in user
+// Friends (a player's card from a chat link), the guild screen (prefabs/Group/Group) and its activities of a logged-in user
 public class GuildTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
@@ -17,6 +17,46 @@ public class GuildTests : IDisposable
     {
         return "([\"einfo\":([\"is_user\":1,\"rid\":\"" + rid + "\",\"name\":\"bob\",\"style\":1,\"level\":20,\"rep_level\":1,\"str\":1,\"int\":1,\"dex\":1,\"vit\":1,\"max_hp\":1,"
             + "\"damage\":1,\"defense\":1,\"magic_defense\":1,\"speed\":1,\"accuracy\":1,\"dodge\":1,\"deadly_attack\":1,\"puncture_damage\":1,\"penetrate_damage\":1,]),])";
+    }
+
+    void Set(string dbase)
+    {
+        bag.server.Push("msg_object_updated", Lpc("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([" + dbase + "]),])"));
+    }
+
+    void Type(string text)
+    {
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<InputDialog>() != null, 50));
+        InputDialog input = UnityEngine.Object.FindObjectOfType<InputDialog>();
+        input.input.text = text;
+        input.confirmBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+    }
+
+    static string Desc(GroupMemberItem item)
+    {
+        return U3DUtil.FindChild(item.gameObject, "Desc").GetComponent<UILabel>().text;
+    }
+
+    void Confirm()
+    {
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+    }
+
+    static string Message()
+    {
+        return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+    }
+
+    GroupActivityPanel OpenActivities()
+    {
+        Set("\"gang_relations\":([101:\"lions\",]),\"lineage\":([]),\"gang_stall\":([]),");
+        Assert.True(Program.RunUntil(() => GroupM.IsInGroup(), 100));
+        UIManager.InitGroup();
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<GroupActivityPanel>() != null, 200));
+        Program.RunUntil(() => false, 2);
+        return UnityEngine.Object.FindObjectOfType<GroupActivityPanel>();
     }
 
     [Fact]
@@ -49,21 +89,6 @@ public class GuildTests : IDisposable
         Assert.True(GrayCtr.IsGray(InfoDialog.singleton.addFriendBtn));
     }
 
-    void Set(string dbase)
-    {
-        bag.server.Push("msg_object_updated", Lpc("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([" + dbase + "]),])"));
-    }
-
-    InputDialog Type(string text)
-    {
-        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<InputDialog>() != null, 50));
-        InputDialog input = UnityEngine.Object.FindObjectOfType<InputDialog>();
-        input.input.text = text;
-        input.confirmBtn.SendMessage("OnClick");
-        Program.RunUntil(() => false, 2);
-        return input;
-    }
-
     [Fact]
     public void WithoutAGuildTheGuildsAreListedOneIsAskedToJoinAndOneIsCreatedForGems()
     {
@@ -94,17 +119,6 @@ public class GuildTests : IDisposable
         Type("lions");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CREATE_GANG") != null, 100));
         Assert.Equal("lions", bag.server.Last("CMD_CREATE_GANG").AsMapping["name"].AsString);
-    }
-
-    static string Desc(GroupMemberItem item)
-    {
-        return U3DUtil.FindChild(item.gameObject, "Desc").GetComponent<UILabel>().text;
-    }
-
-    void Confirm()
-    {
-        Program.RunUntil(() => false, 2);
-        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
     }
 
     [Fact]
@@ -156,21 +170,6 @@ public class GuildTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LEFT_GROUP") != null, 100));
     }
 
-    static string Message()
-    {
-        return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
-    }
-
-    GroupActivityPanel OpenActivities()
-    {
-        Set("\"gang_relations\":([101:\"lions\",]),\"lineage\":([]),\"gang_stall\":([]),");
-        Assert.True(Program.RunUntil(() => GroupM.IsInGroup(), 100));
-        UIManager.InitGroup();
-        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<GroupActivityPanel>() != null, 200));
-        Program.RunUntil(() => false, 2);
-        return UnityEngine.Object.FindObjectOfType<GroupActivityPanel>();
-    }
-
     [Fact]
     public void TheGuildShopSellsUpToTheGuildLevelForGuildMoneyAndTheDonationHintGoesOnceDonated()
     {
@@ -191,7 +190,7 @@ public class GuildTests : IDisposable
         vigor.buyBtn.SendMessage("OnClick");
         Assert.Contains(L.GroupShopItem_1, Message());
         bag.server.Push("msg_notify_group_info", Lpc("([\"value\":([\"name\":\"lions\",\"level\":2,\"exp\":0,]),])"));
-        Assert.True(Program.RunUntil(() => GroupM.GetGroupLevel() == 2, 100));
+        Assert.True(Program.RunUntil(() => GroupInfo.singleton.levelLabel.text == "2", 100));
         vigor.buyBtn.SendMessage("OnClick");
         Assert.Contains(L.GroupShopItem_2, Message());
         Assert.True(MenuFactory.dialog == null);
