@@ -1,0 +1,231 @@
+using System;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// Friends (a player's card from a chat link), the guild screen (prefabs/Group/Group) and its activities of a logged-in user
+public class GuildTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    static LPCValue Lpc(string s) { return LPCRestoreString.RestoreFromString(s); }
+
+    static string Card(string rid)
+    {
+        return "([\"einfo\":([\"is_user\":1,\"rid\":\"" + rid + "\",\"name\":\"bob\",\"style\":1,\"level\":20,\"rep_level\":1,\"str\":1,\"int\":1,\"dex\":1,\"vit\":1,\"max_hp\":1,"
+            + "\"damage\":1,\"defense\":1,\"magic_defense\":1,\"speed\":1,\"accuracy\":1,\"dodge\":1,\"deadly_attack\":1,\"puncture_damage\":1,\"penetrate_damage\":1,]),])";
+    }
+
+    void Set(string dbase)
+    {
+        bag.server.Push("msg_object_updated", Lpc("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([" + dbase + "]),])"));
+    }
+
+    void Type(string text)
+    {
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<InputDialog>() != null, 50));
+        InputDialog input = UnityEngine.Object.FindObjectOfType<InputDialog>();
+        input.input.text = text;
+        input.confirmBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+    }
+
+    static string Desc(GroupMemberItem item)
+    {
+        return U3DUtil.FindChild(item.gameObject, "Desc").GetComponent<UILabel>().text;
+    }
+
+    void Confirm()
+    {
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+    }
+
+    static string Message()
+    {
+        return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+    }
+
+    GroupActivityPanel OpenActivities()
+    {
+        Set("\"gang_relations\":([101:\"lions\",]),\"lineage\":([]),\"gang_stall\":([]),");
+        Assert.True(Program.RunUntil(() => GroupM.IsInGroup(), 100));
+        UIManager.InitGroup();
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<GroupActivityPanel>() != null, 200));
+        Program.RunUntil(() => false, 2);
+        return UnityEngine.Object.FindObjectOfType<GroupActivityPanel>();
+    }
+
+    [Fact]
+    public void APlayerFromAChatLinkIsAskedToBeAFriendButNotOneself()
+    {
+        ChatUI chat = UnityEngine.Object.FindObjectOfType<ChatUI>();
+        Program.RunUntil(() => false, 2);
+        bag.server.Push("msg_chat", Lpc("([\"type\":3,\"sender_name\":\"bob\",\"message\":\"[url=user:bob-1]bob[/url] hi\",])"));
+        UILabel line = chat.smallText.GetComponentInChildren<UILabel>();
+        Assert.True(Program.RunUntil(() => line.text.Contains("bob"), 200));
+        line.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TAG_CONTENT") != null, 100));
+        Assert.Equal("user:bob-1", bag.server.Last("CMD_GET_TAG_CONTENT").AsMapping["url"].AsString);
+
+        // one's own card: no friend request
+        bag.server.Push("msg_tag_content", Lpc(Card(ME.GetRid())));
+        Assert.True(Program.RunUntil(() => InfoDialog.singleton != null, 100));
+        Assert.True(GrayCtr.IsGray(InfoDialog.singleton.addFriendBtn));
+        InfoDialog.singleton.addFriendBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.True(MenuFactory.dialog == null);
+
+        bag.server.Push("msg_tag_content", Lpc(Card("bob-1")));
+        Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(InfoDialog.singleton.addFriendBtn), 100));
+        InfoDialog.singleton.addFriendBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FRIEND_SEND_REQUEST") != null, 100));
+        Assert.Equal("bob-1", bag.server.Last("CMD_FRIEND_SEND_REQUEST").AsMapping["target_rid"].AsString);
+        Assert.True(GrayCtr.IsGray(InfoDialog.singleton.addFriendBtn));
+    }
+
+    [Fact]
+    public void WithoutAGuildTheGuildsAreListedOneIsAskedToJoinAndOneIsCreatedForGems()
+    {
+        UIManager.InitGroup();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GROUP_LIST") != null, 200));
+        AllGroupPanel list = UnityEngine.Object.FindObjectOfType<AllGroupPanel>();
+        Assert.True(list.gameObject.activeInHierarchy);
+        bag.server.Push("msg_notify_group_summary", Lpc("([\"group_list\":({([\"corps_name\":\"wolves\",\"level\":3,\"name\":\"bob\",\"count\":5,]),}),\"is_end\":1,])"));
+        AllGroupItem first = list.groupItems[0].GetComponent<AllGroupItem>();
+        Assert.True(Program.RunUntil(() => first.desc.text.Contains("wolves"), 100));
+        Assert.Equal("", list.groupItems[1].GetComponent<AllGroupItem>().desc.text);
+
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "joinBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REQUEST_JOIN_GROUP") != null, 100));
+        Assert.Equal("wolves", bag.server.Last("CMD_REQUEST_JOIN_GROUP").AsMapping["group_name"].AsString);
+
+        // no name, then too few gems: nothing is sent
+        list.createBtn.SendMessage("OnClick");
+        Type("");
+        list.createBtn.SendMessage("OnClick");
+        Type("lions");
+        Assert.NotNull(MenuFactory.dialog);
+        Assert.Null(bag.server.Last("CMD_CREATE_GANG"));
+
+        Set("\"gem\":" + COST.CREATE_ALLIES + ",");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.CREATE_ALLIES, 100));
+        list.createBtn.SendMessage("OnClick");
+        Type("lions");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CREATE_GANG") != null, 100));
+        Assert.Equal("lions", bag.server.Last("CMD_CREATE_GANG").AsMapping["name"].AsString);
+    }
+
+    [Fact]
+    public void TheLeaderSeesTheMembersRemovesOneAnswersRequestsAndDismissesAMemberLeaves()
+    {
+        Set("\"gang_relations\":([101:\"lions\",]),\"my_group_info\":([\"station\":\"" + L.GroupM_5 + "\",\"contribution\":10,]),");
+        Assert.True(Program.RunUntil(() => GroupM.IsGroupLeader(), 100));
+        UIManager.InitGroup();
+        Assert.True(Program.RunUntil(() => GroupUI.singleton != null && UnityEngine.Object.FindObjectOfType<GroupActivityPanel>() != null, 200));
+        GroupUI.singleton.tabs[1].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GROUP_MEMBER_LIST") != null, 100));
+        GroupMemberPanel members = UnityEngine.Object.FindObjectOfType<GroupMemberPanel>();
+        bag.server.Push("msg_notify_group_member_list", Lpc("([\"member_info\":({([\"rid\":\"" + ME.GetRid() + "\",\"name\":\"me\",\"station\":\"" + L.GroupM_5 + "\",\"level\":9,\"online\":1,\"contribution\":10,]),"
+            + "([\"rid\":\"amy-1\",\"name\":\"amy\",\"station\":\"member\",\"level\":5,\"online\":1,\"contribution\":0,]),}),\"is_end\":1,])"));
+        GroupMemberItem amy = members.groupItems[1].GetComponent<GroupMemberItem>();
+        Assert.True(Program.RunUntil(() => amy.rid == "amy-1", 100));
+
+        amy.SendMessage("OnClick");
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "removeBtn"));
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REMOVE_GROUP_MEMBER") != null, 100));
+        Assert.Equal("amy-1", bag.server.Last("CMD_REMOVE_GROUP_MEMBER").AsMapping["rid"].AsString);
+
+        // the requests to join: the first accepted, the next refused
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "manageBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GROUP_REQUEST") != null, 100));
+        bag.server.Push("msg_notify_group_request", Lpc("([\"request\":({([\"domain_address\":\"tom-1\",\"name\":\"tom\",\"level\":3,]),([\"domain_address\":\"ann-1\",\"name\":\"ann\",\"level\":4,]),}),])"));
+        GroupMemberItem first = members.groupItems[0].GetComponent<GroupMemberItem>();
+        Assert.True(Program.RunUntil(() => Desc(first).Contains("tom"), 100));
+        first.SendMessage("OnClick");
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "agreeBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ACCEPT_GROUP_JOIN_REQUEST") != null, 100));
+        Assert.Equal("tom-1", bag.server.Last("CMD_ACCEPT_GROUP_JOIN_REQUEST").AsMapping["rid"].AsString);
+        Assert.Contains("ann", Desc(first));
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "refuseBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REFUSE_GROUP_JOIN_REQUEST") != null, 100));
+        Assert.Equal("ann-1", bag.server.Last("CMD_REFUSE_GROUP_JOIN_REQUEST").AsMapping["rid"].AsString);
+
+        members.createBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DISMISS_GANG") != null, 100));
+        Assert.Null(bag.server.Last("CMD_LEFT_GROUP"));
+
+        // a plain member leaves instead
+        Set("\"my_group_info\":([\"station\":\"member\",]),");
+        Assert.True(Program.RunUntil(() => !GroupM.IsGroupLeader(), 100));
+        members.createBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LEFT_GROUP") != null, 100));
+    }
+
+    [Fact]
+    public void TheGuildShopSellsUpToTheGuildLevelForGuildMoneyAndTheDonationHintGoesOnceDonated()
+    {
+        GroupActivityPanel activities = OpenActivities();
+        // the donation button shows that today's donation is still to do
+        UILabel donate = activities.menus[0].GetComponent<ActivityMenuHint>().hint;
+        Assert.True(donate.gameObject.activeSelf);
+        Set("\"donate\":1,");
+        Assert.True(Program.RunUntil(() => !donate.gameObject.activeSelf, 100));
+
+        activities.menus[1].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => GroupShop.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        GroupShopItem vigor = GroupShop.singleton.items[0];
+        Assert.Equal(COST.BUY_ENERGY_LIMIT_COST_ALLIES_COIN[0].ToString(), vigor.money.text);
+
+        // a level 0 guild sells nothing, then too little guild money
+        vigor.buyBtn.SendMessage("OnClick");
+        Assert.Contains(L.GroupShopItem_1, Message());
+        bag.server.Push("msg_notify_group_info", Lpc("([\"value\":([\"name\":\"lions\",\"level\":2,\"exp\":0,]),])"));
+        Assert.True(Program.RunUntil(() => GroupInfo.singleton.levelLabel.text == "2", 100));
+        vigor.buyBtn.SendMessage("OnClick");
+        Assert.Contains(L.GroupShopItem_2, Message());
+        Assert.True(MenuFactory.dialog == null);
+
+        Set("\"gang_money\":" + COST.BUY_ENERGY_LIMIT_COST_ALLIES_COIN[0] + ",");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("gang_money") > 0, 100));
+        vigor.buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GROUP_SHOP") != null, 100));
+        Assert.Equal("max_vigor", bag.server.Last("CMD_GROUP_SHOP").AsMapping["property"].AsString);
+    }
+
+    [Fact]
+    public void HumanInvadeOutOfItsTimeIsFinishedForGemsAfterAskingButOnlyAtNight()
+    {
+        GroupActivityPanel activities = OpenActivities();
+        int hour = DateTime.Now.Hour;
+        activities.menus[3].SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        if (hour >= 5 && hour < 15)
+        {
+            // from 5 o'clock to 15 o'clock it is only told when it starts (or nothing at noon)
+            Assert.True(MenuFactory.dialog == null);
+            Assert.Null(bag.server.Last("CMD_FINISH_HUMAN_INVADE"));
+            return;
+        }
+        Confirm();
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_FINISH_HUMAN_INVADE"));
+        Assert.Contains(L.MenuFactory_1, U3DUtil.FindChildDeep(MenuFactory.dialog, "tip").GetComponent<UILabel>().text);
+
+        Set("\"gem\":" + COST.HUMAN_INVADE + ",");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.HUMAN_INVADE, 100));
+        activities.menus[3].SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FINISH_HUMAN_INVADE") != null, 100));
+    }
+}
