@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's rendering, physics, animation, IMGUI and Android bridge (not Unity's code).
 // Nothing is drawn or simulated: calls are accepted and keep their values. GUI.Button answers true for the
-// caption a test pressed with GUI.Press; AndroidJavaClass/Object answer defaults, so no native SDK answers.
+// caption a test pressed with GUI.Press; AndroidJavaClass/Object answer defaults and record their calls (AndroidJavaObject.calls), so no native SDK answers.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -181,13 +181,23 @@ namespace UnityEngine
 
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
+        /// <summary>The native calls made so far, "class.method(arg, ...)"; none is ever answered.</summary>
+        public static readonly List<string> calls = new List<string>();
 
-        public void Call(string methodName, params object[] args) { }
+        readonly string className;
+
+        public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+
+        public void Call(string methodName, params object[] args) { Record(methodName, args); }
 
         public T Call<T>(string methodName, params object[] args) { return default(T); }
 
-        public void CallStatic(string methodName, params object[] args) { }
+        public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
+
+        void Record(string methodName, object[] args)
+        {
+            lock (calls) calls.Add(className + "." + methodName + "(" + string.Join(", ", args) + ")");
+        }
 
         public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
 
