@@ -17,6 +17,8 @@ public class BagTests : IDisposable
     {
         Assert.True(StartTests.started);
         user = server.AddChar("bagger", "bagger", 1);
+        // as LoginHandler logs in
+        Communicate.AccountInfo.Set("account", "bagger");
         Operation.CmdLogin.Go("bagger", "127.0.0.1", server.port);
         Assert.True(Program.RunUntil(() => ME.isInGame && SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && PlayerSelector.singleton != null, 200));
     }

@@ -1,5 +1,6 @@
 // Stand-in for the DataEye analytics SDK (not its code): records the calls, sends nothing.
 using System.Collections.Generic;
+using System.Linq;
 
 public static class DataEyeSupport
 {
@@ -13,5 +14,5 @@ public static class DataEyeSupport
 
     public static void Register(string account) { calls.Add("Register " + account); }
 
-    public static void OnEvent(string name, Dictionary<string, string> values) { calls.Add("OnEvent " + name + " " + values.Count); }
+    public static void OnEvent(string name, Dictionary<string, string> values) { calls.Add("OnEvent " + name + " " + string.Join(",", values.Select(kv => kv.Key + "=" + kv.Value))); }
 }
