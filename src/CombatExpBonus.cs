@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using UnityEngine;
 using Logic;
-using LPC = Logic.LPC;
 
 public class CombatExpBonus : MonoBehaviour
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Logic;
-using LPC = Logic.LPC;
 
 public class CombatResultController : MonoBehaviour
 {
