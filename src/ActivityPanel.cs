@@ -45,8 +45,25 @@ public class ActivityPanel : MonoBehaviour
         return null;
     }
 
+    // 按奖励数据排出奖励项，多的藏起来
     protected virtual void InitReward()
     {
+        reward = GetRewardData();
+        int count = reward != null && reward.IsArray ? reward.AsArray.Count : 0;
+        for (int i = 0; i < count; i++)
+        {
+            if (i > items.Count - 1)
+            {
+                GameObject go = GameObjectLoader.InstantiateLayer(itemPrefab, grid.transform);
+                items.Add(go.GetComponent<ActivityItem>());
+                items[i].itemSelected += ItemSelected;
+            }
+            items[i].SetItem(reward.AsArray[i]);
+            items[i].gameObject.SetActive(true);
+        }
+        for (int i = count; i < items.Count; i++)
+            items[i].gameObject.SetActive(false);
+        grid.Reposition();
     }
 
     protected virtual void GetReward()
@@ -67,7 +84,6 @@ public class ActivityPanel : MonoBehaviour
             item.SetSelected(true);
             ShowDesc(item.data);
         }
-        UpdateRewardBtn();
     }
 
     protected void EnableRewardBtn(bool enable)

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using UnityEngine;
+using Logic;
 
 /// <summary>
 /// 活动界面：quickSelectMenu 是打开时直接选中的页
@@ -9,10 +11,33 @@ public class ActivityUI : MonoBehaviour
     public static string quickSelectMenu;
 
     public ScrollInfoPanel infoPanel;
+    public GameObject opActivityPanel;
+    public List<OpActivityPanel> opPanels = new List<OpActivityPanel>();
 
     void Awake()
     {
         singleton = this;
+    }
+
+    // 开着的运营活动按开始时间各开一个面板
+    void Start()
+    {
+        List<int> ids = new List<int>();
+        foreach (int id in ActivityM.OpActivitysTime.AsMapping.Keys)
+            if (ActivityM.InOpActivity(id))
+                ids.Add(id);
+        ids.Sort((a, b) => ActivityM.OpActivitysTime.AsMapping[a].AsArray[0].AsInt.CompareTo(ActivityM.OpActivitysTime.AsMapping[b].AsArray[0].AsInt));
+        foreach (int id in ids)
+        {
+            GameObject go = GameObjectLoader.InstantiateLayer(opActivityPanel, opActivityPanel.transform.parent);
+            OpActivityPanel panel = go.GetComponent<OpActivityPanel>();
+            panel.SetData(id);
+            go.SetActive(true);
+            go.SendMessage("InitReward");
+            panel.Init();
+            panel.UpdateHint();
+            opPanels.Add(panel);
+        }
     }
 
     void OnDestroy()

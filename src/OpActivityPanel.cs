@@ -275,7 +275,7 @@ public class OpActivityPanel : ActivityPanel
                 {
                     if (Logic.EquipM.pos2type.ContainsKey(p2))
                     {
-                        p2 = Logic.EquipM.pos2type[p2];
+                        p2 = Logic.EquipM.pos2type[p2].ToString();
                     }
                     else if (!string.IsNullOrEmpty(p2) && p2.Equals("all"))
                     {
@@ -380,7 +380,7 @@ public class OpActivityPanel : ActivityPanel
 
     protected override void UpdateRewardBtn()
     {
-        EnableRewardBtn(UpdateItem(_selectedID));
+        EnableRewardBtn(_selectedID >= 0 && UpdateItem(_selectedID));
     }
 
     protected override void GetReward()

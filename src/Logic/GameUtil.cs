@@ -51,6 +51,12 @@ namespace Logic
             return DateTime.Parse(time, System.Globalization.CultureInfo.InvariantCulture);
         }
 
+        // 时间串显示到分（"m"）或到时（"h"）
+        public static string TimeToString(string time, string unit)
+        {
+            return TimeToDate(time).ToString(unit == "h" ? "yyyy-MM-dd HH:00" : "yyyy-MM-dd HH:mm");
+        }
+
         // 本地时间对应的服务器时间（秒）
         public static int GetSeconds(DateTime time)
         {

@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdOpActivityFetchBonus
         {
-            public static void Go(int activityID, int _selectedID)
+            public static void Go(int activityID, int index)
             {
-                Communicate.Send2GS("CMD_OP_ACTIVITY_FETCH_BONUS", PackArgs("activity_id", activityID, "_selected_id", _selectedID));
+                Communicate.Send2GS("CMD_OP_ACTIVITY_FETCH_BONUS", PackArgs("activity_id", activityID, "index", index));
             }
         }
     }

@@ -1,0 +1,88 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The activity screens of a logged-in user, each activity's state given as the server gives it
+public class ActivityTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void Update(string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    // the activity screen as ChargeBefore opens it
+    void OpenActivityUI()
+    {
+        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+    }
+
+    // operating activities 7 and 8 open (8 started first), 9 over; each with rewards for reaching levels 1, 5 and 10
+    void OpActivities(int end7)
+    {
+        int now = Communicate.ServerTime;
+        string items = "({" + string.Concat(new[] { 1, 5, 10 }.Select(l => "([\"desc\":\"lv" + l + "\",\"icon\":\"itemicon_1001\",\"cond\":({([\"type\":\"level\",\"p1\":" + l + ",]),}),\"bonus\":([\"money\":100,]),]),")) + "})";
+        bag.server.Push("msg_op_activity_time", LPCRestoreString.RestoreFromString(string.Format(
+            "([\"time\":([7:({{{0},{1},}}),8:({{{2},{1},}}),9:({{{3},{4},}}),]),\"menu\":([7:\"a7\",8:\"a8\",9:\"a9\",]),\"panel\":([7:({{{5},\"t7\",\"d7\",\"\",}}),8:({{{5},\"t8\",\"d8\",\"\",}}),9:({{{5},\"t9\",\"d9\",\"\",}}),]),])",
+            now - 100, end7, now - 500, now - 900, now - 10, items)));
+        Assert.True(Program.RunUntil(() => ActivityM.OpActivitysTime.AsMapping.ContainsKey(7) && ActivityM.OpActivitysTime.AsMapping[7].AsArray[1].AsInt == end7, 100));
+        // level 5 reached, the first reward taken
+        Update("([\"op_activity\":([\"7\":([\"progress\":({({5,}),({5,}),({5,}),}),\"bonus\":({1,0,0,}),]),]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.IsBonusItem(7, 0), 100));
+    }
+
+    [Fact]
+    public void OpenOperatingActivitiesAreListedByTimeAndAReachedBonusIsFetched()
+    {
+        OpActivities(Communicate.ServerTime + 3600);
+        OpenActivityUI();
+        Assert.Equal(new[] { "t8", "t7" }, ActivityUI.singleton.opPanels.Select(p => p.title.text));
+        OpActivityPanel panel = ActivityUI.singleton.opPanels[1];
+        Assert.Equal(3, panel.items.Count);
+        Assert.True(panel.items[0].completedOb.activeSelf);
+        Assert.Equal("1", panel.menuHint.text);
+
+        panel.items[1].SendMessage("OnClick");
+        Assert.StartsWith("[ffc75a]lv5", panel.items[1].data.AsMapping["desc"].AsString);
+        panel.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS") != null, 100));
+        Assert.Equal(7, bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS").AsMapping["activity_id"].AsInt);
+        Assert.Equal(1, bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS").AsMapping["index"].AsInt);
+
+        // the server marks it taken
+        Update("([\"op_activity\":([\"7\":([\"progress\":({({5,}),({5,}),({5,}),}),\"bonus\":({1,1,0,}),]),]),])");
+        Assert.True(Program.RunUntil(() => panel.items[1].completedOb.activeSelf && !panel.menuHint.gameObject.activeSelf, 100));
+    }
+
+    [Fact]
+    public void AnOperatingBonusNotReachedTakenOrPastItsActivityIsRefused()
+    {
+        OpActivities(Communicate.ServerTime + 3600);
+        OpenActivityUI();
+        OpActivityPanel panel = ActivityUI.singleton.opPanels[1];
+        panel.items[2].SendMessage("OnClick");
+        panel.rewardBtn.SendMessage("OnClick");
+        panel.items[0].SendMessage("OnClick");
+        panel.rewardBtn.SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(panel.rewardBtn.gameObject));
+
+        // the server ends activity 7: a reached reward is refused
+        panel.items[1].SendMessage("OnClick");
+        Assert.False(GrayCtr.IsGray(panel.rewardBtn.gameObject));
+        OpActivities(Communicate.ServerTime - 1);
+        Assert.True(Program.RunUntil(() => panel.selectedItem == null, 100));
+        panel.rewardBtn.SendMessage("OnClick");
+        Assert.Equal(L.OpActivityPanel_94, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS"));
+    }
+}
