@@ -66,13 +66,13 @@ public class EffectHintTool : MonoBehaviour
         AttachEffect(path, transform);
     }
 
-    // 一次性的光效，可以同时有几个
+    // 一次性的光效，可以同时有几个；effectOb 是最近的一个
     public void AddEffects(string path, Transform parent)
     {
         ResourceCtr.DownLoad(path, delegate(Object ob)
         {
             if (this != null && ob != null)
-                GameObjectLoader.InstantiateLayer(ob as GameObject, parent);
+                effectOb = GameObjectLoader.InstantiateLayer(ob as GameObject, parent);
         });
     }
 

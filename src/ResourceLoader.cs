@@ -23,3 +23,14 @@ public static class ResourceLoader
         return ResourceLoader<GameObject, DefaultParser>.RawObject(path);
     }
 }
+
+/// <summary>
+/// 同步载入资源，默认解析
+/// </summary>
+public static class ResourceLoader<T> where T : Object
+{
+    public static T RawObject(string path)
+    {
+        return ResourceLoader<T, DefaultParser>.RawObject(path);
+    }
+}

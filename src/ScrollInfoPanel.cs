@@ -65,6 +65,7 @@ public class ScrollInfoPanel : MonoBehaviour
         GameObject label = new GameObject("Label");
         label.transform.parent = btn.transform;
         label.AddComponent<UILabel>();
+        new GameObject("icon").transform.parent = btn.transform;
         buttons.Add(btn);
         btn.AddComponent<CButton>().ClickHandler += delegate(GameObject sender)
         {

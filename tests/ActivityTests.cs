@@ -85,4 +85,40 @@ public class ActivityTests : IDisposable
         Program.RunUntil(() => false, 5);
         Assert.Null(bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS"));
     }
+
+    // the reputation screen as the newbie guide finds it (ui_Reputation under the full-screen mount)
+    ReputationUI OpenReputation()
+    {
+        FullScreenUICtr.Open("prefabs/Reputation/ui_Reputation", prefab => FullScreenHardPoint.Attack(prefab));
+        Assert.True(Program.RunUntil(() => ReputationUI.singleton != null && ReputationUI.singleton.infoPanel != null, 100));
+        Program.RunUntil(() => false, 3);
+        return ReputationUI.singleton;
+    }
+
+    [Fact]
+    public void ReputationShowsItsProgressUpgradesToTheReachedLevelAndTakesTheSalaryOnceADay()
+    {
+        // level 5 with reputation for level 7, no salary taken
+        Update("([\"rep_level\":5,\"last_rep_level\":5,\"rep\":650,\"salary_time\":0,])");
+        Assert.True(Program.RunUntil(() => ReputationM.GetReputationLevel() == 5, 100));
+        ReputationUI ui = OpenReputation();
+        Assert.Equal("蘋5", ui.levelLabel.text);
+        Assert.Equal(string.Format(L.ReputationUI_3, 250, 100), ui.expLabel.text);
+        Assert.Equal("[ffc75a]$50", ui.salaryLabel.text);
+        Assert.True(ui.salaryBtn.activeSelf);
+
+        Engine.Frame(6f); // past the upgrade button's 5 s guard
+        Assert.True(bag.Press(ui.infoPanel, ui.upgradeIcon.name));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UPGRADE_REPUTATION_LEVEL") != null, 100));
+        ui.salaryBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECEIVE_SALARY") != null, 100));
+
+        // the server's answer: level 7, salary taken now; the upgrade goes grey, the salary button away and is not sent again
+        Update("([\"rep_level\":7,\"salary_time\":" + Communicate.ServerTime + ",])");
+        Assert.True(Program.RunUntil(() => ui.levelLabel.text == "蘋7" && !ui.salaryBtn.activeSelf, 100));
+        Assert.True(GrayCtr.IsGray(ui.infoPanel.GetButton(1)));
+        ui.salaryBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 5);
+        Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_RECEIVE_SALARY"));
+    }
 }
