@@ -121,4 +121,67 @@ public class ActivityTests : IDisposable
         Program.RunUntil(() => false, 5);
         Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_RECEIVE_SALARY"));
     }
+
+    [Fact]
+    public void LevelRankingShowsTheServersRankingAndFetchesTheGrantedBonusOnly()
+    {
+        int now = Communicate.ServerTime;
+        bag.server.Push("msg_notify_server_condition", LPCRestoreString.RestoreFromString(
+            "([\"type\":\"level_ranking\",\"extra_data\":([\"start_time\":" + (now - 100) + ",\"end_time\":" + (now + 3600) + ",\"level_request\":10,]),])"));
+        Assert.True(Program.RunUntil(() => ActivityM.levelRankMinLevel == 10, 100));
+        OpenActivityUI();
+        // the activity menu chooses the panel
+        LevelRank rank = ActivityUI.singleton.GetComponentInChildren<LevelRank>();
+        rank.Init();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LEVEL_RANKING_INFO") != null, 100));
+        bag.server.Push("msg_notify_level_ranking_info", LPCRestoreString.RestoreFromString("([\"rank\":7,\"level_ranking_info\":({([\"user_name\":\"top1\",\"level\":50,]),}),])"));
+        Assert.True(Program.RunUntil(() => ActivityM.GetLevelRank() == 7 && rank.items.Count == 5, 100));
+        Assert.Contains("top1", rank.items[0].data.AsMapping["desc"].AsString);
+        Assert.Equal("[df624d]" + L.LevelRank_3 + string.Format(L.LevelRank_2, 10), rank.labelRank.text);
+        Assert.True(GrayCtr.IsGray(rank.rewardBtn.gameObject));
+
+        // the server grants the second bonus: that one only is fetched
+        Update("([\"level_rank_bonus\":2,])");
+        Assert.True(Program.RunUntil(() => rank.selectedItem == rank.items[1], 100));
+        rank.items[0].SendMessage("OnClick");
+        rank.rewardBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS"));
+        rank.items[1].SendMessage("OnClick");
+        rank.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS") != null, 100));
+        Assert.Equal(2, bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS").AsMapping["id"].AsInt);
+    }
+
+    static string Ranked(int rank)
+    {
+        return "({" + rank + ",\"rid" + rank + "\",\"name" + rank + "\",1,30,100,5,10,}),";
+    }
+
+    [Fact]
+    public void TopListsComeFromTheServerByTypeAndPageAndAPlayerWithoutFormationIsNotShown()
+    {
+        // as the NPC dialog's rank item opens it
+        UIManager.InitRank();
+        Assert.True(Program.RunUntil(() => RankUI.singleton != null && bag.server.Last("CMD_GET_TOP") != null, 100));
+        RankUI ui = RankUI.singleton;
+        Assert.Equal("ladder", bag.server.Last("CMD_GET_TOP").AsMapping["type"].AsString);
+        bag.server.Push("msg_top", LPCRestoreString.RestoreFromString("([\"type\":\"ladder\",\"data\":({" + string.Concat(Enumerable.Range(1, 7).Select(Ranked)) + "}),])"));
+        Assert.True(Program.RunUntil(() => ui.pageLabel.text == string.Format(L.GroupRecordPanel_3, 1, 2), 100));
+        Assert.Equal(string.Format(L.PropertyDescM_78, "[ffc75a]", "name1"), U3DUtil.FindChild(ui.groupItems[0], "Name").GetComponent<UILabel>().text);
+        ui.nextPage.SendMessage("OnClick");
+        Assert.Equal("6", U3DUtil.FindChild(ui.groupItems[0], "Icon/Rank").GetComponent<UILabel>().text);
+        Assert.False(U3DUtil.FindChild(ui.groupItems[2], "Icon").activeSelf);
+
+        // a player's details, which the server gives without a formation
+        Engine.Frame(6f);
+        ui.groupItems[1].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TOP_TARGET_INFO") != null, 100));
+        Assert.Equal("rid7", bag.server.Last("CMD_GET_TOP_TARGET_INFO").AsMapping["rid"].AsString);
+        bag.server.Push("msg_notify_top_target_info", LPCRestoreString.RestoreFromString("([\"target_info\":([\"rid\":\"rid7\",\"formation\":({}),]),])"));
+        Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.RankUI_18, 100));
+
+        ui.menus[1].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TOP").AsMapping["type"].AsString == "level", 100));
+    }
 }

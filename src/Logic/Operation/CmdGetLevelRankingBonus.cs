@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdGetLevelRankingBonus
         {
-            public static void Go(int getLevelRankBonusID)
+            public static void Go(int id)
             {
-                Communicate.Send2GS("CMD_GET_LEVEL_RANKING_BONUS", PackArgs("get_level_rank_bonus_id", getLevelRankBonusID));
+                Communicate.Send2GS("CMD_GET_LEVEL_RANKING_BONUS", PackArgs("id", id));
             }
         }
     }

@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdGetTop
         {
-            public static void Go(string arg0)
+            public static void Go(string type)
             {
-                Communicate.Send2GS("CMD_GET_TOP", PackArgs("arg0", arg0));
+                Communicate.Send2GS("CMD_GET_TOP", PackArgs("type", type));
             }
         }
     }

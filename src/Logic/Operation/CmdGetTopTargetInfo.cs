@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdGetTopTargetInfo
         {
-            public static void Go(string value, string recordType)
+            public static void Go(string rid, string recordType)
             {
-                Communicate.Send2GS("CMD_GET_TOP_TARGET_INFO", PackArgs("value", value, "record_type", recordType));
+                Communicate.Send2GS("CMD_GET_TOP_TARGET_INFO", PackArgs("rid", rid, "type", recordType));
             }
         }
     }
