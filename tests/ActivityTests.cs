@@ -184,4 +184,70 @@ public class ActivityTests : IDisposable
         ui.menus[1].SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TOP").AsMapping["type"].AsString == "level", 100));
     }
+
+    static void Confirm()
+    {
+        Assert.NotNull(MenuFactory.dialog);
+        Program.RunUntil(() => false, 1);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+    }
+
+    void Valentine(int end, int status)
+    {
+        bag.server.Push("msg_notify_activity_time", LPCRestoreString.RestoreFromString(
+            "([\"task_name\":\"valentine\",\"start_time\":0,\"end_time\":" + end + ",\"extra_info\":([\"status\":" + status + ",]),])"));
+        Assert.True(Program.RunUntil(() => ActivityM.GetValentineStatus() == status && ActivityM.GetValentineEndTime() == end, 100));
+    }
+
+    [Fact]
+    public void WeeklyReturnAndValentineRewardsAreFetchedAsTheServerGrantsThem()
+    {
+        // 600 diamonds charged this week: the first two packages granted once each
+        Update("([\"gem\":2000,\"wr_total\":600,\"wr_bonus\":" + (1 | 1 << 4) + ",])");
+        Valentine(Communicate.ServerTime + 3600, 0);
+        OpenActivityUI();
+        WeekRebate week = ActivityUI.singleton.GetComponentInChildren<WeekRebate>();
+        Assert.Equal(6, week.items.Count);
+        Assert.Equal("2", week.menuHint.text);
+        Assert.Equal(1, week.selectPacket);
+        week.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT").AsMapping["select_packet"].AsInt);
+        Update("([\"wr_bonus\":" + (1 << 4) + ",])");
+        Assert.True(Program.RunUntil(() => week.selectPacket == 2 && week.menuHint.text == "1", 100));
+
+        // valentine: bought with gems after confirming, then its reward fetched
+        ValentineActivity valentine = ActivityUI.singleton.GetComponentInChildren<ValentineActivity>();
+        valentine.buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_VALENTINE_BONUS") != null, 100));
+        Assert.Equal(0, bag.server.Last("CMD_FETCH_VALENTINE_BONUS").AsMapping["type"].AsInt);
+        Valentine(ActivityM.GetValentineEndTime(), 1);
+        Assert.False(GrayCtr.IsGray(valentine.rewardBtn.gameObject));
+        valentine.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_VALENTINE_BONUS").AsMapping["type"].AsInt == 1, 100));
+    }
+
+    [Fact]
+    public void RewardsNotGrantedNotAffordableOrPastTheirTimeAreRefused()
+    {
+        Update("([\"gem\":10,\"wr_total\":50,\"wr_bonus\":0,])");
+        Valentine(Communicate.ServerTime + 3600, 0);
+        OpenActivityUI();
+        WeekRebate week = ActivityUI.singleton.GetComponentInChildren<WeekRebate>();
+        Assert.True(GrayCtr.IsGray(week.rewardBtn.gameObject));
+        Assert.False(week.menuHint.gameObject.activeSelf);
+
+        // too few gems: the charge offer instead of the purchase
+        ValentineActivity valentine = ActivityUI.singleton.GetComponentInChildren<ValentineActivity>();
+        valentine.buyBtn.SendMessage("OnClick");
+        Assert.Equal(L.ValentineActivity_11, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        // the activity over
+        Valentine(Communicate.ServerTime - 1, 0);
+        valentine.buyBtn.SendMessage("OnClick");
+        Assert.Equal(string.Format(L.ValentineActivity_10, "[d9d9d9]"), MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_FETCH_VALENTINE_BONUS"));
+        Assert.Null(bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT"));
+    }
 }

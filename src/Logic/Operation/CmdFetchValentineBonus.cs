@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdFetchValentineBonus
         {
-            public static void Go(int arg0)
+            public static void Go(int type)
             {
-                Communicate.Send2GS("CMD_FETCH_VALENTINE_BONUS", PackArgs("arg0", arg0));
+                Communicate.Send2GS("CMD_FETCH_VALENTINE_BONUS", PackArgs("type", type));
             }
         }
     }
