@@ -250,4 +250,52 @@ public class ActivityTests : IDisposable
         Assert.Null(bag.server.Last("CMD_FETCH_VALENTINE_BONUS"));
         Assert.Null(bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT"));
     }
+
+    // the god kingdom as the NPC dialog's item opens it, with the god (god1 or the user) given by the server
+    GodKingdomUI OpenGodKingdom(string godRid)
+    {
+        Update("([\"style\":1,\"god_fire\":1,\"user_god_info\":([\"rid\":\"" + godRid + "\",\"name\":\"Bel\",\"rank\":\"king\",\"level\":40,\"score\":10,]),])");
+        Assert.True(Program.RunUntil(() => GodKingdomUI.godInfo != null, 100));
+        UIManager.InitGodKingdom();
+        Assert.True(Program.RunUntil(() => GodKingdomUI.singleton != null && GodKingdomUI.singleton.infoPanel != null, 100));
+        Program.RunUntil(() => false, 3);
+        return GodKingdomUI.singleton;
+    }
+
+    [Fact]
+    public void GodKingdomChallengesTheGodForFreeFetchesTheLogAndChoosesTheRankTheServerAsksFor()
+    {
+        GodKingdomUI ui = OpenGodKingdom("god1");
+        Assert.Equal(string.Format(L.GodKingdomUI_5, "[d9d9d9]", "king", "Bel"), ui.godName.text);
+
+        // the first challenge of the day is free
+        ui.items[1].SendMessage("OnClick");
+        Assert.True(bag.Press(ui.infoPanel, ui.challengeIcon.name));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_START_GOD_COMBAT") != null, 100));
+
+        ui.noteBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GOD_KINGDOM_LOG") != null, 100));
+        Assert.False(ui.kingdomPanel.gameObject.activeSelf);
+
+        // the server asks the new god for a rank: the dialog offers the ranks of the user's race
+        bag.server.Push("msg_notify_choice_god_rank", LPCRestoreString.RestoreFromString("([])"));
+        GodRankDialog dialog = null;
+        Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<GodRankDialog>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.GodKingdomM_28, dialog.names[0].text);
+        dialog.confirmButton.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CHOICE_GOD_RANK") != null, 100));
+        Assert.Equal(L.GodKingdomM_28, bag.server.Last("CMD_CHOICE_GOD_RANK").AsMapping["rank"].AsString);
+    }
+
+    [Fact]
+    public void TheGodCannotChallengeItself()
+    {
+        GodKingdomUI ui = OpenGodKingdom(ME.GetRid());
+        ui.items[1].SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(ui.infoPanel.GetButton(1)));
+        Assert.True(bag.Press(ui.infoPanel, ui.challengeIcon.name));
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_START_GOD_COMBAT"));
+    }
 }

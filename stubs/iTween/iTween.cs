@@ -51,6 +51,8 @@ public class iTween : MonoBehaviour
 
     public static void DrawPath(Vector3[] path) { }
 
+    public static void DrawPath(Transform[] path) { }
+
     static Hashtable Lower(Hashtable args)
     {
         Hashtable h = new Hashtable();
