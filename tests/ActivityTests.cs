@@ -298,4 +298,28 @@ public class ActivityTests : IDisposable
         Program.RunUntil(() => false, 5);
         Assert.Null(bag.server.Last("CMD_START_GOD_COMBAT"));
     }
+
+    [Fact]
+    public void AMediaCardIsSentOnlyWhenTyped()
+    {
+        OpenActivityUI();
+        // the activity menu switches the media card panel on (its reward list waits for CALC_MEDIA_CARD_REWARD)
+        MediaCardReward card = ActivityUI.singleton.GetComponentsInChildren<MediaCardReward>(true)[0];
+        card.gameObject.SetActive(true);
+        card.Init();
+        Program.RunUntil(() => false, 3);
+        Assert.True(GrayCtr.IsGray(card.rewardBtn.gameObject));
+        card.rewardBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_INPUT_BILLING_CARD"));
+
+        card.input.text = " 1234-5678 ";
+        Program.RunUntil(() => false, 2);
+        Assert.False(GrayCtr.IsGray(card.rewardBtn.gameObject));
+        card.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INPUT_BILLING_CARD") != null, 100));
+        Assert.Equal("1234-5678", bag.server.Last("CMD_INPUT_BILLING_CARD").AsMapping["card"].AsString);
+        Assert.Equal(1, bag.server.Last("CMD_INPUT_BILLING_CARD").AsMapping["type"].AsInt);
+        Assert.Equal(string.Empty, card.input.text);
+    }
 }

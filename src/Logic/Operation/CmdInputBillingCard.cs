@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdInputBillingCard
         {
-            public static void Go(string cardPwd, int cARD_TYPE)
+            public static void Go(string card, int type)
             {
-                Communicate.Send2GS("CMD_INPUT_BILLING_CARD", PackArgs("card_pwd", cardPwd, "c_ard_type", cARD_TYPE));
+                Communicate.Send2GS("CMD_INPUT_BILLING_CARD", PackArgs("card", card, "type", type));
             }
         }
     }
