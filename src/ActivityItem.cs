@@ -15,6 +15,7 @@ public class ActivityItem : MonoBehaviour
     public UILabel numLabel;
     public GameObject selectedOb;
     public GameObject completedOb;
+    public GameObject killedOb;
 
     public void SetItem(LPCValue data)
     {
@@ -35,6 +36,12 @@ public class ActivityItem : MonoBehaviour
     public void SetCompleted(bool completed)
     {
         completedOb.SetActive(completed);
+    }
+
+    // 悬赏的头目已被击杀
+    public void SetKilled(bool killed)
+    {
+        killedOb.SetActive(killed);
     }
 
     public void SetNum(int num)

@@ -448,6 +448,8 @@ namespace UnityEngine
             if (space == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
         }
 
+        public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
 
         public void Rotate(float x, float y, float z, Space space) { Rotate(new Vector3(x, y, z), space); }
