@@ -151,6 +151,12 @@ public class ActivityTests : IDisposable
         rank.rewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS") != null, 100));
         Assert.Equal(2, bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS").AsMapping["id"].AsInt);
+
+        // the cost-top panel asks for its ranking (its rewards wait for CALC_RANK_REWARD)
+        ActivityUI.singleton.GetComponentsInChildren<RankReward>(true)[0].Init();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_COST_TOP_INFO") != null, 100));
+        bag.server.Push("msg_notify_cost_top_info", LPCRestoreString.RestoreFromString("([\"cost_top_info\":({}),\"attrib\":\"gem\",\"num\":3,\"cost_num\":900,])"));
+        Assert.True(Program.RunUntil(() => ActivityM.myRank == 3 && ActivityM.myCost == 900, 100));
     }
 
     static string Ranked(int rank)
