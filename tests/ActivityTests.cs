@@ -328,4 +328,29 @@ public class ActivityTests : IDisposable
         Assert.Equal(1, bag.server.Last("CMD_INPUT_BILLING_CARD").AsMapping["type"].AsInt);
         Assert.Equal(string.Empty, card.input.text);
     }
+
+    [Fact]
+    public void TheActivityJigsawDialogOffersTheActivitysSuitsAndOpensTheChosenOne()
+    {
+        // as the qualifying screen's jigsaw button opens it
+        JigsawActivityDialog.Show(JigsawActivityType.Qualify);
+        Assert.True(Program.RunUntil(() => JigsawActivityDialog.singleton != null && JigsawActivityDialog.singleton.GetComponentsInChildren<JigsawSelectItem>().Length == 2, 100));
+        Program.RunUntil(() => false, 2);
+        JigsawActivityDialog dialog = JigsawActivityDialog.singleton;
+        JigsawSelectItem[] suits = dialog.GetComponentsInChildren<JigsawSelectItem>();
+        Assert.Equal(new[] { 902, 901 }, suits.Select(i => i.suitId));
+
+        // nothing chosen yet
+        dialog.confirmBtn.SendMessage("OnClick");
+        Assert.Equal(L.JigsawActivityDialog_4, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
+        suits[1].SendMessage("OnClick");
+        Assert.Equal("[ffc75a]crossA", dialog.selectName.text);
+        dialog.confirmBtn.SendMessage("OnClick");
+        JigsawUI jigsaw = null;
+        Assert.True(Program.RunUntil(() => (jigsaw = UnityEngine.Object.FindObjectOfType<JigsawUI>()) != null, 100));
+        Assert.Equal(JigsawActivityType.Qualify, jigsaw.activityType);
+        Assert.Equal("crossA", jigsaw.nameLabel.text);
+        Assert.Equal("0/4", jigsaw.progressLabel.text);
+    }
 }
