@@ -1,0 +1,358 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The activity screens of a logged-in user, each activity's state given as the server gives it
+public class ActivityTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void Update(string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    // the activity screen as ChargeBefore opens it
+    void OpenActivityUI()
+    {
+        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+    }
+
+    // operating activities 7 and 8 open (8 started first), 9 over; each with rewards for reaching levels 1, 5 and 10
+    void OpActivities(int end7)
+    {
+        int now = Communicate.ServerTime;
+        string items = "({" + string.Concat(new[] { 1, 5, 10 }.Select(l => "([\"desc\":\"lv" + l + "\",\"icon\":\"itemicon_1001\",\"cond\":({([\"type\":\"level\",\"p1\":" + l + ",]),}),\"bonus\":([\"money\":100,]),]),")) + "})";
+        bag.server.Push("msg_op_activity_time", LPCRestoreString.RestoreFromString(string.Format(
+            "([\"time\":([7:({{{0},{1},}}),8:({{{2},{1},}}),9:({{{3},{4},}}),]),\"menu\":([7:\"a7\",8:\"a8\",9:\"a9\",]),\"panel\":([7:({{{5},\"t7\",\"d7\",\"\",}}),8:({{{5},\"t8\",\"d8\",\"\",}}),9:({{{5},\"t9\",\"d9\",\"\",}}),]),])",
+            now - 100, end7, now - 500, now - 900, now - 10, items)));
+        Assert.True(Program.RunUntil(() => ActivityM.OpActivitysTime.AsMapping.ContainsKey(7) && ActivityM.OpActivitysTime.AsMapping[7].AsArray[1].AsInt == end7, 100));
+        // level 5 reached, the first reward taken
+        Update("([\"op_activity\":([\"7\":([\"progress\":({({5,}),({5,}),({5,}),}),\"bonus\":({1,0,0,}),]),]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.IsBonusItem(7, 0), 100));
+    }
+
+    [Fact]
+    public void OpenOperatingActivitiesAreListedByTimeAndAReachedBonusIsFetched()
+    {
+        OpActivities(Communicate.ServerTime + 3600);
+        OpenActivityUI();
+        Assert.Equal(new[] { "t8", "t7" }, ActivityUI.singleton.opPanels.Select(p => p.title.text));
+        OpActivityPanel panel = ActivityUI.singleton.opPanels[1];
+        Assert.Equal(3, panel.items.Count);
+        Assert.True(panel.items[0].completedOb.activeSelf);
+        Assert.Equal("1", panel.menuHint.text);
+
+        panel.items[1].SendMessage("OnClick");
+        Assert.StartsWith("[ffc75a]lv5", panel.items[1].data.AsMapping["desc"].AsString);
+        panel.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS") != null, 100));
+        Assert.Equal(7, bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS").AsMapping["activity_id"].AsInt);
+        Assert.Equal(1, bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS").AsMapping["index"].AsInt);
+
+        // the server marks it taken
+        Update("([\"op_activity\":([\"7\":([\"progress\":({({5,}),({5,}),({5,}),}),\"bonus\":({1,1,0,}),]),]),])");
+        Assert.True(Program.RunUntil(() => panel.items[1].completedOb.activeSelf && !panel.menuHint.gameObject.activeSelf, 100));
+    }
+
+    [Fact]
+    public void AnOperatingBonusNotReachedTakenOrPastItsActivityIsRefused()
+    {
+        OpActivities(Communicate.ServerTime + 3600);
+        OpenActivityUI();
+        OpActivityPanel panel = ActivityUI.singleton.opPanels[1];
+        panel.items[2].SendMessage("OnClick");
+        panel.rewardBtn.SendMessage("OnClick");
+        panel.items[0].SendMessage("OnClick");
+        panel.rewardBtn.SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(panel.rewardBtn.gameObject));
+
+        // the server ends activity 7: a reached reward is refused
+        panel.items[1].SendMessage("OnClick");
+        Assert.False(GrayCtr.IsGray(panel.rewardBtn.gameObject));
+        OpActivities(Communicate.ServerTime - 1);
+        Assert.True(Program.RunUntil(() => panel.selectedItem == null, 100));
+        panel.rewardBtn.SendMessage("OnClick");
+        Assert.Equal(L.OpActivityPanel_94, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS"));
+    }
+
+    // the reputation screen as the newbie guide finds it (ui_Reputation under the full-screen mount)
+    ReputationUI OpenReputation()
+    {
+        FullScreenUICtr.Open("prefabs/Reputation/ui_Reputation", prefab => FullScreenHardPoint.Attack(prefab));
+        Assert.True(Program.RunUntil(() => ReputationUI.singleton != null && ReputationUI.singleton.infoPanel != null, 100));
+        Program.RunUntil(() => false, 3);
+        return ReputationUI.singleton;
+    }
+
+    [Fact]
+    public void ReputationShowsItsProgressUpgradesToTheReachedLevelAndTakesTheSalaryOnceADay()
+    {
+        // level 5 with reputation for level 7, no salary taken
+        Update("([\"rep_level\":5,\"last_rep_level\":5,\"rep\":650,\"salary_time\":0,])");
+        Assert.True(Program.RunUntil(() => ReputationM.GetReputationLevel() == 5, 100));
+        ReputationUI ui = OpenReputation();
+        Assert.Equal("蘋5", ui.levelLabel.text);
+        Assert.Equal(string.Format(L.ReputationUI_3, 250, 100), ui.expLabel.text);
+        Assert.Equal("[ffc75a]$50", ui.salaryLabel.text);
+        Assert.True(ui.salaryBtn.activeSelf);
+
+        Engine.Frame(6f); // past the upgrade button's 5 s guard
+        Assert.True(bag.Press(ui.infoPanel, ui.upgradeIcon.name));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UPGRADE_REPUTATION_LEVEL") != null, 100));
+        ui.salaryBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECEIVE_SALARY") != null, 100));
+
+        // the server's answer: level 7, salary taken now; the upgrade goes grey, the salary button away and is not sent again
+        Update("([\"rep_level\":7,\"salary_time\":" + Communicate.ServerTime + ",])");
+        Assert.True(Program.RunUntil(() => ui.levelLabel.text == "蘋7" && !ui.salaryBtn.activeSelf, 100));
+        Assert.True(GrayCtr.IsGray(ui.infoPanel.GetButton(1)));
+        ui.salaryBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 5);
+        Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_RECEIVE_SALARY"));
+    }
+
+    [Fact]
+    public void LevelRankingShowsTheServersRankingAndFetchesTheGrantedBonusOnly()
+    {
+        int now = Communicate.ServerTime;
+        bag.server.Push("msg_notify_server_condition", LPCRestoreString.RestoreFromString(
+            "([\"type\":\"level_ranking\",\"extra_data\":([\"start_time\":" + (now - 100) + ",\"end_time\":" + (now + 3600) + ",\"level_request\":10,]),])"));
+        Assert.True(Program.RunUntil(() => ActivityM.levelRankMinLevel == 10, 100));
+        OpenActivityUI();
+        // the activity menu chooses the panel
+        LevelRank rank = ActivityUI.singleton.GetComponentInChildren<LevelRank>();
+        rank.Init();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LEVEL_RANKING_INFO") != null, 100));
+        bag.server.Push("msg_notify_level_ranking_info", LPCRestoreString.RestoreFromString("([\"rank\":7,\"level_ranking_info\":({([\"user_name\":\"top1\",\"level\":50,]),}),])"));
+        Assert.True(Program.RunUntil(() => ActivityM.GetLevelRank() == 7 && rank.items.Count == 5, 100));
+        Assert.Contains("top1", rank.items[0].data.AsMapping["desc"].AsString);
+        Assert.Equal("[df624d]" + L.LevelRank_3 + string.Format(L.LevelRank_2, 10), rank.labelRank.text);
+        Assert.True(GrayCtr.IsGray(rank.rewardBtn.gameObject));
+
+        // the server grants the second bonus: that one only is fetched
+        Update("([\"level_rank_bonus\":2,])");
+        Assert.True(Program.RunUntil(() => rank.selectedItem == rank.items[1], 100));
+        rank.items[0].SendMessage("OnClick");
+        rank.rewardBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS"));
+        rank.items[1].SendMessage("OnClick");
+        rank.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS") != null, 100));
+        Assert.Equal(2, bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS").AsMapping["id"].AsInt);
+
+        // the cost-top panel asks for its ranking (its rewards wait for CALC_RANK_REWARD)
+        ActivityUI.singleton.GetComponentsInChildren<RankReward>(true)[0].Init();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_COST_TOP_INFO") != null, 100));
+        bag.server.Push("msg_notify_cost_top_info", LPCRestoreString.RestoreFromString("([\"cost_top_info\":({}),\"attrib\":\"gem\",\"num\":3,\"cost_num\":900,])"));
+        Assert.True(Program.RunUntil(() => ActivityM.myRank == 3 && ActivityM.myCost == 900, 100));
+    }
+
+    static string Ranked(int rank)
+    {
+        return "({" + rank + ",\"rid" + rank + "\",\"name" + rank + "\",1,30,100,5,10,}),";
+    }
+
+    [Fact]
+    public void TopListsComeFromTheServerByTypeAndPageAndAPlayerWithoutFormationIsNotShown()
+    {
+        // as the NPC dialog's rank item opens it
+        UIManager.InitRank();
+        Assert.True(Program.RunUntil(() => RankUI.singleton != null && bag.server.Last("CMD_GET_TOP") != null, 100));
+        RankUI ui = RankUI.singleton;
+        Assert.Equal("ladder", bag.server.Last("CMD_GET_TOP").AsMapping["type"].AsString);
+        bag.server.Push("msg_top", LPCRestoreString.RestoreFromString("([\"type\":\"ladder\",\"data\":({" + string.Concat(Enumerable.Range(1, 7).Select(Ranked)) + "}),])"));
+        Assert.True(Program.RunUntil(() => ui.pageLabel.text == string.Format(L.GroupRecordPanel_3, 1, 2), 100));
+        Assert.Equal(string.Format(L.PropertyDescM_78, "[ffc75a]", "name1"), U3DUtil.FindChild(ui.groupItems[0], "Name").GetComponent<UILabel>().text);
+        ui.nextPage.SendMessage("OnClick");
+        Assert.Equal("6", U3DUtil.FindChild(ui.groupItems[0], "Icon/Rank").GetComponent<UILabel>().text);
+        Assert.False(U3DUtil.FindChild(ui.groupItems[2], "Icon").activeSelf);
+
+        // a player's details, which the server gives without a formation
+        Engine.Frame(6f);
+        ui.groupItems[1].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TOP_TARGET_INFO") != null, 100));
+        Assert.Equal("rid7", bag.server.Last("CMD_GET_TOP_TARGET_INFO").AsMapping["rid"].AsString);
+        bag.server.Push("msg_notify_top_target_info", LPCRestoreString.RestoreFromString("([\"target_info\":([\"rid\":\"rid7\",\"formation\":({}),]),])"));
+        Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.RankUI_18, 100));
+
+        ui.menus[1].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TOP").AsMapping["type"].AsString == "level", 100));
+    }
+
+    static void Confirm()
+    {
+        Assert.NotNull(MenuFactory.dialog);
+        Program.RunUntil(() => false, 1);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+    }
+
+    void Valentine(int end, int status)
+    {
+        bag.server.Push("msg_notify_activity_time", LPCRestoreString.RestoreFromString(
+            "([\"task_name\":\"valentine\",\"start_time\":0,\"end_time\":" + end + ",\"extra_info\":([\"status\":" + status + ",]),])"));
+        Assert.True(Program.RunUntil(() => ActivityM.GetValentineStatus() == status && ActivityM.GetValentineEndTime() == end, 100));
+    }
+
+    [Fact]
+    public void WeeklyReturnAndValentineRewardsAreFetchedAsTheServerGrantsThem()
+    {
+        // 600 diamonds charged this week: the first two packages granted once each
+        Update("([\"gem\":2000,\"wr_total\":600,\"wr_bonus\":" + (1 | 1 << 4) + ",])");
+        Valentine(Communicate.ServerTime + 3600, 0);
+        OpenActivityUI();
+        WeekRebate week = ActivityUI.singleton.GetComponentInChildren<WeekRebate>();
+        Assert.Equal(6, week.items.Count);
+        Assert.Equal("2", week.menuHint.text);
+        Assert.Equal(1, week.selectPacket);
+        week.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT").AsMapping["select_packet"].AsInt);
+        Update("([\"wr_bonus\":" + (1 << 4) + ",])");
+        Assert.True(Program.RunUntil(() => week.selectPacket == 2 && week.menuHint.text == "1", 100));
+
+        // valentine: bought with gems after confirming, then its reward fetched
+        ValentineActivity valentine = ActivityUI.singleton.GetComponentInChildren<ValentineActivity>();
+        valentine.buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_VALENTINE_BONUS") != null, 100));
+        Assert.Equal(0, bag.server.Last("CMD_FETCH_VALENTINE_BONUS").AsMapping["type"].AsInt);
+        Valentine(ActivityM.GetValentineEndTime(), 1);
+        Assert.False(GrayCtr.IsGray(valentine.rewardBtn.gameObject));
+        valentine.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_VALENTINE_BONUS").AsMapping["type"].AsInt == 1, 100));
+    }
+
+    [Fact]
+    public void RewardsNotGrantedNotAffordableOrPastTheirTimeAreRefused()
+    {
+        Update("([\"gem\":10,\"wr_total\":50,\"wr_bonus\":0,])");
+        Valentine(Communicate.ServerTime + 3600, 0);
+        OpenActivityUI();
+        WeekRebate week = ActivityUI.singleton.GetComponentInChildren<WeekRebate>();
+        Assert.True(GrayCtr.IsGray(week.rewardBtn.gameObject));
+        Assert.False(week.menuHint.gameObject.activeSelf);
+
+        // too few gems: the charge offer instead of the purchase
+        ValentineActivity valentine = ActivityUI.singleton.GetComponentInChildren<ValentineActivity>();
+        valentine.buyBtn.SendMessage("OnClick");
+        Assert.Equal(L.ValentineActivity_11, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        // the activity over (the festival's own notice put away first)
+        Valentine(Communicate.ServerTime - 1, 0);
+        MessageM.Clear();
+        MessageM.Update();
+        valentine.buyBtn.SendMessage("OnClick");
+        Assert.Equal(string.Format(L.ValentineActivity_10, "[d9d9d9]"), MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_FETCH_VALENTINE_BONUS"));
+        Assert.Null(bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT"));
+    }
+
+    // the god kingdom as the NPC dialog's item opens it, with the god (god1 or the user) given by the server
+    GodKingdomUI OpenGodKingdom(string godRid)
+    {
+        Update("([\"style\":1,\"god_fire\":1,\"user_god_info\":([\"rid\":\"" + godRid + "\",\"name\":\"Bel\",\"rank\":\"king\",\"level\":40,\"score\":10,]),])");
+        Assert.True(Program.RunUntil(() => GodKingdomUI.godInfo != null, 100));
+        UIManager.InitGodKingdom();
+        Assert.True(Program.RunUntil(() => GodKingdomUI.singleton != null && GodKingdomUI.singleton.infoPanel != null, 100));
+        Program.RunUntil(() => false, 3);
+        return GodKingdomUI.singleton;
+    }
+
+    [Fact]
+    public void GodKingdomChallengesTheGodForFreeFetchesTheLogAndChoosesTheRankTheServerAsksFor()
+    {
+        GodKingdomUI ui = OpenGodKingdom("god1");
+        Assert.Equal(string.Format(L.GodKingdomUI_5, "[d9d9d9]", "king", "Bel"), ui.godName.text);
+
+        // the first challenge of the day is free
+        ui.items[1].SendMessage("OnClick");
+        Assert.True(bag.Press(ui.infoPanel, ui.challengeIcon.name));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_START_GOD_COMBAT") != null, 100));
+
+        ui.noteBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GOD_KINGDOM_LOG") != null, 100));
+        Assert.False(ui.kingdomPanel.gameObject.activeSelf);
+
+        // the server asks the new god for a rank: the dialog offers the ranks of the user's race
+        bag.server.Push("msg_notify_choice_god_rank", LPCRestoreString.RestoreFromString("([])"));
+        GodRankDialog dialog = null;
+        Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<GodRankDialog>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.GodKingdomM_28, dialog.names[0].text);
+        dialog.confirmButton.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CHOICE_GOD_RANK") != null, 100));
+        Assert.Equal(L.GodKingdomM_28, bag.server.Last("CMD_CHOICE_GOD_RANK").AsMapping["rank"].AsString);
+    }
+
+    [Fact]
+    public void TheGodCannotChallengeItself()
+    {
+        GodKingdomUI ui = OpenGodKingdom(ME.GetRid());
+        ui.items[1].SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(ui.infoPanel.GetButton(1)));
+        Assert.True(bag.Press(ui.infoPanel, ui.challengeIcon.name));
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_START_GOD_COMBAT"));
+    }
+
+    [Fact]
+    public void AMediaCardIsSentOnlyWhenTyped()
+    {
+        OpenActivityUI();
+        // the activity menu switches the media card panel on (its reward list waits for CALC_MEDIA_CARD_REWARD)
+        MediaCardReward card = ActivityUI.singleton.GetComponentsInChildren<MediaCardReward>(true)[0];
+        card.gameObject.SetActive(true);
+        card.Init();
+        Program.RunUntil(() => false, 3);
+        Assert.True(GrayCtr.IsGray(card.rewardBtn.gameObject));
+        card.rewardBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_INPUT_BILLING_CARD"));
+
+        card.input.text = " 1234-5678 ";
+        Program.RunUntil(() => false, 2);
+        Assert.False(GrayCtr.IsGray(card.rewardBtn.gameObject));
+        card.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INPUT_BILLING_CARD") != null, 100));
+        Assert.Equal("1234-5678", bag.server.Last("CMD_INPUT_BILLING_CARD").AsMapping["card"].AsString);
+        Assert.Equal(1, bag.server.Last("CMD_INPUT_BILLING_CARD").AsMapping["type"].AsInt);
+        Assert.Equal(string.Empty, card.input.text);
+    }
+
+    [Fact]
+    public void TheActivityJigsawDialogOffersTheActivitysSuitsAndOpensTheChosenOne()
+    {
+        // as the qualifying screen's jigsaw button opens it
+        JigsawActivityDialog.Show(JigsawActivityType.Qualify);
+        Assert.True(Program.RunUntil(() => JigsawActivityDialog.singleton != null && JigsawActivityDialog.singleton.GetComponentsInChildren<JigsawSelectItem>().Length == 2, 100));
+        Program.RunUntil(() => false, 2);
+        JigsawActivityDialog dialog = JigsawActivityDialog.singleton;
+        JigsawSelectItem[] suits = dialog.GetComponentsInChildren<JigsawSelectItem>();
+        Assert.Equal(new[] { 902, 901 }, suits.Select(i => i.suitId));
+
+        // nothing chosen yet
+        dialog.confirmBtn.SendMessage("OnClick");
+        Assert.Equal(L.JigsawActivityDialog_4, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
+        suits[1].SendMessage("OnClick");
+        Assert.Equal("[ffc75a]crossA", dialog.selectName.text);
+        dialog.confirmBtn.SendMessage("OnClick");
+        JigsawUI jigsaw = null;
+        Assert.True(Program.RunUntil(() => (jigsaw = UnityEngine.Object.FindObjectOfType<JigsawUI>()) != null, 100));
+        Assert.Equal(JigsawActivityType.Qualify, jigsaw.activityType);
+        Assert.Equal("crossA", jigsaw.nameLabel.text);
+        Assert.Equal("0/4", jigsaw.progressLabel.text);
+    }
+}
