@@ -1,5 +1,5 @@
 // Unity's part in loading a level: the objects that level holds come up when SceneM enters it and go when it
-// leaves. They are the prefab "scenes/<name>" of src/Resources/prefabs.txt, where a scene has one.
+// leaves. They are the prefab "scenes/<level>" of src/Resources/prefabs.txt (the Unity level the scene loaded), where a level has one.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -19,7 +19,7 @@ public static class Scenes
         };
         SceneM.eventLoaded += delegate(string scene)
         {
-            GameObject prefab = Resources.Load("scenes/" + scene) as GameObject;
+            GameObject prefab = Resources.Load("scenes/" + Application.loadedLevelName) as GameObject;
             if (prefab != null) current.Add((GameObject)Object.Instantiate(prefab));
         };
     }
