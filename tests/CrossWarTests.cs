@@ -40,6 +40,35 @@ public class CrossWarTests : IDisposable
         return string.Format("{0}：{1}：{2}", (t / 3600).ToString("D2"), (t % 3600 / 60).ToString("D2"), (t % 60).ToString("D2"));
     }
 
+    static string Member(string rid, int online)
+    {
+        return "([\"rid\":\"" + rid + "\",\"name\":\"" + rid + "\",\"level\":60,\"style\":1,\"portrait_id\":0,\"arena_score\":900,\"online\":" + online + ",]),";
+    }
+
+    // my server's teams: mine (t1, members in the given order) in the lowest level stage, group A, and another (t2)
+    string MyTeams(params string[] members)
+    {
+        string mine = string.Concat(members.Select(m => "\"" + m + "\","));
+        string info = string.Concat(members.Select(m => Member(m, 1)));
+        return "([\"teams\":([\"t1\":([\"team_rid\":\"t1\",\"team_name\":\"team one\",\"type\":\"" + L.CrossWarM_4 + "\",\"group\":\"A\",\"team_member\":({" + mine +
+            "}),\"members_info\":({" + info + "}),]),\"t2\":([\"team_rid\":\"t2\",\"team_name\":\"team two\",\"type\":\"" + L.CrossWarM_4 +
+            "\",\"group\":\"A\",\"team_member\":({\"p4\",}),\"members_info\":({" + Member("p4", 1) + "}),]),]),])";
+    }
+
+    // the server answers the join of the planes page (CMD_CROSS_OPEN_SCENE) with my team and the war's room
+    CrossWar EnterWar(PlanesWar planes, string teamInfo)
+    {
+        planes.joinBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_OPEN_SCENE") != null, 100));
+        Push("msg_cross_my_team_info", "([\"team_info\":({" + teamInfo + "}),])");
+        Update("([\"status\":([\"CROSS\":1,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.status.CheckStatus("CROSS"), 100));
+        Push("msg_enter_room", "([\"rno\":3001,])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Arena" && !SceneM.IsLoading && CrossWar.singleton != null && CrossWar.singleton.InfoPanel != null, 200));
+        Program.RunUntil(() => false, 3);
+        return CrossWar.singleton;
+    }
+
     PlanesWar OpenPlanesWar()
     {
         // as the world map's planes page (WorldMapPlanes.OpenMap) shows it
@@ -87,5 +116,54 @@ public class CrossWarTests : IDisposable
         Assert.True(Program.RunUntil(() => rules.items.Count == 2, 100));
         string text = rules.GetComponentInChildren<ScrollInfoPanel>().scrollText.GetComponentInChildren<UILabel>().text;
         Assert.Contains(string.Format(L.CALC_CROSSWAR_DESC_2, 2000000, 1430, 14), text);
+    }
+
+    [Fact]
+    public void SigningUpThenTheTeamIsShownAndArrangedByItsLeaderOnly()
+    {
+        Stage("sign_up");
+        PlanesWar planes = OpenPlanesWar();
+        planes.joinBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_SIGN_UP") != null, 100));
+
+        // signed up for this war: the join is shut and not sent again
+        Update("([\"cross_sign_up_version\":" + (now + 3600) + ",])");
+        Assert.True(Program.RunUntil(() => planes.label1.text == L.PlanesWar_7, 100));
+        Assert.False(planes.joinBtn.GetComponent<BoxCollider>().enabled);
+        planes.joinBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_CROSS_SIGN_UP");
+
+        // the groups are made: my team info is asked for, and my team told
+        Stage("group_prepare");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_CROSS_MY_TEAM_INFO") != null, 100));
+        string me = ME.GetRid();
+        Push("msg_cross_notify_my_teams", MyTeams(me, "p2", "p3"));
+        Assert.True(Program.RunUntil(() => CrossWarM.GetMyTeamGroup() == "group1", 100));
+        Assert.Equal("[ffc75a]" + L.CrossWarTeamViewList_2 + Left(now + 5400), planes.startTime.text);
+
+        CrossWar war = EnterWar(planes, Member("p2", 1) + Member(me, 1) + Member("p3", 0));
+        CrossWarTeam team = war.panels[0].GetComponent<CrossWarTeam>();
+        Assert.True(team.gameObject.activeSelf);
+        Assert.Equal("[b6ff83]p2", U3DUtil.FindChild(team.players[0], "Name").GetComponent<UILabel>().text);
+        Assert.Equal("[b6ff83]" + me, U3DUtil.FindChild(team.players[1], "Name").GetComponent<UILabel>().text);
+        Assert.Equal("队长", U3DUtil.FindChild(team.players[1], "Tag").GetComponent<UISprite>().spriteName);
+        Assert.Equal("暂离", U3DUtil.FindChild(team.players[2], "Tag").GetComponent<UISprite>().spriteName);
+        Assert.False(U3DUtil.FindChild(team.players[3], "Icon").activeSelf);
+
+        // the leader (first online member of the team) drags the third onto the first
+        UICamera.currentTouch = new UICamera.MouseOrTouch { current = team.players[0] };
+        team.players[2].SendMessage("OnDragEnd");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_ARRANGE_TEAM") != null, 100));
+        Assert.Equal(new[] { "p3", me, "p2" }, bag.server.Last("CMD_CROSS_ARRANGE_TEAM").AsMapping["player_rid"].AsArray.Values.Select(v => v.AsString).ToArray());
+
+        // with p2 ahead of me in the team, p2 leads and my drag is refused
+        Push("msg_cross_notify_my_teams", MyTeams("p2", me, "p3"));
+        Push("msg_cross_my_team_info", "([\"team_info\":({" + Member("p2", 1) + Member(me, 1) + Member("p3", 0) + "}),])");
+        Assert.True(Program.RunUntil(() => U3DUtil.FindChild(team.players[0], "Tag").GetComponent<UISprite>().spriteName == "队长", 100));
+        team.players[2].SendMessage("OnDragEnd");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.CrossWarTeam_6, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_CROSS_ARRANGE_TEAM");
     }
 }
