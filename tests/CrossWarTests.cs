@@ -58,6 +58,7 @@ public class CrossWarTests : IDisposable
     // the server answers the join of the planes page (CMD_CROSS_OPEN_SCENE) with my team and the war's room
     CrossWar EnterWar(PlanesWar planes, string teamInfo)
     {
+        CrossWar.selectIndex = 0; // the team tab first, as on a first entry
         planes.joinBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_OPEN_SCENE") != null, 100));
         Push("msg_cross_my_team_info", "([\"team_info\":({" + teamInfo + "}),])");
@@ -165,5 +166,92 @@ public class CrossWarTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Equal(L.CrossWarTeam_6, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         Assert.Single(bag.server.Received, c => c.Key == "CMD_CROSS_ARRANGE_TEAM");
+    }
+
+    // the grouping of the war: in the groups, my group's teams; in the final, the final's teams of my level stage
+    void Grouping(string group, int count)
+    {
+        string teams = string.Concat(Enumerable.Range(1, count).Select(i => "t" + i).Select(t => "\"" + t + "\":([\"team_name\":\"team " + t + "\",\"dist_name\":\"s" + t +
+            "\",\"members_info\":({" + Member(t + "a", 1) + Member(t + "b", 1) + "}),]),"));
+        Push("msg_cross_group_info", "([\"group\":\"" + group + "\",\"type\":\"" + L.CrossWarM_4 + "\",\"grouping\":([" + teams + "]),])");
+    }
+
+    [Fact]
+    public void TheGroupAndTheFinalBracketFollowTheServerAndTheTeamsAreLookedOnAndBetOn()
+    {
+        string me = ME.GetRid();
+        Stage("group1");
+        Push("msg_cross_notify_my_teams", MyTeams(me));
+        Grouping("A", 4);
+        // t2 beat t3, t4 beat t2
+        Push("msg_cross_group_record", "([\"" + L.CrossWarM_4 + "\":([\"A\":({ ({\"t2\",\"t3\",1,0,}), ({\"t4\",\"t2\",1,0,}), }),]),])");
+        Assert.True(Program.RunUntil(() => CrossWarM.GetCrossRecord(L.CrossWarM_4, "A") != null && CrossWarM.GetMyTeamData() != null, 100));
+        CrossWar war = EnterWar(OpenPlanesWar(), Member(me, 1));
+
+        war.menuBtns[1].SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        CrossWarGroup group = war.panels[1].GetComponentInChildren<CrossWarGroup>();
+        Assert.Equal(new[] { "t4", "t1", "t2", "t3" }, group.items.Take(4).Select(i => i.teamRid).ToArray());
+        Assert.Equal("[ffc75a]" + L.CrossWarGroup_5, U3DUtil.FindChild(group.items[2].gameObject, "MarkLabel").GetComponent<UILabel>().text);
+        Assert.False(group.items[4].gameObject.activeSelf);
+
+        // look on t2's fights, then stop
+        group.items[2].SendMessage("OnClick");
+        war.InfoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_MARK_LOOK_ON_DIST") != null, 100));
+        Assert.Equal("t2", bag.server.Last("CMD_CROSS_MARK_LOOK_ON_DIST").AsMapping["team_rid"].AsString);
+        Update("([\"cross_look_on\":\"t2\",])");
+        Assert.True(Program.RunUntil(() => U3DUtil.FindChildDeep(group.items[2].gameObject, "ViewLabel").activeSelf, 100));
+        Push("MSG_CROSS_FIGHTING_DETAIL", "([\"type\":\"" + L.CrossWarM_4 + "\",\"dist1\":\"t2\",\"dist2\":\"t3\",\"formation1\":({\"t2a\",\"t2b\",\"x\",\"x\",\"x\",})," +
+            "\"formation2\":({\"t3a\",\"t3b\",\"x\",\"x\",\"x\",}),\"result\":({1,}),\"next\":" + (now + 60) + ",])");
+        Assert.True(Program.RunUntil(() => CrossWarFight.singleton != null && war.crossFightingPanel.activeSelf, 100));
+        Program.RunUntil(() => false, 2);
+        CrossWarFight fight = CrossWarFight.singleton;
+        Assert.Equal("[46bfb8]team t2", fight.team1.serverLabel.text);
+        Assert.True(U3DUtil.FindChild(fight.team2.players[0], "Dead").activeSelf);
+        fight.infoPanel.GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_CANCLE_LOOK_ON") != null, 100));
+        Assert.False(war.crossFightingPanel.activeSelf);
+
+        // leave; in the final, back in: the last four of my level stage's eight (t2, t3, t6, t7 won the first round)
+        war.InfoPanel.GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_CLOSE_SCENE") != null, 100));
+        Update("([\"status\":([]),])");
+        Push("msg_enter_room", "([\"rno\":1002,])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && FullScreenHardPoint.instance != null, 200));
+        Stage("final");
+        Grouping("final", 8);
+        Push("msg_cross_final_result", "([\"schedule\":([\"" + L.CrossWarM_4 + "\":({\"t1\",\"t2\",\"t3\",\"t4\",\"t5\",\"t6\",\"t7\",\"t8\",}),]),\"result\":([\"" + L.CrossWarM_4 +
+            "\":({ ({0,1,2,3,4,5,6,7,}), ({1,2,5,6,}), }),]),\"round_stage\":([\"" + L.CrossWarM_4 + "\":([\"type\":\"rest\",\"timeout\":" + (now + 600) + ",]),]),])");
+        Assert.True(Program.RunUntil(() => CrossWarM.GetFinalRestNum(L.CrossWarM_4) == 4, 100));
+        war = EnterWar(OpenPlanesWar(), Member(me, 1));
+        war.menuBtns[1].SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        CrossWarFinalMatch final = war.panels[1].GetComponentInChildren<CrossWarFinalMatch>();
+        Func<int, GameObject> server = i => U3DUtil.FindChild(final.teamParent, "Server" + i);
+        Assert.Equal("[ffc75a]team t1", U3DUtil.FindChild(server(0), "NameLabel").GetComponent<UILabel>().text);
+        Assert.Equal("team t3", U3DUtil.FindChild(server(2), "NameLabel").GetComponent<UILabel>().text);
+        Assert.Equal("team t8", U3DUtil.FindChild(server(7), "NameLabel").GetComponent<UILabel>().text);
+        Assert.True(GrayCtr.IsGray(server(0)));
+        Assert.False(GrayCtr.IsGray(server(1)));
+        Assert.Equal("[b6ff83]" + L.CrossWarFinalMatch_2, final.round.text);
+
+        // a bet on t2 without the gems asks for a recharge; with them it goes to the server
+        server(1).SendMessage("OnClick");
+        war.InfoPanel.GetButton(2).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_CROSS_BET_ON"));
+        Update("([\"gem\":" + COST.MATCH_BET_4_TO_2 + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.MATCH_BET_4_TO_2, 100));
+        war.InfoPanel.GetButton(2).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_BET_ON") != null, 100));
+        Assert.Equal("t2", bag.server.Last("CMD_CROSS_BET_ON").AsMapping["team_rid"].AsString);
+        Push("msg_cross_bet_on", "([\"team_rid\":\"t2\",])");
+        Assert.True(Program.RunUntil(() => U3DUtil.FindChildDeep(server(1), "Gameble").activeSelf, 100));
+        Assert.False(CrossWarM.CanBetOn(L.CrossWarM_4, "t6"));
     }
 }
