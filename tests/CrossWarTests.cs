@@ -254,4 +254,53 @@ public class CrossWarTests : IDisposable
         Assert.True(Program.RunUntil(() => U3DUtil.FindChildDeep(server(1), "Gameble").activeSelf, 100));
         Assert.False(CrossWarM.CanBetOn(L.CrossWarM_4, "t6"));
     }
+
+    [Fact]
+    public void TheBonusIsFetchedOnceAndTheGroupRecordsFollowTheServer()
+    {
+        string me = ME.GetRid();
+        Stage("group1");
+        Push("msg_cross_notify_my_teams", MyTeams(me));
+        Grouping("A", 4);
+        Push("msg_cross_group_record", "([\"" + L.CrossWarM_4 + "\":([\"A\":({ ({\"t1\",\"t2\",1,0,}), }),]),])");
+        Assert.True(Program.RunUntil(() => CrossWarM.GetMyTeamData() != null && CrossWarM.GetCrossRecord(L.CrossWarM_4, "A") != null && CrossWarM.GetCrossRecord(L.CrossWarM_4, "A").Count == 1, 100));
+        PlanesWar planes = OpenPlanesWar();
+
+        // the rules page asks for my bonus: first in my group with two wins
+        planes.infoBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<CrossWarRules>() != null, 100));
+        CrossWarRules rules = UnityEngine.Object.FindObjectOfType<CrossWarRules>();
+        ScrollInfoPanel info = rules.GetComponentInChildren<ScrollInfoPanel>();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_GET_BONUS_INFO") != null, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.False(info.GetButton(2).activeSelf);
+        Push("MSG_CROSS_BONUS_INFO", "([\"stage\":\"group\",\"type\":\"" + L.CrossWarM_4 + "\",\"rank\":1,\"win_count\":2,])");
+        Assert.True(Program.RunUntil(() => info.GetButton(2).activeSelf, 100));
+        Assert.Equal(string.Format(L.CALC_CROSSWAR_REWARD_2, 480000 + 2 * 22500, "[8e8e8e]" + L.CALC_CROSSWAR_REWARD_1), info.scrollText.GetComponentInChildren<UILabel>().text);
+
+        // fetched, the button goes; the server's answer that nothing is left keeps it away
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_FETCH_BONUS") != null, 100));
+        Assert.False(info.GetButton(2).activeSelf);
+        Push("MSG_CROSS_BONUS_INFO", "([\"stage\":\"none\",\"type\":\"" + L.CrossWarM_4 + "\",])");
+        Program.RunUntil(() => false, 3);
+        Assert.False(info.GetButton(2).activeSelf);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_CROSS_FETCH_BONUS");
+
+        // the records of my group, the latest first, as each fight's result comes
+        CrossWar war = EnterWar(planes, Member(me, 1));
+        war.menuBtns[2].SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        CrossWarRecord record = war.panels[2].GetComponent<CrossWarRecord>();
+        CrossWarRecordItem first = record.recordItems[0].GetComponent<CrossWarRecordItem>();
+        Assert.Equal("[df624d]team t1", first.winTeam.text);
+        Assert.Equal("[ffc75a]team t2", first.lostTeam.text);
+        Assert.False(record.recordItems[1].GetComponent<CrossWarRecordItem>().winTeam.gameObject.activeSelf);
+
+        Push("MSG_CROSS_GROUP_WIN_LOSE", "([\"type\":\"" + L.CrossWarM_4 + "\",\"group\":\"A\",\"record_id\":1,\"slaver1\":\"t3\",\"slaver2\":\"t1\",\"defeat\":2,\"dieout\":0,])");
+        Assert.True(Program.RunUntil(() => record.recordItems[1].GetComponent<CrossWarRecordItem>().winTeam.gameObject.activeSelf, 100));
+        Assert.Equal("[df624d]team t1", first.winTeam.text);
+        Assert.Equal("[ffc75a]team t3", first.lostTeam.text);
+        Assert.Equal("[ffc75a]team t2", record.recordItems[1].GetComponent<CrossWarRecordItem>().lostTeam.text);
+    }
 }
