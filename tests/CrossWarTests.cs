@@ -45,14 +45,17 @@ public class CrossWarTests : IDisposable
         return "([\"rid\":\"" + rid + "\",\"name\":\"" + rid + "\",\"level\":60,\"style\":1,\"portrait_id\":0,\"arena_score\":900,\"online\":" + online + ",]),";
     }
 
-    // my server's teams: mine (t1, members in the given order) in the lowest level stage, group A, and another (t2)
+    // my server's teams of five: mine (t1, the given members first) in the lowest level stage, group A, and another (t2)
+    static string Team(string rid, string name, string[] members)
+    {
+        return "\"" + rid + "\":([\"team_rid\":\"" + rid + "\",\"team_name\":\"" + name + "\",\"type\":\"" + L.CrossWarM_4 + "\",\"group\":\"A\",\"team_member\":({" +
+            string.Concat(members.Select(m => "\"" + m + "\",")) + "}),\"members_info\":({" + string.Concat(members.Select(m => Member(m, 1))) + "}),]),";
+    }
+
     string MyTeams(params string[] members)
     {
-        string mine = string.Concat(members.Select(m => "\"" + m + "\","));
-        string info = string.Concat(members.Select(m => Member(m, 1)));
-        return "([\"teams\":([\"t1\":([\"team_rid\":\"t1\",\"team_name\":\"team one\",\"type\":\"" + L.CrossWarM_4 + "\",\"group\":\"A\",\"team_member\":({" + mine +
-            "}),\"members_info\":({" + info + "}),]),\"t2\":([\"team_rid\":\"t2\",\"team_name\":\"team two\",\"type\":\"" + L.CrossWarM_4 +
-            "\",\"group\":\"A\",\"team_member\":({\"p4\",}),\"members_info\":({" + Member("p4", 1) + "}),]),]),])";
+        string[] mine = members.Concat(new[] { "m1", "m2", "m3", "m4" }).Take(5).ToArray();
+        return "([\"teams\":([" + Team("t1", "team one", mine) + Team("t2", "team two", new[] { "p4", "p5", "p6", "p7", "p8" }) + "]),])";
     }
 
     // the server answers the join of the planes page (CMD_CROSS_OPEN_SCENE) with my team and the war's room
@@ -142,6 +145,16 @@ public class CrossWarTests : IDisposable
         Push("msg_cross_notify_my_teams", MyTeams(me, "p2", "p3"));
         Assert.True(Program.RunUntil(() => CrossWarM.GetMyTeamGroup() == "group1", 100));
         Assert.Equal("[ffc75a]" + L.CrossWarTeamViewList_2 + Left(now + 5400), planes.startTime.text);
+
+        // my server's teams (the planes page's team view) are asked for and listed, mine chosen
+        planes.serverTeamBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => CrossWarTeamViewList.singleton != null && bag.server.Last("CMD_GET_CROSS_INFO") != null, 100));
+        Push("msg_cross_notify_my_teams", MyTeams(me, "p2", "p3"));
+        Assert.True(Program.RunUntil(() => CrossWarTeamViewItem.selectedItem != null, 100));
+        Assert.Equal("[e4751b]team one", CrossWarTeamViewItem.selectedItem.nameLabel.text);
+        Assert.Equal(2, CrossWarTeamViewList.singleton.teamListGrid.transform.childCount);
+        Assert.Equal("[b6ff83]p2", U3DUtil.FindChild(CrossWarTeamViewList.singleton.teamMemberInfos[1], "Name").GetComponent<UILabel>().text);
+        Assert.Equal("[b6ff83]" + string.Format(L.CrossWarTeamViewList_10, L.CrossWarM_4), CrossWarTeamViewList.singleton.CrossLvlResumeLabel.text);
 
         CrossWar war = EnterWar(planes, Member("p2", 1) + Member(me, 1) + Member("p3", 0));
         CrossWarTeam team = war.panels[0].GetComponent<CrossWarTeam>();
