@@ -266,6 +266,12 @@ public class CrossWarTests : IDisposable
         Push("msg_cross_bet_on", "([\"team_rid\":\"t2\",])");
         Assert.True(Program.RunUntil(() => U3DUtil.FindChildDeep(server(1), "Gameble").activeSelf, 100));
         Assert.False(CrossWarM.CanBetOn(L.CrossWarM_4, "t6"));
+
+        // the level stages of the final to choose from
+        final.changeLevelStageBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => CrossWarLevelStageList.instance != null && CrossWarLevelStageList.instance.grid.transform.childCount == 2, 100));
+        CrossWarLevelStageList.instance.grid.transform.GetChild(0).SendMessage("OnClick");
+        Assert.Equal(L.CrossWarM_4, CrossWar.curSelectedFinalLvlStage);
     }
 
     [Fact]
