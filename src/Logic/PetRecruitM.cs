@@ -8,6 +8,9 @@ namespace Logic
     /// </summary>
     public class PetRecruitM
     {
+        // 生灵的颜色：白（绿钻）、蓝、金
+        public enum PetType { pet = ColorLPC.NC_WHITE, navy = ColorLPC.NC_BLUE, king = ColorLPC.NC_GOLD }
+
         static SQLiteRow[] monsters; //怪物
 
         /// <summary>

@@ -1,0 +1,64 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The pet screens (PetStore and its screens: sacrifice, growth, evaluation, summon) of a logged-in user whose pets
+// (class 6001, recruit row 11 of ios_pet) the server stand-in pushes
+public class PetTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void GivePet(string rid, int index, int level)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(string.Format(
+            "([\"rid\":\"{0}\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-{1}\",\"level\":{2},\"color\":193,\"domain_address\":\"{3}\",]),])",
+            rid, index, level, ME.GetRid())));
+    }
+
+    void Update(string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    // as InstancePanel2.MoorOpen opens the pet store screens
+    T Open<T>(string path) where T : PetStore
+    {
+        FullScreenUICtr.Open(path, prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
+        Assert.True(Program.RunUntil(() => PetStore.singleton is T && PetStore.singleton.pets[0].rid != string.Empty, 100));
+        Program.RunUntil(() => false, 2);
+        return (T)PetStore.singleton;
+    }
+
+    static string Message() { return MessageM.dialog.GetComponent<MessageDialog>().contentOb.text; }
+
+    [Fact]
+    public void TheSacrificeFetchesTheRecruitablePetsAndShowsTheCostOfThePetThatGrows()
+    {
+        GivePet("pet-1", 0, 10);
+        GivePet("pet-2", 1, 10);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 2, 100));
+        PetSacrificeUI ui = Open<PetSacrificeUI>("prefabs/PetStore/PetSacrificeUI");
+        Assert.Equal(11, bag.server.Last("CMD_FETCH_PET_DATA").AsMapping["id"].AsInt);
+        Assert.Equal("1/1", ui.pageLabel.text);
+
+        // the recruitable pets need the pet that grows first
+        ui.recruitedBtn.SendMessage("OnClick");
+        Assert.Equal(L.PetSacrificeUI_22, Message());
+
+        ui.geter.SendMessage("OnDrop", ui.pets[0].gameObject);
+        Assert.Equal("pet-1", ui.geter.petRid);
+        Assert.Equal("[ffc75a]" + L.ScrollInfoPanel_1, ui.cost.price.text);  // the first of the day is free
+        Assert.True(ui.pets.Cast<PetSacrificeStoreItem>().First().UpgradeIcon.gameObject.activeSelf);
+
+        // the server's answer to a sacrifice: the pet that grew is shown again, the other place emptied
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"pet-1\",\"dbase\":([\"level\":11,]),])"));
+        bag.server.Push("msg_upgrade_pet", LPCValueFactory.CreateMapping());
+        Assert.True(Program.RunUntil(() => ui.geter.levelLabel.text == "11", 100));
+        Assert.Equal(string.Empty, ui.giver.petRid);
+    }
+}
