@@ -61,4 +61,31 @@ public class PetTests : IDisposable
         Assert.True(Program.RunUntil(() => ui.geter.levelLabel.text == "11", 100));
         Assert.Equal(string.Empty, ui.giver.petRid);
     }
+
+    [Fact]
+    public void TheOracleIsVisitedOnceADayAndGivenGiftsForGems()
+    {
+        GivePet("oracle-pet", 0, 10);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        PetEvaluation ui = Open<PetEvaluation>("prefabs/PetStore/PetEvaluation");
+        GameObject see = ui.seeBtn.transform.Find("bg").gameObject, gift = ui.giftBtn.transform.Find("bg").gameObject;
+        see.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_VISIT_ORACLE") != null, 100));
+
+        // visited today: refused
+        Update("([\"visit_time\":1,])");
+        Assert.True(Program.RunUntil(() => GrayCtr.IsGray(ui.seeBtn), 100));
+        see.SendMessage("OnClick");
+        Assert.Equal(L.PetEvaluation_4, Message());
+
+        // a gift costs gems: too few ask for a recharge
+        gift.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => MenuFactory.dialog != null, 50));
+        Assert.Null(bag.server.Last("CMD_GIFT_ORACLE"));
+        Update("([\"gem\":" + COST.GetPetGiftCost(1) + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.GetPetGiftCost(1), 100));
+        gift.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GIFT_ORACLE") != null, 100));
+        Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_VISIT_ORACLE"));
+    }
 }
