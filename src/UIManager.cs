@@ -17,7 +17,7 @@ public static class UIManager
 
     public static void InitBankExchange() { Open("prefabs/Bank/ui_BankUI"); }
 
-    public static void InitEvocation() { Open("prefabs/Evocation/Evocation"); }
+    public static void InitEvocation() { Open("prefabs/Evocation/EvocationUI"); }
 
     public static void InitMysticalShop() { Open("prefabs/MysticalShop/MysticalShop"); }
 

@@ -88,4 +88,45 @@ public class PetTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GIFT_ORACLE") != null, 100));
         Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_VISIT_ORACLE"));
     }
+
+    [Fact]
+    public void TheSummonScreenSummonsWhiteSoulsFreeOnceADayThenForMoney()
+    {
+        // as the NPC menu opens it: the old screen asks the server for its summons
+        UIManager.InitEvocation();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REQUEST_EVOCATION_INFO") != null, 100));
+        FullScreenUICtr.Close();
+        Program.RunUntil(() => false, 2);
+
+        OptionM.evocationMode = 1;
+        try
+        {
+            UIManager.InitEvocation();
+            Assert.True(Program.RunUntil(() => PetStore.singleton is EvocationNew, 100));
+            EvocationNew ui = (EvocationNew)PetStore.singleton;
+            Program.RunUntil(() => false, 2);
+            ui.btnWSP.SendMessage("OnClick");
+            UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DO_EVOCATION_NEW") != null, 100));
+            Assert.Equal("sp", bag.server.Last("CMD_DO_EVOCATION_NEW").AsMapping["evo_type"].AsString);
+            Assert.Equal(0, bag.server.Last("CMD_DO_EVOCATION_NEW").AsMapping["batch"].AsInt);
+
+            // the server's result is shown
+            bag.server.Push("msg_evocation_info_new", LPCRestoreString.RestoreFromString(
+                "([\"attrib\":\"sp\",\"fast_mode\":0,\"evocation_info\":({([\"sp\":10,]),}),])"));
+            Assert.True(Program.RunUntil(() => AnimationRewardDialog.instance != null && AnimationRewardDialog.instance.lbCenter.text == L.AnimationRewardDialog_3, 100));
+
+            // the free one of the day used: without the money it is refused
+            Update("([\"daily_sp\":1,])");
+            Assert.True(Program.RunUntil(() => ME.user.Query<int>("daily_sp") == 1, 100));
+            ui.btnWSP.SendMessage("OnClick");
+            UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
+            Program.RunUntil(() => false, 3);
+            Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW"));
+        }
+        finally
+        {
+            OptionM.evocationMode = 0;
+        }
+    }
 }
