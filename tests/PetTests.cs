@@ -129,4 +129,26 @@ public class PetTests : IDisposable
             OptionM.evocationMode = 0;
         }
     }
+
+    [Fact]
+    public void TheGrowthScreenListsThePetsByPage()
+    {
+        Update("([\"container_size\":([\"0\":16,\"1\":40,\"2\":20,\"143\":20,]),])");
+        for (int i = 0; i < 9; i++)
+            GivePet("grow-" + i, i, 10 + i);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 9, 100));
+        // as DemonCity's sublime opens it
+        ResourceCtr.DownLoad("prefabs/PetStore/PetGrowth", prefab => GameObjectLoader.InstantiateLayer(prefab as GameObject, GameObject.Find("新界面").transform));
+        Assert.True(Program.RunUntil(() => PetStore.singleton is PetGrowthUI && PetStore.singleton.pets[0].rid != string.Empty, 100));
+        PetGrowthUI ui = (PetGrowthUI)PetStore.singleton;
+        Assert.Equal("1/2", ui.pageLabel.text);
+        Assert.Equal(8, ui.pets.Count(p => p.gameObject.activeSelf));
+
+        ui.pageUp.SendMessage("OnClick");
+        Assert.Equal("2/2", ui.pageLabel.text);
+        Assert.Equal("grow-8", ui.pets[0].rid);
+        Assert.Equal("18", ui.pets[0].levelLabel.text);
+        Assert.False(ui.pets[1].gameObject.activeSelf);
+        UnityEngine.Object.Destroy(ui.gameObject);
+    }
 }
