@@ -151,4 +151,31 @@ public class PetTests : IDisposable
         Assert.False(ui.pets[1].gameObject.activeSelf);
         UnityEngine.Object.Destroy(ui.gameObject);
     }
+
+    // no pet_evaluate rows: the requirements of the next rank are not shown (their CALC_PET_OTHER_DIMENSIONS is in no file)
+    [Fact]
+    public void APetIsEvaluatedForOracleFriendshipAndItsNewRankShown()
+    {
+        Update("([\"oracle_friendly\":0,])");
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"eval-pet\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"evaluate_level\":1,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        PetEvaluation ui = Open<PetEvaluation>("prefabs/PetStore/PetEvaluation");
+        ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
+        ui.pets[0].SendMessage("OnClick");
+        Assert.Contains(string.Format(L.CALC_PET_EVALUATION_DESC_5, 1), info.scrollText.GetComponentInChildren<UILabel>().text);
+        Assert.Equal(COST.GetPetEvaluationCost(2).ToString(), info.GetButton(1).GetComponentInChildren<UILabel>().text);
+
+        // too little friendship with the oracle
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.Equal(L.PetEvaluationM_10, Message());
+        Update("([\"oracle_friendly\":" + COST.GetPetEvaluationCost(2) + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("oracle_friendly") == COST.GetPetEvaluationCost(2), 100));
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_PET_EVALUATE") != null, 100));
+        Assert.Equal("eval-pet", bag.server.Last("CMD_PET_EVALUATE").AsMapping["pet_rid"].AsString);
+
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"eval-pet\",\"dbase\":([\"evaluate_level\":2,]),])"));
+        Assert.True(Program.RunUntil(() => info.scrollText.GetComponentInChildren<UILabel>().text.Contains(string.Format(L.CALC_PET_EVALUATION_DESC_5, 2)), 100));
+    }
 }
