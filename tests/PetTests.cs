@@ -123,6 +123,17 @@ public class PetTests : IDisposable
             UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
             Program.RunUntil(() => false, 3);
             Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW"));
+
+            // a full pet page (one place must stay free) is refused
+            Update("([\"money\":" + 10000000 + ",])");
+            for (int i = 0; i < 4; i++)
+                GivePet("summoned-" + i, i, 1);
+            Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 4 && ME.user.QueryAttrib("money") > 0, 100));
+            ui.btnWSP.SendMessage("OnClick");
+            UnityEngine.Object.FindObjectOfType<OptionDialog>().btn2.SendMessage("OnClick");
+            Assert.Equal(L.Evocation_New_00, Message());
+            Program.RunUntil(() => false, 3);
+            Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW"));
         }
         finally
         {
