@@ -40,6 +40,7 @@ public class PetStore : MonoBehaviour
     void OnDestroy()
     {
         ClearOnDestroy();
+        ME.user.baggage.eventCarryChange -= CarryChanged;
         if (singleton == this)
             singleton = null;
     }
@@ -48,9 +49,12 @@ public class PetStore : MonoBehaviour
 
     protected virtual void InitOnStart() { }
 
+    // 派生界面登记的阵形、魂值和物品回调
     protected virtual void ClearOnDestroy()
     {
         ME.user.baggage.eventCarryChange -= CarryChanged;
+        ME.user.dbase.RemoveTriggerField(gameObject.GetInstanceID().ToString() + "formation");
+        ME.user.dbase.RemoveTriggerField(gameObject.GetInstanceID().ToString() + "sp");
     }
 
     protected virtual void ShowButtons() { }
@@ -63,9 +67,9 @@ public class PetStore : MonoBehaviour
             pageNum = MAX_PAGE - 1;
     }
 
+    // 生灵页有变化时重新列出
     protected void InitPets()
     {
-        ME.user.baggage.eventCarryChange -= CarryChanged;
         ME.user.baggage.eventCarryChange += CarryChanged;
     }
 
