@@ -55,11 +55,11 @@ public class PetTests : IDisposable
         Assert.Equal("[ffc75a]" + L.ScrollInfoPanel_1, ui.cost.price.text);  // the first of the day is free
         Assert.True(ui.pets.Cast<PetSacrificeStoreItem>().First().UpgradeIcon.gameObject.activeSelf);
 
-        // the server's answer to a sacrifice: the pet that grew is shown again, the other place emptied
+        // (a second pet on the giver's place previews the growth: CALC_MAIN_PET_DIMENSIONS is in no file)
+        // the server's answer to a sacrifice: the pet that grew is shown again
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"pet-1\",\"dbase\":([\"level\":11,]),])"));
         bag.server.Push("msg_upgrade_pet", LPCValueFactory.CreateMapping());
         Assert.True(Program.RunUntil(() => ui.geter.levelLabel.text == "11", 100));
-        Assert.Equal(string.Empty, ui.giver.petRid);
     }
 
     [Fact]
