@@ -1,0 +1,192 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The pet screens (PetStore and its screens: sacrifice, growth, evaluation, summon) of a logged-in user whose pets
+// (class 6001, recruit row 11 of ios_pet) the server stand-in pushes
+public class PetTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void GivePet(string rid, int index, int level)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(string.Format(
+            "([\"rid\":\"{0}\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-{1}\",\"level\":{2},\"color\":193,\"domain_address\":\"{3}\",]),])",
+            rid, index, level, ME.GetRid())));
+    }
+
+    void Update(string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    // as InstancePanel2.MoorOpen opens the pet store screens
+    T Open<T>(string path) where T : PetStore
+    {
+        FullScreenUICtr.Open(path, prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
+        Assert.True(Program.RunUntil(() => PetStore.singleton is T && PetStore.singleton.pets[0].rid != string.Empty, 100));
+        Program.RunUntil(() => false, 2);
+        return (T)PetStore.singleton;
+    }
+
+    static string Message() { return MessageM.dialog.GetComponent<MessageDialog>().contentOb.text; }
+
+    [Fact]
+    public void TheSacrificeFetchesTheRecruitablePetsAndShowsTheCostOfThePetThatGrows()
+    {
+        GivePet("pet-1", 0, 10);
+        GivePet("pet-2", 1, 10);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 2, 100));
+        PetSacrificeUI ui = Open<PetSacrificeUI>("prefabs/PetStore/PetSacrificeUI");
+        Assert.Equal(11, bag.server.Last("CMD_FETCH_PET_DATA").AsMapping["id"].AsInt);
+        Assert.Equal("1/1", ui.pageLabel.text);
+
+        // the recruitable pets need the pet that grows first
+        ui.recruitedBtn.SendMessage("OnClick");
+        Assert.Equal(L.PetSacrificeUI_22, Message());
+
+        ui.geter.SendMessage("OnDrop", ui.pets[0].gameObject);
+        Assert.Equal("pet-1", ui.geter.petRid);
+        Assert.Equal("[ffc75a]" + L.ScrollInfoPanel_1, ui.cost.price.text);  // the first of the day is free
+        Assert.True(ui.pets.Cast<PetSacrificeStoreItem>().First().UpgradeIcon.gameObject.activeSelf);
+
+        // (a second pet on the giver's place previews the growth: CALC_MAIN_PET_DIMENSIONS is in no file)
+        // the server's answer to a sacrifice: the pet that grew is shown again
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"pet-1\",\"dbase\":([\"level\":11,]),])"));
+        bag.server.Push("msg_upgrade_pet", LPCValueFactory.CreateMapping());
+        Assert.True(Program.RunUntil(() => ui.geter.levelLabel.text == "11", 100));
+    }
+
+    [Fact]
+    public void TheOracleIsVisitedOnceADayAndGivenGiftsForGems()
+    {
+        GivePet("oracle-pet", 0, 10);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        PetEvaluation ui = Open<PetEvaluation>("prefabs/PetStore/PetEvaluation");
+        GameObject see = ui.seeBtn.transform.Find("bg").gameObject, gift = ui.giftBtn.transform.Find("bg").gameObject;
+        see.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_VISIT_ORACLE") != null, 100));
+
+        // visited today: refused
+        Update("([\"visit_time\":1,])");
+        Assert.True(Program.RunUntil(() => GrayCtr.IsGray(ui.seeBtn), 100));
+        see.SendMessage("OnClick");
+        Assert.Equal(L.PetEvaluation_4, Message());
+
+        // a gift costs gems: too few ask for a recharge
+        gift.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => MenuFactory.dialog != null, 50));
+        Assert.Null(bag.server.Last("CMD_GIFT_ORACLE"));
+        Update("([\"gem\":" + COST.GetPetGiftCost(1) + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.GetPetGiftCost(1), 100));
+        gift.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GIFT_ORACLE") != null, 100));
+        Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_VISIT_ORACLE"));
+    }
+
+    [Fact]
+    public void TheSummonScreenSummonsWhiteSoulsFreeOnceADayThenForMoney()
+    {
+        // as the NPC menu opens it: the old screen asks the server for its summons
+        UIManager.InitEvocation();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REQUEST_EVOCATION_INFO") != null, 100));
+        FullScreenUICtr.Close();
+        Program.RunUntil(() => false, 2);
+
+        OptionM.evocationMode = 1;
+        try
+        {
+            UIManager.InitEvocation();
+            Assert.True(Program.RunUntil(() => PetStore.singleton is EvocationNew, 100));
+            EvocationNew ui = (EvocationNew)PetStore.singleton;
+            Program.RunUntil(() => false, 2);
+            ui.btnWSP.SendMessage("OnClick");
+            UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DO_EVOCATION_NEW") != null, 100));
+            Assert.Equal("sp", bag.server.Last("CMD_DO_EVOCATION_NEW").AsMapping["evo_type"].AsString);
+            Assert.Equal(0, bag.server.Last("CMD_DO_EVOCATION_NEW").AsMapping["batch"].AsInt);
+
+            // the server's result is shown
+            bag.server.Push("msg_evocation_info_new", LPCRestoreString.RestoreFromString(
+                "([\"attrib\":\"sp\",\"fast_mode\":0,\"evocation_info\":({([\"sp\":10,]),}),])"));
+            Assert.True(Program.RunUntil(() => AnimationRewardDialog.instance != null && AnimationRewardDialog.instance.lbCenter.text == L.AnimationRewardDialog_3, 100));
+
+            // the free one of the day used: without the money it is refused
+            Update("([\"daily_sp\":1,])");
+            Assert.True(Program.RunUntil(() => ME.user.Query<int>("daily_sp") == 1, 100));
+            ui.btnWSP.SendMessage("OnClick");
+            UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
+            Program.RunUntil(() => false, 3);
+            Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW"));
+
+            // a full pet page (one place must stay free) is refused
+            Update("([\"money\":" + 10000000 + ",])");
+            for (int i = 0; i < 4; i++)
+                GivePet("summoned-" + i, i, 1);
+            Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 4 && ME.user.QueryAttrib("money") > 0, 100));
+            ui.btnWSP.SendMessage("OnClick");
+            UnityEngine.Object.FindObjectOfType<OptionDialog>().btn2.SendMessage("OnClick");
+            Assert.Equal(L.Evocation_New_00, Message());
+            Program.RunUntil(() => false, 3);
+            Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW"));
+        }
+        finally
+        {
+            OptionM.evocationMode = 0;
+        }
+    }
+
+    [Fact]
+    public void TheGrowthScreenListsThePetsByPage()
+    {
+        Update("([\"container_size\":([\"0\":16,\"1\":40,\"2\":20,\"143\":20,]),])");
+        for (int i = 0; i < 9; i++)
+            GivePet("grow-" + i, i, 10 + i);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 9, 100));
+        // as DemonCity's sublime opens it
+        ResourceCtr.DownLoad("prefabs/PetStore/PetGrowth", prefab => GameObjectLoader.InstantiateLayer(prefab as GameObject, GameObject.Find("新界面").transform));
+        Assert.True(Program.RunUntil(() => PetStore.singleton is PetGrowthUI && PetStore.singleton.pets[0].rid != string.Empty, 100));
+        PetGrowthUI ui = (PetGrowthUI)PetStore.singleton;
+        Assert.Equal("1/2", ui.pageLabel.text);
+        Assert.Equal(8, ui.pets.Count(p => p.gameObject.activeSelf));
+
+        ui.pageUp.SendMessage("OnClick");
+        Assert.Equal("2/2", ui.pageLabel.text);
+        Assert.Equal("grow-8", ui.pets[0].rid);
+        Assert.Equal("18", ui.pets[0].levelLabel.text);
+        Assert.False(ui.pets[1].gameObject.activeSelf);
+        UnityEngine.Object.Destroy(ui.gameObject);
+    }
+
+    // no pet_evaluate rows: the requirements of the next rank are not shown (their CALC_PET_OTHER_DIMENSIONS is in no file)
+    [Fact]
+    public void APetIsEvaluatedForOracleFriendshipAndItsNewRankShown()
+    {
+        Update("([\"oracle_friendly\":0,])");
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"eval-pet\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"evaluate_level\":1,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        PetEvaluation ui = Open<PetEvaluation>("prefabs/PetStore/PetEvaluation");
+        ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
+        ui.pets[0].SendMessage("OnClick");
+        Assert.Contains(string.Format(L.CALC_PET_EVALUATION_DESC_5, 1), info.scrollText.GetComponentInChildren<UILabel>().text);
+        Assert.Equal(COST.GetPetEvaluationCost(2).ToString(), info.GetButton(1).GetComponentInChildren<UILabel>().text);
+
+        // too little friendship with the oracle
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.Equal(L.PetEvaluationM_10, Message());
+        Update("([\"oracle_friendly\":" + COST.GetPetEvaluationCost(2) + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("oracle_friendly") == COST.GetPetEvaluationCost(2), 100));
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_PET_EVALUATE") != null, 100));
+        Assert.Equal("eval-pet", bag.server.Last("CMD_PET_EVALUATE").AsMapping["pet_rid"].AsString);
+
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"eval-pet\",\"dbase\":([\"evaluate_level\":2,]),])"));
+        Assert.True(Program.RunUntil(() => info.scrollText.GetComponentInChildren<UILabel>().text.Contains(string.Format(L.CALC_PET_EVALUATION_DESC_5, 2)), 100));
+    }
+}
