@@ -17,7 +17,7 @@ public class DebugWindowTests : IDisposable
     }
 
     [Fact]
-    public void TheServerTimeWindowResetsTheServerTimeAndEachWindowCloses()
+    public void TheDebugWindowsSendTheirCommandsShowTheLogAndClose()
     {
         GameObject debug = new GameObject("Debug");
         GDSetTime time = debug.AddComponent<GDSetTime>();
@@ -31,6 +31,14 @@ public class DebugWindowTests : IDisposable
         Assert.Contains((App.log as LogImpl).debugLogList, l => l.Contains("a line for the log window"));
         Press("关闭");
         Assert.True(log == null);
+        // the combat window: invincibility through a server script, a won fight
+        debug.AddComponent<GDCombat>();
+        Press("设置无敌");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DEBUG_EXECUTE_SCRIPT") != null, 100));
+        Assert.Equal("RID(\"" + ME.GetRid() + "\")->apply_status(72)", bag.server.Last("CMD_DEBUG_EXECUTE_SCRIPT").AsMapping["script"].AsString);
+        Press("战斗胜利");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DEBUG_SET_COMBAT_RESULT") != null, 100));
+        Assert.Equal(28, bag.server.Last("CMD_DEBUG_SET_COMBAT_RESULT").AsMapping["result"].AsInt);
         UnityEngine.Object.Destroy(debug);
     }
 }

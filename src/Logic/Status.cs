@@ -16,5 +16,12 @@ namespace Logic
         {
             return owner.Query("status/" + name) != null;
         }
+
+        // 按状态编号：status 表里该编号的别名（alias）就是状态名
+        public bool CheckStatus(int id)
+        {
+            IRow row = GameConfig_status.instance == null ? null : GameConfig_status.instance.FindByKey("status", id);
+            return row != null && CheckStatus(row.Query<string>("alias"));
+        }
     }
 }
