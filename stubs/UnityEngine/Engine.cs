@@ -64,8 +64,13 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.started) Call(mb, "LateUpdate", null);
             foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.started) Call(mb, "OnGUI", null);
             GUI.pressed = null;
-            foreach (Object o in toDestroy.ToArray()) DestroyNow(o);
-            toDestroy.Clear();
+            // what an OnDestroy destroys goes in the same frame
+            while (toDestroy.Count > 0)
+            {
+                Object[] now = toDestroy.ToArray();
+                toDestroy.Clear();
+                foreach (Object o in now) DestroyNow(o);
+            }
         }
 
         /// <summary>Runs frames until the condition holds or the count runs out; says whether it held.</summary>

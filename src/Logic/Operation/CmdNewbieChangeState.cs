@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdNewbieChangeState
         {
-            public static void Go(int maxStep)
+            public static void Go(int state)
             {
-                Communicate.Send2GS("CMD_NEWBIE_CHANGE_STATE", PackArgs("max_step", maxStep));
+                Communicate.Send2GS("CMD_NEWBIE_CHANGE_STATE", PackArgs("state", state));
             }
         }
     }

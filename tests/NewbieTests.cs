@@ -1,0 +1,115 @@
+using System;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The newbie guide: its state is the user's newbie task (msg_task_log_update), its steps run where the rooms take the user
+public class NewbieTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose()
+    {
+        MenuFactory.HideMenu();
+        bag.Dispose();
+    }
+
+    void Push(string msg, string lpc)
+    {
+        bag.server.Push(msg, LPCRestoreString.RestoreFromString(lpc));
+    }
+
+    void SetUser(string dbase)
+    {
+        Push("msg_object_updated", "([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])");
+    }
+
+    void SetStep(int state)
+    {
+        Push("msg_task_log_update", "([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])");
+        Assert.True(Program.RunUntil(() => NewBie.Step == state, 100));
+    }
+
+    void Enter(int rno, string scene)
+    {
+        Push("msg_enter_room", "([\"rno\":" + rno + ",])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == scene && !SceneM.IsLoading, 200));
+    }
+
+    int LastState()
+    {
+        LPCValue cmd = bag.server.Last("CMD_NEWBIE_CHANGE_STATE");
+        return cmd == null ? 0 : cmd.AsMapping["state"].AsInt;
+    }
+
+    // the monster model the instance map puts up, where NewbieBoss looks for it
+    static GameObject Monster(string name)
+    {
+        GameObject root = GameObject.Find("模型") ?? new GameObject("模型");
+        GameObject monster = new GameObject(name);
+        monster.transform.parent = (root.transform.Find("怪物模型") ?? new GameObject("怪物模型").transform);
+        monster.transform.parent.parent = root.transform;
+        return monster;
+    }
+
+    // the user's model that the city puts up
+    static void UserModel()
+    {
+        new GameObject(ME.GetRid()).AddComponent<CharModel>().rid = ME.GetRid();
+    }
+
+    // reads the talk dialog's page once written out and turns it
+    string NextPage()
+    {
+        Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.gameObject.activeSelf, 400));
+        DialogContent content = MenuFactory.dialog.GetComponent<Dialog>().dcOb;
+        string text = content.stOb.text;
+        content.nextPageButton.SendMessage("OnClick");
+        return text;
+    }
+
+    [Fact]
+    public void ANewCharacterStartsInTheNewbieSceneAndAStepTalksPointsAndMovesOnWithItsButton()
+    {
+        SetStep(0);
+        Enter(710000, "Newbie");
+        Assert.True(NewBie.InNewbie);
+
+        // back in the city after the instance it had to finish: step 1400 talks, then points at the skill button
+        SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":1,])");
+        SetStep(1400);
+        Enter(1002, "Pathing");
+        UserModel();
+        Assert.True(Program.RunUntil(() => LastState() == 1401, 200));
+        Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1400_3, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), NextPage());
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.NotEqual(1410, LastState());
+            NextPage();
+        }
+        Assert.True(Program.RunUntil(() => LastState() == 1410, 100));
+
+        SetStep(1410);
+        GameObject skill = GameObject.Find("/新界面/RightMenu/Panel/技能");
+        Assert.True(Program.RunUntil(() => skill.GetComponentInChildren<GuideUI>() != null, 400));
+        Assert.Equal(GuideUI.DIRS.RightDown, skill.GetComponentInChildren<GuideUI>().Dir);
+        skill.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => skill.GetComponentInChildren<GuideUI>() == null, 10));
+
+        // the skill panel the button opens (as SDTGroupItem.OpenSkillPanel opens it)
+        FullScreenUICtr.Open("prefabs/SkillPanel/SkillPanel", delegate(GameObject prefab)
+        {
+            PlayerSelector.singleton.Show();
+            FullScreenHardPoint.Attack(prefab);
+        });
+        Assert.True(Program.RunUntil(() => LastState() == 1411, 200));
+
+        // what the user does meanwhile is recorded with the step
+        Assert.True(Program.RunUntil(() => SkillPanelController.singleton.selectSkillId != 0, 100));
+        SkillPanelController.singleton.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP") != null, 100));
+        Assert.Equal("1410", bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP").AsMapping["step"].AsString);
+        Assert.Equal("SkillLearn", bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP").AsMapping["op"].AsString);
+    }
+}
