@@ -12,6 +12,7 @@ public class NewbieTests : IDisposable
     public void Dispose()
     {
         MenuFactory.HideMenu();
+        UnityEngine.Object.Destroy(GameObject.Find("模型"));
         bag.Dispose();
     }
 
@@ -90,8 +91,12 @@ public class NewbieTests : IDisposable
         }
         Assert.True(Program.RunUntil(() => LastState() == 1410, 100));
 
-        SetStep(1410);
+        // the right menu's skill button stays shut until the step that guides to it
         GameObject skill = GameObject.Find("/新界面/RightMenu/Panel/技能");
+        Assert.Equal("damBoard", skill.GetComponent<UISprite>().spriteName);
+        Assert.False(skill.GetComponent<BoxCollider>().enabled);
+        SetStep(1410);
+        Assert.True(Program.RunUntil(() => skill.GetComponent<BoxCollider>().enabled, 10));
         Assert.True(Program.RunUntil(() => skill.GetComponentInChildren<GuideUI>() != null, 400));
         Assert.Equal(GuideUI.DIRS.RightDown, skill.GetComponentInChildren<GuideUI>().Dir);
         skill.SendMessage("OnClick");
@@ -111,5 +116,56 @@ public class NewbieTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP") != null, 100));
         Assert.Equal("1410", bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP").AsMapping["step"].AsString);
         Assert.Equal("SkillLearn", bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP").AsMapping["op"].AsString);
+    }
+
+    [Fact]
+    public void TheBossStepPointsAtTheBossUntilTheFightAndTheNextStepStartsOnTheWayBackToTown()
+    {
+        SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",])");
+        SetStep(1300);
+        GameObject boss = Monster(L.NewbieBoss_2);
+        Enter(2001, "Instance");
+        Assert.True(Program.RunUntil(() => boss.GetComponentInChildren<GuideUI>() != null, 400));
+        Assert.Equal(GuideUI.DIRS.RightDown, boss.GetComponentInChildren<GuideUI>().Dir);
+        SetUser("([\"status\":([\"COMBAT\":1,]),])");
+        Assert.True(Program.RunUntil(() => boss.GetComponentInChildren<GuideUI>() == null, 100));
+
+        // the instance passed, the next step in town begins with the way back to town
+        SetStep(1400);
+        Enter(1002, "Pathing");
+        UserModel();
+        Assert.True(Program.RunUntil(() => LastState() == 1401, 200));
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<NewbieStep1400>().GetComponent<NewbieBackTown>());
+    }
+
+    [Fact]
+    public void ACharacterPastTheGuideSeesNoneOfIt()
+    {
+        SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":1,])");
+        SetStep(2001);
+        Assert.False(NewBie.InNewbie);
+        GameObject boss = Monster(L.NewbieBoss_2);
+        Enter(2001, "Instance");
+        Program.RunUntil(() => false, 150);
+        Assert.Null(boss.GetComponentInChildren<GuideUI>());
+
+        Enter(1002, "Pathing");
+        UserModel();
+        Program.RunUntil(() => false, 20);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<NewbieStep1400>());
+        Assert.Null(MenuFactory.dialog);
+        Assert.Null(bag.server.Last("CMD_NEWBIE_CHANGE_STATE"));
+        Assert.True(GameObject.Find("/新界面/RightMenu/Panel/技能").GetComponent<BoxCollider>().enabled);
+
+        // what it does is no longer recorded
+        FullScreenUICtr.Open("prefabs/SkillPanel/SkillPanel", delegate(GameObject prefab)
+        {
+            PlayerSelector.singleton.Show();
+            FullScreenHardPoint.Attack(prefab);
+        });
+        Assert.True(Program.RunUntil(() => SkillPanelController.singleton != null && SkillPanelController.singleton.selectSkillId != 0, 100));
+        SkillPanelController.singleton.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_LEARN") != null, 100));
+        Assert.Null(bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP"));
     }
 }
