@@ -8,11 +8,13 @@ using Xunit;
 public class NewbieTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
+    GameObject models, user;
 
     public void Dispose()
     {
         MenuFactory.HideMenu();
-        UnityEngine.Object.Destroy(GameObject.Find("模型"));
+        UnityEngine.Object.Destroy(models);
+        UnityEngine.Object.Destroy(user);
         bag.Dispose();
     }
 
@@ -45,19 +47,19 @@ public class NewbieTests : IDisposable
     }
 
     // the monster model the instance map puts up, where NewbieBoss looks for it
-    static GameObject Monster(string name)
+    GameObject Monster(string name)
     {
-        GameObject root = GameObject.Find("模型") ?? new GameObject("模型");
+        GameObject monsters = new GameObject("怪物模型");
+        monsters.transform.parent = (models = new GameObject("模型")).transform;
         GameObject monster = new GameObject(name);
-        monster.transform.parent = (root.transform.Find("怪物模型") ?? new GameObject("怪物模型").transform);
-        monster.transform.parent.parent = root.transform;
+        monster.transform.parent = monsters.transform;
         return monster;
     }
 
     // the user's model that the city puts up
-    static void UserModel()
+    void UserModel()
     {
-        new GameObject(ME.GetRid()).AddComponent<CharModel>().rid = ME.GetRid();
+        (user = new GameObject(ME.GetRid())).AddComponent<CharModel>().rid = ME.GetRid();
     }
 
     // reads the talk dialog's page once written out and turns it
