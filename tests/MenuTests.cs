@@ -72,4 +72,47 @@ public class MenuTests : IDisposable
         Engine.Frame();
         Assert.True(GameStrategy.singleton == null);
     }
+
+    [Fact]
+    public void TheBuyDialogShowsThePriceWithItsDiscountAndCountsBetweenItsBounds()
+    {
+        Program.RunUntil(() => false, 2);
+        BuyDialog.ShowReward(LPCRestoreString.RestoreFromString("({([\"name\":\"potion\",\"price\":105,\"type\":\"item\",\"icon\":\"1001\",]),})"));
+        BuyDialog buy = UnityEngine.Object.FindObjectOfType<BuyDialog>();
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("[b6ff83]potion", buy.label1.text);
+        Assert.Equal(string.Format(L.BuyDialogCS_2, "[d9d9d9]", 105, "[b6ff83]", 84, "[df624d]"), buy.label2.text);
+        Assert.Single(buy.panel.GetComponentsInChildren<BuyDialogItem>());
+
+        buy.leftBtn.SendMessage("OnClick");
+        Assert.Equal(string.Format(L.BuyDialogCS_3, 1), buy.countLabel.text);
+        for (int i = 0; i < 100; i++)
+            buy.righttn.SendMessage("OnClick");
+        Assert.Equal(string.Format(L.BuyDialogCS_3, 99), buy.countLabel.text);
+        buy.leftBtn.SendMessage("OnClick");
+        Assert.Equal(string.Format(L.BuyDialogCS_3, 98), buy.countLabel.text);
+        buy.cancelBtn.SendMessage("OnClick");
+        Engine.Frame();
+        Assert.True(buy == null);
+    }
+
+    [Fact]
+    public void ABoughtEnchantmentIsShownInTheRewardAnimationWithTheCostOfAnother()
+    {
+        bag.server.Push("msg_notify_buy_enchant_result", LPCRestoreString.RestoreFromString(
+            "([\"num\":1,\"result_info\":({([\"type\":\"blacksmith_enchant\",\"enchant_id\":1,\"amount\":1,]),}),])"));
+        Assert.True(Program.RunUntil(() => AnimationRewardDialog.instance != null, 100));
+        AnimationRewardDialog dialog = AnimationRewardDialog.instance;
+        Assert.Equal(L.AnimationRewardDialog_8, dialog.lbCenter.text);
+        Assert.Equal(COST.BUY_1_NORMAL.ToString(), dialog.lbCost.text);
+        Assert.True(GrayCtr.IsGray(dialog.btnConfirm.gameObject));
+
+        // the single reward flies into the middle place, then the buttons come alive
+        UILabel name = U3DUtil.FindChild(dialog.itemList[2].gameObject, "Label").GetComponent<UILabel>();
+        Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(dialog.btnConfirm.gameObject) && name.text != "", 300));
+        Assert.Equal(BlackSmithUIM.GetPropertyColor(1) + "烈焰", name.text);
+        dialog.btnConfirm.SendMessage("OnClick");
+        Engine.Frame();
+        Assert.True(AnimationRewardDialog.instance == null);
+    }
 }

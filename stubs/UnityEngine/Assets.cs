@@ -192,11 +192,11 @@ namespace UnityEngine
             {
                 // "inactive": the object is saved inactive in the prefab (a script activates it)
                 if (name == "inactive") { g.SetActiveFlag(false); continue; }
-                // "field=value": a value the prefab saves in a field of the component named before it
+                // "field=value": a value the prefab saves in a field of the component named before it (public or [SerializeField])
                 int eq = name.IndexOf('=');
                 if (eq > 0 && last != null)
                 {
-                    FieldInfo f = last.GetType().GetField(name.Substring(0, eq).Trim());
+                    FieldInfo f = last.GetType().GetField(name.Substring(0, eq).Trim(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null) throw new InvalidOperationException("prefabs.txt: no field " + name + " for " + path);
                     f.SetValue(last, Convert.ChangeType(name.Substring(eq + 1).Trim(), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                     continue;
