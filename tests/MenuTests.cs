@@ -119,17 +119,17 @@ public class MenuTests : IDisposable
     [Fact]
     public void HandingInItemsIsCheckedAgainstTheRuleOfItsPlace()
     {
-        bag.Give("potion-1", 1001, GameUtil.MakePos(1, 0), 1);
-        bag.Give("potion-3", 1001, GameUtil.MakePos(1, 1), 3);
+        bag.Give("handin-1", 1001, GameUtil.MakePos(1, 0), 1);
+        bag.Give("handin-3", 1001, GameUtil.MakePos(1, 1), 3);
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 2, 100));
         LPCValue clue;
 
-        Assert.True(SubmitPropertyM.Check("hand_in", "potion-3", null, out clue));
+        Assert.True(SubmitPropertyM.Check("hand_in", "handin-3", null, out clue));
 
         // too few in the place: refused with the condition's text and the place
-        Assert.False(SubmitPropertyM.Check("hand_in", "potion-1", null, out clue));
+        Assert.False(SubmitPropertyM.Check("hand_in", "handin-1", null, out clue));
         Assert.Equal("need_3_potions", clue.AsMapping["desc"].AsString);
-        Assert.Equal("potion-1", clue.AsMapping["property"].AsString);
+        Assert.Equal("handin-1", clue.AsMapping["property"].AsString);
         Assert.Equal(1, clue.AsMapping["index"].AsInt);
 
         // nothing in an essential place
