@@ -273,3 +273,33 @@ public class BagComposePetTests : IDisposable
         Assert.Equal(255, bag.server.Last("CMD_COMPOSE_PET").AsMapping["pet_id"].AsInt);
     }
 }
+
+public class BagTaskPetItemTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    [Fact]
+    public void TheLordPetsFirstPartIsUsedOnlyByAPayingPlayerPastItsInstance()
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"mainline_cp\":\"ActivityM_6\",]),])"));
+        bag.Give("lord-leg", 45751, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.Query("mainline_cp") != null, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "lord-leg").SendMessage("OnClick");
+
+        // never charged: refused
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_USE_TASK_PET_ITEM"));
+        Assert.Equal(L.BaggageContainerUI_39, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"charge_vip\":([\"sum_score\":100,]),]),])"));
+        Assert.True(Program.RunUntil(() => VipM.GetUserVipCost() == 100, 100));
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_USE_TASK_PET_ITEM") != null, 100));
+        Assert.Equal("lord-leg", bag.server.Last("CMD_USE_TASK_PET_ITEM").AsMapping["item_rid"].AsString);
+        Assert.Equal(ME.GetRid(), bag.server.Last("CMD_USE_TASK_PET_ITEM").AsMapping["selected_rid"].AsString);
+    }
+}
