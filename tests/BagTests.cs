@@ -303,3 +303,35 @@ public class BagTaskPetItemTests : IDisposable
         Assert.Equal(ME.GetRid(), bag.server.Last("CMD_USE_TASK_PET_ITEM").AsMapping["selected_rid"].AsString);
     }
 }
+
+public class BagGodEquipTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    [Fact]
+    public void AGodEquipmentIsUsedOnlyWithItsGodActiveAndFaithfulEnough()
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"hammer-1\",\"dbase\":([\"class_id\":1005,\"pos\":\"1-0-0\",\"amount\":1,\"god_equip_id\":1,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "hammer-1").SendMessage("OnClick");
+
+        // the god not active, then active with too little faith: refused
+        Assert.True(bag.Press(BaggageUI.instance.info, "btGodEquip"));
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"miracle\":([1:([\"faith\":30,]),]),]),])"));
+        Assert.True(Program.RunUntil(() => new MiracleGod(1).IsActive, 100));
+        Assert.True(bag.Press(BaggageUI.instance.info, "btGodEquip"));
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_GOD_EQUIP"));
+
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"miracle\":([1:([\"faith\":50,]),]),]),])"));
+        Assert.True(Program.RunUntil(() => new MiracleGod(1).FaithLevel == 5, 100));
+        Assert.True(bag.Press(BaggageUI.instance.info, "btGodEquip"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_MIRACLE_FAITH_BONUS") != null, 100));
+        Assert.Equal("hammer-1", bag.server.Last("CMD_GOD_EQUIP").AsMapping["pet_rid"].AsString);
+        Assert.Equal(1, bag.server.Last("CMD_MIRACLE_FAITH_BONUS").AsMapping["god_rank"].AsInt);
+    }
+}
