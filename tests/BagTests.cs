@@ -218,6 +218,28 @@ public class BagComposeTests : IDisposable
         Assert.Equal("stone-many", bag.server.Last("CMD_DECOMPOSE_SOUL_STONE").AsMapping["rid"].AsString);
         Assert.Equal(3, bag.server.Last("CMD_DECOMPOSE_SOUL_STONE").AsMapping["amount"].AsInt);
     }
+
+    [Fact]
+    public void EquipmentChipsComposeTheirEquipmentAndDecomposeByCount()
+    {
+        bag.Give("chips-1", 1006, GameUtil.MakePos(1, 0), 6);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ScrollInfoPanel info = BaggageUI.instance.info;
+        ui.items.First(i => i.rid == "chips-1").SendMessage("OnClick");
+        Assert.True(bag.Press(info, "btSynthetic"));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_COMPOSE_EQUIPMENT") != null, 100));
+        Assert.Equal("chips-1", bag.server.Last("CMD_COMPOSE_EQUIPMENT").AsMapping["rid"].AsString);
+        Assert.Equal(5, bag.server.Last("CMD_COMPOSE_EQUIPMENT").AsMapping["amount"].AsInt);
+
+        Assert.True(bag.Press(info, "btRefine"));
+        Program.RunUntil(() => false, 2);
+        UnityEngine.Object.FindObjectOfType<BuyInputDialog>().confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DECOMPOSE_EQUIPMENT") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_DECOMPOSE_EQUIPMENT").AsMapping["amount"].AsInt);
+    }
 }
 
 public class BagComposeFruitTests : IDisposable
