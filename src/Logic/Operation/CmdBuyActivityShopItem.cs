@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(int id, string gem, int count)
             {
-                Communicate.Send2GS("CMD_BUY_ACTIVITY_SHOP_ITEM", PackArgs("id", id, "gem", gem, "count", count));
+                Communicate.Send2GS("CMD_BUY_ACTIVITY_SHOP_ITEM", PackArgs("id", id, "type", gem, "count", count));
             }
         }
     }

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(int getRefreshTime, string typeValue, int index)
             {
-                Communicate.Send2GS("CMD_BUY_ITEM", PackArgs("get_refresh_time", getRefreshTime, "type_value", typeValue, "index", index));
+                Communicate.Send2GS("CMD_BUY_ITEM", PackArgs("refresh_time", getRefreshTime, "type", typeValue, "index", index));
             }
         }
     }
