@@ -71,4 +71,87 @@ public class ShopTests : IDisposable
         Assert.Equal("attrib", buy["type"].AsString);
         Assert.Equal(1, buy["index"].AsInt);
     }
+
+    static string Tip()
+    {
+        return MenuFactory.dialog == null ? string.Empty : U3DUtil.FindChildDeep(MenuFactory.dialog, "tip").GetComponent<UILabel>().text;
+    }
+
+    static string ActivityItem(int id, string price, int limit)
+    {
+        return "(" + "[\"id\":" + id + ",\"pos\":" + id + ",\"activity\":\"spring\",\"color\":194,\"price\":([" + price + "]),\"original\":([\"gem\":20,]),"
+            + "\"buy_script_arg\":([\"class_id\":1001,]),\"limit_type\":\"forever\",\"limit\":" + limit + ",])";
+    }
+
+    void OpenActivityShop(MysticalShop shop, string items)
+    {
+        bag.server.Push("msg_notify_activity_shop", Lpc("([\"spring\":([\"start_time\":1,\"end_time\":2000000000,]),])"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ONSELL_ACTIVITY_SHOP_ITEMS") != null, 100));
+        Assert.True(shop.activityBtn.gameObject.activeSelf);
+        bag.server.Push("msg_notify_onsell_activity_shop_items", Lpc("([\"items_info\":([" + items + "]),])"));
+        Program.RunUntil(() => false, 3);
+        shop.activityBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => Item(shop, 0).itemOb.activeSelf, 100));
+    }
+
+    [Fact]
+    public void TheActivityShopSellsItsItemsUpToTheirLimit()
+    {
+        Set("\"gem\":30,\"shop_limit_forever\":([1:2,]),");
+        MysticalShop shop = OpenShop();
+        OpenActivityShop(shop, "1:" + ActivityItem(1, "\"gem\":10,", 5) + ",");
+        Assert.Equal("activity", shop.shopType);
+        Assert.EndsWith("3", Item(shop, 0).amountLabel.text);
+        Assert.Equal("MysticalItem_18 10 [b6ff83]", Item(shop, 0).activityLabel3.text);
+        Assert.False(Item(shop, 1).itemOb.activeSelf);
+
+        // how many: one more than the least
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        BuyInputDialog input = null;
+        Assert.True(Program.RunUntil(() => (input = UnityEngine.Object.FindObjectOfType<BuyInputDialog>()) != null, 50));
+        Program.RunUntil(() => false, 2);
+        input.rightBtn.SendMessage("OnClick");
+        input.confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BUY_ACTIVITY_SHOP_ITEM") != null, 100));
+        LPCMapping buy = bag.server.Last("CMD_BUY_ACTIVITY_SHOP_ITEM").AsMapping;
+        Assert.Equal(1, buy["id"].AsInt);
+        Assert.Equal("gem", buy["type"].AsString);
+        Assert.Equal(2, buy["count"].AsInt);
+    }
+
+    [Fact]
+    public void TooLittleMoneyOrGemIsRefusedAndTheVipShopWantsVip3()
+    {
+        Set("\"money\":500,\"gem\":5,");
+        MysticalShop shop = OpenShop();
+        bag.server.Push("msg_notify_shop_list", Lpc(AttribList));
+        Assert.True(Program.RunUntil(() => Item(shop, 1).money.text == "[d9d9d9]1000", 100));
+
+        // 10000 money for 5 gem is bought; 10 skill points for 1000 money are not: the money exchange is offered
+        Item(shop, 1).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.Equal("MenuFactory_4", Tip());
+        Assert.Null(bag.server.Last("CMD_BUY_ITEM"));
+        Set("\"gem\":4,");
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.Equal("MenuFactory_1", Tip());
+        Assert.Null(bag.server.Last("CMD_BUY_ITEM"));
+
+        // an activity item of 10 gem with 4 gem: the recharge
+        UnityEngine.Object.Destroy(MenuFactory.dialog);
+        OpenActivityShop(shop, "1:" + ActivityItem(1, "\"gem\":10,", 1) + ",");
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.Equal("MenuFactory_1", Tip());
+        Assert.Null(bag.server.Last("CMD_BUY_ACTIVITY_SHOP_ITEM"));
+
+        // below VIP3 the VIP shop asks for a recharge and stays shut
+        UnityEngine.Object.Destroy(MenuFactory.dialog);
+        Program.RunUntil(() => false, 2);
+        shop.vipBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("MenuFactory_2", Tip());
+        Assert.Equal("activity", shop.shopType);
+    }
 }
