@@ -154,4 +154,58 @@ public class ShopTests : IDisposable
         Assert.Equal("MenuFactory_2", Tip());
         Assert.Equal("activity", shop.shopType);
     }
+
+    static VipUI OpenVip()
+    {
+        // nothing in the first commit opens it but the main menu's VIP item
+        FullScreenUICtr.Open("prefabs/Vip/VipUI", delegate(GameObject prefab)
+        {
+            GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.transform);
+        });
+        Assert.True(Program.RunUntil(() => VipUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        return VipUI.singleton;
+    }
+
+    static string Info(ScrollInfoPanel info)
+    {
+        return info.scrollText.GetComponentInChildren<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheVipScreenShowsLevelsPrivilegesAndGiftsAndSendsTheBonusTunnelAndProfit()
+    {
+        Set("\"charge_vip\":([\"sum_score\":600,\"gift_num\":1,]),\"improvement\":([\"bind_gem_return\":100,]),");
+        Assert.True(Program.RunUntil(() => VipM.GetUserVipRankLevel() == 2, 100));
+        VipUI vip = OpenVip();
+        ScrollInfoPanel info = vip.GetComponentInChildren<ScrollInfoPanel>();
+        VipItem[] rows = vip.grid.GetComponentsInChildren<VipItem>();
+        Assert.Equal(new[] { "VIP1", "VIP2", "VIP3", "VIP9" }, rows.Select(r => r.levelLabel.text).ToArray());
+        Assert.Equal(new[] { true, true, false, false }, rows.Select(r => r.reachedOb.activeSelf).ToArray());
+        Assert.Equal("VIP2特权", Info(info));
+
+        rows[2].SendMessage("OnClick");
+        Assert.Equal("VIP3特权", Info(info));
+        Assert.Equal("宝石", vip.giftItems[0].nameLabel.text);
+        Assert.False(vip.giftItems[1].gameObject.activeSelf);
+
+        // the second level's gift not yet taken; 10% of the 600 charged comes back
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_VIP_BONUS") != null, 100));
+        info.GetButton(3).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RETURN_CHARGE_PROFIT") != null, 100));
+        Assert.Equal("VipUI_1", UnityEngine.Object.FindObjectOfType<RewardDialog>().title.text);
+
+        // VIP9 with the VIP service open has the tunnel; its nine gifts taken, no bonus is asked for
+        FullScreenUICtr.Close();
+        Assert.True(Program.RunUntil(() => VipUI.singleton == null, 10));
+        bag.server.Push("msg_notify_server_condition", Lpc("([\"type\":\"vip_custom_service\",\"extra_data\":([\"is_open\":1,]),])"));
+        Set("\"charge_vip\":([\"sum_score\":9000,\"gift_num\":9,]),");
+        Assert.True(Program.RunUntil(() => VipM.EnableVvip && VipM.GetUserVipRankLevel() == 9, 100));
+        info = OpenVip().GetComponentInChildren<ScrollInfoPanel>();
+        info.GetButton(2).SendMessage("OnClick");
+        info.GetButton(3).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_VIP_TUNNEL") != null, 100));
+        Assert.Single(bag.server.Received.Where(c => c.Key == "CMD_GET_VIP_BONUS"));
+    }
 }
