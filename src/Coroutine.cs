@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// 游戏自己的协程调度：DispatchService挂起一个迭代器，由Scheduler每帧调用Update推进。
-/// 有宿主的协程在宿主销毁后停止，宿主不活动时暂停；可按名字停止。
+/// 有宿主的协程在宿主销毁后停止（宿主不活动时照常推进，ChargeAfterUI 先隐藏自己再靠协程显示）；可按名字停止。
 /// </summary>
 public class Coroutine
 {
@@ -44,7 +44,6 @@ public class Coroutine
                 services.Remove(s);
                 continue;
             }
-            if (s.hasOwner && !s.owner.activeInHierarchy) continue;
             if (s.ready == null || s.ready()) Step(s);
         }
     }

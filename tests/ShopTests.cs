@@ -208,4 +208,64 @@ public class ShopTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_VIP_TUNNEL") != null, 100));
         Assert.Single(bag.server.Received.Where(c => c.Key == "CMD_GET_VIP_BONUS"));
     }
+
+    [Fact]
+    public void ChargeBeforeOpensTheStoreThePaymentStaysUnpaidAndAChargeShowsChargeAfter()
+    {
+        // as WorldMapControl.Show puts it up after the first three-star instance of a user who never charged
+        ResourceCtr.DownLoad("prefabs/VipChargeDialog/ChargeBefore", delegate(UnityEngine.Object prefab)
+        {
+            GameObjectLoader.InstantiateLayer(prefab as GameObject, GameObject.Find("Model").transform);
+        }, ResourceCtr.PRIORITY.HIGHT);
+        ChargeBefore before = null;
+        Assert.True(Program.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<ChargeBefore>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("ChargeBefore_1", before.label1.text);
+
+        before.chargeBtn.SendMessage("OnClick");
+        AppstoreUI store = null;
+        Assert.True(Program.RunUntil(() => (store = UnityEngine.Object.FindObjectOfType<AppstoreUI>()) != null, 100));
+        Assert.True(before == null);
+        Program.RunUntil(() => false, 2);
+        store.grid.transform.Find("gem60").SendMessage("OnClick");
+        Program.RunUntil(() => false, 20);
+        Assert.Contains("\"purchaseID\":\"gem60\"", AndroidJavaObject.calls.Last(c => c.Contains(".eval(NativePurchase,")));
+        Assert.Equal(0, ME.user.QueryGem());
+        Assert.Null(ChargeAfterUI.instance);
+
+        // a charge the server reports: what it brought, from and to
+        Set("\"gem\":60,\"charge_vip\":([\"sum_score\":600,]),");
+        bag.server.Push("msg_notify_charge_vip", Lpc("([\"gem\":60,\"vip_score\":600,])"));
+        Assert.True(Program.RunUntil(() => ChargeAfterUI.instance != null && ChargeAfterUI.instance.gameObject.activeSelf, 100));
+        Assert.Equal(new[] { "0>60", "0>600", "VIP0>VIP2" }, ChargeAfterUI.instance.contents.Select(c =>
+            U3DUtil.FindChild(c, "LabelFrom").GetComponent<UILabel>().text + ">" + U3DUtil.FindChild(c, "LabelTo").GetComponent<UILabel>().text).ToArray());
+        ChargeAfterUI.instance.confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => ChargeAfterUI.instance == null, 10));
+    }
+
+    static string Message()
+    {
+        return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+    }
+
+    // what one exchange costs and brings (CALC_BANK_EXCHANGE_COST/GET) is in no file: only the bank with no exchange
+    // left, which counts none, is shown
+    [Fact]
+    public void TheBankWithNoExchangeLeftCountsNoneAndRefusesMore()
+    {
+        Set("\"bank_times\":1,");
+        UIManager.InitBankExchange();
+        Assert.True(Program.RunUntil(() => Bank.instance != null, 100));
+        Program.RunUntil(() => false, 3);
+        Bank bank = Bank.instance;
+        Assert.Equal("Bank_1 [d9d9d9] [ffc75a] 0", bank.lab_RemainNum.text);
+        Assert.Equal("[d9d9d9]0", bank.lab_ExcNum.text);
+        Assert.Equal("[ffc75a]0", bank.lab_CostGem.text);
+
+        bank.btn_AddExcNum.SendMessage("OnClick");
+        Assert.Equal("Bank_3", Message());
+        bank.btn_ReduceExcNum.SendMessage("OnClick");
+        Assert.Equal("Bank_4", Message());
+        Assert.Equal("[d9d9d9]0", bank.lab_ExcNum.text);
+    }
 }
