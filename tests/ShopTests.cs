@@ -25,9 +25,13 @@ public class ShopTests : IDisposable
         Program.RunUntil(() => false, 3);
     }
 
+    // the shop keeper's menu item
     MysticalShop OpenShop()
     {
-        UIManager.InitMysticalShop();
+        ME.dbase.Set("current_menu/parsed", Lpc("([\"content\":\"\",\"tip\":\"\",\"items\":({([\"name\":\"shop\",\"type\":\"menu\",\"type_ex\":\"ios_shop\",]),}),])"));
+        Assert.True(MenuFactory.ShowMenu());
+        Assert.True(Program.RunUntil(() => Dialog.items.Count > 0, 20));
+        Dialog.items[0].SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => MysticalShop.singleton != null && bag.server.Last("CMD_FETCH_SHOP_LIST") != null, 100));
         Program.RunUntil(() => false, 3);
         return MysticalShop.singleton;

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(int iExcNum_Sel)
             {
-                Communicate.Send2GS("CMD_BANK_EXCHANGE", PackArgs("times", iExcNum_Sel));
+                Communicate.Send2GS("CMD_BANK_EXCHANGE", PackArgs("i_exc_num_sel", iExcNum_Sel));
             }
         }
     }

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(int vipShopItemId, int count)
             {
-                Communicate.Send2GS("CMD_VIP_SHOP_BUY", PackArgs("id", vipShopItemId, "count", count));
+                Communicate.Send2GS("CMD_VIP_SHOP_BUY", PackArgs("vip_shop_item_id", vipShopItemId, "count", count));
             }
         }
     }
