@@ -131,7 +131,7 @@ public class ShopTests : IDisposable
         bag.server.Push("msg_notify_shop_list", Lpc(AttribList));
         Assert.True(Program.RunUntil(() => Item(shop, 1).money.text == "[d9d9d9]1000", 100));
 
-        // 10000 money for 5 gem is bought; 10 skill points for 1000 money are not: the money exchange is offered
+        // 10 skill points for 1000 money with 500: the money exchange is offered; 10000 money for 5 gem with 4: the recharge
         Item(shop, 1).buyBtn.SendMessage("OnClick");
         Confirm();
         Assert.Equal("MenuFactory_4", Tip());
