@@ -1,0 +1,275 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The mystical shop (an NPC menu's "ios_shop" item: UIManager.InitMysticalShop), the bank, the VIP screen and the
+// charge screens of a logged-in user
+public class ShopTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose()
+    {
+        if (MenuFactory.dialog != null) UnityEngine.Object.Destroy(MenuFactory.dialog);
+        bag.Dispose();
+    }
+
+    static LPCValue Lpc(string s) { return LPCRestoreString.RestoreFromString(s); }
+
+    void Set(string dbase)
+    {
+        bag.server.Push("msg_object_updated", Lpc("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([" + dbase + "]),])"));
+        Program.RunUntil(() => false, 3);
+    }
+
+    // the shop keeper's menu item
+    MysticalShop OpenShop()
+    {
+        ME.dbase.Set("current_menu/parsed", Lpc("([\"content\":\"\",\"tip\":\"\",\"items\":({([\"name\":\"shop\",\"type\":\"menu\",\"type_ex\":\"ios_shop\",]),}),])"));
+        Assert.True(MenuFactory.ShowMenu());
+        Assert.True(Program.RunUntil(() => Dialog.items.Count > 0, 20));
+        Dialog.items[0].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => MysticalShop.singleton != null && bag.server.Last("CMD_FETCH_SHOP_LIST") != null, 100));
+        Program.RunUntil(() => false, 3);
+        return MysticalShop.singleton;
+    }
+
+    static MysticalItem Item(MysticalShop shop, int i)
+    {
+        return shop.grid.transform.GetChild(i).GetComponent<MysticalItem>();
+    }
+
+    static void Confirm()
+    {
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+    }
+
+    const string AttribList = "([\"type\":\"attrib\",\"refresh_time\":1234,\"new_flag\":1,\"item_info\":({"
+        + "([\"attrib\":\"money\",\"amount\":10000,\"buy_price\":([\"gem\":5,]),]),"
+        + "([\"attrib\":\"sp\",\"amount\":10,\"buy_price\":([\"money\":1000,]),]),}),])";
+
+    [Fact]
+    public void TheMysticalShopFetchesItsListsAndBuysAnItem()
+    {
+        Set("\"money\":5000,\"gem\":0,");
+        MysticalShop shop = OpenShop();
+        Assert.Equal(new[] { "goods", "attrib" }, bag.server.Received.Where(c => c.Key == "CMD_FETCH_SHOP_LIST").Select(c => c.Value.AsMapping["shop_type"].AsString).ToArray());
+
+        bag.server.Push("msg_notify_shop_list", Lpc(AttribList));
+        Assert.True(Program.RunUntil(() => Item(shop, 1).money.text == "[d9d9d9]1000", 100));
+        Assert.Equal("10", Item(shop, 1).amountLabel.text);
+        Assert.True(Item(shop, 0).newTex.gameObject.activeSelf);
+        Assert.False(Item(shop, 2).itemOb.activeSelf);
+        Assert.Equal("1/1", shop.pageLabel.text);
+
+        Item(shop, 1).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BUY_ITEM") != null, 100));
+        LPCMapping buy = bag.server.Last("CMD_BUY_ITEM").AsMapping;
+        Assert.Equal(1234, buy["refresh_time"].AsInt);
+        Assert.Equal("attrib", buy["type"].AsString);
+        Assert.Equal(1, buy["index"].AsInt);
+    }
+
+    static string Tip()
+    {
+        return MenuFactory.dialog == null ? string.Empty : U3DUtil.FindChildDeep(MenuFactory.dialog, "tip").GetComponent<UILabel>().text;
+    }
+
+    static string ActivityItem(int id, string price, int limit)
+    {
+        return "(" + "[\"id\":" + id + ",\"pos\":" + id + ",\"activity\":\"spring\",\"color\":194,\"price\":([" + price + "]),\"original\":([\"gem\":20,]),"
+            + "\"buy_script_arg\":([\"class_id\":1001,]),\"limit_type\":\"forever\",\"limit\":" + limit + ",])";
+    }
+
+    void OpenActivityShop(MysticalShop shop, string items)
+    {
+        bag.server.Push("msg_notify_activity_shop", Lpc("([\"spring\":([\"start_time\":1,\"end_time\":2000000000,]),])"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ONSELL_ACTIVITY_SHOP_ITEMS") != null, 100));
+        Assert.True(shop.activityBtn.gameObject.activeSelf);
+        bag.server.Push("msg_notify_onsell_activity_shop_items", Lpc("([\"items_info\":([" + items + "]),])"));
+        Program.RunUntil(() => false, 3);
+        shop.activityBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => Item(shop, 0).itemOb.activeSelf, 100));
+    }
+
+    [Fact]
+    public void TheActivityShopSellsItsItemsUpToTheirLimit()
+    {
+        Set("\"gem\":30,\"shop_limit_forever\":([1:2,]),");
+        MysticalShop shop = OpenShop();
+        OpenActivityShop(shop, "1:" + ActivityItem(1, "\"gem\":10,", 5) + ",");
+        Assert.Equal("activity", shop.shopType);
+        Assert.EndsWith("3", Item(shop, 0).amountLabel.text);
+        Assert.Equal("MysticalItem_18 10 [b6ff83]", Item(shop, 0).activityLabel3.text);
+        Assert.False(Item(shop, 1).itemOb.activeSelf);
+
+        // how many: one more than the least
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        BuyInputDialog input = null;
+        Assert.True(Program.RunUntil(() => (input = UnityEngine.Object.FindObjectOfType<BuyInputDialog>()) != null, 50));
+        Program.RunUntil(() => false, 2);
+        input.rightBtn.SendMessage("OnClick");
+        input.confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BUY_ACTIVITY_SHOP_ITEM") != null, 100));
+        LPCMapping buy = bag.server.Last("CMD_BUY_ACTIVITY_SHOP_ITEM").AsMapping;
+        Assert.Equal(1, buy["id"].AsInt);
+        Assert.Equal("gem", buy["type"].AsString);
+        Assert.Equal(2, buy["count"].AsInt);
+    }
+
+    [Fact]
+    public void TooLittleMoneyOrGemIsRefusedAndTheVipShopWantsVip3()
+    {
+        Set("\"money\":500,\"gem\":5,");
+        MysticalShop shop = OpenShop();
+        bag.server.Push("msg_notify_shop_list", Lpc(AttribList));
+        Assert.True(Program.RunUntil(() => Item(shop, 1).money.text == "[d9d9d9]1000", 100));
+
+        // 10 skill points for 1000 money with 500: the money exchange is offered; 10000 money for 5 gem with 4: the recharge
+        Item(shop, 1).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.Equal("MenuFactory_4", Tip());
+        Assert.Null(bag.server.Last("CMD_BUY_ITEM"));
+        Set("\"gem\":4,");
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.Equal("MenuFactory_1", Tip());
+        Assert.Null(bag.server.Last("CMD_BUY_ITEM"));
+
+        // an activity item of 10 gem with 4 gem: the recharge
+        UnityEngine.Object.Destroy(MenuFactory.dialog);
+        OpenActivityShop(shop, "1:" + ActivityItem(1, "\"gem\":10,", 1) + ",");
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.Equal("MenuFactory_1", Tip());
+        Assert.Null(bag.server.Last("CMD_BUY_ACTIVITY_SHOP_ITEM"));
+
+        // below VIP3 the VIP shop asks for a recharge and stays shut
+        UnityEngine.Object.Destroy(MenuFactory.dialog);
+        Program.RunUntil(() => false, 2);
+        shop.vipBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("MenuFactory_2", Tip());
+        Assert.Equal("activity", shop.shopType);
+    }
+
+    static VipUI OpenVip()
+    {
+        // nothing in the first commit opens it but the main menu's VIP item
+        FullScreenUICtr.Open("prefabs/Vip/VipUI", delegate(GameObject prefab)
+        {
+            GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.transform);
+        });
+        Assert.True(Program.RunUntil(() => VipUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        return VipUI.singleton;
+    }
+
+    static string Info(ScrollInfoPanel info)
+    {
+        return info.scrollText.GetComponentInChildren<UILabel>().text;
+    }
+
+    [Fact]
+    public void TheVipScreenShowsLevelsPrivilegesAndGiftsAndSendsTheBonusTunnelAndProfit()
+    {
+        Set("\"charge_vip\":([\"sum_score\":600,\"gift_num\":1,]),\"improvement\":([\"bind_gem_return\":100,]),");
+        Assert.True(Program.RunUntil(() => VipM.GetUserVipRankLevel() == 2, 100));
+        VipUI vip = OpenVip();
+        ScrollInfoPanel info = vip.GetComponentInChildren<ScrollInfoPanel>();
+        VipItem[] rows = vip.grid.GetComponentsInChildren<VipItem>();
+        Assert.Equal(new[] { "VIP1", "VIP2", "VIP3", "VIP9" }, rows.Select(r => r.levelLabel.text).ToArray());
+        Assert.Equal(new[] { true, true, false, false }, rows.Select(r => r.reachedOb.activeSelf).ToArray());
+        Assert.Equal("VIP2特权", Info(info));
+
+        rows[2].SendMessage("OnClick");
+        Assert.Equal("VIP3特权", Info(info));
+        Assert.Equal("宝石", vip.giftItems[0].nameLabel.text);
+        Assert.False(vip.giftItems[1].gameObject.activeSelf);
+
+        // the second level's gift not yet taken; 10% of the 600 charged comes back
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_VIP_BONUS") != null, 100));
+        info.GetButton(3).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RETURN_CHARGE_PROFIT") != null, 100));
+        Assert.Equal("VipUI_1", UnityEngine.Object.FindObjectOfType<RewardDialog>().title.text);
+
+        // VIP9 with the VIP service open has the tunnel; its nine gifts taken, no bonus is asked for
+        FullScreenUICtr.Close();
+        Assert.True(Program.RunUntil(() => VipUI.singleton == null, 10));
+        bag.server.Push("msg_notify_server_condition", Lpc("([\"type\":\"vip_custom_service\",\"extra_data\":([\"is_open\":1,]),])"));
+        Set("\"charge_vip\":([\"sum_score\":9000,\"gift_num\":9,]),");
+        Assert.True(Program.RunUntil(() => VipM.EnableVvip && VipM.GetUserVipRankLevel() == 9, 100));
+        info = OpenVip().GetComponentInChildren<ScrollInfoPanel>();
+        info.GetButton(2).SendMessage("OnClick");
+        info.GetButton(3).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_VIP_TUNNEL") != null, 100));
+        Assert.Single(bag.server.Received.Where(c => c.Key == "CMD_GET_VIP_BONUS"));
+    }
+
+    [Fact]
+    public void ChargeBeforeOpensTheStoreThePaymentStaysUnpaidAndAChargeShowsChargeAfter()
+    {
+        // as WorldMapControl.Show puts it up after the first three-star instance of a user who never charged
+        ResourceCtr.DownLoad("prefabs/VipChargeDialog/ChargeBefore", delegate(UnityEngine.Object prefab)
+        {
+            GameObjectLoader.InstantiateLayer(prefab as GameObject, GameObject.Find("Model").transform);
+        }, ResourceCtr.PRIORITY.HIGHT);
+        ChargeBefore before = null;
+        Assert.True(Program.RunUntil(() => (before = UnityEngine.Object.FindObjectOfType<ChargeBefore>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("ChargeBefore_1", before.label1.text);
+
+        before.chargeBtn.SendMessage("OnClick");
+        AppstoreUI store = null;
+        Assert.True(Program.RunUntil(() => (store = UnityEngine.Object.FindObjectOfType<AppstoreUI>()) != null, 100));
+        Assert.True(before == null);
+        Program.RunUntil(() => false, 2);
+        store.grid.transform.Find("gem60").SendMessage("OnClick");
+        Program.RunUntil(() => false, 20);
+        Assert.Contains("\"purchaseID\":\"gem60\"", AndroidJavaObject.calls.Last(c => c.Contains(".eval(NativePurchase,")));
+        Assert.Equal(0, ME.user.QueryGem());
+        Assert.Null(ChargeAfterUI.instance);
+
+        // a charge the server reports: what it brought, from and to
+        Set("\"gem\":60,\"charge_vip\":([\"sum_score\":600,]),");
+        bag.server.Push("msg_notify_charge_vip", Lpc("([\"gem\":60,\"vip_score\":600,])"));
+        Assert.True(Program.RunUntil(() => ChargeAfterUI.instance != null && ChargeAfterUI.instance.gameObject.activeSelf, 100));
+        Assert.Equal(new[] { "0>60", "0>600", "VIP0>VIP2" }, ChargeAfterUI.instance.contents.Select(c =>
+            U3DUtil.FindChild(c, "LabelFrom").GetComponent<UILabel>().text + ">" + U3DUtil.FindChild(c, "LabelTo").GetComponent<UILabel>().text).ToArray());
+        ChargeAfterUI.instance.confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => ChargeAfterUI.instance == null, 10));
+    }
+
+    static string Message()
+    {
+        return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+    }
+
+    // what one exchange costs and brings (CALC_BANK_EXCHANGE_COST/GET) is in no file: only the bank with no exchange
+    // left, which counts none, is shown
+    [Fact]
+    public void TheBankWithNoExchangeLeftCountsNoneAndRefusesMore()
+    {
+        Set("\"bank_times\":1,");
+        UIManager.InitBankExchange();
+        Assert.True(Program.RunUntil(() => Bank.instance != null, 100));
+        Program.RunUntil(() => false, 3);
+        Bank bank = Bank.instance;
+        Assert.Equal("Bank_1 [d9d9d9] [ffc75a] 0", bank.lab_RemainNum.text);
+        Assert.Equal("[d9d9d9]0", bank.lab_ExcNum.text);
+        Assert.Equal("[ffc75a]0", bank.lab_CostGem.text);
+
+        bank.btn_AddExcNum.SendMessage("OnClick");
+        Assert.Equal("Bank_3", Message());
+        bank.btn_ReduceExcNum.SendMessage("OnClick");
+        Assert.Equal("Bank_4", Message());
+        Assert.Equal("[d9d9d9]0", bank.lab_ExcNum.text);
+    }
+}
