@@ -50,3 +50,48 @@ public class InstanceTests : IDisposable
         Assert.Equal("森林2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
     }
 }
+
+// The instance shop, the raffle after a mop-up and the other jobs of the instance panel
+public class InstanceMopUpTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void SetUser(string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    ScrollInfoPanel OpenForest(int select)
+    {
+        InstancePanel2.Show("Forest", InstanceM.InstanceType.Normal);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
+        Program.RunUntil(() => false, 2);
+        InstancePanel2.instance.itemParent.transform.FindChild(select.ToString()).GetComponent<InstancePanel_Item>().background.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        return InstancePanel2.instance.info;
+    }
+
+    [Fact]
+    public void APassedInstanceIsMoppedUpForItsCostAndNotWithoutIt()
+    {
+        // 森林1 passed (ins_bonus bit 1): mop-up costs 100 money, three a day
+        SetUser("([\"mainline_cp\":\"森林1\",\"ins_bonus\":({1,}),\"vigor\":10,\"money\":50,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 50, 100));
+        ScrollInfoPanel info = OpenForest(0);
+        Assert.Equal(0, InstancePanel2.instance.Selected);
+        Assert.True(info.isExsitButton(2));
+
+        // too little money: the money exchange is offered, nothing sent
+        info.GetButton(2).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
+
+        SetUser("([\"money\":500,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 500, 100));
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_MOP_UP") != null, 100));
+        Assert.Equal("森林1", bag.server.Last("CMD_INSTANCE_MOP_UP").AsMapping["name"].AsString);
+    }
+}

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(object cn)
             {
-                Communicate.Send2GS("CMD_INSTANCE_MOP_UP", PackArgs("cn", cn));
+                Communicate.Send2GS("CMD_INSTANCE_MOP_UP", PackArgs("name", cn));
             }
         }
     }
