@@ -518,6 +518,7 @@ public class InstancePanel_Item : MonoBehaviour
                     {
                         SceneM.currScene = "Instance";
                         InstanceM.mopData = data;
+                        InstanceM.isMop = true;
                         if (isActivity)
                         {
                             CmdActivityInstanceMopUp.Go(data.Cn());
@@ -535,6 +536,7 @@ public class InstancePanel_Item : MonoBehaviour
             }
         }
         InstanceM.mopData = data;
+        InstanceM.isMop = true;
         if (isActivity)
         {
             CmdActivityInstanceMopUp.Go(data.Cn());

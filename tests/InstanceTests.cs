@@ -93,5 +93,24 @@ public class InstanceMopUpTests : IDisposable
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_MOP_UP") != null, 100));
         Assert.Equal("森林1", bag.server.Last("CMD_INSTANCE_MOP_UP").AsMapping["name"].AsString);
+
+        // the server's answer: the lottery status and the raffle list with the mop-up's bonus; the city's lottery check opens the raffle
+        InstanceRaffleUI raffle = OpenRaffle();
+        Assert.True(raffle.mopReward.activeSelf);
+        Assert.Equal(new[] { "[ffc75a]1200", "[ffc75a]300" }, raffle.bonus.grid.GetComponentsInChildren<InstanceMopBonusContent>().Select(c => c.label.text).ToArray());
+    }
+
+    internal const string GambleList = "([\"bonus_info\":({([\"attrib\":\"money\",\"amount\":10,]),([\"attrib\":\"money\",\"amount\":20,]),([\"attrib\":\"money\",\"amount\":30,]),([\"attrib\":\"money\",\"amount\":40,]),([\"attrib\":\"money\",\"amount\":50,]),"
+        + "([\"attrib\":\"exp\",\"amount\":60,]),([\"attrib\":\"exp\",\"amount\":70,]),([\"attrib\":\"exp\",\"amount\":80,]),([\"attrib\":\"exp\",\"amount\":90,]),([\"attrib\":\"exp\",\"amount\":100,]),}),"
+        + "\"cost_info\":({([\"money\":0,]),([\"money\":100,]),([\"money\":200,]),([\"gem\":10,]),}),"
+        + "\"mop_bonus\":({([\"bonus_type\":\"money\",\"amount\":1200,]),([\"bonus_type\":\"exp\",\"amount\":300,]),}),])";
+
+    InstanceRaffleUI OpenRaffle()
+    {
+        SetUser("([\"status\":([\"LOTTERY\":1,]),])");
+        bag.server.Push("msg_gamble_list", LPCRestoreString.RestoreFromString(GambleList));
+        Assert.True(Program.RunUntil(() => InstanceRaffleUI.instance != null, 1500));
+        Program.RunUntil(() => false, 3);
+        return InstanceRaffleUI.instance;
     }
 }

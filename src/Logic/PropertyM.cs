@@ -123,7 +123,12 @@ namespace Logic
         // 有卖价的才能卖
         public static bool IsCanSell(Property ob)
         {
-            LPCValue price = BasicQuery(ob.GetClassID(), "sell_price");
+            return IsCanSell(ob.GetClassID());
+        }
+
+        public static bool IsCanSell(int classId)
+        {
+            LPCValue price = BasicQuery(classId, "sell_price");
             return price != null && price.IsString ? price.AsString.Length > 0 && price.AsString != "0" : price != null;
         }
 

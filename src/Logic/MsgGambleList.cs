@@ -1,0 +1,27 @@
+using Logic.LPC;
+
+namespace Logic
+{
+	// 副本抽奖列表：bonus_info 十个奖励（选中的 selected 为 1），cost_info 每次抽的花费，mop_bonus 扫荡得到的奖励
+	public class MsgGambleList : MsgHandler
+	{
+		public string GetName()
+		{
+			return "MSG_GAMBLE_LIST";
+		}
+
+		public void Go(LPCValue para)
+		{
+			InstanceM.SetGambleList(para);
+			InstanceM.SetGambleCost(para);
+			InstanceRaffleUI ui = InstanceRaffleUI.instance;
+			if (ui == null)
+				return;
+			ui.SetWaiting(false);
+			if (ui.IsWaitUpdata)
+				ui.UpdataShow();
+			else
+				ui.loopCirle.ResetGambleList();
+		}
+	}
+}
