@@ -113,4 +113,41 @@ public class InstanceMopUpTests : IDisposable
         Program.RunUntil(() => false, 3);
         return InstanceRaffleUI.instance;
     }
+
+    [Fact]
+    public void TheInstanceShopListsItsGoodsAndExchangesOneForChipsUntilNoneIsLeft()
+    {
+        SetUser("([\"ac_ins_chip\":30,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("ac_ins_chip") == 30, 100));
+        InstancePanel2.Show("Forest", InstanceM.InstanceType.FestivalActivity);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null, 100));
+        Program.RunUntil(() => false, 2);
+        InstancePanel2.instance.exchangeBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstanceShop.singleton != null && InstanceShop.singleton.infoPanel != null, 100));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_EXCHANGE_LIST") != null, 100));
+        bag.server.Push("MSG_NOTIFY_EXCHANGE_LIST", LPCRestoreString.RestoreFromString("([\"exchange_list\":({1,}),])"));
+        Assert.True(Program.RunUntil(() => InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>().Length == 1, 100));
+        Program.RunUntil(() => false, 2);
+        InstanceShopItem item = InstanceShop.singleton.grid.GetComponentInChildren<InstanceShopItem>();
+        Assert.Equal("[d9d9d9]10", item.money.text);
+        Assert.Equal("1", item.amountLabel.text);
+
+        // one left: confirmed, exchanged for ten chips
+        item.exchangeBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(UnityEngine.Object.FindObjectOfType<BoolDialog>().gameObject, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_EXECUTE_EXCHANGE") != null, 100));
+        LPCMapping cmd = bag.server.Last("CMD_EXECUTE_EXCHANGE").AsMapping;
+        Assert.Equal(1, cmd["id"].AsInt);
+        Assert.Equal(1, cmd["count"].AsInt);
+        Assert.Equal(0, cmd["use_gem"].AsInt);
+
+        // the day's one exchanged: none left, refused
+        SetUser("([\"exchange_limit\":([\"\":([1:1,]),]),])");
+        Assert.True(Program.RunUntil(() => item.remaindNum == 0, 100));
+        int sent = bag.server.Received.Count;
+        item.exchangeBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(sent, bag.server.Received.Count);
+    }
 }

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(int data, int count, bool arg2)
             {
-                Communicate.Send2GS("CMD_EXECUTE_EXCHANGE", PackArgs("data", data, "count", count, "arg2", arg2));
+                Communicate.Send2GS("CMD_EXECUTE_EXCHANGE", PackArgs("id", data, "count", count, "use_gem", arg2));
             }
         }
     }
