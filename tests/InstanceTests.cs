@@ -150,4 +150,37 @@ public class InstanceMopUpTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Equal(sent, bag.server.Received.Count);
     }
+
+    [Fact]
+    public void TheRaffleAsksForItsListDrawsOnePrizeAndKeepsItsSellSettings()
+    {
+        // the lottery status before the list: the raffle waits and asks for the list
+        SetUser("([\"status\":([\"LOTTERY\":1,]),])");
+        Assert.True(Program.RunUntil(() => InstanceRaffleUI.instance != null, 1500));
+        InstanceRaffleUI raffle = InstanceRaffleUI.instance;
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUERY_GAMBLE_INFO") != null, 100));
+        Assert.True(raffle.waiting.activeSelf);
+        bag.server.Push("msg_gamble_list", LPCRestoreString.RestoreFromString(GambleList));
+        Assert.True(Program.RunUntil(() => !raffle.waiting.activeSelf, 100));
+        Assert.Equal("30", raffle.loopCirle.children[2].count.text);
+
+        // the first draw is free; the server's result stops the lamp on the third prize, which goes to the first slot
+        raffle.raffleBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GAMBLE_CHOOSE") != null, 100));
+        Assert.Equal(0, bag.server.Last("CMD_GAMBLE_CHOOSE").AsMapping["gamble_mode"].AsInt);
+        bag.server.Push("msg_gamble_operate_result", LPCRestoreString.RestoreFromString("([\"oper\":\"choose\",\"oper_info\":2,])"));
+        Assert.True(Program.RunUntil(() => raffle.tempSlots.tempSlots[0].v != null, 400));
+        Assert.Equal(30, raffle.tempSlots.tempSlots[0].v.AsMapping["amount"].AsInt);
+        Assert.Equal("30", raffle.loopCirle.seletedItem.count.text);
+
+        // the settings: selling white equipment chosen and confirmed
+        raffle.settingBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstanceRaffleSetting.setting != null && InstanceRaffleSetting.setting.childObjects.Count == 8, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.False(raffle.gameObject.activeSelf);
+        InstanceRaffleSetting.setting.childObjects[0].box.box.SendMessage("OnClick");
+        Assert.True(bag.Press(InstanceRaffleSetting.setting.GetComponentInChildren<ScrollInfoPanel>(), InstanceRaffleSetting.setting.confirmIcon.name));
+        Assert.True(raffle.gameObject.activeSelf);
+        Assert.Equal(new[] { 0 }, InstanceRaffleSetting.GetCurSellSetting().ToArray());
+    }
 }
