@@ -183,4 +183,39 @@ public class InstanceMopUpTests : IDisposable
         Assert.True(raffle.gameObject.activeSelf);
         Assert.Equal(new[] { 0 }, InstanceRaffleSetting.GetCurSellSetting().ToArray());
     }
+
+    [Fact]
+    public void AWeekendBoxReachedIsOpenedWithChipsOnceAndWithGemsForTheChipsMissing()
+    {
+        SetUser("([\"weekend_cp\":1,\"weekend_chip\":4,\"gem\":5,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_chip") == 4, 100));
+        InstancePanel2.Show("Forest", InstanceM.InstanceType.WEEKEND);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Program.RunUntil(() => false, 3);
+        ScrollInfoPanel info = InstancePanel2.instance.info;
+        Texture open = InstancePanel2.instance.btOpen;
+
+        // six chips missing cost twelve gems: too few, the recharge is offered and nothing sent
+        InstancePanel2.instance.weekendOpt.btn1.SendMessage("OnClick");
+        Assert.True(bag.Press(info, open.name));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(UnityEngine.Object.FindObjectOfType<BoolDialog>().gameObject, "confirmButton").SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS"));
+
+        SetUser("([\"weekend_chip\":10,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_chip") == 10, 100));
+        Assert.True(bag.Press(info, open.name));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS") != null, 100));
+        Assert.Equal("weekend", bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS").AsMapping["activity"].AsString);
+        Assert.Equal(1, bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS").AsMapping["id"].AsInt);
+
+        // taken: not again
+        SetUser("([\"weekend_box\":([1:1,]),])");
+        Assert.True(Program.RunUntil(() => ActivitySceneM.HasGetWeekendBonus(1), 100));
+        int sent = bag.server.Received.Count;
+        Assert.True(bag.Press(info, open.name));
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(sent, bag.server.Received.Count);
+    }
 }

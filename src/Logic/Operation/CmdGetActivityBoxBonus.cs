@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(string arg0, int id)
             {
-                Communicate.Send2GS("CMD_GET_ACTIVITY_BOX_BONUS", PackArgs("arg0", arg0, "id", id));
+                Communicate.Send2GS("CMD_GET_ACTIVITY_BOX_BONUS", PackArgs("activity", arg0, "id", id));
             }
         }
     }
