@@ -59,6 +59,7 @@ public class InstanceMap : MonoBehaviour {
                     }
                 });
             InvokeRepeating("UpdateMap", 0.2f, 0.2f);
+            Logic.InstanceM.eventOpen += OnRoomOpen;
         }));
     }
 
@@ -75,6 +76,7 @@ public class InstanceMap : MonoBehaviour {
             SoundPlay.StopByType("instance_bonus", true);
 
             Logic.MsgM.RemoveDoneHook("MSG_ENTER_ROOM", "InstanceMap");
+            Logic.InstanceM.eventOpen -= OnRoomOpen;
         }));
     }
 

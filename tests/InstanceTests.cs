@@ -218,4 +218,31 @@ public class InstanceMopUpTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Equal(sent, bag.server.Received.Count);
     }
+
+    [Fact]
+    public void InAnInstanceTheMapLoadsRoomsOpenAsExploredAndThePlayerWalksOverABridge()
+    {
+        // the server puts the player in the first room of 森林1: the Instance level and its map (instance/forest)
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":2001,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && InstanceMap.bInit, 300));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_NOTIFY_ENTER_INSTANCE") != null, 100));
+
+        // the first room explored: its neighbour opens, the one after stays shut and out of reach
+        bag.server.Push("msg_notify_room_opened", LPCRestoreString.RestoreFromString("([\"opened_rooms\":({2001,}),])"));
+        Assert.True(Program.RunUntil(() => InstanceMap.FindRoom(2001).status == InstanceRoom.RoomStatus.ARRIVE, 100));
+        Assert.Equal(InstanceRoom.RoomStatus.OPEN, InstanceMap.FindRoom(2002).status);
+        Assert.Equal(InstanceRoom.RoomStatus.DISABLE, InstanceMap.FindRoom(2003).status);
+        Assert.Null(InstancePathing.FindPath(2001, 2003));
+        bag.server.Push("msg_notify_room_opened", LPCRestoreString.RestoreFromString("([\"opened_rooms\":({2002,}),])"));
+        Assert.True(Program.RunUntil(() => InstanceMap.FindRoom(2003).status == InstanceRoom.RoomStatus.OPEN, 100));
+        Assert.Equal(new[] { 2002, 2003 }, InstancePathing.FindPath(2001, 2003).ToArray());
+
+        // a click on the bridge: the player walks to the point clicked, in the bridge's first room
+        GameObject bridge = InstanceMap.GetBridges().First(b => b.toRno == 2002).gameObject;
+        UICamera.lastHit.point = new Vector3(1, 0, 5);
+        bridge.SendMessage("OnClick");
+        Transform player = InstanceUserMoveController.instance.transform.parent;
+        Assert.True(Program.RunUntil(() => player.position == new Vector3(1, 0, 0), 300));
+        Assert.Equal(2001, ME.dbase.Query<int>("model_rno"));
+    }
 }
