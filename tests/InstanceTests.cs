@@ -244,5 +244,17 @@ public class InstanceMopUpTests : IDisposable
         Transform player = InstanceUserMoveController.instance.transform.parent;
         Assert.True(Program.RunUntil(() => player.position == new Vector3(1, 0, 0), 300));
         Assert.Equal(2001, ME.dbase.Query<int>("model_rno"));
+
+        // a player still in the newbie steps leaves the instance's raffle without a draw: teleported out, back in the city when the server moves him
+        bag.server.Push("msg_task_log_update", LPCRestoreString.RestoreFromString("([\"newbie@" + ME.GetRid() + "\":([\"state\":1900,]),])"));
+        Assert.True(Program.RunUntil(() => NewBie.Step == 1900, 100));
+        InstanceRaffleUI raffle = OpenRaffle();
+        raffle.GetComponentInChildren<ScrollInfoPanel>().GetButton(0).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(UnityEngine.Object.FindObjectOfType<BoolDialog>().gameObject, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_TELEPORT") != null, 100));
+        Assert.NotNull(bag.server.Last("CMD_GAMBLE_FINISH"));
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":1002,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 300));
     }
 }
