@@ -257,4 +257,18 @@ public class InstanceMopUpTests : IDisposable
         bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":1002,])"));
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 300));
     }
+
+    [Fact]
+    public void AnAbyssLayerIsEnteredAsATaskInstance()
+    {
+        SetUser("([\"abyss_step\":1,])");
+        Assert.True(Program.RunUntil(() => AbyssM.MaxStep == 1, 100));
+        InstancePanel2.Show(AbyssM.CurrLayer, InstanceM.InstanceType.ABYSS);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
+        Program.RunUntil(() => false, 2);
+        InstancePanel2.instance.info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_TASK_INSTANCE") != null, 100));
+        Assert.Equal("abyss", bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["type"].AsString);
+        Assert.Equal(InstancePanel2.instance.data.rounds[InstancePanel2.instance.Selected].step, bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["step"].AsInt);
+    }
 }

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(string arg0, int step)
             {
-                Communicate.Send2GS("CMD_ENTER_TASK_INSTANCE", PackArgs("arg0", arg0, "step", step));
+                Communicate.Send2GS("CMD_ENTER_TASK_INSTANCE", PackArgs("type", arg0, "step", step));
             }
         }
     }
