@@ -51,8 +51,8 @@ public class InstanceTests : IDisposable
     }
 }
 
-// The instance shop, the raffle after a mop-up and the other jobs of the instance panel
-public class InstanceMopUpTests : IDisposable
+// Mop-up and the raffle after it, the instance shop, weekend boxes, moving in an instance, an abyss task instance
+public class InstanceJobTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
