@@ -271,4 +271,17 @@ public class InstanceJobTests : IDisposable
         Assert.Equal("abyss", bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["type"].AsString);
         Assert.Equal(InstancePanel2.instance.data.rounds[InstancePanel2.instance.Selected].step, bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["step"].AsInt);
     }
+
+    [Fact]
+    public void TheInstanceLeftByTeleportIsTeleportedBackInto()
+    {
+        // 森林2 left by teleport: its enter button teleports back and closes the panel
+        SetUser("([\"mainline_cp\":\"森林1\",\"vigor\":10,\"status\":([\"INSTANCE_TELEPORT\":1,]),\"condition\":([1:([\"name\":\"森林2\",]),]),])");
+        Assert.True(Program.RunUntil(() => StatusM.QueryCondition(ME.user, "INSTANCE_TELEPORT") != null, 100));
+        ScrollInfoPanel info = OpenForest(1);
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_TELEPORT") != null, 100));
+        Assert.Null(bag.server.Last("CMD_ENTER_INSTANCE"));
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance == null, 10));
+    }
 }
