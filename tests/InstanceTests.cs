@@ -50,3 +50,238 @@ public class InstanceTests : IDisposable
         Assert.Equal("森林2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
     }
 }
+
+// Mop-up and the raffle after it, the instance shop, weekend boxes, moving in an instance, an abyss task instance
+public class InstanceJobTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void SetUser(string dbase)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
+    ScrollInfoPanel OpenForest(int select)
+    {
+        InstancePanel2.Show("Forest", InstanceM.InstanceType.Normal);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
+        Program.RunUntil(() => false, 2);
+        InstancePanel2.instance.itemParent.transform.FindChild(select.ToString()).GetComponent<InstancePanel_Item>().background.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        return InstancePanel2.instance.info;
+    }
+
+    [Fact]
+    public void APassedInstanceIsMoppedUpForItsCostAndNotWithoutIt()
+    {
+        // 森林1 passed (ins_bonus bit 1): mop-up costs 100 money, three a day
+        SetUser("([\"mainline_cp\":\"森林1\",\"ins_bonus\":({1,}),\"vigor\":10,\"money\":50,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 50, 100));
+        ScrollInfoPanel info = OpenForest(0);
+        Assert.Equal(0, InstancePanel2.instance.Selected);
+        Assert.True(info.isExsitButton(2));
+
+        // too little money: the money exchange is offered, nothing sent
+        info.GetButton(2).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
+
+        SetUser("([\"money\":500,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 500, 100));
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_MOP_UP") != null, 100));
+        Assert.Equal("森林1", bag.server.Last("CMD_INSTANCE_MOP_UP").AsMapping["name"].AsString);
+
+        // the server's answer: the lottery status and the raffle list with the mop-up's bonus; the city's lottery check opens the raffle
+        InstanceRaffleUI raffle = OpenRaffle();
+        Assert.True(raffle.mopReward.activeSelf);
+        Assert.Equal(new[] { "[ffc75a]1200", "[ffc75a]300" }, raffle.bonus.grid.GetComponentsInChildren<InstanceMopBonusContent>().Select(c => c.label.text).ToArray());
+    }
+
+    internal const string GambleList = "([\"bonus_info\":({([\"attrib\":\"money\",\"amount\":10,]),([\"attrib\":\"money\",\"amount\":20,]),([\"attrib\":\"money\",\"amount\":30,]),([\"attrib\":\"money\",\"amount\":40,]),([\"attrib\":\"money\",\"amount\":50,]),"
+        + "([\"attrib\":\"exp\",\"amount\":60,]),([\"attrib\":\"exp\",\"amount\":70,]),([\"attrib\":\"exp\",\"amount\":80,]),([\"attrib\":\"exp\",\"amount\":90,]),([\"attrib\":\"exp\",\"amount\":100,]),}),"
+        + "\"cost_info\":({([\"money\":0,]),([\"money\":100,]),([\"money\":200,]),([\"gem\":10,]),}),"
+        + "\"mop_bonus\":({([\"bonus_type\":\"money\",\"amount\":1200,]),([\"bonus_type\":\"exp\",\"amount\":300,]),}),])";
+
+    InstanceRaffleUI OpenRaffle()
+    {
+        SetUser("([\"status\":([\"LOTTERY\":1,]),])");
+        bag.server.Push("msg_gamble_list", LPCRestoreString.RestoreFromString(GambleList));
+        Assert.True(Program.RunUntil(() => InstanceRaffleUI.instance != null, 1500));
+        Program.RunUntil(() => false, 3);
+        return InstanceRaffleUI.instance;
+    }
+
+    [Fact]
+    public void TheInstanceShopListsItsGoodsAndExchangesOneForChipsUntilNoneIsLeft()
+    {
+        SetUser("([\"ac_ins_chip\":30,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("ac_ins_chip") == 30, 100));
+        InstancePanel2.Show("Forest", InstanceM.InstanceType.FestivalActivity);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null, 100));
+        Program.RunUntil(() => false, 2);
+        InstancePanel2.instance.exchangeBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstanceShop.singleton != null && InstanceShop.singleton.infoPanel != null, 100));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_EXCHANGE_LIST") != null, 100));
+        bag.server.Push("MSG_NOTIFY_EXCHANGE_LIST", LPCRestoreString.RestoreFromString("([\"exchange_list\":({1,}),])"));
+        Assert.True(Program.RunUntil(() => InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>().Length == 1, 100));
+        Program.RunUntil(() => false, 2);
+        InstanceShopItem item = InstanceShop.singleton.grid.GetComponentInChildren<InstanceShopItem>();
+        Assert.Equal("[d9d9d9]10", item.money.text);
+        Assert.Equal("1", item.amountLabel.text);
+
+        // one left: confirmed, exchanged for ten chips
+        item.exchangeBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(UnityEngine.Object.FindObjectOfType<BoolDialog>().gameObject, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_EXECUTE_EXCHANGE") != null, 100));
+        LPCMapping cmd = bag.server.Last("CMD_EXECUTE_EXCHANGE").AsMapping;
+        Assert.Equal(1, cmd["id"].AsInt);
+        Assert.Equal(1, cmd["count"].AsInt);
+        Assert.Equal(0, cmd["use_gem"].AsInt);
+
+        // the day's one exchanged: none left, refused
+        SetUser("([\"exchange_limit\":([\"\":([1:1,]),]),])");
+        Assert.True(Program.RunUntil(() => item.remaindNum == 0, 100));
+        int sent = bag.server.Received.Count;
+        item.exchangeBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(sent, bag.server.Received.Count);
+    }
+
+    [Fact]
+    public void TheRaffleAsksForItsListDrawsOnePrizeAndKeepsItsSellSettings()
+    {
+        // the lottery status before the list: the raffle waits and asks for the list
+        SetUser("([\"status\":([\"LOTTERY\":1,]),])");
+        Assert.True(Program.RunUntil(() => InstanceRaffleUI.instance != null, 1500));
+        InstanceRaffleUI raffle = InstanceRaffleUI.instance;
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUERY_GAMBLE_INFO") != null, 100));
+        Assert.True(raffle.waiting.activeSelf);
+        bag.server.Push("msg_gamble_list", LPCRestoreString.RestoreFromString(GambleList));
+        Assert.True(Program.RunUntil(() => !raffle.waiting.activeSelf, 100));
+        Assert.Equal("30", raffle.loopCirle.children[2].count.text);
+
+        // the first draw is free; the server's result stops the lamp on the third prize, which goes to the first slot
+        raffle.raffleBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GAMBLE_CHOOSE") != null, 100));
+        Assert.Equal(0, bag.server.Last("CMD_GAMBLE_CHOOSE").AsMapping["gamble_mode"].AsInt);
+        bag.server.Push("msg_gamble_operate_result", LPCRestoreString.RestoreFromString("([\"oper\":\"choose\",\"oper_info\":2,])"));
+        Assert.True(Program.RunUntil(() => raffle.tempSlots.tempSlots[0].v != null, 400));
+        Assert.Equal(30, raffle.tempSlots.tempSlots[0].v.AsMapping["amount"].AsInt);
+        Assert.Equal("30", raffle.loopCirle.seletedItem.count.text);
+
+        // the settings: selling white equipment chosen and confirmed
+        raffle.settingBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstanceRaffleSetting.setting != null && InstanceRaffleSetting.setting.childObjects.Count == 8, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.False(raffle.gameObject.activeSelf);
+        InstanceRaffleSetting.setting.childObjects[0].box.box.SendMessage("OnClick");
+        Assert.True(bag.Press(InstanceRaffleSetting.setting.GetComponentInChildren<ScrollInfoPanel>(), InstanceRaffleSetting.setting.confirmIcon.name));
+        Assert.True(raffle.gameObject.activeSelf);
+        Assert.Equal(new[] { 0 }, InstanceRaffleSetting.GetCurSellSetting().ToArray());
+    }
+
+    [Fact]
+    public void AWeekendBoxReachedIsOpenedWithChipsOnceAndWithGemsForTheChipsMissing()
+    {
+        SetUser("([\"weekend_cp\":1,\"weekend_chip\":4,\"gem\":5,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_chip") == 4, 100));
+        InstancePanel2.Show("Forest", InstanceM.InstanceType.WEEKEND);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Program.RunUntil(() => false, 3);
+        ScrollInfoPanel info = InstancePanel2.instance.info;
+        Texture open = InstancePanel2.instance.btOpen;
+
+        // six chips missing cost twelve gems: too few, the recharge is offered and nothing sent
+        InstancePanel2.instance.weekendOpt.btn1.SendMessage("OnClick");
+        Assert.True(bag.Press(info, open.name));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(UnityEngine.Object.FindObjectOfType<BoolDialog>().gameObject, "confirmButton").SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS"));
+
+        SetUser("([\"weekend_chip\":10,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_chip") == 10, 100));
+        Assert.True(bag.Press(info, open.name));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS") != null, 100));
+        Assert.Equal("weekend", bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS").AsMapping["activity"].AsString);
+        Assert.Equal(1, bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS").AsMapping["id"].AsInt);
+
+        // taken: not again
+        SetUser("([\"weekend_box\":([1:1,]),])");
+        Assert.True(Program.RunUntil(() => ActivitySceneM.HasGetWeekendBonus(1), 100));
+        int sent = bag.server.Received.Count;
+        Assert.True(bag.Press(info, open.name));
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(sent, bag.server.Received.Count);
+    }
+
+    [Fact]
+    public void InAnInstanceTheMapLoadsRoomsOpenAsExploredAndThePlayerWalksOverABridge()
+    {
+        // the server puts the player in the first room of 森林1: the Instance level and its map (instance/forest)
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":2001,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && InstanceMap.bInit, 300));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_NOTIFY_ENTER_INSTANCE") != null, 100));
+
+        // the first room explored: its neighbour opens, the one after stays shut and out of reach
+        bag.server.Push("msg_notify_room_opened", LPCRestoreString.RestoreFromString("([\"opened_rooms\":({2001,}),])"));
+        Assert.True(Program.RunUntil(() => InstanceMap.FindRoom(2001).status == InstanceRoom.RoomStatus.ARRIVE, 100));
+        Assert.Equal(InstanceRoom.RoomStatus.OPEN, InstanceMap.FindRoom(2002).status);
+        Assert.Equal(InstanceRoom.RoomStatus.DISABLE, InstanceMap.FindRoom(2003).status);
+        Assert.Null(InstancePathing.FindPath(2001, 2003));
+        bag.server.Push("msg_notify_room_opened", LPCRestoreString.RestoreFromString("([\"opened_rooms\":({2002,}),])"));
+        Assert.True(Program.RunUntil(() => InstanceMap.FindRoom(2003).status == InstanceRoom.RoomStatus.OPEN, 100));
+        Assert.Equal(new[] { 2002, 2003 }, InstancePathing.FindPath(2001, 2003).ToArray());
+
+        // a click on the bridge: the player walks to the point clicked, in the bridge's first room
+        GameObject bridge = InstanceMap.GetBridges().First(b => b.toRno == 2002).gameObject;
+        UICamera.lastHit.point = new Vector3(1, 0, 5);
+        bridge.SendMessage("OnClick");
+        Transform player = InstanceUserMoveController.instance.transform.parent;
+        Assert.True(Program.RunUntil(() => player.position == new Vector3(1, 0, 0), 300));
+        Assert.Equal(2001, ME.dbase.Query<int>("model_rno"));
+
+        // a player still in the newbie steps leaves the instance's raffle without a draw: teleported out, back in the city when the server moves him
+        bag.server.Push("msg_task_log_update", LPCRestoreString.RestoreFromString("([\"newbie@" + ME.GetRid() + "\":([\"state\":1900,]),])"));
+        Assert.True(Program.RunUntil(() => NewBie.Step == 1900, 100));
+        InstanceRaffleUI raffle = OpenRaffle();
+        raffle.GetComponentInChildren<ScrollInfoPanel>().GetButton(0).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(UnityEngine.Object.FindObjectOfType<BoolDialog>().gameObject, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_TELEPORT") != null, 100));
+        Assert.NotNull(bag.server.Last("CMD_GAMBLE_FINISH"));
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":1002,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 300));
+    }
+
+    [Fact]
+    public void AnAbyssLayerIsEnteredAsATaskInstance()
+    {
+        SetUser("([\"abyss_step\":1,])");
+        Assert.True(Program.RunUntil(() => AbyssM.MaxStep == 1, 100));
+        InstancePanel2.Show(AbyssM.CurrLayer, InstanceM.InstanceType.ABYSS);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
+        Program.RunUntil(() => false, 2);
+        InstancePanel2.instance.info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_TASK_INSTANCE") != null, 100));
+        Assert.Equal("abyss", bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["type"].AsString);
+        Assert.Equal(InstancePanel2.instance.data.rounds[InstancePanel2.instance.Selected].step, bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["step"].AsInt);
+    }
+
+    [Fact]
+    public void TheInstanceLeftByTeleportIsTeleportedBackInto()
+    {
+        // 森林2 left by teleport: its enter button teleports back and closes the panel
+        SetUser("([\"mainline_cp\":\"森林1\",\"vigor\":10,\"status\":([\"INSTANCE_TELEPORT\":1,]),\"condition\":([1:([\"name\":\"森林2\",]),]),])");
+        Assert.True(Program.RunUntil(() => StatusM.QueryCondition(ME.user, "INSTANCE_TELEPORT") != null, 100));
+        ScrollInfoPanel info = OpenForest(1);
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_TELEPORT") != null, 100));
+        Assert.Null(bag.server.Last("CMD_ENTER_INSTANCE"));
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance == null, 10));
+    }
+}
