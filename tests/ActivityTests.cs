@@ -12,12 +12,6 @@ public class ActivityTests : IDisposable
 
     public void Dispose() { bag.Dispose(); }
 
-    void Update(string dbase)
-    {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
-            "([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
-    }
-
     // the activity screen as ChargeBefore opens it
     void OpenActivityUI()
     {
@@ -36,7 +30,7 @@ public class ActivityTests : IDisposable
             now - 100, end7, now - 500, now - 900, now - 10, items)));
         Assert.True(Program.RunUntil(() => ActivityM.OpActivitysTime.AsMapping.ContainsKey(7) && ActivityM.OpActivitysTime.AsMapping[7].AsArray[1].AsInt == end7, 100));
         // level 5 reached, the first reward taken
-        Update("([\"op_activity\":([\"7\":([\"progress\":({({5,}),({5,}),({5,}),}),\"bonus\":({1,0,0,}),]),]),])");
+        bag.SetUser("([\"op_activity\":([\"7\":([\"progress\":({({5,}),({5,}),({5,}),}),\"bonus\":({1,0,0,}),]),]),])");
         Assert.True(Program.RunUntil(() => ActivityM.IsBonusItem(7, 0), 100));
     }
 
@@ -59,7 +53,7 @@ public class ActivityTests : IDisposable
         Assert.Equal(1, bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS").AsMapping["index"].AsInt);
 
         // the server marks it taken
-        Update("([\"op_activity\":([\"7\":([\"progress\":({({5,}),({5,}),({5,}),}),\"bonus\":({1,1,0,}),]),]),])");
+        bag.SetUser("([\"op_activity\":([\"7\":([\"progress\":({({5,}),({5,}),({5,}),}),\"bonus\":({1,1,0,}),]),]),])");
         Assert.True(Program.RunUntil(() => panel.items[1].completedOb.activeSelf && !panel.menuHint.gameObject.activeSelf, 100));
     }
 
@@ -99,7 +93,7 @@ public class ActivityTests : IDisposable
     public void ReputationShowsItsProgressUpgradesToTheReachedLevelAndTakesTheSalaryOnceADay()
     {
         // level 5 with reputation for level 7, no salary taken
-        Update("([\"rep_level\":5,\"last_rep_level\":5,\"rep\":650,\"salary_time\":0,])");
+        bag.SetUser("([\"rep_level\":5,\"last_rep_level\":5,\"rep\":650,\"salary_time\":0,])");
         Assert.True(Program.RunUntil(() => ReputationM.GetReputationLevel() == 5, 100));
         ReputationUI ui = OpenReputation();
         Assert.Equal("蘋5", ui.levelLabel.text);
@@ -114,7 +108,7 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECEIVE_SALARY") != null, 100));
 
         // the server's answer: level 7, salary taken now; the upgrade goes grey, the salary button away and is not sent again
-        Update("([\"rep_level\":7,\"salary_time\":" + Communicate.ServerTime + ",])");
+        bag.SetUser("([\"rep_level\":7,\"salary_time\":" + Communicate.ServerTime + ",])");
         Assert.True(Program.RunUntil(() => ui.levelLabel.text == "蘋7" && !ui.salaryBtn.activeSelf, 100));
         Assert.True(GrayCtr.IsGray(ui.infoPanel.GetButton(1)));
         ui.salaryBtn.SendMessage("OnClick");
@@ -141,7 +135,7 @@ public class ActivityTests : IDisposable
         Assert.True(GrayCtr.IsGray(rank.rewardBtn.gameObject));
 
         // the server grants the second bonus: that one only is fetched
-        Update("([\"level_rank_bonus\":2,])");
+        bag.SetUser("([\"level_rank_bonus\":2,])");
         Assert.True(Program.RunUntil(() => rank.selectedItem == rank.items[1], 100));
         rank.items[0].SendMessage("OnClick");
         rank.rewardBtn.SendMessage("OnClick");
@@ -209,7 +203,7 @@ public class ActivityTests : IDisposable
     public void WeeklyReturnAndValentineRewardsAreFetchedAsTheServerGrantsThem()
     {
         // 600 diamonds charged this week: the first two packages granted once each
-        Update("([\"gem\":2000,\"wr_total\":600,\"wr_bonus\":" + (1 | 1 << 4) + ",])");
+        bag.SetUser("([\"gem\":2000,\"wr_total\":600,\"wr_bonus\":" + (1 | 1 << 4) + ",])");
         Valentine(Communicate.ServerTime + 3600, 0);
         OpenActivityUI();
         WeekRebate week = ActivityUI.singleton.GetComponentInChildren<WeekRebate>();
@@ -219,7 +213,7 @@ public class ActivityTests : IDisposable
         week.rewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT") != null, 100));
         Assert.Equal(1, bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT").AsMapping["select_packet"].AsInt);
-        Update("([\"wr_bonus\":" + (1 << 4) + ",])");
+        bag.SetUser("([\"wr_bonus\":" + (1 << 4) + ",])");
         Assert.True(Program.RunUntil(() => week.selectPacket == 2 && week.menuHint.text == "1", 100));
 
         // valentine: bought with gems after confirming, then its reward fetched
@@ -237,7 +231,7 @@ public class ActivityTests : IDisposable
     [Fact]
     public void RewardsNotGrantedNotAffordableOrPastTheirTimeAreRefused()
     {
-        Update("([\"gem\":10,\"wr_total\":50,\"wr_bonus\":0,])");
+        bag.SetUser("([\"gem\":10,\"wr_total\":50,\"wr_bonus\":0,])");
         Valentine(Communicate.ServerTime + 3600, 0);
         OpenActivityUI();
         WeekRebate week = ActivityUI.singleton.GetComponentInChildren<WeekRebate>();
@@ -262,7 +256,7 @@ public class ActivityTests : IDisposable
     // the god kingdom as the NPC dialog's item opens it, with the god (god1 or the user) given by the server
     GodKingdomUI OpenGodKingdom(string godRid)
     {
-        Update("([\"style\":1,\"god_fire\":1,\"user_god_info\":([\"rid\":\"" + godRid + "\",\"name\":\"Bel\",\"rank\":\"king\",\"level\":40,\"score\":10,]),])");
+        bag.SetUser("([\"style\":1,\"god_fire\":1,\"user_god_info\":([\"rid\":\"" + godRid + "\",\"name\":\"Bel\",\"rank\":\"king\",\"level\":40,\"score\":10,]),])");
         Assert.True(Program.RunUntil(() => GodKingdomUI.godInfo != null, 100));
         UIManager.InitGodKingdom();
         Assert.True(Program.RunUntil(() => GodKingdomUI.singleton != null && GodKingdomUI.singleton.infoPanel != null, 100));

@@ -12,12 +12,6 @@ public class ArenaTests : IDisposable
 
     public void Dispose() { bag.Dispose(); }
 
-    void Update(string dbase)
-    {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
-            "([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
-    }
-
     static string Foe(string rid, int rank)
     {
         return "([\"rid\":\"" + rid + "\",\"name\":\"" + rid + "\",\"level\":12,\"style\":1,\"rank\":" + rank + ",\"arena_score\":80,\"arena\":([\"challenge_times\":4,\"win_times\":1,]),]),";
@@ -36,7 +30,7 @@ public class ArenaTests : IDisposable
     // then the server puts the user in the arena
     Arena EnterArena(int remain, int resets, int maxReset)
     {
-        Update("([\"gem\":100,\"status\":([\"ARENA\":1,])," + ArenaData(remain, resets, maxReset, "") + "])");
+        bag.SetUser("([\"gem\":100,\"status\":([\"ARENA\":1,])," + ArenaData(remain, resets, maxReset, "") + "])");
         Assert.True(Program.RunUntil(() => ME.user.Query<int>("arena/remain_times") == remain && ME.user.status.CheckStatus("ARENA"), 100));
 
         // as SDTGroupItem.OpenAernaUI: the server answers by moving the user into the arena room
@@ -71,7 +65,7 @@ public class ArenaTests : IDisposable
         Assert.Equal("foe2", bag.server.Last("CMD_ARENA_CHALLENGE").AsMapping["rid"].AsString);
 
         // the server's result marks the beaten target
-        Update("([" + ArenaData(4, 0, 0, "\"foe2\":1,") + "])");
+        bag.SetUser("([" + ArenaData(4, 0, 0, "\"foe2\":1,") + "])");
         Assert.True(Program.RunUntil(() => row.players[2].IsKilled, 100));
         Assert.False(row.players[1].IsKilled);
 
@@ -97,7 +91,7 @@ public class ArenaTests : IDisposable
         Assert.Equal(L.Arena_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
 
         // the resets of the day used up
-        Update("([" + ArenaData(0, 2, 2, "") + "])");
+        bag.SetUser("([" + ArenaData(0, 2, 2, "") + "])");
         Assert.True(Program.RunUntil(() => ArenaM.GetResetTimes() == 2, 100));
         record.revengeBtn.SendMessage("OnClick");
         MessageM.Update();
@@ -121,7 +115,7 @@ public class ArenaTests : IDisposable
         Assert.Contains("foe1", fame.items[0].data.AsMapping["desc"].AsString);
 
         // the server grants the second bonus
-        Update("([\"ladder_rank_bonus\":2,])");
+        bag.SetUser("([\"ladder_rank_bonus\":2,])");
         Assert.True(Program.RunUntil(() => fame.selectedItem == fame.items[1], 100));
         fame.rewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LADDER_RANKING_BONUS") != null, 100));
@@ -129,7 +123,7 @@ public class ArenaTests : IDisposable
         FullScreenUICtr.Close();
 
         // the arena's ladder: targets from the server's message, the user in the last place
-        Update("([\"ladder_rank\":5,\"last_ladder_rank\":6,\"ladder_bonus_time\":0,])");
+        bag.SetUser("([\"ladder_rank\":5,\"last_ladder_rank\":6,\"ladder_bonus_time\":0,])");
         Arena arena = EnterArena(5, 0, 0);
         arena.buttons[0].SendMessage("OnClick");
         bag.server.Push("msg_notify_ladder_targets", LPCRestoreString.RestoreFromString("([\"targets\":({" +
@@ -144,7 +138,7 @@ public class ArenaTests : IDisposable
         Assert.Equal(L.ArenaLadderPanel_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         Assert.True(bag.Press(arena.infoPanel, "rewardBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_LADDER_BONUS") != null, 100));
-        Update("([\"ladder_bonus_time\":" + Communicate.ServerTime + ",])");
+        bag.SetUser("([\"ladder_bonus_time\":" + Communicate.ServerTime + ",])");
         Assert.True(Program.RunUntil(() => GrayCtr.IsGray(arena.infoPanel.GetButton(2)), 100));
 
         Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
@@ -172,7 +166,7 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_SIGN_IN") != null, 100));
 
         // signed in for the first round, which begins
-        Update("([\"gem\":100,\"qualify\":([\"ver\":31,\"food\":50,\"ftimes\":0,]),])");
+        bag.SetUser("([\"gem\":100,\"qualify\":([\"ver\":31,\"food\":50,\"ftimes\":0,]),])");
         Assert.True(Program.RunUntil(() => QualifyingM.signUpRound == 1, 100));
         QualifyingM.round1StartTime = now - 10;
         ui.joinBtn.SendMessage("OnClick");
@@ -190,7 +184,7 @@ public class ArenaTests : IDisposable
         Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_BUY_FOOD") != null, 100));
         Assert.Null(bag.server.Last("CMD_QUALIFY_FIGHT"));
-        Update("([\"qualify\":([\"ver\":31,\"food\":150,\"ftimes\":1,]),])");
+        bag.SetUser("([\"qualify\":([\"ver\":31,\"food\":150,\"ftimes\":1,]),])");
         Assert.True(Program.RunUntil(() => fight.foodLabel.text.Contains("150"), 100));
         Assert.True(bag.Press(info, "fightIcon"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_FIGHT") != null, 100));

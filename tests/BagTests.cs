@@ -32,6 +32,12 @@ public class BagTests : IDisposable
         server.Dispose();
     }
 
+    // the server updates the user's own data
+    internal void SetUser(string dbase)
+    {
+        server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
+    }
+
     internal void Give(string rid, int classId, string pos, int amount)
     {
         server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(string.Format(

@@ -19,11 +19,6 @@ public class CrossWarTests : IDisposable
         bag.server.Push(msg, LPCRestoreString.RestoreFromString(lpc));
     }
 
-    void Update(string dbase)
-    {
-        Push("msg_object_updated", "([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])");
-    }
-
     // the war's stage with the times of its stages (seconds from now)
     void Stage(string stage)
     {
@@ -65,7 +60,7 @@ public class CrossWarTests : IDisposable
         planes.joinBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_OPEN_SCENE") != null, 100));
         Push("msg_cross_my_team_info", "([\"team_info\":({" + teamInfo + "}),])");
-        Update("([\"status\":([\"CROSS\":1,]),])");
+        bag.SetUser("([\"status\":([\"CROSS\":1,]),])");
         Assert.True(Program.RunUntil(() => ME.user.status.CheckStatus("CROSS"), 100));
         Push("msg_enter_room", "([\"rno\":3001,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Arena" && !SceneM.IsLoading && CrossWar.singleton != null && CrossWar.singleton.InfoPanel != null, 200));
@@ -131,7 +126,7 @@ public class CrossWarTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_SIGN_UP") != null, 100));
 
         // signed up for this war: the join is shut and not sent again
-        Update("([\"cross_sign_up_version\":" + (now + 3600) + ",])");
+        bag.SetUser("([\"cross_sign_up_version\":" + (now + 3600) + ",])");
         Assert.True(Program.RunUntil(() => planes.label1.text == L.PlanesWar_7, 100));
         Assert.False(planes.joinBtn.GetComponent<BoxCollider>().enabled);
         planes.joinBtn.SendMessage("OnClick");
@@ -213,7 +208,7 @@ public class CrossWarTests : IDisposable
         war.InfoPanel.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_MARK_LOOK_ON_DIST") != null, 100));
         Assert.Equal("t2", bag.server.Last("CMD_CROSS_MARK_LOOK_ON_DIST").AsMapping["team_rid"].AsString);
-        Update("([\"cross_look_on\":\"t2\",])");
+        bag.SetUser("([\"cross_look_on\":\"t2\",])");
         Assert.True(Program.RunUntil(() => U3DUtil.FindChildDeep(group.items[2].gameObject, "ViewLabel").activeSelf, 100));
         Push("MSG_CROSS_FIGHTING_DETAIL", "([\"type\":\"" + L.CrossWarM_4 + "\",\"dist1\":\"t2\",\"dist2\":\"t3\",\"formation1\":({\"t2a\",\"t2b\",\"x\",\"x\",\"x\",})," +
             "\"formation2\":({\"t3a\",\"t3b\",\"x\",\"x\",\"x\",}),\"result\":({1,}),\"next\":" + (now + 60) + ",])");
@@ -229,7 +224,7 @@ public class CrossWarTests : IDisposable
         // leave; in the final, back in: the last four of my level stage's eight (t2, t3, t6, t7 won the first round)
         war.InfoPanel.GetButton(0).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_CLOSE_SCENE") != null, 100));
-        Update("([\"status\":([]),])");
+        bag.SetUser("([\"status\":([]),])");
         Push("msg_enter_room", "([\"rno\":1002,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && FullScreenHardPoint.instance != null, 200));
         Stage("final");
@@ -256,7 +251,7 @@ public class CrossWarTests : IDisposable
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_CROSS_BET_ON"));
-        Update("([\"gem\":" + COST.MATCH_BET_4_TO_2 + ",])");
+        bag.SetUser("([\"gem\":" + COST.MATCH_BET_4_TO_2 + ",])");
         Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.MATCH_BET_4_TO_2, 100));
         war.InfoPanel.GetButton(2).SendMessage("OnClick");
         Program.RunUntil(() => false, 2);

@@ -12,11 +12,6 @@ public class InstanceTests : IDisposable
 
     public void Dispose() { bag.Dispose(); }
 
-    void SetUser(string dbase)
-    {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
-    }
-
     InstancePanel_Item Item(int i)
     {
         return InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>();
@@ -26,7 +21,7 @@ public class InstanceTests : IDisposable
     public void AnOpenInstanceIsEnteredWithVigorAndALockedOneIsNot()
     {
         // the first instance done, so the second is open and the third still locked
-        SetUser("([\"mainline_cp\":\"森林1\",\"vigor\":3,])");
+        bag.SetUser("([\"mainline_cp\":\"森林1\",\"vigor\":3,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 3, 100));
         InstancePanel2.Show("Forest", InstanceM.InstanceType.Normal);
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
@@ -43,7 +38,7 @@ public class InstanceTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_ENTER_INSTANCE"));
 
-        SetUser("([\"vigor\":10,])");
+        bag.SetUser("([\"vigor\":10,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 10, 100));
         info.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
@@ -57,11 +52,6 @@ public class InstanceJobTests : IDisposable
     readonly BagTests bag = new BagTests();
 
     public void Dispose() { bag.Dispose(); }
-
-    void SetUser(string dbase)
-    {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
-    }
 
     ScrollInfoPanel OpenForest(int select)
     {
@@ -77,7 +67,7 @@ public class InstanceJobTests : IDisposable
     public void APassedInstanceIsMoppedUpForItsCostAndNotWithoutIt()
     {
         // 森林1 passed (ins_bonus bit 1): mop-up costs 100 money, three a day
-        SetUser("([\"mainline_cp\":\"森林1\",\"ins_bonus\":({1,}),\"vigor\":10,\"money\":50,])");
+        bag.SetUser("([\"mainline_cp\":\"森林1\",\"ins_bonus\":({1,}),\"vigor\":10,\"money\":50,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 50, 100));
         ScrollInfoPanel info = OpenForest(0);
         Assert.Equal(0, InstancePanel2.instance.Selected);
@@ -88,7 +78,7 @@ public class InstanceJobTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
 
-        SetUser("([\"money\":500,])");
+        bag.SetUser("([\"money\":500,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 500, 100));
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_MOP_UP") != null, 100));
@@ -107,7 +97,7 @@ public class InstanceJobTests : IDisposable
 
     InstanceRaffleUI OpenRaffle()
     {
-        SetUser("([\"status\":([\"LOTTERY\":1,]),])");
+        bag.SetUser("([\"status\":([\"LOTTERY\":1,]),])");
         bag.server.Push("msg_gamble_list", LPCRestoreString.RestoreFromString(GambleList));
         Assert.True(Program.RunUntil(() => InstanceRaffleUI.instance != null, 1500));
         Program.RunUntil(() => false, 3);
@@ -117,7 +107,7 @@ public class InstanceJobTests : IDisposable
     [Fact]
     public void TheInstanceShopListsItsGoodsAndExchangesOneForChipsUntilNoneIsLeft()
     {
-        SetUser("([\"ac_ins_chip\":30,])");
+        bag.SetUser("([\"ac_ins_chip\":30,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("ac_ins_chip") == 30, 100));
         InstancePanel2.Show("Forest", InstanceM.InstanceType.FestivalActivity);
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null, 100));
@@ -143,7 +133,7 @@ public class InstanceJobTests : IDisposable
         Assert.Equal(0, cmd["use_gem"].AsInt);
 
         // the day's one exchanged: none left, refused
-        SetUser("([\"exchange_limit\":([\"\":([1:1,]),]),])");
+        bag.SetUser("([\"exchange_limit\":([\"\":([1:1,]),]),])");
         Assert.True(Program.RunUntil(() => item.remaindNum == 0, 100));
         int sent = bag.server.Received.Count;
         item.exchangeBtn.SendMessage("OnClick");
@@ -155,7 +145,7 @@ public class InstanceJobTests : IDisposable
     public void TheRaffleAsksForItsListDrawsOnePrizeAndKeepsItsSellSettings()
     {
         // the lottery status before the list: the raffle waits and asks for the list
-        SetUser("([\"status\":([\"LOTTERY\":1,]),])");
+        bag.SetUser("([\"status\":([\"LOTTERY\":1,]),])");
         Assert.True(Program.RunUntil(() => InstanceRaffleUI.instance != null, 1500));
         InstanceRaffleUI raffle = InstanceRaffleUI.instance;
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUERY_GAMBLE_INFO") != null, 100));
@@ -187,7 +177,7 @@ public class InstanceJobTests : IDisposable
     [Fact]
     public void AWeekendBoxReachedIsOpenedWithChipsOnceAndWithGemsForTheChipsMissing()
     {
-        SetUser("([\"weekend_cp\":1,\"weekend_chip\":4,\"gem\":5,])");
+        bag.SetUser("([\"weekend_cp\":1,\"weekend_chip\":4,\"gem\":5,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_chip") == 4, 100));
         InstancePanel2.Show("Forest", InstanceM.InstanceType.WEEKEND);
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
@@ -203,7 +193,7 @@ public class InstanceJobTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS"));
 
-        SetUser("([\"weekend_chip\":10,])");
+        bag.SetUser("([\"weekend_chip\":10,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_chip") == 10, 100));
         Assert.True(bag.Press(info, open.name));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS") != null, 100));
@@ -211,7 +201,7 @@ public class InstanceJobTests : IDisposable
         Assert.Equal(1, bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS").AsMapping["id"].AsInt);
 
         // taken: not again
-        SetUser("([\"weekend_box\":([1:1,]),])");
+        bag.SetUser("([\"weekend_box\":([1:1,]),])");
         Assert.True(Program.RunUntil(() => ActivitySceneM.HasGetWeekendBonus(1), 100));
         int sent = bag.server.Received.Count;
         Assert.True(bag.Press(info, open.name));
@@ -261,7 +251,7 @@ public class InstanceJobTests : IDisposable
     [Fact]
     public void AnAbyssLayerIsEnteredAsATaskInstance()
     {
-        SetUser("([\"abyss_step\":1,])");
+        bag.SetUser("([\"abyss_step\":1,])");
         Assert.True(Program.RunUntil(() => AbyssM.MaxStep == 1, 100));
         InstancePanel2.Show(AbyssM.CurrLayer, InstanceM.InstanceType.ABYSS);
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
@@ -276,7 +266,7 @@ public class InstanceJobTests : IDisposable
     public void TheInstanceLeftByTeleportIsTeleportedBackInto()
     {
         // 森林2 left by teleport: its enter button teleports back and closes the panel
-        SetUser("([\"mainline_cp\":\"森林1\",\"vigor\":10,\"status\":([\"INSTANCE_TELEPORT\":1,]),\"condition\":([1:([\"name\":\"森林2\",]),]),])");
+        bag.SetUser("([\"mainline_cp\":\"森林1\",\"vigor\":10,\"status\":([\"INSTANCE_TELEPORT\":1,]),\"condition\":([1:([\"name\":\"森林2\",]),]),])");
         Assert.True(Program.RunUntil(() => StatusM.QueryCondition(ME.user, "INSTANCE_TELEPORT") != null, 100));
         ScrollInfoPanel info = OpenForest(1);
         info.GetButton(1).SendMessage("OnClick");

@@ -23,11 +23,6 @@ public class NewbieTests : IDisposable
         bag.server.Push(msg, LPCRestoreString.RestoreFromString(lpc));
     }
 
-    void SetUser(string dbase)
-    {
-        Push("msg_object_updated", "([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])");
-    }
-
     void SetStep(int state)
     {
         Push("msg_task_log_update", "([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])");
@@ -80,7 +75,7 @@ public class NewbieTests : IDisposable
         Assert.True(NewBie.InNewbie);
 
         // back in the city after the instance it had to finish: step 1400 talks, then points at the skill button
-        SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":1,])");
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":1,])");
         SetStep(1400);
         Enter(1002, "Pathing");
         UserModel();
@@ -123,13 +118,13 @@ public class NewbieTests : IDisposable
     [Fact]
     public void TheBossStepPointsAtTheBossUntilTheFightAndTheNextStepStartsOnTheWayBackToTown()
     {
-        SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",])");
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",])");
         SetStep(1300);
         GameObject boss = Monster(L.NewbieBoss_2);
         Enter(2001, "Instance");
         Assert.True(Program.RunUntil(() => boss.GetComponentInChildren<GuideUI>() != null, 400));
         Assert.Equal(GuideUI.DIRS.RightDown, boss.GetComponentInChildren<GuideUI>().Dir);
-        SetUser("([\"status\":([\"COMBAT\":1,]),])");
+        bag.SetUser("([\"status\":([\"COMBAT\":1,]),])");
         Assert.True(Program.RunUntil(() => boss.GetComponentInChildren<GuideUI>() == null, 100));
 
         // the instance passed, the next step in town begins with the way back to town
@@ -143,7 +138,7 @@ public class NewbieTests : IDisposable
     [Fact]
     public void ACharacterPastTheGuideSeesNoneOfIt()
     {
-        SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":1,])");
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":1,])");
         SetStep(2001);
         Assert.False(NewBie.InNewbie);
         GameObject boss = Monster(L.NewbieBoss_2);

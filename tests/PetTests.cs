@@ -20,11 +20,6 @@ public class PetTests : IDisposable
             rid, index, level, ME.GetRid())));
     }
 
-    void Update(string dbase)
-    {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
-    }
-
     // as InstancePanel2.MoorOpen opens the pet store screens
     T Open<T>(string path) where T : PetStore
     {
@@ -73,7 +68,7 @@ public class PetTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_VISIT_ORACLE") != null, 100));
 
         // visited today: refused
-        Update("([\"visit_time\":1,])");
+        bag.SetUser("([\"visit_time\":1,])");
         Assert.True(Program.RunUntil(() => GrayCtr.IsGray(ui.seeBtn), 100));
         see.SendMessage("OnClick");
         Assert.Equal(L.PetEvaluation_4, Message());
@@ -82,7 +77,7 @@ public class PetTests : IDisposable
         gift.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => MenuFactory.dialog != null, 50));
         Assert.Null(bag.server.Last("CMD_GIFT_ORACLE"));
-        Update("([\"gem\":" + COST.GetPetGiftCost(1) + ",])");
+        bag.SetUser("([\"gem\":" + COST.GetPetGiftCost(1) + ",])");
         Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.GetPetGiftCost(1), 100));
         gift.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GIFT_ORACLE") != null, 100));
@@ -117,7 +112,7 @@ public class PetTests : IDisposable
             Assert.True(Program.RunUntil(() => AnimationRewardDialog.instance != null && AnimationRewardDialog.instance.lbCenter.text == L.AnimationRewardDialog_3, 100));
 
             // the free one of the day used: without the money it is refused
-            Update("([\"daily_sp\":1,])");
+            bag.SetUser("([\"daily_sp\":1,])");
             Assert.True(Program.RunUntil(() => ME.user.Query<int>("daily_sp") == 1, 100));
             ui.btnWSP.SendMessage("OnClick");
             UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
@@ -125,7 +120,7 @@ public class PetTests : IDisposable
             Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW"));
 
             // a full pet page (one place must stay free) is refused
-            Update("([\"money\":" + 10000000 + ",])");
+            bag.SetUser("([\"money\":" + 10000000 + ",])");
             for (int i = 0; i < 4; i++)
                 GivePet("summoned-" + i, i, 1);
             Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 4 && ME.user.QueryAttrib("money") > 0, 100));
@@ -144,7 +139,7 @@ public class PetTests : IDisposable
     [Fact]
     public void TheGrowthScreenListsThePetsByPage()
     {
-        Update("([\"container_size\":([\"0\":16,\"1\":40,\"2\":20,\"143\":20,]),])");
+        bag.SetUser("([\"container_size\":([\"0\":16,\"1\":40,\"2\":20,\"143\":20,]),])");
         for (int i = 0; i < 9; i++)
             GivePet("grow-" + i, i, 10 + i);
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 9, 100));
@@ -167,7 +162,7 @@ public class PetTests : IDisposable
     [Fact]
     public void APetIsEvaluatedForOracleFriendshipAndItsNewRankShown()
     {
-        Update("([\"oracle_friendly\":0,])");
+        bag.SetUser("([\"oracle_friendly\":0,])");
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
             "([\"rid\":\"eval-pet\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"evaluate_level\":1,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1, 100));
@@ -180,7 +175,7 @@ public class PetTests : IDisposable
         // too little friendship with the oracle
         info.GetButton(1).SendMessage("OnClick");
         Assert.Equal(L.PetEvaluationM_10, Message());
-        Update("([\"oracle_friendly\":" + COST.GetPetEvaluationCost(2) + ",])");
+        bag.SetUser("([\"oracle_friendly\":" + COST.GetPetEvaluationCost(2) + ",])");
         Assert.True(Program.RunUntil(() => ME.user.Query<int>("oracle_friendly") == COST.GetPetEvaluationCost(2), 100));
         info.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_PET_EVALUATE") != null, 100));

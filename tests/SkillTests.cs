@@ -12,11 +12,6 @@ public class SkillTests : IDisposable
 
     public void Dispose() { bag.Dispose(); }
 
-    void SetUser(string dbase)
-    {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
-    }
-
     SkillPanelController OpenSkillPanel()
     {
         // as SDTGroupItem.OpenSkillPanel opens it
@@ -42,14 +37,14 @@ public class SkillTests : IDisposable
         Assert.Null(bag.server.Last("CMD_SKILL_LEARN"));
         Assert.True(GrayCtr.IsGray(info.GetButton(2)));
 
-        SetUser("([\"skill_point\":1,])");
+        bag.SetUser("([\"skill_point\":1,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("skill_point") == 1, 100));
         info.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_LEARN") != null, 100));
         Assert.Equal(20141, bag.server.Last("CMD_SKILL_LEARN").AsMapping["skill_id"].AsInt);
 
         // the server's answer: learned, point spent; degrading is open now
-        SetUser("([\"skill_point\":0,\"skills\":([20141:1,]),])");
+        bag.SetUser("([\"skill_point\":0,\"skills\":([20141:1,]),])");
         Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(info.GetButton(2)), 100));
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_DEGRADE") != null, 100));
@@ -67,14 +62,14 @@ public class SkillTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_CHANGE_SKILL_TACTICS"));
 
-        SetUser("([\"skills\":([20141:1,]),])");
+        bag.SetUser("([\"skills\":([20141:1,]),])");
         Assert.True(Program.RunUntil(() => ME.user.GetSkill(20141) == 1, 100));
         slots[0].SendMessage("OnDrop", panel.baseSkillPanel.baseSkill.gameObject);
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CHANGE_SKILL_TACTICS") != null, 100));
         Assert.Equal("({20141,})", LPCSaveString.SaveToString(bag.server.Last("CMD_CHANGE_SKILL_TACTICS").AsMapping["stac"]));
 
         // the server's answer fills the slot; moved onto the third slot, the first is emptied
-        SetUser("([\"stac\":({20141,}),])");
+        bag.SetUser("([\"stac\":({20141,}),])");
         Assert.True(Program.RunUntil(() => ME.user.Query("stac") != null && slots[0].skillId == 20141, 100));
         slots[2].SendMessage("OnDrop", slots[0].gameObject);
         Assert.True(Program.RunUntil(() => LPCSaveString.SaveToString(bag.server.Last("CMD_CHANGE_SKILL_TACTICS").AsMapping["stac"]) == "({0,0,20141,})", 100));
@@ -84,7 +79,7 @@ public class SkillTests : IDisposable
     [Fact]
     public void ATalentTypeShowsItsTalentsWithTheirLevelsAndATalentItsDetail()
     {
-        SetUser("([\"talents\":([101:([\"level\":2,\"exp\":5,]),]),])");
+        bag.SetUser("([\"talents\":([101:([\"level\":2,\"exp\":5,]),]),])");
         Assert.True(Program.RunUntil(() => TalentM.GetTalentLevel(101) == 2, 100));
         PetSkillPanel.OpenPanel("prefabs/Talent/TalentUI");
         Assert.True(Program.RunUntil(() => TalentUI.singleton != null, 100));
