@@ -363,3 +363,41 @@ public class BagGodEquipTests : IDisposable
         Assert.Equal(1, bag.server.Last("CMD_MIRACLE_FAITH_BONUS").AsMapping["god_rank"].AsInt);
     }
 }
+
+public class BagBookLevelTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    [Fact]
+    public void APetBookEquipmentIsUpgradedForLineagePointsAndDegradedForGems()
+    {
+        bag.SetUser("([\"level\":20,])");
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"crystal-1\",\"dbase\":([\"class_id\":3012,\"pos\":\"1-0-0\",\"amount\":1,\"book_level\":2,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.QueryAttrib("level") == 20, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ScrollInfoPanel info = BaggageUI.instance.info;
+        ui.items.First(i => i.rid == "crystal-1").SendMessage("OnClick");
+
+        // level 3 costs COST's 1-5 lineage points and gems
+        int up = Enumerable.Range(0, 10).First(i => info.GetButtonTextureName(i) == "btBookup0");
+        Assert.Equal(COST.BOOK_UPGRADE_COST_LV_TO_5.ToString(), info.GetButton(up).GetComponentInChildren<UILabel>().text);
+        Assert.True(bag.Press(info, "btBookup0"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UPGRADE_BOOK_LEVEL") != null, 100));
+        Assert.Equal("lineage_point", bag.server.Last("CMD_UPGRADE_BOOK_LEVEL").AsMapping["cost_type"].AsString);
+
+        // degrading: too few gems ask for a recharge, enough gems ask first
+        Assert.True(bag.Press(info, "btBookdown"));
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        Assert.Null(bag.server.Last("CMD_DEGRADE_BOOK_LEVEL"));
+        bag.SetUser("([\"gem\":" + COST.BOOK_DEGRADE_COST_GEM + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.BOOK_DEGRADE_COST_GEM, 100));
+        Assert.True(bag.Press(info, "btBookdown"));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DEGRADE_BOOK_LEVEL") != null, 100));
+        Assert.Equal("crystal-1", bag.server.Last("CMD_DEGRADE_BOOK_LEVEL").AsMapping["rid"].AsString);
+    }
+}

@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdUpgradeBookLevel
         {
-            public static void Go(string rid, string arg1)
+            public static void Go(string rid, string costType)
             {
-                Communicate.Send2GS("CMD_UPGRADE_BOOK_LEVEL", PackArgs("rid", rid, "arg1", arg1));
+                Communicate.Send2GS("CMD_UPGRADE_BOOK_LEVEL", PackArgs("rid", rid, "cost_type", costType));
             }
         }
     }

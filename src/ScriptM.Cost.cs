@@ -1,0 +1,33 @@
+using Logic.LPC;
+
+// 按 COST 里分段的价格算花费的公式：调用方按名字要它们，价格表就在 COST 里
+public partial class ScriptM
+{
+    // 生灵装备（造化水晶）升到 level 级要的领悟点和魔石
+    static object CALC_BOOK_UPGRADE_COST(int level, int vipLevel)
+    {
+        int point, gem;
+        if (level <= 5) { point = COST.BOOK_UPGRADE_COST_LV_TO_5; gem = level <= 1 ? COST.BOOK_UPGRADE_COST_GEM_LV1 : COST.BOOK_UPGRADE_COST_GEM_LV2_TO_5; }
+        else if (level <= 10) { point = COST.BOOK_UPGRADE_COST_LV_6_TO_10; gem = COST.BOOK_UPGRADE_COST_GEM_LV_6_TO_10; }
+        else if (level <= 15) { point = COST.BOOK_UPGRADE_COST_LV_11_TO_15; gem = COST.BOOK_UPGRADE_COST_GEM_LV_11_TO_15; }
+        else if (level <= 20) { point = COST.BOOK_UPGRADE_COST_LV_16_TO_20; gem = COST.BOOK_UPGRADE_COST_GEM_LV_16_TO_20; }
+        else if (level <= 25) { point = COST.BOOK_UPGRADE_COST_LV_21_TO_25; gem = COST.BOOK_UPGRADE_COST_GEM_LV_21_TO_25; }
+        else if (level <= 30) { point = COST.BOOK_UPGRADE_COST_LV_26_TO_30; gem = COST.BOOK_UPGRADE_COST_GEM_LV_26_TO_30; }
+        else if (level <= 35) { point = COST.BOOK_UPGRADE_COST_LV_31_TO_35; gem = COST.BOOK_UPGRADE_COST_GEM_LV_31_TO_35; }
+        else if (level <= 40) { point = COST.BOOK_UPGRADE_COST_LV_36_TO_40; gem = COST.BOOK_UPGRADE_COST_GEM_LV_36_TO_40; }
+        else if (level <= 45) { point = COST.BOOK_UPGRADE_COST_LV_41_TO_45; gem = COST.BOOK_UPGRADE_COST_GEM_LV_41_TO_45; }
+        else if (level <= 50) { point = COST.BOOK_UPGRADE_COST_LV_46_TO_50; gem = COST.BOOK_UPGRADE_COST_GEM_LV_46_TO_50; }
+        else if (level <= 55) { point = COST.BOOK_UPGRADE_COST_LV_51_TO_55; gem = COST.BOOK_UPGRADE_COST_GEM_LV_51_TO_55; }
+        else { point = COST.BOOK_UPGRADE_COST_LV_56_TO; gem = COST.BOOK_UPGRADE_COST_GEM_LV_56_TO; }
+        LPCValue ret = LPCValueFactory.CreateMapping();
+        ret.AsMapping.Add("lineage_point", LPCValueFactory.Create(point));
+        ret.AsMapping.Add("gem", LPCValueFactory.Create(gem));
+        return ret;
+    }
+
+    // 降一级要的魔石
+    static object CALC_BOOK_DEGRADE_COST(int level)
+    {
+        return COST.BOOK_DEGRADE_COST_GEM;
+    }
+}
