@@ -30,4 +30,22 @@ public partial class ScriptM
     {
         return COST.BOOK_DEGRADE_COST_GEM;
     }
+
+    // 点燃圣火要的魔石
+    static object CALC_COST_FOR_LIGHT_GOD_FIRE()
+    {
+        LPCValue ret = LPCValueFactory.CreateMapping();
+        ret.AsMapping.Add("cost", LPCValueFactory.Create(COST.LIGHT_GOD_FIRE));
+        return ret;
+    }
+
+    // 当天第 times 次挑战神要的魔石（第一次免费）
+    static object CALC_COST_FOR_START_GOD_COMBAT(int times)
+    {
+        if (times <= 1)
+            return null;
+        LPCValue ret = LPCValueFactory.CreateMapping();
+        ret.AsMapping.Add("cost", LPCValueFactory.Create(times <= 5 ? COST.GOD_ROAD_COMBAT_2_TO_5 : times <= 10 ? COST.GOD_ROAD_COMBAT_6_TO_10 : COST.GOD_ROAD_COMBAT_11_TO));
+        return ret;
+    }
 }

@@ -291,6 +291,36 @@ public class ActivityTests : IDisposable
     }
 
     [Fact]
+    public void TheGodFireAndLaterChallengesCostGemsFromTheirPriceTable()
+    {
+        GodKingdomUI ui = OpenGodKingdom("god1");
+        // challenged once today: the next costs COST's price of the 2nd to 5th, refused without the gems
+        ui.items[1].SendMessage("OnClick");
+        bag.SetUser("([\"god_fire\":0,\"god_combat_info\":([\"time\":" + Communicate.ServerTime + ",\"times\":1,]),])");
+        Assert.True(Program.RunUntil(() => ui.challTimes == 1, 100));
+        ui.items[1].SendMessage("OnClick");
+        Assert.Equal(COST.GOD_ROAD_COMBAT_2_TO_5.ToString(), ui.infoPanel.GetButton(1).GetComponentInChildren<UILabel>().text);
+        Assert.True(bag.Press(ui.infoPanel, ui.challengeIcon.name));
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        Assert.Null(bag.server.Last("CMD_START_GOD_COMBAT"));
+
+        bag.SetUser("([\"gem\":" + COST.LIGHT_GOD_FIRE + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.LIGHT_GOD_FIRE, 100));
+        Assert.True(bag.Press(ui.infoPanel, ui.challengeIcon.name));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_START_GOD_COMBAT") != null, 100));
+
+        // the god fire, not yet lit
+        ui.items[0].SendMessage("OnClick");
+        Assert.Equal(COST.LIGHT_GOD_FIRE.ToString(), ui.infoPanel.GetButton(1).GetComponentInChildren<UILabel>().text);
+        Assert.True(bag.Press(ui.infoPanel, ui.godFireIcon.name));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LIGHT_USER_GOD_FIRE") != null, 100));
+    }
+
+    [Fact]
     public void TheGodCannotChallengeItself()
     {
         GodKingdomUI ui = OpenGodKingdom(ME.GetRid());
