@@ -177,4 +177,33 @@ public class BlackSmithTests : IDisposable
         Update("devil-1", "([\"devil_sub\":({1,1,}),\"metal_cost\":0,])");
         Assert.True(Program.RunUntil(() => !bag.Press(BaggageUI.instance.info, "btBookdown"), 100));
     }
+
+    [Fact]
+    public void ADevilPartIsUpgradedForDevilMetalButNotPastTheMainPart()
+    {
+        User("([\"level\":58,\"devil_metal\":" + COST.UPGRADE_DEVIL_LEVEL_1_TO_5 + ",])");
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"devil-2\",\"dbase\":([\"class_id\":49302,\"pos\":\"1-0-0\",\"amount\":1,"
+            + "\"devil_sub\":({3,1,3,1,1,1,}),\"sub_num\":6,\"max_level\":10,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.QueryAttrib("level") == 58, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "devil-2").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUpgrade"));
+        Assert.True(Program.RunUntil(() => DevilEquip.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        GameObject parts = U3DUtil.FindChild(DevilEquip.singleton.gameObject, "equip6");
+
+        // a part as high as the main part is refused
+        U3DUtil.FindChild(parts, "Part2").SendMessage("OnClick");
+        DevilEquip.singleton.infoPanel.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_UPGRADE_DEVIL_EQUIP"));
+
+        // a lower part, its cost from COST's price table
+        U3DUtil.FindChild(parts, "Part1").SendMessage("OnClick");
+        Assert.Equal(COST.UPGRADE_DEVIL_LEVEL_1_TO_5.ToString(), DevilEquip.singleton.infoPanel.GetButton(1).GetComponentInChildren<UILabel>().text);
+        DevilEquip.singleton.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UPGRADE_DEVIL_EQUIP") != null, 100));
+        Assert.Equal("devil-2", bag.server.Last("CMD_UPGRADE_DEVIL_EQUIP").AsMapping["rid"].AsString);
+        Assert.Equal(2, bag.server.Last("CMD_UPGRADE_DEVIL_EQUIP").AsMapping["index"].AsInt);
+    }
 }

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(string rid, int indexOf)
             {
-                Communicate.Send2GS("CMD_UPGRADE_DEVIL_EQUIP", PackArgs("rid", rid, "index_of", indexOf));
+                Communicate.Send2GS("CMD_UPGRADE_DEVIL_EQUIP", PackArgs("rid", rid, "index", indexOf));
             }
         }
     }
