@@ -29,13 +29,22 @@ namespace GameServerStandIn
 
         void Serve()
         {
+            Serve(listener, delegate(HttpListenerRequest request)
+            {
+                lock (requests) requests.Add(request.Url.PathAndQuery);
+                return "{\"result\":\"ok\"}";
+            });
+        }
+
+        // answers each request on this thread with the JSON text answer gives, until the listener closes
+        internal static void Serve(HttpListener listener, Func<HttpListenerRequest, string> answer)
+        {
             try
             {
                 while (true)
                 {
                     HttpListenerContext ctx = listener.GetContext();
-                    lock (requests) requests.Add(ctx.Request.Url.PathAndQuery);
-                    byte[] body = Encoding.UTF8.GetBytes("{\"result\":\"ok\"}");
+                    byte[] body = Encoding.UTF8.GetBytes(answer(ctx.Request));
                     ctx.Response.ContentType = "application/json";
                     ctx.Response.OutputStream.Write(body, 0, body.Length);
                     ctx.Response.Close();

@@ -116,20 +116,7 @@ namespace GameServerStandIn
 
         void Serve()
         {
-            try
-            {
-                while (true)
-                {
-                    HttpListenerContext ctx = listener.GetContext();
-                    byte[] body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(Answer(ctx.Request)));
-                    ctx.Response.ContentType = "application/json";
-                    ctx.Response.OutputStream.Write(body, 0, body.Length);
-                    ctx.Response.Close();
-                }
-            }
-            catch (HttpListenerException) { }
-            catch (ObjectDisposedException) { }
-            catch (InvalidOperationException) { }
+            AccountWeb.Serve(listener, request => JsonConvert.SerializeObject(Answer(request)));
         }
 
         public void Dispose()
