@@ -61,4 +61,16 @@ public partial class ScriptM
             COST.UPGRADE_DEVIL_LEVEL_91_TO_95, COST.UPGRADE_DEVIL_LEVEL_96_TO_100 };
         return costs[System.Math.Min(costs.Length - 1, System.Math.Max(0, (level - 1) / 5))];
     }
+
+    // 技能书翻牌：当天下一次用金钱翻要的金钱（book_gamble_normal 是当天已翻的次数，第一次免费）
+    static object CALC_SKILL_BOOK_GAMBLE_MONEY_COST()
+    {
+        return COST.GetSkillBookGambleMoneyCost(ME.user.Query<int>("book_gamble_normal") + 1);
+    }
+
+    // 当天下一次用魔石翻要的魔石（book_gamble_gem 是当天已翻的次数）
+    static object CALC_SKILL_BOOK_GAMBLE_GEM_COST()
+    {
+        return COST.GetSkillBookGambleGemCost(ME.user.Query<int>("book_gamble_gem") + 1);
+    }
 }
