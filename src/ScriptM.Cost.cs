@@ -73,4 +73,16 @@ public partial class ScriptM
     {
         return COST.GetSkillBookGambleGemCost(ME.user.Query<int>("book_gamble_gem") + 1);
     }
+
+    // 扩建图书馆第 layer 层（第一层是商店，扩建从 2 层起）要的学习精华
+    static object CALC_LEARNPOINT_FOR_EXTEND_LIBRARY(int layer)
+    {
+        return COST.GetLearnPointExtendLibraryCost(layer);
+    }
+
+    // 用魔石扩建第 layer 层要的魔石
+    static object CALC_GEM_FOR_EXTEND_LIBRARY(int layer)
+    {
+        return COST.GetGemExtendLibraryCost(layer);
+    }
 }

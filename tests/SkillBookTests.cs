@@ -53,4 +53,46 @@ public class SkillBookTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_BOOK_DECOMPOSE") != null, 100));
         Assert.Equal(1, bag.server.Last("CMD_SKILL_BOOK_DECOMPOSE").AsMapping["rid"].AsInt);
     }
+
+    [Fact]
+    public void AFloorIsExtendedForLearnPointsNotForMissingGemsAndItsBonusFetched()
+    {
+        bag.SetUser("([\"level\":60,\"skill_learn_point\":10000,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("skill_learn_point") == 10000, 100));
+        SkillBookUI ui = Open();
+        ui.skillExpandBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => SkillBookExpand.singleton != null && SkillBookFloorItem.selectedItem != null, 100));
+        ScrollInfoPanel info = SkillBookExpand.singleton.infoPanel;
+        // the first floor to extend is the library's second layer
+        Assert.Equal(0, SkillBookFloorItem.selectedItem.index);
+        Assert.Equal("1888", info.GetButton(1).GetComponentInChildren<UILabel>().text);
+        Assert.Equal("10000", info.GetButton(2).GetComponentInChildren<UILabel>().text);
+
+        // no gems: refused
+        GameObject before = MenuFactory.dialog;
+        Assert.True(GrayCtr.IsGray(info.GetButton(1)));
+        info.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Same(before, MenuFactory.dialog);
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog != before, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_EXTEND_LIBRARY"));
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_EXTEND_LIBRARY") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_EXTEND_LIBRARY").AsMapping["floor_num"].AsInt);
+        Assert.Equal("skill_learn_point", bag.server.Last("CMD_EXTEND_LIBRARY").AsMapping["type"].AsString);
+
+        // extended: the floor's bonus can be fetched (selected again: the floor's description, CALC_LIBRARY_LAYER_DESC,
+        // is missing, so the panel's start stops before it watches library_floor)
+        GameObject reward = SkillBookExpand.singleton.rewardItem;
+        Assert.True(GrayCtr.IsGray(reward));
+        bag.SetUser("([\"library_floor\":1,])");
+        Assert.True(Program.RunUntil(() => SkillShopM.HasExpand(0), 100));
+        SkillBookFloorItem.selectedItem.SendMessage("OnClick");
+        Assert.False(GrayCtr.IsGray(reward));
+        reward.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_EXTEND_LIBRARY_BONUS") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_GET_EXTEND_LIBRARY_BONUS").AsMapping["index"].AsInt);
+    }
 }

@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdExtendLibrary
         {
-            public static void Go(int floorIndex, string arg1)
+            public static void Go(int floorNum, string type)
             {
-                Communicate.Send2GS("CMD_EXTEND_LIBRARY", PackArgs("floor_index", floorIndex, "arg1", arg1));
+                Communicate.Send2GS("CMD_EXTEND_LIBRARY", PackArgs("floor_num", floorNum, "type", type));
             }
         }
     }

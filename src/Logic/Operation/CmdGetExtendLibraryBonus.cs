@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdGetExtendLibraryBonus
         {
-            public static void Go(int floorIndex)
+            public static void Go(int index)
             {
-                Communicate.Send2GS("CMD_GET_EXTEND_LIBRARY_BONUS", PackArgs("floor_index", floorIndex));
+                Communicate.Send2GS("CMD_GET_EXTEND_LIBRARY_BONUS", PackArgs("index", index));
             }
         }
     }
