@@ -117,7 +117,7 @@ public class ScrollInfoPanel : MonoBehaviour
 
     public void SetButtonString(int index, string text)
     {
-        if (isExsitButton(index)) buttons[index].GetComponentInChildren<UILabel>().text = text;
+        if (isExsitButton(index)) U3DUtil.FindChild(buttons[index], "Label").GetComponent<UILabel>().text = text; // 隐藏着的按钮也能改
     }
 
     public void SetButtonCost(int index, int cost, Texture icon)
