@@ -19,7 +19,7 @@ public class SkillBookTests : IDisposable
     }
 
     [Fact]
-    public void TheFirstDrawOfTheDayIsFreeItsBookIsPickedUpAndAGemDrawWantsGems()
+    public void TheFirstDrawOfTheDayIsFreeLaterOnesWantMoneyOrGemsAndTheDrawnBookIsPickedUp()
     {
         SkillBookUI ui = Open();
         ui.skillLotteryBtn.SendMessage("OnClick");
@@ -40,6 +40,9 @@ public class SkillBookTests : IDisposable
         // (two updates: the book's description, which the book_store trigger shows, wants CALC_SKILL_LEARN_POINT_BY_DECOMPOSE)
         bag.SetUser("([\"book_gamble_normal\":1,])");
         Assert.True(Program.RunUntil(() => lottery.button0.GetComponentInChildren<UILabel>().text == "60000", 100));
+        lottery.button0.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_SKILL_BOOK_GAMBLE");
         bag.SetUser("([\"book_store\":({20141,3,0,0,}),])");
         SkillBookLotteryItem first = lottery.books[0].GetComponent<SkillBookLotteryItem>();
         Assert.True(Program.RunUntil(() => SkillBookLotteryItem.selectedItem == first, 100));
