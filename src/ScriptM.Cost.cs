@@ -61,4 +61,28 @@ public partial class ScriptM
             COST.UPGRADE_DEVIL_LEVEL_91_TO_95, COST.UPGRADE_DEVIL_LEVEL_96_TO_100 };
         return costs[System.Math.Min(costs.Length - 1, System.Math.Max(0, (level - 1) / 5))];
     }
+
+    // 技能书翻牌：当天下一次用金钱翻要的金钱（book_gamble_normal 是当天已翻的次数，第一次免费）
+    static object CALC_SKILL_BOOK_GAMBLE_MONEY_COST()
+    {
+        return COST.GetSkillBookGambleMoneyCost(ME.user.Query<int>("book_gamble_normal") + 1);
+    }
+
+    // 当天下一次用魔石翻要的魔石（book_gamble_gem 是当天已翻的次数）
+    static object CALC_SKILL_BOOK_GAMBLE_GEM_COST()
+    {
+        return COST.GetSkillBookGambleGemCost(ME.user.Query<int>("book_gamble_gem") + 1);
+    }
+
+    // 扩建图书馆第 layer 层（第一层是商店，扩建从 2 层起）要的学习精华
+    static object CALC_LEARNPOINT_FOR_EXTEND_LIBRARY(int layer)
+    {
+        return COST.GetLearnPointExtendLibraryCost(layer);
+    }
+
+    // 用魔石扩建第 layer 层要的魔石
+    static object CALC_GEM_FOR_EXTEND_LIBRARY(int layer)
+    {
+        return COST.GetGemExtendLibraryCost(layer);
+    }
 }
