@@ -61,4 +61,16 @@ public partial class ScriptM
             COST.UPGRADE_DEVIL_LEVEL_91_TO_95, COST.UPGRADE_DEVIL_LEVEL_96_TO_100 };
         return costs[System.Math.Min(costs.Length - 1, System.Math.Max(0, (level - 1) / 5))];
     }
+
+    // 招募 level 级的白、蓝、金魂生灵要的魂（sp、bsp、gsp）
+    static object CALC_RECRUIT_GEM(int level, int petType)
+    {
+        if (petType == Logic.FunctionID.PET_RECRUIT_WHITE)
+            return COST.GetWhitePetRecruitCost(level);
+        if (petType == Logic.FunctionID.PET_RECRUIT_BLUE)
+            return COST.GetBluePetRecruitCost(level);
+        if (petType == Logic.FunctionID.PET_RECRUIT_GOLD)
+            return COST.GetGoldPetRecruitCost(level);
+        return 0;
+    }
 }

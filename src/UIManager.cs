@@ -13,7 +13,7 @@ public static class UIManager
         });
     }
 
-    public static void InitPetRecruit() { Open("prefabs/PetRecruit/PetRecruit"); }
+    public static void InitPetRecruit() { Open("prefabs/newPetRecruit/PetRecruitUI"); }
 
     public static void InitBankExchange() { Open("prefabs/Bank/ui_BankUI"); }
 

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(int iD, int onlyAttrib)
             {
-                Communicate.Send2GS("CMD_INIT_PET", PackArgs("i_d", iD, "only_attrib", onlyAttrib));
+                Communicate.Send2GS("CMD_INIT_PET", PackArgs("id", iD, "only_attrib", onlyAttrib));
             }
         }
     }

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(object petRid, object iD)
             {
-                Communicate.Send2GS("CMD_RECRUIT_AND_UPGRADE_PET", PackArgs("pet_rid", petRid, "i_d", iD));
+                Communicate.Send2GS("CMD_RECRUIT_AND_UPGRADE_PET", PackArgs("pet_rid", petRid, "id", iD));
             }
         }
     }

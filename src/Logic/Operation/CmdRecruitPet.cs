@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(int iD)
             {
-                Communicate.Send2GS("CMD_RECRUIT_PET", PackArgs("i_d", iD));
+                Communicate.Send2GS("CMD_RECRUIT_PET", PackArgs("id", iD));
             }
         }
     }

@@ -1,0 +1,53 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The recruit screen (RecruitedPetUI) of a logged-in user: the recruitable white pet of ios_pet row 11 (class 6001,
+// level 10: 1000 white souls), its data as the server would give it
+public class PetRecruitTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    static string Info() { return RecruitedPetUI.infoPanel.scrollText.GetComponentInChildren<UILabel>().text; }
+
+    static string Message() { return MessageM.dialog.GetComponent<MessageDialog>().contentOb.text; }
+
+    [Fact]
+    public void TheRecruitScreenListsThePetsAndRecruitsOneForEnoughSouls()
+    {
+        // as the NPC menu's "recruit" opens it
+        UIManager.InitPetRecruit();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_PET_DATA") != null, 100));
+        Assert.Equal(11, bag.server.Last("CMD_FETCH_PET_DATA").AsMapping["id"].AsInt);
+        RecruitedPetSlots slots = UnityEngine.Object.FindObjectOfType<RecruitedPetSlots>();
+        Assert.Equal(1, slots.myChildren.Count(s => s.gameObject.activeSelf));
+
+        bag.server.Push("msg_recruit_pet_info", LPCRestoreString.RestoreFromString(
+            "([\"id\":11,\"pet_info\":([\"str\":20,\"vit\":21,\"int\":22,\"dex\":23,\"rtimes\":0,\"lineage\":([]),\"skills\":([]),]),])"));
+        Assert.True(Program.RunUntil(() => !RecruitedPetSlots.curSlot.Pet.isInvalid, 100));
+        Assert.Contains(string.Format(L.RecruitedPet_32, "[df624d]", 1000, L.RecruitedPet_19), Info());
+        GameObject recruit = RecruitedPetUI.instance.recruitedBtn;
+        Assert.True(recruit.activeSelf);
+
+        // too few white souls
+        recruit.SendMessage("OnClick");
+        Assert.Equal(L.RecruitedPet_46, Message());
+        Assert.Null(bag.server.Last("CMD_RECRUIT_PET"));
+
+        bag.SetUser("([\"sp\":1000,])");
+        Assert.True(Program.RunUntil(() => RecruitedPetUI.instance.whiteSP.text == "[b6ff83]1000", 100));
+        recruit.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECRUIT_PET") != null, 100));
+        Assert.Equal(11, bag.server.Last("CMD_RECRUIT_PET").AsMapping["id"].AsInt);
+
+        // the recruited pet comes to the pet page: its slot is marked
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"recruited-1\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => RecruitedPetSlots.curSlot.recruited.activeSelf, 100));
+    }
+}
