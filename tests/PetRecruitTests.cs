@@ -18,7 +18,7 @@ public class PetRecruitTests : IDisposable
     static string Message() { return MessageM.dialog.GetComponent<MessageDialog>().contentOb.text; }
 
     [Fact]
-    public void TheRecruitScreenListsThePetsAndRecruitsOneForEnoughSouls()
+    public void TheRecruitScreenListsThePetsRecruitsOneForEnoughSoulsAndRefreshesItForGems()
     {
         // as the NPC menu's "recruit" opens it
         UIManager.InitPetRecruit();
@@ -49,5 +49,12 @@ public class PetRecruitTests : IDisposable
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
             "([\"rid\":\"recruited-1\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
         Assert.True(Program.RunUntil(() => RecruitedPetSlots.curSlot.recruited.activeSelf, 100));
+
+        // its qualities are refreshed for gems
+        bag.SetUser("([\"gem\":" + COST.GetWhitePetRefreshCost(10) + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.GetWhitePetRefreshCost(10), 100));
+        RecruitedPetUI.instance.refreshBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INIT_PET") != null, 100));
+        Assert.Equal(11, bag.server.Last("CMD_INIT_PET").AsMapping["id"].AsInt);
     }
 }
