@@ -85,4 +85,16 @@ public partial class ScriptM
     {
         return COST.GetGemExtendLibraryCost(layer);
     }
+
+    // 招募 level 级的白、蓝、金魂生灵要的魂（sp、bsp、gsp）
+    static object CALC_RECRUIT_GEM(int level, int petType)
+    {
+        if (petType == Logic.FunctionID.PET_RECRUIT_WHITE)
+            return COST.GetWhitePetRecruitCost(level);
+        if (petType == Logic.FunctionID.PET_RECRUIT_BLUE)
+            return COST.GetBluePetRecruitCost(level);
+        if (petType == Logic.FunctionID.PET_RECRUIT_GOLD)
+            return COST.GetGoldPetRecruitCost(level);
+        return 0;
+    }
 }
