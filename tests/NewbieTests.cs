@@ -165,4 +165,17 @@ public class NewbieTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_LEARN") != null, 100));
         Assert.Null(bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP"));
     }
+
+    [Fact]
+    public void TheNewbieLevelFadesInTheAdvanceLineOfEachStep()
+    {
+        Enter(710000, "Newbie");
+        NewbieAdvance advance = UnityEngine.Object.FindObjectOfType<NewbieAdvance>();
+        SetStep(40);
+        Assert.True(Program.RunUntil(() => advance.lable.text == "[ffc75a]" + L.NewbieAdvance_1 && advance.lable.alpha == 1f, 200));
+        SetStep(60);
+        Assert.True(Program.RunUntil(() => advance.lable.text == "[ffc75a]" + L.NewbieAdvance_3 && advance.lable.alpha == 1f, 200));
+        SetStep(190);
+        Assert.True(Program.RunUntil(() => !advance.gameObject.activeSelf, 50));
+    }
 }
