@@ -265,7 +265,7 @@ public class BagComposeFruitTests : IDisposable
         Assert.True(Program.RunUntil(() => MenuFactory.dialog != null, 50));
         Assert.Null(bag.server.Last("CMD_COMPOSE_FRUIT"));
 
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"gem\":98,]),])"));
+        bag.SetUser("([\"gem\":98,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 98, 100));
         Assert.True(bag.Press(BaggageUI.instance.info, "btSynthetic"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_COMPOSE_FRUIT") != null, 100));
@@ -282,7 +282,7 @@ public class BagComposePetTests : IDisposable
     [Fact]
     public void ThePetIsComposedOnlyFromAllItsPartsForItsGems()
     {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"gem\":" + COST.PET_COMPOSE_COST + ",]),])"));
+        bag.SetUser("([\"gem\":" + COST.PET_COMPOSE_COST + ",])");
         bag.Give("part-1", 48030, GameUtil.MakePos(1, 0), 1);
         bag.Give("part-2", 48031, GameUtil.MakePos(1, 1), 1);
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 2, 100));
@@ -311,7 +311,7 @@ public class BagTaskPetItemTests : IDisposable
     [Fact]
     public void TheLordPetsFirstPartIsUsedOnlyByAPayingPlayerPastItsInstance()
     {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"mainline_cp\":\"ActivityM_6\",]),])"));
+        bag.SetUser("([\"mainline_cp\":\"ActivityM_6\",])");
         bag.Give("lord-leg", 45751, GameUtil.MakePos(1, 0), 1);
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.Query("mainline_cp") != null, 100));
         BaggageContainerUI ui = bag.OpenBag();
@@ -323,7 +323,7 @@ public class BagTaskPetItemTests : IDisposable
         Assert.Null(bag.server.Last("CMD_USE_TASK_PET_ITEM"));
         Assert.Equal(L.BaggageContainerUI_39, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
 
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"charge_vip\":([\"sum_score\":100,]),]),])"));
+        bag.SetUser("([\"charge_vip\":([\"sum_score\":100,]),])");
         Assert.True(Program.RunUntil(() => VipM.GetUserVipCost() == 100, 100));
         Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_USE_TASK_PET_ITEM") != null, 100));
@@ -349,13 +349,13 @@ public class BagGodEquipTests : IDisposable
 
         // the god not active, then active with too little faith: refused
         Assert.True(bag.Press(BaggageUI.instance.info, "btGodEquip"));
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"miracle\":([1:([\"faith\":30,]),]),]),])"));
+        bag.SetUser("([\"miracle\":([1:([\"faith\":30,]),]),])");
         Assert.True(Program.RunUntil(() => new MiracleGod(1).IsActive, 100));
         Assert.True(bag.Press(BaggageUI.instance.info, "btGodEquip"));
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_GOD_EQUIP"));
 
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"miracle\":([1:([\"faith\":50,]),]),]),])"));
+        bag.SetUser("([\"miracle\":([1:([\"faith\":50,]),]),])");
         Assert.True(Program.RunUntil(() => new MiracleGod(1).FaithLevel == 5, 100));
         Assert.True(bag.Press(BaggageUI.instance.info, "btGodEquip"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_MIRACLE_FAITH_BONUS") != null, 100));

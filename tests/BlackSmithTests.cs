@@ -23,7 +23,7 @@ public class BlackSmithTests : IDisposable
 
     void User(string dbase)
     {
-        Update(ME.GetRid(), dbase);
+        bag.SetUser(dbase);
     }
 
     void Update(string rid, string dbase)

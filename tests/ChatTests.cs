@@ -24,7 +24,7 @@ public class ChatTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_SAY"));
 
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":([\"level\":20,]),])"));
+        bag.SetUser("([\"level\":20,])");
         Assert.True(Program.RunUntil(() => ME.user.Query<int>("level") == 20, 100));
         Engine.Frame(10f); // ten seconds since anyone spoke
         chat.input.text = "hello";
