@@ -64,7 +64,7 @@ public class ScrollInfoPanel : MonoBehaviour
         GameObject image = new GameObject("icon");
         image.transform.parent = btn.transform;
         image.AddComponent<UITexture>().mainTexture = icon;
-        GameObject label = new GameObject("Label");
+        GameObject label = new GameObject("cost");
         label.transform.parent = btn.transform;
         label.AddComponent<UILabel>();
         buttons.Add(btn);
@@ -117,14 +117,14 @@ public class ScrollInfoPanel : MonoBehaviour
 
     public void SetButtonString(int index, string text)
     {
-        if (isExsitButton(index)) U3DUtil.FindChild(buttons[index], "Label").GetComponent<UILabel>().text = text; // 隐藏着的按钮也能改
+        if (isExsitButton(index)) U3DUtil.FindChild(buttons[index], "cost").GetComponent<UILabel>().text = text; // 隐藏着的按钮也能改
     }
 
     public void SetButtonCost(int index, int cost, Texture icon)
     {
         if (!isExsitButton(index)) return;
         SetButtonString(index, cost.ToString());
-        U3DUtil.Get<UITexture>(U3DUtil.FindChild(buttons[index], "Label")).mainTexture = icon;
+        U3DUtil.Get<UITexture>(U3DUtil.FindChild(buttons[index], "cost")).mainTexture = icon;
     }
 
     public void SetButtonShowFree(int index)

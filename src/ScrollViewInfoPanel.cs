@@ -8,7 +8,7 @@ public class ScrollViewInfoPanel : MonoBehaviour
     public UIGrid grid;
 
     public UIDraggablePanel dragPanel;
-    private List<GameObject> items = new List<GameObject>();
+    protected List<GameObject> items = new List<GameObject>();
 
     public GameObject GetItem(int index)
     {

@@ -18,6 +18,6 @@ public class ConfigTests
 
         Assert.Equal(2, GameConfig_item.instance.FindAllByKey("item_type", 1).Length);
         Assert.Null(GameConfig_item.instance.FindAllByKey("item_type", 3));
-        Assert.Equal(0, GameConfig_lineage.instance.Count);
+        Assert.Equal(0, GameConfig_wind_fly.instance.Count);
     }
 }

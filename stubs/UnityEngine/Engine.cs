@@ -183,9 +183,12 @@ namespace UnityEngine
             if (o is GameObject)
             {
                 GameObject g = (GameObject)o;
-                foreach (Transform t in g.transform.SelfAndDescendants().Reverse().ToArray())
-                {
+                // every OnDestroy of the tree runs before its objects go: an OnDestroy still reaches the children
+                Transform[] tree = g.transform.SelfAndDescendants().Reverse().ToArray();
+                foreach (Transform t in tree)
                     foreach (Component c in t.gameObject.components.ToArray()) DestroyComponent(c);
+                foreach (Transform t in tree)
+                {
                     t.gameObject.destroyed = true;
                     objects.Remove(t.gameObject);
                 }

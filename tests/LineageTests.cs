@@ -1,0 +1,174 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The lineage screen of the user's lineages as the server pushes them, and the newbie step that leads to it
+// (CALC_MAX_LINEAGE_NUM is in no file: the empty slots and the learnable lineage after the user's own are not listed)
+public class LineageTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+    GameObject user;
+
+    public void Dispose()
+    {
+        MenuFactory.HideMenu();
+        UnityEngine.Object.Destroy(user);
+        bag.Dispose();
+    }
+
+    // as SDTGroupItem.GoToTarget opens it for a lineage task
+    LineageUI OpenLineage()
+    {
+        FullScreenUICtr.Open("prefabs/lineage/Lineage", delegate(GameObject prefab)
+        {
+            GameObject ob = GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.transform);
+            PlayerSelector.singleton.Show();
+            FunctionSelect.CurrPanel = ob;
+        });
+        Assert.True(Program.RunUntil(() => LineageUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        return LineageUI.singleton;
+    }
+
+    LineageItem Item(LineageUI ui, int i)
+    {
+        return ui.grid.Find("Item" + i).GetComponent<LineageItem>();
+    }
+
+    [Fact]
+    public void TheScreenListsTheLineagesByRarityAndUpgradesTheSelectedOne()
+    {
+        bag.SetUser("([\"lineage\":([1:5,2:2,]),\"lineage_point\":500,])");
+        Assert.True(Program.RunUntil(() => LineageM.GetLineageLevel(ME.GetRid(), 1) == 5, 100));
+        LineageUI ui = OpenLineage();
+
+        // the rarer one last; the first is selected
+        Assert.Equal(2, ui.sv.GetCount());
+        Assert.Equal("狼", Item(ui, 0).title.text);
+        Assert.Equal("0", Item(ui, 0).level.text);
+        Assert.Equal("女武神", Item(ui, 1).title.text);
+        Assert.Equal("3", Item(ui, 1).level.text);
+        Assert.Equal(2, ui.lineageId);
+        Assert.Equal("狼", ui.lineageName.text);
+
+        // the other one: its constellation lit to its level of 10
+        Item(ui, 1).SendMessage("OnClick");
+        Assert.Equal(1, ui.lineageId);
+        Assert.False(Item(ui, 0).clicked.activeSelf);
+        Constellation con = null;
+        Assert.True(Program.RunUntil(() => (con = ui.starPos.GetComponentInChildren<Constellation>()) != null, 100));
+        Assert.False(GrayCtr.IsGray(con.transform.GetChild(2).gameObject));
+        Assert.True(GrayCtr.IsGray(con.transform.GetChild(3).gameObject));
+        Assert.True(con.transform.GetChild(9).gameObject.activeSelf);
+
+        Assert.False(GrayCtr.IsGray(ui.infoPanel.GetButton(1)));
+        ui.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UPGRADE_LINEAGE") != null, 100));
+        Assert.Equal(ME.GetRid(), bag.server.Last("CMD_UPGRADE_LINEAGE").AsMapping["select_rid"].AsString);
+        Assert.Equal(1, bag.server.Last("CMD_UPGRADE_LINEAGE").AsMapping["lineage_id"].AsInt);
+
+        // the server's answer: one level up, its star lit
+        bag.SetUser("([\"lineage\":([1:6,2:2,]),\"lineage_point\":350,])");
+        Assert.True(Program.RunUntil(() => Item(ui, 1).level.text == "4", 100));
+        Assert.False(GrayCtr.IsGray(con.transform.GetChild(3).gameObject));
+    }
+
+    [Fact]
+    public void UpgradingNeedsEnoughPointsAndStopsAtTheMaxLevelAndALineageThatCannotBeExtractedIsNot()
+    {
+        bag.SetUser("([\"lineage\":([1:12,2:5,]),\"lineage_point\":100,])");
+        Assert.True(Program.RunUntil(() => LineageM.GetLineageLevel(ME.GetRid(), 1) == 12, 100));
+        LineageUI ui = OpenLineage();
+        ScrollInfoPanel info = ui.infoPanel;
+
+        // 150 points for the next level of the first: not enough
+        Assert.Equal(2, ui.lineageId);
+        Assert.True(GrayCtr.IsGray(info.GetButton(1)));
+        info.GetButton(1).SendMessage("OnClick");
+
+        // the other one is at its max level
+        Item(ui, 1).SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(info.GetButton(1)));
+        Assert.False(info.GetButton(1).transform.Find("cost").gameObject.activeSelf);
+        info.GetButton(1).SendMessage("OnClick");
+
+        // neither can be extracted: no extract button, and pressing it only says so
+        Assert.False(info.GetButton(2).activeSelf);
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.LineageUI_1, 100));
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_UPGRADE_LINEAGE"));
+        Assert.Null(bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT"));
+    }
+
+    void SetStep(int state)
+    {
+        bag.server.Push("msg_task_log_update", LPCRestoreString.RestoreFromString("([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])"));
+        Assert.True(Program.RunUntil(() => NewBie.Step == state, 100));
+    }
+
+    void Enter(int rno, string scene)
+    {
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":" + rno + ",])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == scene && !SceneM.IsLoading, 200));
+    }
+
+    // back from an instance, where the city's steps start
+    void EnterCity()
+    {
+        Enter(2001, "Instance");
+        Enter(1002, "Pathing");
+        UnityEngine.Object.Destroy(user);
+        (user = new GameObject(ME.GetRid())).AddComponent<CharModel>().rid = ME.GetRid();
+    }
+
+    int LastState()
+    {
+        LPCValue cmd = bag.server.Last("CMD_NEWBIE_CHANGE_STATE");
+        return cmd == null ? 0 : cmd.AsMapping["state"].AsInt;
+    }
+
+    string NextPage()
+    {
+        Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.gameObject.activeSelf, 400));
+        DialogContent content = MenuFactory.dialog.GetComponent<Dialog>().dcOb;
+        string text = content.stOb.text;
+        content.nextPageButton.SendMessage("OnClick");
+        return text;
+    }
+
+    [Fact]
+    public void Step1600TalksThenPointsAtTheLineageButtonAndMovesOnWhenTheScreenOpens()
+    {
+        // back in town after the instance that starts it
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1600_1\",])");
+        SetStep(1600);
+        EnterCity();
+        Assert.True(Program.RunUntil(() => LastState() == 1601, 200));
+        Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1600_3, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), NextPage());
+        for (int i = 0; i < 4; i++)
+        {
+            Assert.NotEqual(1610, LastState());
+            NextPage();
+        }
+        Assert.True(Program.RunUntil(() => LastState() == 1610, 100));
+
+        // the right menu's lineage button opens at this step and the arrow points at it
+        GameObject button = GameObject.Find("/新界面/RightMenu/Panel/血统");
+        Assert.False(button.GetComponent<BoxCollider>().enabled);
+        SetStep(1610);
+        Assert.True(Program.RunUntil(() => button.GetComponent<BoxCollider>().enabled && button.GetComponentInChildren<GuideUI>() != null, 400));
+        OpenLineage();
+        Assert.True(Program.RunUntil(() => LastState() == 1611, 100));
+
+        // the second instance passed too: the step is over
+        FullScreenUICtr.Close();
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1600_2\",])");
+        SetStep(1600);
+        EnterCity();
+        Assert.True(Program.RunUntil(() => LastState() == 1700, 100));
+    }
+}
