@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Logic;
 using Logic.LPC;
 using UnityEngine;
@@ -77,7 +76,7 @@ public class LineageTests : IDisposable
     }
 
     [Fact]
-    public void UpgradingNeedsEnoughPointsAndStopsAtTheMaxLevelAndALineageThatCannotBeExtractedIsNot()
+    public void UpgradingNeedsEnoughPointsAndStopsAtTheMaxLevelAndAnUnextractableLineageIsRefused()
     {
         bag.SetUser("([\"lineage\":([1:12,2:5,]),\"lineage_point\":100,])");
         Assert.True(Program.RunUntil(() => LineageM.GetLineageLevel(ME.GetRid(), 1) == 12, 100));
@@ -102,6 +101,10 @@ public class LineageTests : IDisposable
         Program.RunUntil(() => false, 5);
         Assert.Null(bag.server.Last("CMD_UPGRADE_LINEAGE"));
         Assert.Null(bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT"));
+
+        // the return button closes it
+        info.GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => ui == null && !PlayerSelector.singleton.gameObject.activeSelf, 100));
     }
 
     void SetStep(int state)
