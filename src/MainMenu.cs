@@ -1,0 +1,38 @@
+using UnityEngine;
+using Logic;
+
+// 主城的主菜单：功能按钮（MainMenuItem）排在 grid 里
+public class MainMenu : MonoBehaviour
+{
+    public static MainMenu instance;
+    public UIGrid grid;
+    public GameObject registerBtn;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void OnDestroy()
+    {
+        if (instance == this)
+            instance = null;
+    }
+
+    // 功能是否已开放：client_config 中以功能名为 name 的一行给出开放等级，没有这一行的功能总是开放
+    public static bool CheckActive(string name)
+    {
+        IRow row = GameConfig_client_config.instance == null ? null : GameConfig_client_config.instance.FindByKey("name", name);
+        return row == null || ME.user.QueryAttrib("level") >= int.Parse(row.Query<string>("config_value"));
+    }
+
+    // 按开放情况重新排出菜单按钮（出现新功能、回到主界面时）
+    public static void Reset(bool downMenu)
+    {
+        if (instance == null)
+            return;
+        foreach (MainMenuItem item in instance.GetComponentsInChildren<MainMenuItem>(true))
+            item.UpdateData(null, null);
+        instance.grid.Reposition();
+    }
+}
