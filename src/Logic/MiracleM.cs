@@ -61,10 +61,11 @@ namespace Logic
             return string.Empty;
         }
 
-        // 神迹活动开着：活动结束时间在 miracle_time
+        // 神迹激活活动开着：miracle_time 中记着可激活的神迹（神迹id:([start_time])，MainMenuItem 这样读）
         public static bool MiracleActivityEnable()
         {
-            return ME.user != null && ME.user.Query<int>("miracle_time") > Communicate.ServerTime;
+            Logic.LPC.LPCValue v = ME.user == null ? null : ME.user.Query("miracle_time");
+            return v != null && v.IsMapping && v.AsMapping.Count != 0;
         }
     }
 }

@@ -2,7 +2,7 @@ namespace Logic
 {
     public static partial class Operation
     {
-        public class CmdMiracle
+        public class CmdActiviteMiracle
         {
             public static void Go(object miracleId)
             {

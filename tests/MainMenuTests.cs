@@ -1,0 +1,249 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The main city's main menu (MainMenu, its MainMenuItem buttons and hints) and the screens of its buttons
+public class MainMenuTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+    readonly List<IRow> rows = new List<IRow>();
+    GameObject user;
+
+    public MainMenuTests()
+    {
+        Assert.True(Program.RunUntil(() => MainMenu.instance != null, 100));
+        if (GameObject.Find("Model") == null)
+            new GameObject("Model");
+    }
+
+    public void Dispose()
+    {
+        foreach (IRow row in rows)
+            GameConfig_client_config.instance.Values.Remove(row);
+        MenuFactory.HideMenu();
+        UnityEngine.Object.Destroy(user);
+        bag.Dispose();
+    }
+
+    void Push(string msg, string lpc)
+    {
+        bag.server.Push(msg, LPCRestoreString.RestoreFromString(lpc));
+    }
+
+    // the level a function opens at, as a client_config row gives it
+    void OpensAt(string name, int level)
+    {
+        IRow row = GameConfig_client_config.instance.NewRow();
+        row.Set(0, name);
+        row.Set(1, level.ToString());
+        GameConfig_client_config.instance.Values.Add(row);
+        rows.Add(row);
+    }
+
+    void Level(int level)
+    {
+        bag.SetUser("([\"level\":" + level + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == level, 100));
+        Program.RunUntil(() => false, 2);
+    }
+
+    void SetStep(int state)
+    {
+        Push("msg_task_log_update", "([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])");
+        Assert.True(Program.RunUntil(() => NewBie.Step == state, 100));
+    }
+
+    static MainMenuItem Item(string name)
+    {
+        return MainMenu.instance.GetComponentsInChildren<MainMenuItem>(true).First(i => i.itemName == name);
+    }
+
+    static T Open<T>() where T : Component
+    {
+        T ui = null;
+        Assert.True(Program.RunUntil(() => (ui = UnityEngine.Object.FindObjectOfType<T>()) != null, 100));
+        Program.RunUntil(() => false, 3);
+        return ui;
+    }
+
+    int LastState()
+    {
+        LPCValue cmd = bag.server.Last("CMD_NEWBIE_CHANGE_STATE");
+        return cmd == null ? 0 : cmd.AsMapping["state"].AsInt;
+    }
+
+    [Fact]
+    public void TheDailyAndFriendButtonsShowFromTheirOpeningLevelAndTheOthersCloseUp()
+    {
+        Level(10);
+        GameObject daily = Item("日常").gameObject, vip = Item("VIP").gameObject, system = Item("系统").gameObject, friend = Item("好友").gameObject;
+        Assert.True(daily.activeSelf && friend.activeSelf);
+        Assert.Equal(new Vector3(607, -47, 0), vip.transform.localPosition);
+        Assert.Equal(new Vector3(815, -47, 0), friend.transform.localPosition);
+
+        OpensAt("daily", 20);
+        OpensAt("friend", 30);
+        Level(11);
+        Assert.False(daily.activeSelf);
+        Assert.False(friend.activeSelf);
+        Assert.Equal(new Vector3(504, -47, 0), vip.transform.localPosition);
+        Assert.Equal(new Vector3(607, -47, 0), system.transform.localPosition);
+
+        Level(20);
+        Assert.True(daily.activeSelf);
+        Assert.False(friend.activeSelf);
+        Assert.Equal(new Vector3(710, -47, 0), system.transform.localPosition);
+        Level(30);
+        Assert.True(friend.activeSelf);
+        Assert.Equal(new Vector3(815, -47, 0), friend.transform.localPosition);
+    }
+
+    [Fact]
+    public void TheTalentHintLightsWhileTheTalentPointsPayForTheNextTalent()
+    {
+        TalentBtnHint talent = GameObject.Find("/新界面/主界面/Panel/DownButtons/天赋").GetComponent<TalentBtnHint>();
+        bag.SetUser("([\"talent_cost\":100,\"talent\":150,])");
+        Assert.True(Program.RunUntil(() => talent.hint.activeSelf, 100));
+        bag.SetUser("([\"talent\":50,])");
+        Assert.True(Program.RunUntil(() => !talent.hint.activeSelf, 100));
+        // every talent learnt: nothing left to spend on
+        bag.SetUser("([\"talent_skill_point\":120,])");
+        bag.SetUser("([\"talent\":160,])");
+        Program.RunUntil(() => false, 5);
+        Assert.False(talent.hint.activeSelf);
+
+        // before the talent function opens, the button is not there
+        OpensAt("talen", 40);
+        Level(12);
+        Assert.False(talent.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void Step1500TalksThenRevealsTheReputationButtonAndPointsAtIt()
+    {
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1500_1\",])");
+        SetStep(1500);
+        // back in town from an instance
+        Push("msg_enter_room", "([\"rno\":2001,])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && !SceneM.IsLoading, 200));
+        Push("msg_enter_room", "([\"rno\":1002,])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && MainMenu.instance != null, 200));
+        (user = new GameObject(ME.GetRid())).AddComponent<CharModel>().rid = ME.GetRid();
+        Assert.True(Program.RunUntil(() => LastState() == 1501, 200));
+
+        // five pages of talk, then on to 1510
+        for (int i = 0; i < 5; i++)
+        {
+            Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.gameObject.activeSelf, 400));
+            MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.SendMessage("OnClick");
+        }
+        Assert.True(Program.RunUntil(() => LastState() == 1510, 100));
+        GameObject button = GameObject.Find("/新界面/主界面/Panel/DownButtons/声望");
+        GameObject newFunc = U3DUtil.FindChildDeep(button, "声望按钮");
+        Assert.False(newFunc.activeSelf);
+        SetStep(1510);
+
+        // the new function button flies into its place and can be pressed once there
+        Assert.True(Program.RunUntil(() => newFunc.activeSelf, 100));
+        Assert.False(newFunc.GetComponent<BoxCollider>().enabled);
+        Assert.True(Program.RunUntil(() => newFunc.GetComponent<BoxCollider>().enabled, 200));
+        Assert.Equal(Vector3.zero, newFunc.transform.localPosition);
+        // then the guide points at the reputation button
+        Assert.True(Program.RunUntil(() => button.GetComponentInChildren<GuideUI>() != null, 200));
+    }
+
+    [Fact]
+    public void AMiracleIsActivatedOnceDueAndItsGodShownAfterTheReward()
+    {
+        SetStep(2001);
+        int now = Communicate.ServerTime;
+        bag.SetUser("([\"miracle_time\":([1:([\"start_time\":" + (now + 3600) + ",]),]),])");
+        MainMenuItem item = Item("MiracleActive");
+        Assert.True(Program.RunUntil(() => item.gameObject.activeSelf, 100));
+        Level(13);
+        Assert.False(item.tip.gameObject.activeSelf);
+
+        // not yet due: the activate button is grey and sends nothing
+        MiracleActiveUI.Show();
+        MiracleActiveUI ui = Open<MiracleActiveUI>();
+        Assert.True(GrayCtr.IsGray(ui.btnActive.gameObject));
+        ui.btnActive.SendMessage("OnClick");
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_MIRACLE"));
+
+        bag.SetUser("([\"miracle_time\":([1:([\"start_time\":" + (now - 10) + ",]),]),])");
+        Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(ui.btnActive.gameObject) && item.tip.gameObject.activeSelf, 100));
+        ui.btnActive.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_MIRACLE") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_MIRACLE").AsMapping["miracle_id"].AsInt);
+
+        Push("MSG_NOTIFY_ACTIVITE_MIRACLE", "([\"miracle_id\":1,])");
+        RewardDialog reward = Open<RewardDialog>();
+        reward.confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => MiracleUI2.instance != null && ui == null, 100));
+        Assert.Equal(1, MiracleUI2.selectedRank);
+    }
+
+    [Fact]
+    public void TheEscortScreenListsItsRewardsAndJoinsWhenTheFeeIsPaid()
+    {
+        int now = Communicate.ServerTime;
+        Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 3600) + ",])");
+        bag.SetUser("([\"money\":100,\"escort_info\":([\"score\":5,]),])");
+        Level(2);
+        Assert.True(EscortManager.IsOpen());
+
+        EscortUI.Show();
+        EscortUI ui = Open<EscortUI>();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ESCORT_INFO") != null, 100));
+        Assert.Equal(string.Format(L.Escort_4, 5), ui.lbTip2.text);
+        Push("MSG_NOTIFY_ESCORT_INFO", "([\"top_info\":({([\"score\":30,\"user_name\":\"先锋\",]),}),\"num\":2,])");
+        Assert.True(Program.RunUntil(() => ui.items.Count == 5, 100));
+        Assert.Contains("先锋", ui.items[2].data.AsMapping["desc"].AsString);
+        Assert.Equal(ui.items[0].data.AsMapping["desc"].AsString, ui.GetComponentInChildren<ScrollInfoPanel>().scrollText.GetComponentInChildren<UILabel>().text);
+
+        // the fee is 500 a level: 100 money is not enough
+        ui.btnJoin.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.Escort_7, 100));
+        Assert.Null(bag.server.Last("CMD_START_ESCORT"));
+
+        bag.SetUser("([\"money\":1000,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 1000, 100));
+        ui.btnJoin.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_START_ESCORT") != null, 100));
+    }
+
+    [Fact]
+    public void TheOnlineRewardDueLightsTheRegisterButtonAndIsFetchedFromTheRegistrationScreen()
+    {
+        int now = Communicate.ServerTime;
+        MainMenuItem register = MainMenu.instance.registerBtn.GetComponent<MainMenuItem>();
+        bag.SetUser("([\"can_sign_in\":3,\"online_bonus\":([\"id\":0,\"start_time\":" + now + ",]),])");
+        Assert.True(Program.RunUntil(() => OnlineRewardManager.onlineRewardTime == now + 60, 100));
+        Level(14);
+        Assert.False(register.tip.gameObject.activeSelf);
+
+        // the first reward's minute is up
+        bag.SetUser("([\"online_bonus\":([\"id\":0,\"start_time\":" + (now - 100) + ",]),])");
+        Assert.True(Program.RunUntil(() => register.tip.gameObject.activeSelf, 100));
+
+        // as the register button opens its screen (our path)
+        ResourceCtr.DownLoad("prefabs/Register/ui_Register", FullScreenHardPoint.instance.gameObject, ResourceCtr.PRIORITY.HIGHT);
+        RegisterRewardUI ui = Open<RegisterRewardUI>();
+        ui.onlineRewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ONLINE_BONUS") != null, 100));
+
+        // the server gives it and starts the next one's five minutes
+        bag.SetUser("([\"online_bonus\":([\"id\":1,\"start_time\":" + now + ",]),])");
+        Assert.True(Program.RunUntil(() => OnlineRewardManager.remainTime > 240, 100));
+        int r = OnlineRewardManager.remainTime;
+        Assert.Equal(string.Format(L.Register_15, (r / 3600).ToString("D2"), (r % 3600 / 60).ToString("D2"), (r % 60).ToString("D2")), ui.onlineRewardLabel.text);
+        ui.GetComponentInChildren<ScrollInfoPanel>().GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => ui == null, 10));
+        Assert.False(register.tip.gameObject.activeSelf);
+    }
+}
