@@ -242,6 +242,15 @@ public class MainMenuTests : IDisposable
         Assert.True(Program.RunUntil(() => OnlineRewardManager.remainTime > 240, 100));
         int r = OnlineRewardManager.remainTime;
         Assert.Equal(string.Format(L.Register_15, (r / 3600).ToString("D2"), (r % 3600 / 60).ToString("D2"), (r % 60).ToString("D2")), ui.onlineRewardLabel.text);
+
+        // the next one not yet due: the button shows what it gives and when, and fetches nothing
+        ui.onlineRewardBtn.SendMessage("OnClick");
+        OnlineRewardDialog dialog = Open<OnlineRewardDialog>();
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_GET_ONLINE_BONUS");
+        Assert.Contains("2000", dialog.content.GetComponentsInChildren<RewardItem>().Single().info.text);
+        Assert.Equal(L.DIALOG_5, dialog.lbConfirm.text);
+        UnityEngine.Object.Destroy(dialog.gameObject);
+
         ui.GetComponentInChildren<ScrollInfoPanel>().GetButton(0).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => ui == null, 10));
         Assert.False(register.tip.gameObject.activeSelf);
