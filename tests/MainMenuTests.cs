@@ -181,6 +181,8 @@ public class MainMenuTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_MIRACLE") != null, 100));
         Assert.Equal(1, bag.server.Last("CMD_MIRACLE").AsMapping["miracle_id"].AsInt);
 
+        // (an animated reward dialog of an earlier test, closed before its animation ended, would hold this one back)
+        RewardDialog.isWait = false;
         Push("MSG_NOTIFY_ACTIVITE_MIRACLE", "([\"miracle_id\":1,])");
         RewardDialog reward = Open<RewardDialog>();
         reward.confirmBtn.SendMessage("OnClick");
