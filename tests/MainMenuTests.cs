@@ -106,10 +106,11 @@ public class MainMenuTests : IDisposable
     public void TheTalentHintLightsWhileTheTalentPointsPayForTheNextTalent()
     {
         TalentBtnHint talent = GameObject.Find("/新界面/主界面/Panel/DownButtons/天赋").GetComponent<TalentBtnHint>();
-        bag.SetUser("([\"talent_cost\":100,\"talent\":150,])");
-        Assert.True(Program.RunUntil(() => talent.hint.activeSelf, 100));
+        bag.SetUser("([\"talent_cost\":100,])");
         bag.SetUser("([\"talent\":50,])");
         Assert.True(Program.RunUntil(() => !talent.hint.activeSelf, 100));
+        bag.SetUser("([\"talent\":150,])");
+        Assert.True(Program.RunUntil(() => talent.hint.activeSelf, 100));
         // every talent learnt: nothing left to spend on
         bag.SetUser("([\"talent_skill_point\":120,])");
         bag.SetUser("([\"talent\":160,])");
