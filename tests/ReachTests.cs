@@ -72,4 +72,37 @@ public class ReachTests : IDisposable
         Assert.True(Shown(string.Format(L.DemonTreasureItem_2, "魔城")));
         Assert.False(city.curTreasure.Select);
     }
+
+    // the VIP shop of the mystical shop (an NPC menu's "ios_shop" item) of a VIP3 user
+    [Fact]
+    public void AVipShopItemCountsItsPurchasesDownToSoldOut()
+    {
+        bag.SetUser("([\"charge_vip\":([\"sum_score\":1000,]),])");
+        Assert.True(Program.RunUntil(() => VipM.GetUserVipRankLevel() == 3, 100));
+        ME.dbase.Set("current_menu/parsed", LPCRestoreString.RestoreFromString("([\"content\":\"\",\"tip\":\"\",\"items\":({([\"name\":\"shop\",\"type\":\"menu\",\"type_ex\":\"ios_shop\",]),}),])"));
+        Assert.True(MenuFactory.ShowMenu());
+        Assert.True(Program.RunUntil(() => Dialog.items.Count > 0, 20));
+        Dialog.items[0].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => MysticalShop.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        MysticalShop shop = MysticalShop.singleton;
+        shop.vipBtn.SendMessage("OnClick");
+        Func<int, MysticalItem> item = i => shop.grid.transform.GetChild(i).GetComponent<MysticalItem>();
+        Assert.True(Program.RunUntil(() => item(0).money.text == "[ffc75a]10", 100));
+        Assert.Equal("vipShop", shop.shopType);
+        Assert.EndsWith("2", item(0).amountLabel.text);
+        Assert.EndsWith("∞", item(1).amountLabel.text);
+
+        // the server counts one bought, then the second: the limit of 2 is reached (shown when the page is shown again)
+        bag.SetUser("([\"vip_shop_num\":<01>,])");
+        Assert.True(Program.RunUntil(() => MysticalShopM.GetVipShopBuyNum(1) == 1, 100));
+        shop.vipBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => item(0).amountLabel.text.EndsWith("1"), 100));
+        bag.SetUser("([\"vip_shop_num\":<02>,])");
+        Assert.True(Program.RunUntil(() => MysticalShopM.GetVipShopBuyNum(1) == 2, 100));
+        shop.vipBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => !item(0).buyBtn.gameObject.activeSelf, 100));
+        Assert.Equal(string.Empty, item(0).amountLabel.text);
+        Assert.True(item(1).buyBtn.gameObject.activeSelf);
+    }
 }
