@@ -105,4 +105,44 @@ public class ReachTests : IDisposable
         Assert.Equal(string.Empty, item(0).amountLabel.text);
         Assert.True(item(1).buyBtn.gameObject.activeSelf);
     }
+
+    // the system menu's resolution button (as MenuTests opens the menu): a size chosen and confirmed is set; a phone is not offered it
+    [Fact]
+    public void TheResolutionChosenInTheSystemMenuIsSetButNotOnAPhone()
+    {
+        Func<SystemMenu> open = () =>
+        {
+            SystemMenu m = null;
+            ResourceCtr.DownLoad("prefabs/system/SystemMenu", prefab => { m = GameObjectLoader.Instantiate(prefab as GameObject, null).GetComponent<SystemMenu>(); });
+            Assert.True(Program.RunUntil(() => m != null, 100));
+            Program.RunUntil(() => false, 2);
+            return m;
+        };
+        Screen.SetResolution(960, 640, false);
+        open().DPISettingsBtn.SendMessage("OnClick");
+        ResolutionSettings settings = null;
+        Assert.True(Program.RunUntil(() => (settings = UnityEngine.Object.FindObjectOfType<ResolutionSettings>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        settings.DPI_1440.SendMessage("OnClick");
+        settings.confirmBtn.SendMessage("OnClick");
+        Assert.Equal(new[] { 1440, 960 }, new[] { Screen.width, Screen.height });
+        Assert.False(Screen.fullScreen);
+        Program.RunUntil(() => false, 2);
+
+        Application.platform = RuntimePlatform.Android;
+        try
+        {
+            SystemMenu menu = open();
+            menu.DPISettingsBtn.SendMessage("OnClick");
+            Assert.True(Shown(L.SystemMenu_1));
+            Program.RunUntil(() => false, 3);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<ResolutionSettings>());
+            UnityEngine.Object.Destroy(menu.gameObject);
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.LinuxPlayer;
+            Screen.SetResolution(960, 640, false);
+        }
+    }
 }
