@@ -10,7 +10,11 @@ public class ReachTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
-    public void Dispose() { bag.Dispose(); }
+    public void Dispose()
+    {
+        if (MenuFactory.dialog != null) UnityEngine.Object.Destroy(MenuFactory.dialog);
+        bag.Dispose();
+    }
 
     void Push(string msg, string value)
     {
