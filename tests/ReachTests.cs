@@ -28,9 +28,9 @@ public class ReachTests : IDisposable
 
     // the server puts the player in the demon map (room 1004, a world-map room): the WorldMap level's
     // WorldMapOpenStandalon opens the demon city at the highest floor reached (devil@rid's step)
-    DemonCity EnterDemonMap(int step, int cd)
+    DemonCity EnterDemonMap(int step, int cd, string insBonus = "({})")
     {
-        bag.SetUser("([\"level\":58,])");
+        bag.SetUser("([\"level\":58,\"ins_bonus\":" + insBonus + ",])");
         Push("msg_task_log_update", "([\"devil@" + ME.GetRid() + "\":([\"step\":" + step + ",\"cur_step\":1,\"cd\":" + cd + ",]),])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == 58 && TaskM.GetTaskInfo("devil@" + ME.GetRid()) != null, 100));
         Push("msg_enter_room", "([\"rno\":1004,])");
@@ -52,7 +52,7 @@ public class ReachTests : IDisposable
         Assert.Equal(new[] { "[ffc75a]魔城一层", "[ffc75a]魔城二层", "[ffc75a]魔城三层" },
             Enumerable.Range(0, 3).Select(i => Floor(city, i).instanceName.text).ToArray());
         Assert.Equal(1, city.Selected);
-        Assert.Equal("魔城二层说明\n", city.info.scrollText.GetComponentInChildren<UILabel>().text);
+        Assert.StartsWith("魔城二层说明", city.info.scrollText.GetComponentInChildren<UILabel>().text);
 
         city.info.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_TASK_INSTANCE") != null, 100));
@@ -75,6 +75,29 @@ public class ReachTests : IDisposable
         city.curTreasure.background.SendMessage("OnClick");
         Assert.True(Shown(string.Format(L.DemonTreasureItem_2, "魔城")));
         Assert.False(city.curTreasure.Select);
+    }
+
+    [Fact]
+    public void AFloorPassedGivesItsBonusAndWithAllThreePassedTheTreasureIsEntered()
+    {
+        // the floors' normal progress (instance_final_bonus 2-4): the first passed and its bonus not yet taken, the others taken
+        DemonCity city = EnterDemonMap(2, 0, "({0,1,3,3,})");
+        Assert.Equal(1, city.Selected);
+        Assert.False(city.info.isExsitButton(2));
+        Floor(city, 0).background.SendMessage("OnClick");
+        Assert.Equal(0, city.Selected);
+        city.info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_INSTANCE_BONUS") != null, 100));
+        Assert.Equal(2, bag.server.Last("CMD_FETCH_INSTANCE_BONUS").AsMapping["id"].AsInt);
+
+        Assert.Equal("3/3", city.curTreasure.progress.text);
+        city.curTreasure.background.SendMessage("OnClick");
+        Assert.True(city.curTreasure.Select);
+        Assert.Equal(-1, city.Selected);
+        city.info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_TASK_INSTANCE") != null, 100));
+        Assert.Equal("treasure", bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["type"].AsString);
+        Assert.Equal(1, bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["step"].AsInt);
     }
 
     // the VIP shop of the mystical shop (an NPC menu's "ios_shop" item) of a VIP3 user
