@@ -23,11 +23,14 @@ public static class Scenes
             if (prefab == null) return;
             GameObject go = (GameObject)Object.Instantiate(prefab);
             current.Add(go);
-            // 新界面 is one of the scene's root objects in Unity: scripts find it as "/新界面"
-            Transform ui = go.transform.Find("新界面");
-            if (ui == null) return;
-            ui.parent = null;
-            current.Add(ui.gameObject);
+            // 新界面 and 模型 are among the scene's root objects in Unity: scripts find them as "/新界面", "/模型/..."
+            foreach (string root in new[] { "新界面", "模型" })
+            {
+                Transform t = go.transform.Find(root);
+                if (t == null) continue;
+                t.parent = null;
+                current.Add(t.gameObject);
+            }
         };
     }
 }

@@ -16,7 +16,7 @@ public class NpcGO : MonoBehaviour
     // modelId 为 -1 时按 class_id 找模型
     public static NpcGO Create(Dbase dbase, Transform parent, GameObject prefab, int modelId)
     {
-        GameObject holder = new GameObject(dbase.Query<string>("rid", "npc"));
+        GameObject holder = new GameObject(dbase.Query<string>("name", dbase.Query<string>("rid", "npc")));
         holder.transform.parent = parent;
         GameObject model = prefab != null ? GameObjectLoader.Instantiate(prefab, holder.transform) : new GameObject("model");
         model.transform.parent = holder.transform;

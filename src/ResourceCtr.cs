@@ -54,7 +54,7 @@ public static class ResourceCtr
         }, priority, delay);
     }
 
-    public static void DownLoad(string path, DownLoadHook hook, DownLoadHook failHook, PRIORITY priority, int delay = 0)
+    public static void DownLoad(string path, DownLoadHook hook, DownLoadHook failHook, PRIORITY priority = PRIORITY.NORMAL, int delay = 0)
     {
         DownLoad(path, hook, failHook, priority, true, delay);
     }

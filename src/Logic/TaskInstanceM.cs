@@ -5,12 +5,12 @@ namespace Logic
 {
     /// <summary>
     /// 任务副本（深渊、押镖、宝藏……）：当前房间的 current_room/task_instance 是副本类型；
-    /// msg_taskinstance_monsters 送来 房间号 → 房间里看得见的怪物，旧的记作上一次的怪物
+    /// msg_taskinstance_monsters 送来 房间号 → 房间里看得见的怪物（或宝物），打过的 fighted 为 1；
+    /// 房间的 pre_rno 是要先打掉哪个房间的怪才能进这个房间
     /// </summary>
     public static class TaskInstanceM
     {
         static Dictionary<int, Dbase> visible = new Dictionary<int, Dbase>();
-        static Dictionary<int, Dbase> previous = new Dictionary<int, Dbase>();
 
         public class TaskInstanceMonsters : MsgHandler
         {
@@ -25,11 +25,7 @@ namespace Logic
                     return;
                 foreach (var rno in para.AsMapping.Keys)
                 {
-                    int no = System.Convert.ToInt32(rno);
-                    Dbase old;
-                    if (visible.TryGetValue(no, out old))
-                        previous[no] = old;
-                    visible[no] = new Dbase(para.AsMapping[rno]);
+                    visible[System.Convert.ToInt32(rno)] = new Dbase(para.AsMapping[rno]);
                 }
             }
         }
@@ -51,10 +47,12 @@ namespace Logic
             return visible.TryGetValue(rno, out d) ? d : null;
         }
 
+        // 挡着这个房间的怪：pre_rno 房间的怪还没打时是它，否则是房间自己的
         public static Dbase GetPreMonster(int rno)
         {
-            Dbase d;
-            return previous.TryGetValue(rno, out d) ? d : GetVisibleData(rno);
+            Dbase d = GetVisibleData(rno);
+            Dbase pre = d == null ? null : GetVisibleData(d.Query<int>("pre_rno"));
+            return pre != null && pre.Query<int>("fighted") == 0 ? pre : d;
         }
 
         // 这个房间已经进去打过了

@@ -167,6 +167,7 @@ namespace UnityEngine
         }
 
         static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Transform, string> aliases = new System.Runtime.CompilerServices.ConditionalWeakTable<Transform, string>();
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Component, HashSet<string>> empty = new System.Runtime.CompilerServices.ConditionalWeakTable<Component, HashSet<string>>();
         static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Transform, string> declared = new System.Runtime.CompilerServices.ConditionalWeakTable<Transform, string>();
 
         // a child (at any depth) by its name, or by the field element it was given for; declaredOnly: only
@@ -194,10 +195,19 @@ namespace UnityEngine
                 if (name == "inactive") { g.SetActiveFlag(false); continue; }
                 // "field=value": a value the prefab saves in a field of the component named before it (public or [SerializeField])
                 int eq = name.IndexOf('=');
+                // "position=x y z": where the object stands in its parent (map rooms' points)
+                if (name.StartsWith("position="))
+                {
+                    float[] v = name.Substring(eq + 1).Trim().Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                    g.transform.localPosition = new Vector3(v[0], v[1], v[2]);
+                    continue;
+                }
                 if (eq > 0 && last != null)
                 {
                     FieldInfo f = last.GetType().GetField(name.Substring(0, eq).Trim(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                     if (f == null) throw new InvalidOperationException("prefabs.txt: no field " + name + " for " + path);
+                    // "field=" with no value: an Object field the prefab leaves empty (a script fills it at run time)
+                    if (name.Substring(eq + 1).Trim().Length == 0) { empty.GetOrCreateValue(last).Add(f.Name); continue; }
                     f.SetValue(last, Convert.ChangeType(name.Substring(eq + 1).Trim(), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                     continue;
                 }
@@ -215,6 +225,8 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+                    HashSet<string> left;
+                    if (empty.TryGetValue(c, out left) && left.Contains(f.Name)) continue;
                     Type ft = f.FieldType;
                     // an array or list field takes the children named field[0], field[1] ... (a list is never null, as Unity saves it)
                     Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;

@@ -1,0 +1,155 @@
+using System;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// Task instances: the first abyss layer (instance/abyss: exit room 610001, then 610003, 610004, 610005 in a row),
+// entered as the server puts the user there; the fights themselves are the combat layer's and not here
+public class TaskInstanceTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    void Push(string msg, string lpc)
+    {
+        bag.server.Push(msg, LPCRestoreString.RestoreFromString(lpc));
+    }
+
+    void SetStep(int state)
+    {
+        Push("msg_task_log_update", "([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])");
+        Assert.True(Program.RunUntil(() => NewBie.Step == state, 100));
+    }
+
+    // the server puts the user in the layer's exit room; the user's model stands on the level's mover (its loader is not written)
+    void Enter()
+    {
+        Push("msg_enter_room", "([\"rno\":610001,\"task_instance\":\"abyss\",])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "TaskInstance" && !SceneM.IsLoading && TaskInstanceMap.bInit, 300));
+        GameObject model = new GameObject(ME.GetRid());
+        model.AddComponent<CharModel>().rid = ME.GetRid();
+        model.transform.parent = GameObject.Find("/模型/player").transform;
+    }
+
+    // 610003 holds a wolf, 610004 a money chest behind it, 610005 another wolf
+    const string Monsters = "([610003:([\"name\":\"白狼\",\"class_id\":6001,\"fighted\":0,]),610004:([\"appearance\":\"money\",\"pre_rno\":610003,\"fighted\":0,]),"
+        + "610005:([\"name\":\"狼王\",\"class_id\":6001,\"fighted\":0,]),])";
+
+    // a click on a room's floor at its centre
+    void Click(int rno)
+    {
+        TaskInstanceRoom room = TaskInstanceMap.FindRoom(rno);
+        UICamera.lastHit.point = room.transform.Find("驻点/1").position;
+        room.transform.Find("地面").SendMessage("OnClick");
+    }
+
+    Vector3 Player
+    {
+        get { return GameObject.Find("/模型/player").transform.position; }
+    }
+
+    [Fact]
+    public void AnAbyssLayerShowsItsMapWithItsRoomsTheirMonstersAndTreasures()
+    {
+        SetStep(2001);
+        Enter();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_NOTIFY_ENTER_INSTANCE") != null, 100));
+        Assert.True(Program.RunUntil(() => GameObject.Find("/Map/格子/格子元素/610005") != null, 100));
+        Assert.Equal(610001, TaskInstanceMap.GetModelRno());
+
+        Push("msg_taskinstance_monsters", Monsters);
+        Assert.True(Program.RunUntil(() => GameObject.Find("/模型/怪物模型/狼王") != null && GameObject.Find("/模型/怪物模型/白狼") != null, 100));
+        Assert.True(Program.RunUntil(() => TaskInstanceMap.FindRoom(610004).flag != null && TaskInstanceMap.FindRoom(610004).flag.activeSelf, 100));
+        Assert.Equal(8, TaskInstanceMap.FindRoom(610004).flag.GetComponent<InstanceFlag>().treasure);
+
+        // a character past the newbie abyss gets no guide
+        Assert.Null(UnityEngine.Object.FindObjectOfType<NewbieAbyss>());
+    }
+
+    [Fact]
+    public void TheUserWalksToAMonsterAndFightsItThenOnToTheChestItGuarded()
+    {
+        SetStep(2001);
+        Enter();
+        Push("msg_taskinstance_monsters", Monsters);
+        Assert.True(Program.RunUntil(() => GameObject.Find("/模型/怪物模型/白狼") != null, 100));
+
+        Click(610003);
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_TASK_INSTANCE_FIGHT") != null, 100));
+        Assert.Equal(610003, bag.server.Last("CMD_TASK_INSTANCE_FIGHT").AsMapping["dst_rno"].AsInt);
+        Assert.Equal(new Vector3(2, 0, 0), Player);
+        Assert.Equal(610003, TaskInstanceMap.GetModelRno());
+
+        // the server's answer: the wolf beaten, its model goes and the chest's room is open
+        Push("msg_taskinstance_monsters", "([610003:([\"name\":\"白狼\",\"class_id\":6001,\"fighted\":1,]),])");
+        Assert.True(Program.RunUntil(() => GameObject.Find("/模型/怪物模型/白狼") == null, 100));
+        Click(610004);
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_TASK_INSTANCE_FIGHT").AsMapping["dst_rno"].AsInt == 610004, 100));
+        Assert.Equal(new Vector3(4, 0, 0), Player);
+        Assert.Equal(610004, ME.dbase.Query<int>("model_rno"));
+    }
+
+    [Fact]
+    public void WalkingBackToTheExitRoomLeavesTheInstanceForTown()
+    {
+        SetStep(2001);
+        Enter();
+        Push("msg_taskinstance_monsters", "([610003:([\"name\":\"白狼\",\"class_id\":6001,\"fighted\":1,]),610004:([\"fighted\":1,]),610005:([\"fighted\":1,]),])");
+        Program.RunUntil(() => false, 10);
+        Click(610005);
+        Assert.True(Program.RunUntil(() => Player == new Vector3(6, 0, 0), 200));
+        Assert.Null(bag.server.Last("CMD_TASK_INSTANCE_FIGHT"));
+
+        Click(610001);
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LEAVE_INSTANCE") != null, 200));
+        Assert.Equal((int)ServerMapIndex.Global, ME.dbase.Query<int>("world_map"));
+        Push("msg_enter_room", "([\"rno\":1002,])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 300));
+        Program.RunUntil(() => false, 2);
+        Assert.Null(GameObject.Find("/Map"));
+    }
+
+    [Fact]
+    public void AChestBehindAnUnbeatenMonsterAndAnyMoveDuringAFightAreRefused()
+    {
+        SetStep(2001);
+        Enter();
+        Push("msg_taskinstance_monsters", Monsters);
+        Assert.True(Program.RunUntil(() => GameObject.Find("/模型/怪物模型/白狼") != null, 100));
+
+        // the chest behind the wolf: told to beat the wolf first, nobody moves
+        Click(610004);
+        Assert.Equal(string.Format(L.TaskInstanceRoom_9, "白狼"), MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 30);
+        Assert.Equal(Vector3.zero, Player);
+        Assert.Null(TaskInstancePathing.FindPath(610001, 610005));
+
+        // in a fight the map takes no click
+        bag.SetUser("([\"status\":([\"COMBAT\":1,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.status.CheckStatus("COMBAT"), 100));
+        Click(610003);
+        Program.RunUntil(() => false, 30);
+        Assert.Equal(Vector3.zero, Player);
+        Assert.Null(bag.server.Last("CMD_TASK_INSTANCE_FIGHT"));
+    }
+
+    [Fact]
+    public void TheNewbieAbyssStepPointsAtTheFirstMonsterNotBeatenYet()
+    {
+        SetStep(1710);
+        Enter();
+        Push("msg_taskinstance_monsters", "([610003:([\"name\":\"" + L.NewbieAbyss_1 + "\",\"class_id\":6001,\"fighted\":0,]),])");
+        GameObject first = null;
+        Assert.True(Program.RunUntil(() => (first = GameObject.Find("/模型/怪物模型/" + L.NewbieAbyss_1)) != null && first.GetComponentInChildren<GuideUI>() != null, 400));
+        Assert.Equal(GuideUI.DIRS.RightDown, first.GetComponentInChildren<GuideUI>().Dir);
+
+        // the first beaten and the chest after it taken: the guide moves on to the next monster
+        Push("msg_taskinstance_monsters", "([610003:([\"name\":\"" + L.NewbieAbyss_1 + "\",\"class_id\":6001,\"fighted\":1,]),610004:([\"fighted\":1,]),"
+            + "610005:([\"name\":\"" + L.NewbieAbyss_2 + "\",\"class_id\":6001,\"fighted\":0,]),])");
+        GameObject next = null;
+        Assert.True(Program.RunUntil(() => (next = GameObject.Find("/模型/怪物模型/" + L.NewbieAbyss_2)) != null && next.GetComponentInChildren<GuideUI>() != null, 400));
+        Assert.Equal(GuideUI.DIRS.RightUp, next.GetComponentInChildren<GuideUI>().Dir);
+    }
+}
