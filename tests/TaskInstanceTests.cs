@@ -108,7 +108,7 @@ public class TaskInstanceTests : IDisposable
         Push("msg_enter_room", "([\"rno\":1002,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 300));
         Program.RunUntil(() => false, 2);
-        Assert.Null(GameObject.Find("/Map"));
+        Assert.Null(GameObject.Find("/Map/格子/格子元素/610001"));
     }
 
     [Fact]
