@@ -8,7 +8,6 @@ public static class GameObjectLoader
     public static GameObject Instantiate(GameObject prefab, Transform parent)
     {
         GameObject go = Object.Instantiate(prefab) as GameObject;
-        go.name = prefab.name;
         if (parent != null)
         {
             Transform t = go.transform;

@@ -59,7 +59,7 @@ public class ScrollInfoPanel : MonoBehaviour
 
     public GameObject AddButton(Texture icon, ButtonClickCallBack callback, string sound = "ef_btn_001")
     {
-        GameObject btn = new GameObject("Button" + buttons.Count);
+        GameObject btn = new GameObject(buttons.Count.ToString());
         btn.transform.parent = buttonGrid.transform;
         GameObject image = new GameObject("icon");
         image.transform.parent = btn.transform;
