@@ -15,13 +15,12 @@ public class InstanceMapRound
     public int index;
     public int step = -1;
     public bool isActivity;
-    public string En = string.Empty;
-    public string Title = string.Empty;
-    public string Level = string.Empty;
-    public string Icon = string.Empty;
+    public virtual string Title { get; set; } = string.Empty;
+    public virtual int Level { get; set; }
+    public virtual int Icon { get; set; }
     public string PanelIconPath = string.Empty;
     public string Texture = string.Empty;
-    public int Vigor;
+    public virtual int Vigor { get; set; }
     // 进度id → 进度状态
     public Dictionary<int, int> RoundBonusID = new Dictionary<int, int>();
     protected string cn = string.Empty;
@@ -40,16 +39,15 @@ public class InstanceMapRound
         if (row != null)
         {
             Title = InstanceM.GetOriginalName(cn);
-            Level = row.Query<int>("request_level").ToString();
+            Level = row.Query<int>("request_level");
             Vigor = row.Query<int>("vigor");
             PanelIconPath = row.Query<string>("type");
             Texture = row.Query<string>("category");
             LPCValue d = LPCRestoreString.RestoreFromString(row.Query<string>("dbase"));
             if (d != null && d.IsMapping)
                 extra = d.AsMapping;
-            Icon = extra["icon"] != null ? extra["icon"].AsInt.ToString() : string.Empty;
+            Icon = extra["icon"] != null ? extra["icon"].AsInt : 0;
         }
-        En = InstanceM.GetInstanceNameEn(cn);
         LoadBonus();
     }
 
@@ -64,11 +62,10 @@ public class InstanceMapRound
         {
             cn = row.Query<string>("name");
             Title = row.Query<string>("title");
-            Level = row.Query<int>("level").ToString();
-            Icon = row.Query<int>("icon").ToString();
+            Level = row.Query<int>("level");
+            Icon = row.Query<int>("icon");
             Texture = row.Query<string>("texture");
         }
-        En = InstanceM.GetInstanceNameEn(cn);
         LoadBonus();
     }
 
@@ -80,9 +77,14 @@ public class InstanceMapRound
             RoundBonusID[id] = bonus != null && bonus.IsArray && id - 1 < bonus.AsArray.Count ? bonus.AsArray[id - 1].AsInt : 0;
     }
 
-    public string Cn()
+    public virtual string Cn()
     {
         return cn;
+    }
+
+    public string En
+    {
+        get { return InstanceM.GetInstanceNameEn(Cn()); }
     }
 
     public string DemonCityRoundCn()
@@ -90,14 +92,14 @@ public class InstanceMapRound
         return Title;
     }
 
-    public bool EnterEnable
+    public virtual bool EnterEnable
     {
         get { return step != -1 || InstanceM.IsInstanceEnable(cn); }
     }
 
     public int GetSort()
     {
-        return InstanceM.GetSortByCn(cn);
+        return InstanceM.GetSortByCn(Cn());
     }
 
     // 某个进度的状态位

@@ -32,7 +32,7 @@ public class InstancePanel_Data
             return;
         }
         foreach (string cn in InstanceM.GetInstanceNameListByChapter(EnName))
-            rounds.Add(new InstanceMapRound(cn, rounds.Count));
+            rounds.Add(type == InstanceM.InstanceType.WEEKEND ? new InstanceWeekendDay(cn, rounds.Count, EnName) : new InstanceMapRound(cn, rounds.Count));
     }
 
     public int RoundCount

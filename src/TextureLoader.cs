@@ -71,7 +71,7 @@ public static class TextureLoader
         return "Textures/SkillIcon/" + skillId;
     }
 
-    public static string GetGappIcon(string icon)
+    public static string GetGappIcon(int icon)
     {
         return "Textures/GappIcon/" + icon;
     }

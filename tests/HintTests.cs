@@ -1,0 +1,61 @@
+using System;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The weekend instance days, the lord pet dialog and the main city's hints
+public class HintTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose()
+    {
+        ActivitySceneM.weekendData = null;
+        bag.Dispose();
+    }
+
+    InstancePanel_Item Item(int i)
+    {
+        return InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>();
+    }
+
+    void OpenWeekend()
+    {
+        // as the world map's weekend entry (WorldActivityItem) opens the first day
+        InstancePanel2.Show("Weekendday1", InstanceM.InstanceType.WEEKEND);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Program.RunUntil(() => false, 3);
+    }
+
+    [Fact]
+    public void AWeekendDayOpensItsRoomsOnlyWhileTheWeekendActivityRuns()
+    {
+        bag.SetUser("([\"vigor\":10,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 10, 100));
+
+        // no weekend activity: the day's rooms stay shut
+        OpenWeekend();
+        Assert.IsType<InstanceWeekendDay>(Item(0).data);
+        Assert.Equal("周末1", Item(0).data.Cn());
+        Assert.False(Item(0).data.EnterEnable);
+        InstancePanel2.Hide();
+        Program.RunUntil(() => false, 2);
+
+        // the server starts the weekend: the first room opens, the second waits for weekend_cp
+        bag.server.Push("msg_notify_activity_time", LPCRestoreString.RestoreFromString(
+            "([\"task_name\":\"weekend\",\"start_time\":0,\"end_time\":" + (Communicate.ServerTime + 3600) + ",])"));
+        Assert.True(Program.RunUntil(() => ActivitySceneM.weekendEnable, 100));
+        OpenWeekend();
+        Assert.True(Item(0).data.EnterEnable);
+        Assert.False(Item(1).data.EnterEnable);
+        Assert.Equal(0, InstancePanel2.instance.Selected);
+        InstancePanel2.instance.info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
+        Assert.Equal("周末1", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+
+        bag.SetUser("([\"weekend_cp\":1,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_cp") == 1, 100));
+        Assert.True(Item(1).data.EnterEnable);
+    }
+}
