@@ -58,4 +58,38 @@ public class HintTests : IDisposable
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_cp") == 1, 100));
         Assert.True(Item(1).data.EnterEnable);
     }
+
+    RewardDialog Reward()
+    {
+        // as VipUI shows the charge profit it returns
+        RewardDialog.ShowReward(LPCRestoreString.RestoreFromString("({([\"bonus_type\":\"gem\",\"amount\":60,]),([\"bonus_type\":\"title\",\"content\":\"VipUI_1\",]),})"));
+        Program.RunUntil(() => false, 3);
+        return UnityEngine.Object.FindObjectOfType<RewardDialog>();
+    }
+
+    [Fact]
+    public void TheLordPetDialogFollowsTheRewardDuringWhichTheActivityStartedAndLeadsToItsRewards()
+    {
+        RewardDialog reward = Reward();
+        bag.SetUser("([\"task_pet\":([\"bulkathos\":([\"step\":0,]),]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.GetLordPetStep() == 0, 100));
+        reward.confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<LordPetAcDialog>() != null, 10));
+        LordPetAcDialog dialog = UnityEngine.Object.FindObjectOfType<LordPetAcDialog>();
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.LordPetAcDialog_1, dialog.labTopTitle.text);
+        Assert.False(InstanceTouchMove.listening);
+
+        dialog.btnViewDetails.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && dialog == null, 100));
+        Assert.Equal("LordPetReward", ActivityUI.quickSelectMenu);
+        Assert.True(InstanceTouchMove.listening);
+
+        // the activity already running: a later reward is not followed by the dialog
+        reward = Reward();
+        reward.confirmBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 5);
+        Assert.True(reward == null);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<LordPetAcDialog>());
+    }
 }
