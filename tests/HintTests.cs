@@ -12,6 +12,7 @@ public class HintTests : IDisposable
     public void Dispose()
     {
         ActivitySceneM.weekendData = null;
+        ArenaBtnHint.isShow = false;
         bag.Dispose();
     }
 
@@ -91,5 +92,40 @@ public class HintTests : IDisposable
         Program.RunUntil(() => false, 5);
         Assert.True(reward == null);
         Assert.Null(UnityEngine.Object.FindObjectOfType<LordPetAcDialog>());
+    }
+
+    // the server moves the player to the world map and back: the city and its buttons are built again
+    void ReenterCity()
+    {
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":1001,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "WorldMap" && !SceneM.IsLoading, 300));
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":1002,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && UnityEngine.Object.FindObjectOfType<WorldMapHint>() != null, 300));
+        Program.RunUntil(() => false, 3);
+    }
+
+    [Fact]
+    public void TheCityButtonsHintAtTheWeekendAndWhenAnArenaRewardWaits()
+    {
+        // a new player: no hint on the world map or the yamen
+        Program.RunUntil(() => false, 3);
+        WorldMapHint map = UnityEngine.Object.FindObjectOfType<WorldMapHint>();
+        TransportHint yamen = UnityEngine.Object.FindObjectOfType<TransportHint>();
+        Assert.False(map.festivalHint.activeSelf || map.bonusHint.activeSelf || map.eventHint.activeSelf || map.combatHint.activeSelf);
+        Assert.False(yamen.hint.activeSelf);
+
+        // the weekend starts; at level 20 with 18 arena fights left the arena button hints
+        bag.server.Push("msg_notify_activity_time", LPCRestoreString.RestoreFromString(
+            "([\"task_name\":\"weekend\",\"start_time\":0,\"end_time\":" + (Communicate.ServerTime + 3600) + ",])"));
+        bag.SetUser("([\"level\":20,\"arena\":([\"remain_times\":18,]),])");
+        Assert.True(Program.RunUntil(() => ArenaBtnHint.isShow && ActivitySceneM.weekendEnable, 100));
+
+        ReenterCity();
+        map = UnityEngine.Object.FindObjectOfType<WorldMapHint>();
+        yamen = UnityEngine.Object.FindObjectOfType<TransportHint>();
+        Assert.True(map.festivalHint.activeSelf);
+        Assert.False(map.bonusHint.activeSelf || map.eventHint.activeSelf || map.combatHint.activeSelf);
+        Assert.True(yamen.hint.activeSelf);
+        Assert.True(TransportHint.isShow);
     }
 }
