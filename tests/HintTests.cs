@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Logic;
 using Logic.LPC;
 using UnityEngine;
@@ -63,14 +64,17 @@ public class HintTests : IDisposable
     RewardDialog Reward()
     {
         // as VipUI shows the charge profit it returns
+        RewardDialog[] before = UnityEngine.Object.FindObjectsOfType(typeof(RewardDialog)).Cast<RewardDialog>().ToArray();
         RewardDialog.ShowReward(LPCRestoreString.RestoreFromString("({([\"bonus_type\":\"gem\",\"amount\":60,]),([\"bonus_type\":\"title\",\"content\":\"VipUI_1\",]),})"));
         Program.RunUntil(() => false, 3);
-        return UnityEngine.Object.FindObjectOfType<RewardDialog>();
+        return UnityEngine.Object.FindObjectsOfType(typeof(RewardDialog)).Cast<RewardDialog>().Except(before).Single();
     }
 
     [Fact]
     public void TheLordPetDialogFollowsTheRewardDuringWhichTheActivityStartedAndLeadsToItsRewards()
     {
+        // an animated reward of an earlier test closed before its animation ended holds reward dialogs back: cleared
+        RewardDialog.isWait = false;
         RewardDialog reward = Reward();
         bag.SetUser("([\"task_pet\":([\"bulkathos\":([\"step\":0,]),]),])");
         Assert.True(Program.RunUntil(() => ActivityM.GetLordPetStep() == 0, 100));
@@ -107,8 +111,9 @@ public class HintTests : IDisposable
     [Fact]
     public void TheCityButtonsHintAtTheWeekendAndWhenAnArenaRewardWaits()
     {
-        // a new player: no hint on the world map or the yamen
-        Program.RunUntil(() => false, 3);
+        // a new player: no hint on the world map or the yamen (the arena button's flag is static: an earlier player's is cleared)
+        ArenaBtnHint.isShow = false;
+        ReenterCity();
         WorldMapHint map = UnityEngine.Object.FindObjectOfType<WorldMapHint>();
         TransportHint yamen = UnityEngine.Object.FindObjectOfType<TransportHint>();
         Assert.False(map.festivalHint.activeSelf || map.bonusHint.activeSelf || map.eventHint.activeSelf || map.combatHint.activeSelf);
