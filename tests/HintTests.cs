@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The weekend instance days, the lord pet dialog and the main city's hints
+public class HintTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose()
+    {
+        ActivitySceneM.weekendData = null;
+        ArenaBtnHint.isShow = false;
+        bag.Dispose();
+    }
+
+    InstancePanel_Item Item(int i)
+    {
+        return InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>();
+    }
+
+    void OpenWeekend()
+    {
+        // as the world map's weekend entry (WorldActivityItem) opens the first day
+        InstancePanel2.Show("Weekendday1", InstanceM.InstanceType.WEEKEND);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Program.RunUntil(() => false, 3);
+    }
+
+    [Fact]
+    public void AWeekendDayOpensItsRoomsOnlyWhileTheWeekendActivityRuns()
+    {
+        bag.SetUser("([\"vigor\":10,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 10, 100));
+
+        // no weekend activity: the day's rooms stay shut
+        OpenWeekend();
+        Assert.IsType<InstanceWeekendDay>(Item(0).data);
+        Assert.Equal("周末1", Item(0).data.Cn());
+        Assert.False(Item(0).data.EnterEnable);
+        InstancePanel2.Hide();
+        Program.RunUntil(() => false, 2);
+
+        // the server starts the weekend: the first room opens, the second waits for weekend_cp
+        bag.server.Push("msg_notify_activity_time", LPCRestoreString.RestoreFromString(
+            "([\"task_name\":\"weekend\",\"start_time\":0,\"end_time\":" + (Communicate.ServerTime + 3600) + ",])"));
+        Assert.True(Program.RunUntil(() => ActivitySceneM.weekendEnable, 100));
+        OpenWeekend();
+        Assert.True(Item(0).data.EnterEnable);
+        Assert.False(Item(1).data.EnterEnable);
+        Assert.Equal(0, InstancePanel2.instance.Selected);
+        InstancePanel2.instance.info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
+        Assert.Equal("周末1", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+
+        bag.SetUser("([\"weekend_cp\":1,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_cp") == 1, 100));
+        Assert.True(Item(1).data.EnterEnable);
+    }
+
+    RewardDialog Reward()
+    {
+        // as VipUI shows the charge profit it returns
+        RewardDialog[] before = UnityEngine.Object.FindObjectsOfType(typeof(RewardDialog)).Cast<RewardDialog>().ToArray();
+        RewardDialog.ShowReward(LPCRestoreString.RestoreFromString("({([\"bonus_type\":\"gem\",\"amount\":60,]),([\"bonus_type\":\"title\",\"content\":\"VipUI_1\",]),})"));
+        Program.RunUntil(() => false, 3);
+        return UnityEngine.Object.FindObjectsOfType(typeof(RewardDialog)).Cast<RewardDialog>().Except(before).Single();
+    }
+
+    [Fact]
+    public void TheLordPetDialogFollowsTheRewardDuringWhichTheActivityStartedAndLeadsToItsRewards()
+    {
+        // an animated reward of an earlier test closed before its animation ended holds reward dialogs back: cleared
+        RewardDialog.isWait = false;
+        RewardDialog reward = Reward();
+        bag.SetUser("([\"task_pet\":([\"bulkathos\":([\"step\":0,]),]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.GetLordPetStep() == 0, 100));
+        reward.confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<LordPetAcDialog>() != null, 10));
+        LordPetAcDialog dialog = UnityEngine.Object.FindObjectOfType<LordPetAcDialog>();
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.LordPetAcDialog_1, dialog.labTopTitle.text);
+        Assert.False(InstanceTouchMove.listening);
+
+        dialog.btnViewDetails.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && dialog == null, 100));
+        Assert.Equal("LordPetReward", ActivityUI.quickSelectMenu);
+        Assert.True(InstanceTouchMove.listening);
+
+        // the activity already running: a later reward is not followed by the dialog
+        reward = Reward();
+        reward.confirmBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 5);
+        Assert.True(reward == null);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<LordPetAcDialog>());
+    }
+
+    // the server moves the player to the world map and back: the city and its buttons are built again
+    void ReenterCity()
+    {
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":1001,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "WorldMap" && !SceneM.IsLoading, 300));
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":1002,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && UnityEngine.Object.FindObjectOfType<WorldMapHint>() != null, 300));
+        Program.RunUntil(() => false, 3);
+    }
+
+    [Fact]
+    public void TheCityButtonsHintAtTheWeekendAndWhenAnArenaRewardWaits()
+    {
+        // a new player: no hint on the world map or the yamen (the arena button's flag is static: an earlier player's is cleared)
+        ArenaBtnHint.isShow = false;
+        ReenterCity();
+        WorldMapHint map = UnityEngine.Object.FindObjectOfType<WorldMapHint>();
+        TransportHint yamen = UnityEngine.Object.FindObjectOfType<TransportHint>();
+        Assert.False(map.festivalHint.activeSelf || map.bonusHint.activeSelf || map.eventHint.activeSelf || map.combatHint.activeSelf);
+        Assert.False(yamen.hint.activeSelf);
+
+        // the weekend starts; at level 20 with 18 arena fights left the arena button hints
+        bag.server.Push("msg_notify_activity_time", LPCRestoreString.RestoreFromString(
+            "([\"task_name\":\"weekend\",\"start_time\":0,\"end_time\":" + (Communicate.ServerTime + 3600) + ",])"));
+        bag.SetUser("([\"level\":20,\"arena\":([\"remain_times\":18,]),])");
+        Assert.True(Program.RunUntil(() => ArenaBtnHint.isShow && ActivitySceneM.weekendEnable, 100));
+
+        ReenterCity();
+        map = UnityEngine.Object.FindObjectOfType<WorldMapHint>();
+        yamen = UnityEngine.Object.FindObjectOfType<TransportHint>();
+        Assert.True(map.festivalHint.activeSelf);
+        Assert.False(map.bonusHint.activeSelf || map.eventHint.activeSelf || map.combatHint.activeSelf);
+        Assert.True(yamen.hint.activeSelf);
+        Assert.True(TransportHint.isShow);
+    }
+}
