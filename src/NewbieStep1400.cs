@@ -143,10 +143,10 @@ public class NewbieStep1400 : MonoBehaviour
         CmdNewbieChangeState.Go(1411);
 
         NewbieModelPanel.ShowModel(true);
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_SkillPanel(Clone)/Panel/Skills/BaseSkill/MainSkill");
+        go = GameObject.Find("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/Skills/BaseSkill/MainSkill");
         while( null == go || !go.activeInHierarchy )
         {
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_SkillPanel(Clone)/Panel/Skills/BaseSkill/MainSkill");
+            go = GameObject.Find("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/Skills/BaseSkill/MainSkill");
             yield return null;
         }
 
@@ -174,10 +174,10 @@ public class NewbieStep1400 : MonoBehaviour
         NewbieModelPanel.ShowModel(true);
         yield return new WaitForMSeconds(500.0f);
         NewbieModelPanel.ShowModel(false);
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+        go = GameObject.Find("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/1");
         while( null == go || !go.activeInHierarchy )
         {
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+            go = GameObject.Find("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/1");
             yield return null;
         }
 
@@ -200,10 +200,10 @@ public class NewbieStep1400 : MonoBehaviour
         NewbieModelPanel.ShowModel(true);
         yield return new WaitForMSeconds(1000.0f);
         NewbieModelPanel.ShowModel(false);
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/0");
+        go = GameObject.Find("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/0");
         while( (null == go || !go.activeInHierarchy) && null != SkillPanelController.singleton )
         {
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/0");
+            go = GameObject.Find("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/0");
             yield return null;
         }
 
@@ -261,17 +261,17 @@ public class NewbieStep1400 : MonoBehaviour
         yield return new WaitForMSeconds(300.0f);
         NewbieModelPanel.ShowModel(false);
 
-        GameObject instance = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/Content/Panel/instances/2");
+        GameObject instance = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/Content/Panel/instances/2");
         while( null == instance || !instance.activeInHierarchy )
         {
-            instance = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/Content/Panel/instances/2");
+            instance = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/Content/Panel/instances/2");
             yield return null;
         }
 
         Debug.Log("step == 1400 - 18");
 
         NewbieModel.ShowModel(instance);
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
+        go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
         while( null != go )
         {
             if( null == go.GetComponent<NewbieArrow>() )
@@ -280,7 +280,7 @@ public class NewbieStep1400 : MonoBehaviour
             }
 
             yield return new WaitForMSeconds(500.0f);
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
+            go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
         }
 
         Debug.Log("step == 1400 - 19");
@@ -289,7 +289,7 @@ public class NewbieStep1400 : MonoBehaviour
         InstancePanel2.instance.Selected = 3;
         yield return null;
 
-        instance = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/Content/Panel/instances/3");
+        instance = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/Content/Panel/instances/3");
         if( null != instance )
         {
             NewbieModel.ShowModel(instance);
@@ -297,10 +297,10 @@ public class NewbieStep1400 : MonoBehaviour
 
         Debug.Log("step == 1400 - 20");
 
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+        go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
         while( null == go )
         {
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+            go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
             yield return new WaitForMSeconds(500.0f);
         }
 

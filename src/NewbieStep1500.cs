@@ -177,10 +177,10 @@ public class NewbieStep1500 : MonoBehaviour
         }
 
         NewbieArrow.SetNewArrow(go, new Vector3(-225.0f, -10.0f, -100.0f), false);
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+        go = GameObject.Find("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
         while( null == go || !go.activeInHierarchy )
         {
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+            go = GameObject.Find("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
             yield return null;
         }
 
@@ -202,10 +202,10 @@ public class NewbieStep1500 : MonoBehaviour
         NewbieModelPanel.ShowModel(true);
         yield return new WaitForMSeconds(1500.0f);
         NewbieModelPanel.ShowModel(false);
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0");
+        go = GameObject.Find("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0");
         while( (null == go || !go.activeInHierarchy) && null != ReputationUI.singleton )
         {
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0");
+            go = GameObject.Find("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0");
             yield return null;
         }
 
@@ -257,10 +257,10 @@ public class NewbieStep1500 : MonoBehaviour
         NewbieModelPanel.ShowModel(true);
         yield return new WaitForMSeconds(300.0f);
         NewbieModelPanel.ShowModel(false);
-        GameObject instance = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/Content/Panel/instances/3");
+        GameObject instance = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/Content/Panel/instances/3");
         while( null == instance || !instance.activeInHierarchy )
         {
-            instance = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/Content/Panel/instances/3");
+            instance = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/Content/Panel/instances/3");
             yield return null;
         }
 
@@ -268,7 +268,7 @@ public class NewbieStep1500 : MonoBehaviour
 
         NewbieModel.ShowModel(instance);
 
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
+        go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
         while( null != go )
         {
             if( null == go.GetComponent<NewbieArrow>() )
@@ -277,7 +277,7 @@ public class NewbieStep1500 : MonoBehaviour
             }
 
             yield return new WaitForMSeconds(500.0f);
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
+            go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
         }
 
         Debug.Log("step == 1500 - 16");
@@ -287,7 +287,7 @@ public class NewbieStep1500 : MonoBehaviour
         InstancePanel2.instance.Selected = 4;
         yield return null;
 
-        instance = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/Content/Panel/instances/4");
+        instance = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/Content/Panel/instances/4");
         if( null != instance )
         {
             NewbieModel.ShowModel(instance);
@@ -295,10 +295,10 @@ public class NewbieStep1500 : MonoBehaviour
 
         Debug.Log("step == 1500 - 17");
 
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+        go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
         while( null == go )
         {
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+            go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
             yield return null;
         }
 

@@ -110,7 +110,7 @@ public class NewbieStep1600 : MonoBehaviour {
         }
         yield return null;
         CmdNewbieChangeState.Go(1611);
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_Lineage(Clone)/Constellation");
+        go = GameObject.Find("/新界面/全屏界面挂载点/Lineage(Clone)/Constellation");
         NewbieModel.ShowModel(go);
         NewbieModelPanel.ShowModel(true);
         while(go.GetComponentInChildren<Constellation>() == null) {
@@ -120,9 +120,9 @@ public class NewbieStep1600 : MonoBehaviour {
         Constellation col = go.GetComponentInChildren<Constellation>();
         col.Clear();
         // 点亮界面
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_Lineage(Clone)/ScrollPanel/Panel/Grid/Item0");
+        go = GameObject.Find("/新界面/全屏界面挂载点/Lineage(Clone)/ScrollPanel/Panel/Grid/Item0");
         while(go == null || !go.activeInHierarchy) {
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_Lineage(Clone)/ScrollPanel/Panel/Grid/Item0");
+            go = GameObject.Find("/新界面/全屏界面挂载点/Lineage(Clone)/ScrollPanel/Panel/Grid/Item0");
             yield return null;
         }
         GameObject effect = null;
@@ -137,7 +137,7 @@ public class NewbieStep1600 : MonoBehaviour {
         if (ef != null) {
             DestroyObject(ef);
         }
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_Lineage(Clone)/Constellation");
+        go = GameObject.Find("/新界面/全屏界面挂载点/Lineage(Clone)/Constellation");
         if (go != null) {
             col = go.GetComponentInChildren<Constellation>();
             int level = 0;
@@ -154,9 +154,9 @@ public class NewbieStep1600 : MonoBehaviour {
             }
         }
         // 点击训练
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_Lineage(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+        go = GameObject.Find("/新界面/全屏界面挂载点/Lineage(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
         while(go == null || !go.activeInHierarchy) {
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_Lineage(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+            go = GameObject.Find("/新界面/全屏界面挂载点/Lineage(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
             yield return null;
         }
         NewbieArrow.SetNewArrow(go, new Vector3(-105f, 0f, -100f), false, (sender) => {
@@ -171,9 +171,9 @@ public class NewbieStep1600 : MonoBehaviour {
         yield return new WaitForMSeconds(1500f);
         NewbieModelPanel.ShowModel(false);
         // 点击关闭按钮
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_Lineage(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0");
+        go = GameObject.Find("/新界面/全屏界面挂载点/Lineage(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0");
         while((go == null || !go.activeInHierarchy) && LineageUI.singleton != null) {
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_Lineage(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0");
+            go = GameObject.Find("/新界面/全屏界面挂载点/Lineage(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0");
             yield return null;
         }
         if (LineageUI.singleton == null) {
@@ -207,31 +207,31 @@ public class NewbieStep1600 : MonoBehaviour {
         NewbieModelPanel.ShowModel(true);
         yield return new WaitForMSeconds(300f);
         NewbieModelPanel.ShowModel(false);
-        var instance = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/Content/Panel/instances/4");
+        var instance = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/Content/Panel/instances/4");
         while(instance == null || !instance.activeInHierarchy) {
-            instance = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/Content/Panel/instances/4");
+            instance = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/Content/Panel/instances/4");
             yield return null;
         }
         NewbieModel.ShowModel(instance);
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
+        go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
         while(go != null) {      
             if (go.GetComponent<NewbieArrow>() == null) {
                 NewbieArrow.SetNewArrow(go, new Vector3(-105f, 0f, -100f), false);
             }
             yield return new WaitForMSeconds(500f);   
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
+            go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/2");
         }
         NewbieModel.HideModel(instance);
         InstancePanel2.instance.Selected = 5;
         yield return null;
-        instance = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/Content/Panel/instances/5");
+        instance = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/Content/Panel/instances/5");
         if (instance != null) {
             NewbieModel.ShowModel(instance);
         }
         Debug.Log("step == 1600 - 20");
-        go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+        go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
         while(go == null) {
-            go = GameObject.Find("/新界面/全屏界面挂载点/ui_InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+            go = GameObject.Find("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
             yield return null;
         }
         Debug.Log("step == 1600 - 21");

@@ -80,10 +80,10 @@ public class ActivityTests : IDisposable
         Assert.Null(bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS"));
     }
 
-    // the reputation screen as the newbie guide finds it (ui_Reputation under the full-screen mount)
+    // the reputation screen as the newbie guide finds it (Reputation(Clone) under the full-screen mount; the path DailyTaskUI opens)
     ReputationUI OpenReputation()
     {
-        FullScreenUICtr.Open("prefabs/Reputation/ui_Reputation", prefab => FullScreenHardPoint.Attack(prefab));
+        FullScreenUICtr.Open("prefabs/Reputation/Reputation", prefab => FullScreenHardPoint.Attack(prefab));
         Assert.True(Program.RunUntil(() => ReputationUI.singleton != null && ReputationUI.singleton.infoPanel != null, 100));
         Program.RunUntil(() => false, 3);
         return ReputationUI.singleton;

@@ -107,12 +107,36 @@ public class NewbieTests : IDisposable
         });
         Assert.True(Program.RunUntil(() => LastState() == 1411, 200));
 
+        // the guide points at the main skill (SkillPanel(Clone) under the full-screen mount), then at the learn button
+        GameObject mainSkill = Pointed("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/Skills/BaseSkill/MainSkill");
+        Assert.Equal(-1, SkillPanelController.singleton.selectSkillId);
+        mainSkill.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => LastState() == 1412, 100));
+        Pointed("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => LastState() == 1420, 100));
         // what the user does meanwhile is recorded with the step
-        Assert.True(Program.RunUntil(() => SkillPanelController.singleton.selectSkillId != 0, 100));
-        SkillPanelController.singleton.infoPanel.GetButton(1).SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP") != null, 100));
+        Assert.NotNull(bag.server.Last("CMD_SKILL_LEARN"));
         Assert.Equal("1410", bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP").AsMapping["step"].AsString);
         Assert.Equal("SkillLearn", bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP").AsMapping["op"].AsString);
+
+        // then the close button, a page of talk, the world map; in the instance panel the next instance is entered
+        SetStep(1420);
+        Assert.True(Program.RunUntil(() => LastState() == 1413, 100));
+        Pointed("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/0").SendMessage("OnClick");
+        Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1400_17, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), NextPage());
+        Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
+        bag.SetUser("([\"vigor\":10,])");
+        InstancePanel2.Show("Forest", InstanceM.InstanceType.Normal);
+        Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => LastState() == 1500, 100));
+        Assert.Equal("森林3", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+    }
+
+    // waits for the guide's arrow on the object at this path
+    GameObject Pointed(string path)
+    {
+        Assert.True(Program.RunUntil(() => GameObject.Find(path) != null && GameObject.Find(path).GetComponentInChildren<GuideUI>() != null, 400));
+        return GameObject.Find(path);
     }
 
     [Fact]
