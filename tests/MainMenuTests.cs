@@ -155,6 +155,31 @@ public class MainMenuTests : IDisposable
         Assert.Equal(Vector3.zero, newFunc.transform.localPosition);
         // then the guide points at the reputation button
         Assert.True(Program.RunUntil(() => button.GetComponentInChildren<GuideUI>() != null, 200));
+
+        // in the reputation screen (at the daily task's path, as DailyTaskUI opens it) at the upgrade button, then the close button
+        FullScreenUICtr.Open("prefabs/" + DailyTaskM.TaskNames[2], prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
+        Pointed("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => LastState() == 1520, 100));
+        SetStep(1520);
+        Assert.True(Program.RunUntil(() => LastState() == 1512, 100));
+        Pointed("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0").SendMessage("OnClick");
+
+        // a page of talk, the world map; in the instance panel the next instance is entered
+        Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.gameObject.activeSelf, 400));
+        MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.SendMessage("OnClick");
+        Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
+        bag.SetUser("([\"vigor\":10,\"chapter_cp\":\"Newbie\",])");
+        InstancePanel2.Show("Newbie", InstanceM.InstanceType.Normal);
+        Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => LastState() == 1600, 100));
+        Assert.Equal("NewbieStep1500_2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+    }
+
+    // waits for the guide's arrow on the object at this path
+    GameObject Pointed(string path)
+    {
+        Assert.True(Program.RunUntil(() => GameObject.Find(path) != null && GameObject.Find(path).GetComponentInChildren<GuideUI>() != null, 400));
+        return GameObject.Find(path);
     }
 
     [Fact]
