@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Logic;
 using Logic.LPC;
 using UnityEngine;
@@ -143,11 +144,18 @@ public class LineageTests : IDisposable
         return text;
     }
 
+    // waits for the guide's arrow on the object at this path
+    GameObject Pointed(string path)
+    {
+        Assert.True(Program.RunUntil(() => GameObject.Find(path) != null && GameObject.Find(path).GetComponentInChildren<GuideUI>() != null, 400));
+        return GameObject.Find(path);
+    }
+
     [Fact]
     public void Step1600TalksThenPointsAtTheLineageButtonAndMovesOnWhenTheScreenOpens()
     {
         // back in town after the instance that starts it
-        bag.SetUser("([\"mainline_cp\":\"NewbieStep1600_1\",])");
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1600_1\",\"lineage\":([2:0,]),])");
         SetStep(1600);
         EnterCity();
         Assert.True(Program.RunUntil(() => LastState() == 1601, 200));
@@ -167,11 +175,30 @@ public class LineageTests : IDisposable
         OpenLineage();
         Assert.True(Program.RunUntil(() => LastState() == 1611, 100));
 
-        // the second instance passed too: the step is over
+        // its first lineage's stars lit one by one, then the train button, then the close button
+        const string screen = "/新界面/全屏界面挂载点/Lineage(Clone)";
+        Pointed(screen + "/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => LastState() == 1620, 100));
+        SetStep(1620);
+        Assert.True(Program.RunUntil(() => LastState() == 1612, 100));
+        Pointed(screen + "/InfoPanel(Clone)/Panel/按钮(右->左)/0").SendMessage("OnClick");
+
+        // a page of talk, the world map; in the instance panel the next instance is entered
+        NextPage();
+        Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
+        bag.SetUser("([\"vigor\":10,\"chapter_cp\":\"Newbie\",])");
+        InstancePanel2.Show("Newbie", InstanceM.InstanceType.Normal);
+        Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => LastState() == 1700, 100));
+        Assert.Equal("NewbieStep1600_2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+
+        // the second instance passed too: the step is over (1700 sent once more)
+        int sent = bag.server.Received.Count(c => c.Key == "CMD_NEWBIE_CHANGE_STATE");
         FullScreenUICtr.Close();
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1600_2\",])");
         SetStep(1600);
         EnterCity();
-        Assert.True(Program.RunUntil(() => LastState() == 1700, 100));
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_NEWBIE_CHANGE_STATE") == sent + 1, 100));
+        Assert.Equal(1700, LastState());
     }
 }
