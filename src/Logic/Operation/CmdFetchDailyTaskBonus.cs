@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdFetchDailyTaskBonus
         {
-            public static void Go(string arg0, int selectedTask)
+            public static void Go(string type, int id)
             {
-                Communicate.Send2GS("CMD_FETCH_DAILY_TASK_BONUS", PackArgs("arg0", arg0, "selected_task", selectedTask));
+                Communicate.Send2GS("CMD_FETCH_DAILY_TASK_BONUS", PackArgs("type", type, "id", id));
             }
         }
     }

@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdGetSevenDaysTaskBonus
         {
-            public static void Go(int selectedDetailID)
+            public static void Go(int day)
             {
-                Communicate.Send2GS("CMD_GET_SEVEN_DAYS_TASK_BONUS", PackArgs("selected_detail_id", selectedDetailID));
+                Communicate.Send2GS("CMD_GET_SEVEN_DAYS_TASK_BONUS", PackArgs("day", day));
             }
         }
     }

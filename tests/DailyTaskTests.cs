@@ -1,0 +1,144 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The daily tasks and the seven-day tasks of a logged-in user, their progress given as the server gives it.
+// CALC_DAILY_TASK_BONUS and CALC_DAILY_TASK_ACTIVITY (the selected task's or activity's text) are in no file: selecting
+// one stops there, so the daily screen's texts and the rest of its start after the first selection are not tested.
+public class DailyTaskTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public void Dispose() { bag.Dispose(); }
+
+    // the daily tasks' state (one entry a task or activity box, by id): finished counts, bonuses taken. One field a
+    // message: while the screen is open, its trigger stops at the missing formula and the rest of a message is lost
+    void Daily(int activity, string finish, string bonus, string activityBonus)
+    {
+        string tasks = "([\"ac\":({1,1,}),\"finish\":({" + finish + "}),\"bonus\":({" + bonus + "}),\"activity_bonus\":({" + activityBonus + "}),])";
+        bag.SetUser("([\"daily_activity\":" + activity + ",])");
+        bag.SetUser("([\"daily_task\":" + tasks + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("daily_activity") == activity && ME.user.Query("daily_task") != null
+            && LPCSaveString.SaveToString(ME.user.Query("daily_task")) == LPCSaveString.SaveToString(LPCRestoreString.RestoreFromString(tasks)), 100));
+    }
+
+    // opened as the screens' own GoToTarget open theirs (our paths: no file names these prefabs)
+    static T Open<T>(string path) where T : Component
+    {
+        FullScreenUICtr.Open(path, prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
+        T ui = null;
+        Assert.True(Program.RunUntil(() => (ui = UnityEngine.Object.FindObjectOfType<T>()) != null, 100));
+        Program.RunUntil(() => false, 3);
+        return ui;
+    }
+
+    int Sent(string cmd)
+    {
+        Program.RunUntil(() => false, 5);
+        return bag.server.Received.Count(c => c.Key == cmd);
+    }
+
+    [Fact]
+    public void TheDailyTasksShowTheirProgressAndACompletedTasksBonusIsFetched()
+    {
+        // task 1 done and taken, task 2 done once of three
+        Daily(20, "5,1,", "1,0,", "0,0,0,");
+        DailyTaskUI ui = Open<DailyTaskUI>("prefabs/DailyTask/DailyTaskUI");
+        DailyTaskGroupItem[] tasks = ui.grid.GetComponentsInChildren<DailyTaskGroupItem>(true);
+        Assert.Equal(new[] { "5/5", "1/3" }, tasks.Select(t => t.progressLabel.text));
+        Assert.Equal(new[] { false, true }, tasks.Select(t => t.gameObject.activeSelf));
+        Assert.Equal(2, ui.selectedTask);
+
+        // not yet done: the reward button is grey and fetches nothing
+        GameObject reward = ui.infoPanel.GetButton(1);
+        Assert.True(GrayCtr.IsGray(reward));
+        reward.SendMessage("OnClick");
+        Assert.Equal(0, Sent("CMD_FETCH_DAILY_TASK_BONUS"));
+
+        Daily(20, "5,3,", "1,0,", "0,0,0,");
+        Assert.True(Program.RunUntil(() => tasks[1].progressLabel.text == "3/3" && !GrayCtr.IsGray(reward), 100));
+        reward.SendMessage("OnClick");
+        Assert.Equal(1, Sent("CMD_FETCH_DAILY_TASK_BONUS"));
+        LPCMapping cmd = bag.server.Last("CMD_FETCH_DAILY_TASK_BONUS").AsMapping;
+        Assert.Equal("task", cmd["type"].AsString);
+        Assert.Equal(2, cmd["id"].AsInt);
+
+        // taken: the task leaves the list
+        Daily(20, "5,3,", "1,1,", "0,0,0,");
+        Assert.True(Program.RunUntil(() => !tasks[1].gameObject.activeSelf, 100));
+    }
+
+    [Fact]
+    public void AnActivityBoxIsFetchedOnceReachedAndOnlyOnce()
+    {
+        // every task done and taken: the first box (30) is selected, 40 activity reaches it
+        Daily(40, "5,3,", "1,1,", "0,0,0,");
+        DailyTaskUI ui = Open<DailyTaskUI>("prefabs/DailyTask/DailyTaskUI");
+        Assert.Equal(string.Format(L.DailyTaskUI_3, 2, 2), ui.dailyTaskTitle.title.text);
+        Assert.Equal(L.DAILY_TASK_ACTIVITY + 40, ui.typeName.text);
+        Assert.Equal(new[] { "30", "50", "80" }, ui.activityList.Take(3).Select(a => a.activityLabel.text));
+        Assert.Equal("LV.35", ui.activityList[2].levelLabel.text);
+        Assert.False(ui.activityList[3].gameObject.activeSelf);
+
+        GameObject reward = ui.infoPanel.GetButton(1);
+        reward.SendMessage("OnClick");
+        Assert.Equal(1, Sent("CMD_FETCH_DAILY_TASK_BONUS"));
+        LPCMapping cmd = bag.server.Last("CMD_FETCH_DAILY_TASK_BONUS").AsMapping;
+        Assert.Equal("activity", cmd["type"].AsString);
+        Assert.Equal(1, cmd["id"].AsInt);
+
+        // taken: marked, and its button greys
+        Daily(40, "5,3,", "1,1,", "1,0,0,");
+        Assert.True(Program.RunUntil(() => ui.activityList[0].completedOb.activeSelf && GrayCtr.IsGray(reward), 100));
+        reward.SendMessage("OnClick");
+        // the 50 box is not reached
+        ui.activityList[1].SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(reward));
+        reward.SendMessage("OnClick");
+        Assert.Equal(1, Sent("CMD_FETCH_DAILY_TASK_BONUS"));
+
+        // reached: it can be fetched
+        Daily(60, "5,3,", "1,1,", "1,0,0,");
+        Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(reward), 100));
+        reward.SendMessage("OnClick");
+        Assert.Equal(2, Sent("CMD_FETCH_DAILY_TASK_BONUS"));
+        Assert.Equal(2, bag.server.Last("CMD_FETCH_DAILY_TASK_BONUS").AsMapping["id"].AsInt);
+    }
+
+    [Fact]
+    public void ADaysBonusIsFetchedWhenItsTasksAreDone()
+    {
+        // day 2 of seven; the first day's two tasks done, the second day's not
+        bag.SetUser("([\"seven_days_task_data\":3,\"seven_days_bonus_data\":([\"day\":2,\"bonus_day\":({}),]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.GetSevenDaysStatus() == 1, 100));
+        SevenDaysTaskUI ui = Open<SevenDaysTaskUI>("prefabs/SevenDaysTask/SevenDaysTaskUI");
+        UILabel info = ui.infoPanel.scrollText.GetComponentInChildren<UILabel>();
+        Assert.Equal(L.CALC_SEVENDAYSTASK_DESC_3, info.text);
+        Assert.True(GrayCtr.IsGray(ui.details[2]));
+        GameObject reward = ui.infoPanel.GetButton(1);
+        Assert.True(GrayCtr.IsGray(reward));
+        reward.SendMessage("OnClick");
+        Assert.Equal(0, Sent("CMD_GET_SEVEN_DAYS_TASK_BONUS"));
+
+        ui.details[0].SendMessage("OnClick");
+        SDTGroupItem[] tasks = ui.groupGrid.GetComponentsInChildren<SDTGroupItem>();
+        Assert.Equal(new[] { "[ffc75a]seven_days_task_1", "[ffc75a]seven_days_task_2" }, tasks.Select(t => t.groupName.text));
+        Assert.All(tasks, t => Assert.Equal("[b6ff83]" + L.SDTGroupItem_1, t.btnName.text));
+        ActivityItem[] rewards = ui.rewardGrid.GetComponentsInChildren<ActivityItem>();
+        Assert.Equal(4, rewards.Length);
+        Assert.Equal(L.CALC_SEVENDAYSTASK_REWARD_1, info.text);
+        Assert.False(GrayCtr.IsGray(reward));
+        reward.SendMessage("OnClick");
+        Assert.Equal(1, Sent("CMD_GET_SEVEN_DAYS_TASK_BONUS"));
+        Assert.Equal(1, bag.server.Last("CMD_GET_SEVEN_DAYS_TASK_BONUS").AsMapping["day"].AsInt);
+
+        // taken: its rewards are marked and it is not fetched again
+        bag.SetUser("([\"seven_days_bonus_data\":([\"day\":2,\"bonus_day\":({1,}),]),])");
+        Assert.True(Program.RunUntil(() => rewards.All(r => r.completedOb.activeSelf) && GrayCtr.IsGray(reward), 100));
+        reward.SendMessage("OnClick");
+        Assert.Equal(1, Sent("CMD_GET_SEVEN_DAYS_TASK_BONUS"));
+    }
+}
