@@ -9,6 +9,7 @@ public class WorldMapItem : MonoBehaviour
     public int index;
     public string instanceName;
     public bool isActive;
+    public UITexture icon;      // 入口的图标，SetIcon 换上它的图
 
     void Awake()
     {

@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using Logic;
+using Logic.LPC;
+using UnityEngine;
+using Xunit;
+
+// The world map's activity entries (WorldActivityItem): the world map screen as its level opens it, its activity
+// page, an entry clicked
+public class WorldActivityTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    public WorldActivityTests()
+    {
+        // the user's wilderness progress (a buffer, as the server keeps it); the server moves the player to the
+        // world map: its level opens the world map screen
+        bag.SetUser("([\"moor_cp\":<00>,])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("moor_cp") != null, 100));
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":1001,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "WorldMap" && !SceneM.IsLoading && WorldMapControl.singleton != null, 300));
+        Program.RunUntil(() => false, 3);
+        MessageM.Clear();
+    }
+
+    public void Dispose()
+    {
+        ActivitySceneM.weekendData = null;
+        WorldBossManager.startTime = WorldBossManager.endTime = 0;
+        WorldBossManager.canSupplement = false;
+        WorldCupM.startTime = WorldCupM.endTime = 0;
+        EscortManager.startTime = EscortManager.endTime = 0;
+        MessageM.Clear();
+        MessageM.Update();
+        bag.Dispose();
+    }
+
+    void Activity(string name, int start, int end)
+    {
+        bag.server.Push("msg_notify_activity_time", LPCRestoreString.RestoreFromString(
+            "([\"task_name\":\"" + name + "\",\"start_time\":" + start + ",\"end_time\":" + end + ",])"));
+        Program.RunUntil(() => false, 5);
+    }
+
+    void Level(int level)
+    {
+        bag.SetUser("([\"level\":" + level + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == level, 100));
+    }
+
+    // the activity page's entry of that index, as the page button shows it, clicked
+    void Click(int index)
+    {
+        WorldMapControl.singleton.btnActivity.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        WorldActivityItem item = WorldMapControl.singleton.NodeActivityParent.GetComponentsInChildren<WorldActivityItem>(true).Single(i => i.index == index);
+        Assert.True(item.gameObject.activeInHierarchy);
+        item.SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+    }
+
+    string Message()
+    {
+        return MessageM.dialog == null ? null : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+    }
+
+    [Fact]
+    public void TheWeekendEntryIsRefusedOutsideTheWeekendAndOpensTheWeekendDayDuringIt()
+    {
+        Click(1);
+        Assert.Equal(L.WorldActivityItem_1, Message());
+        Assert.Null(InstancePanel2.instance);
+
+        int now = Communicate.ServerTime;
+        Activity("weekend", now - 10, now + 3600);
+        Click(1);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Assert.Equal("Weekendday1", WorldMapControl.lastInstance);
+        Assert.Equal("周末1", InstancePanel2.instance.itemParent.transform.FindChild("0").GetComponent<InstancePanel_Item>().data.Cn());
+    }
+
+    [Fact]
+    public void TheEscortEntryOpensTheEscortScreen()
+    {
+        int now = Communicate.ServerTime;
+        Activity("escort", now - 10, now + 3600);
+        bag.SetUser("([\"escort_info\":([\"score\":0,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("escort_info") != null, 100));
+        Click(6);
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<EscortUI>() != null, 100));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ESCORT_INFO") != null, 100));
+    }
+
+    [Fact]
+    public void TheWorldBossEntryClosedIsRefusedWithoutARewardAndOffersTheMissedFightToAFormerFighterOrOpensTheReward()
+    {
+        int now = Communicate.ServerTime;
+        Activity("world_boss", now + 600, now + 3600);
+
+        // closed, no reward waiting: refused
+        Click(4);
+        Assert.Equal(L.WorldBoss_3, Message());
+        Assert.False(WorldBossUI.isShow);
+
+        // one who fought before and may finish the missed fight is asked first; confirming sends it
+        bag.SetUser("([\"world_boss_fight_time\":" + (now - 86400) + ",])");
+        bag.server.Push("MSG_NOTIFY_CAN_FINISH_WORLD_BOSS", LPCRestoreString.RestoreFromString("([\"can_finish_world_boss\":1,])"));
+        Assert.True(Program.RunUntil(() => WorldBossManager.canSupplement && WorldBossManager.LastJoinTime() > 1, 100));
+        Click(4);
+        BoolDialog dialog = null;
+        Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<BoolDialog>()) != null, 100));
+        U3DUtil.FindChildDeep(dialog.gameObject, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FINISH_WORLD_BOSS") != null, 100));
+
+        // no missed fight to finish, a reward waits: the world boss screen opens
+        bag.server.Push("MSG_NOTIFY_CAN_FINISH_WORLD_BOSS", LPCRestoreString.RestoreFromString("([\"can_finish_world_boss\":0,])"));
+        bag.SetUser("([\"world_boss\":([\"reward\":1,]),])");
+        Assert.True(Program.RunUntil(() => WorldBossManager.CanGetReward() && !WorldBossManager.canSupplement, 100));
+        Click(4);
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<WorldBossUI>() != null, 100));
+    }
+
+    [Fact]
+    public void TheWorldCupEntryBeforeItsStartShowsItsMessageAndOpensTheWorldCupOnceItRuns()
+    {
+        int now = Communicate.ServerTime;
+        Level(30);
+        Activity("world_cup", now + 600, now + 3600);
+        Click(5);
+        Assert.Equal(L.WorldActivityItem_2, Message());
+        Assert.Null(UnityEngine.Object.FindObjectOfType<WorldCupUI>());
+
+        Activity("world_cup", now - 10, now + 3600);
+        Click(5);
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<WorldCupUI>() != null, 100));
+    }
+}
