@@ -156,8 +156,8 @@ public class MainMenuTests : IDisposable
         // then the guide points at the reputation button
         Assert.True(Program.RunUntil(() => button.GetComponentInChildren<GuideUI>() != null, 200));
 
-        // in the reputation screen (at the daily task's path, as DailyTaskUI opens it) at the upgrade button, then the close button
-        FullScreenUICtr.Open("prefabs/" + DailyTaskM.TaskNames[2], prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
+        // in the reputation screen (as its daily task opens it) at the upgrade button, then the close button
+        DailyTaskUI.GoToTarget(2);
         Pointed("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => LastState() == 1520, 100));
         SetStep(1520);
