@@ -69,7 +69,7 @@ public class WorldActivityTests : IDisposable
     {
         Click(1);
         Assert.Equal(L.WorldActivityItem_1, Message());
-        Assert.Null(InstancePanel2.instance);
+        Assert.True(InstancePanel2.instance == null);
 
         int now = Communicate.ServerTime;
         Activity("weekend", now - 10, now + 3600);
