@@ -17,6 +17,10 @@ public class BagTests : IDisposable
     {
         Assert.True(StartTests.started);
         user = server.AddChar("bagger", "bagger", 1);
+        // what a new process starts with: each test's fresh server gives the character the same rid, so the earlier
+        // test's task log (its newbie step) goes, and so does an instance the guide chose and nobody opened
+        TaskM.Init();
+        InstancePanel2.lastIndex = -1;
         // as LoginHandler logs in
         Communicate.AccountInfo.Set("account", "bagger");
         Operation.CmdLogin.Go("bagger", "127.0.0.1", server.port);

@@ -26,6 +26,7 @@ public class TaskInstanceTests : IDisposable
     // the server puts the user in the layer's exit room; the user's model stands on the level's mover (its loader is not written)
     void Enter()
     {
+        ME.dbase.Delete("world_map"); // as AbyssAdventureItem does before it enters an abyss (ME.dbase outlives a test's login)
         Push("msg_enter_room", "([\"rno\":610001,\"task_instance\":\"abyss\",])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "TaskInstance" && !SceneM.IsLoading && TaskInstanceMap.bInit, 300));
         GameObject model = new GameObject(ME.GetRid());
