@@ -246,6 +246,29 @@ public class MainMenuTests : IDisposable
     }
 
     [Fact]
+    public void AnEscortRewardIsFetchedOnlyAfterTheEscortEnds()
+    {
+        int now = Communicate.ServerTime;
+        Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 3600) + ",])");
+        bag.SetUser("([\"escort_bonus\":([2:1,]),])");
+        Assert.True(Program.RunUntil(() => EscortManager.IsOpen() && ME.user.Query("escort_bonus") != null, 100));
+        EscortUI.Show();
+        ScrollInfoPanel info = Open<EscortUI>().GetComponentInChildren<ScrollInfoPanel>();
+
+        // while the escort runs its reward waits
+        info.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_GET_ESCORT_BONUS"));
+
+        // once it is over, the first kind with a reward is fetched
+        Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now - 100) + ",\"end_time\":" + (now - 10) + ",])");
+        Assert.True(Program.RunUntil(() => !EscortManager.IsOpen(), 100));
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ESCORT_BONUS") != null, 100));
+        Assert.Equal(2, bag.server.Last("CMD_GET_ESCORT_BONUS").AsMapping["i"].AsInt);
+    }
+
+    [Fact]
     public void TheOnlineRewardDueLightsTheRegisterButtonAndIsFetchedFromTheRegistrationScreen()
     {
         int now = Communicate.ServerTime;
