@@ -134,4 +134,17 @@ public class WorldActivityTests : IDisposable
         Click(5);
         Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<WorldCupUI>() != null, 100));
     }
+
+    [Fact]
+    public void TheReturnButtonAsksTheServerBackToTownAndItsRoomChangeLeavesTheWorldMap()
+    {
+        WorldMapControl.singleton.btnReturn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BACK_TOWN") != null, 100));
+        Assert.Equal("WorldMap", SceneM.CurrScene);
+        Assert.True(WorldMapControl.singleton.gameObject.activeInHierarchy);
+
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":1002,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && RoomM.IsInCity(), 300));
+        Assert.True(WorldMapControl.singleton == null || !WorldMapControl.singleton.gameObject.activeInHierarchy);
+    }
 }
