@@ -17,10 +17,19 @@ public class ActivityPanel : MonoBehaviour
     public UITexture image;
     public CButton rewardBtn;
 
-    void Awake()
+    // 面板开着时领奖按钮领奖（InviteFriend、QQInvite 有自己的 Awake）
+    void OnEnable()
     {
         if (rewardBtn != null)
-            rewardBtn.ClickHandler += delegate(GameObject sender) { if (!GrayCtr.IsGray(sender)) GetReward(); };
+        {
+            rewardBtn.ClickHandler -= RewardClick;
+            rewardBtn.ClickHandler += RewardClick;
+        }
+    }
+
+    void RewardClick(GameObject sender)
+    {
+        if (!GrayCtr.IsGray(sender)) GetReward();
     }
 
     // 打开面板

@@ -379,4 +379,41 @@ public class ActivityTests : IDisposable
         Assert.Equal("crossA", jigsaw.nameLabel.text);
         Assert.Equal("0/4", jigsaw.progressLabel.text);
     }
+
+    [Fact]
+    public void AnInvitersIdIsSentOnlyAsANumberAndTheServersBonusClosesTheInput()
+    {
+        bag.SetUser("([\"invitation_info\":([]),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("invitation_info") != null, 100));
+        OpenActivityUI();
+        // the activity menu switches the invite panel on; its input page is chosen
+        InviteFriend invite = ActivityUI.singleton.GetComponentsInChildren<InviteFriend>(true)[0];
+        invite.gameObject.SetActive(true);
+        invite.Init();
+        invite.inputBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.True(invite.input.gameObject.activeInHierarchy);
+        Assert.Equal(L.InviteFriend_5, invite.label1.text);
+        Assert.True(GrayCtr.IsGray(invite.rewardBtn.gameObject));
+
+        invite.input.text = "abc";
+        Program.RunUntil(() => false, 2);
+        invite.rewardBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(L.InviteFriend_10, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Null(bag.server.Last("CMD_SET_FRIEND_ID"));
+
+        invite.input.text = " 12345 ";
+        Program.RunUntil(() => false, 2);
+        invite.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SET_FRIEND_ID") != null, 100));
+        Assert.Equal(12345, bag.server.Last("CMD_SET_FRIEND_ID").AsMapping["friend_id"].AsInt);
+
+        // the server records the inviter's bonus: the input is closed, the invite page shown
+        bag.SetUser("([\"invitation_info\":([\"is_bonus\":1,]),])");
+        Assert.True(Program.RunUntil(() => !invite.input.enabled, 100));
+        Assert.True(GrayCtr.IsGray(invite.inputBtn) && GrayCtr.IsGray(invite.inviteBtn));
+        Assert.Equal(L.InviteFriend_1, invite.title.text);
+        Assert.False(invite.input.gameObject.activeInHierarchy);
+    }
 }

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(int parse)
             {
-                Communicate.Send2GS("CMD_SET_FRIEND_ID", PackArgs("parse", parse));
+                Communicate.Send2GS("CMD_SET_FRIEND_ID", PackArgs("friend_id", parse));
             }
         }
     }
