@@ -289,7 +289,7 @@ public class BaggageContainerUI : MonoBehaviour
 
             MsgM.RegisterDoneHook("MSG_OBJECT_UPDATED", "bc_ItemUpdate", OnItemUpdate);
 
-            MsgM.RegisterDoneHook("MSG_NOTIFY_COMPOSE_PET", "id", CostGemHint);
+            MsgM.RegisterDoneHook("MSG_NOTIFY_COMPOSE_PET", "cost_gem_hint", CostGemHint);
 
             //to listen task_pet
             ME.user.dbase.RegisterTriggerField(gameObject.GetInstanceID().ToString(), new string[] { "task_pet" }, new Task(delegate(object para, object[] list) {

@@ -304,6 +304,21 @@ public class BagComposePetTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_COMPOSE_PET") != null, 100));
         Assert.Equal(255, bag.server.Last("CMD_COMPOSE_PET").AsMapping["pet_id"].AsInt);
     }
+
+    [Fact]
+    public void TheServersWordOfAComposedPetMarksItsGemHintOnlyWhileTheBagIsOpen()
+    {
+        bag.OpenBag();
+        bag.server.Push("msg_notify_compose_pet", LPCRestoreString.RestoreFromString("([\"id\":255,])"));
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("compose_pet_gem_hint_diablo") == 1, 100));
+
+        // the bag closed: its hook goes with it
+        FullScreenUICtr.Close();
+        Program.RunUntil(() => false, 3);
+        bag.server.Push("msg_notify_compose_pet", LPCRestoreString.RestoreFromString("([\"id\":254,])"));
+        Program.RunUntil(() => false, 5);
+        Assert.Equal(0, ME.user.Query<int>("compose_pet_gem_hint_mephisto"));
+    }
 }
 
 public class BagTaskPetItemTests : IDisposable
