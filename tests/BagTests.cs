@@ -425,26 +425,27 @@ public class BagExSkillBookTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
-    public void Dispose() { bag.Dispose(); }
+    // the player chosen again, as the next test (a new login) expects
+    public void Dispose() { PlayerSelector.singleton.SelectRid(ME.GetRid()); bag.Dispose(); }
 
     [Fact]
     public void AnExtraSkillBookIsRefusedForThePlayerAndForAWhitePet()
     {
         // (teaching it goes on to the skill's cost: the formula named by ios_ex_skills' upgrade_request is in no file)
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
-            "([\"rid\":\"book-1\",\"dbase\":([\"class_id\":54508,\"pos\":\"1-0-0\",\"amount\":1,\"ios_ex_skill_book\":1,\"ex_skill_id\":26,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+            "([\"rid\":\"exbook-1\",\"dbase\":([\"class_id\":54508,\"pos\":\"1-0-0\",\"amount\":1,\"ios_ex_skill_book\":1,\"ex_skill_id\":26,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
-            "([\"rid\":\"pet-1\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"color\":193,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+            "([\"rid\":\"expet-1\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"color\":193,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
         BaggageContainerUI ui = bag.OpenBag();
-        ui.items.First(i => i.rid == "book-1").SendMessage("OnClick");
+        ui.items.First(i => i.rid == "exbook-1").SendMessage("OnClick");
         Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
         Assert.Equal(L.BaggageContainerUI_35, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
 
         MessageM.dialog = null;
-        PlayerSelector.singleton.SelectRid("pet-1");
-        Assert.Equal("pet-1", BaggageUI.player);
-        ui.items.First(i => i.rid == "book-1").SendMessage("OnClick");
+        PlayerSelector.singleton.SelectRid("expet-1");
+        Assert.Equal("expet-1", BaggageUI.player);
+        ui.items.First(i => i.rid == "exbook-1").SendMessage("OnClick");
         Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
         Assert.Equal(L.BaggageContainerUI_35, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         Program.RunUntil(() => false, 3);
