@@ -304,6 +304,21 @@ public class BagComposePetTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_COMPOSE_PET") != null, 100));
         Assert.Equal(255, bag.server.Last("CMD_COMPOSE_PET").AsMapping["pet_id"].AsInt);
     }
+
+    [Fact]
+    public void TheServersWordOfAComposedPetMarksItsGemHintOnlyWhileTheBagIsOpen()
+    {
+        bag.OpenBag();
+        bag.server.Push("msg_notify_compose_pet", LPCRestoreString.RestoreFromString("([\"id\":255,])"));
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("compose_pet_gem_hint_diablo") == 1, 100));
+
+        // the bag closed: its hook goes with it
+        FullScreenUICtr.Close();
+        Program.RunUntil(() => false, 3);
+        bag.server.Push("msg_notify_compose_pet", LPCRestoreString.RestoreFromString("([\"id\":254,])"));
+        Program.RunUntil(() => false, 5);
+        Assert.Equal(0, ME.user.Query<int>("compose_pet_gem_hint_mephisto"));
+    }
 }
 
 public class BagTaskPetItemTests : IDisposable
@@ -403,5 +418,37 @@ public class BagBookLevelTests : IDisposable
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DEGRADE_BOOK_LEVEL") != null, 100));
         Assert.Equal("crystal-1", bag.server.Last("CMD_DEGRADE_BOOK_LEVEL").AsMapping["rid"].AsString);
+    }
+}
+
+public class BagExSkillBookTests : IDisposable
+{
+    readonly BagTests bag = new BagTests();
+
+    // the player chosen again, as the next test (a new login) expects
+    public void Dispose() { PlayerSelector.singleton.SelectRid(ME.GetRid()); bag.Dispose(); }
+
+    [Fact]
+    public void AnExtraSkillBookIsRefusedForThePlayerAndForAWhitePet()
+    {
+        // (teaching it goes on to the skill's cost: the formula named by ios_ex_skills' upgrade_request is in no file)
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"exbook-1\",\"dbase\":([\"class_id\":54508,\"pos\":\"1-0-0\",\"amount\":1,\"ios_ex_skill_book\":1,\"ex_skill_id\":26,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"expet-1\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"color\":193,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "exbook-1").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Assert.Equal(L.BaggageContainerUI_35, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
+        MessageM.dialog = null;
+        PlayerSelector.singleton.SelectRid("expet-1");
+        Assert.Equal("expet-1", BaggageUI.player);
+        ui.items.First(i => i.rid == "exbook-1").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Assert.Equal(L.BaggageContainerUI_35, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_ADD_PET_EX_SKILL"));
     }
 }
