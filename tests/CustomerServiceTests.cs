@@ -22,6 +22,16 @@ public class CustomerServiceTests : IDisposable
         return CustomerServiceUI.instance.infoPanel.scrollText.GetComponentInChildren<UILabel>().text;
     }
 
+    // the screen's own requests to the web still running (their answers may come in any order, as WWW's do)
+    static bool Requesting()
+    {
+        var services = (System.Collections.IList)typeof(Coroutine).GetField("services", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        foreach (object s in services)
+            if ((GameObject)s.GetType().GetField("owner").GetValue(s) == CustomerServiceUI.instance.gameObject)
+                return true;
+        return false;
+    }
+
     void Menu(int i)
     {
         CustomerServiceUI.instance.menus[i].SendMessage("OnClick");
@@ -38,6 +48,7 @@ public class CustomerServiceTests : IDisposable
         });
         Assert.True(Program.RunUntil(() => CustomerServiceUI.instance != null, 100));
         Program.RunUntil(() => false, 3);
+        Assert.True(Program.RunUntil(() => !Requesting(), 400));
 
         // the answers of the first kind
         CS_QuestionAnswerUI qa = CustomerServiceUI.instance.panels[0].GetComponent<CS_QuestionAnswerUI>();
@@ -59,7 +70,7 @@ public class CustomerServiceTests : IDisposable
         web.Reply(1, "请重新登录");
         Menu(2);
         CS_FeedbackUI feedback = CustomerServiceUI.instance.panels[2].GetComponent<CS_FeedbackUI>();
-        Assert.True(Program.RunUntil(() => feedback.items[0].activeSelf, 200));
+        Assert.True(Program.RunUntil(() => feedback.items[0].activeSelf && !Requesting(), 200));
         feedback.items[0].SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => Info().Contains("请重新登录"), 200));
         Assert.Contains("进不了副本", Info());
