@@ -82,6 +82,29 @@ public class ArenaTests : IDisposable
     }
 
     [Fact]
+    public void AChopFightIsSentUntilADaysBestWaitsForItsRewardWhichTheBoxFetches()
+    {
+        Arena arena = EnterArena(5, 0, 0);
+        bag.server.Push("msg_notify_chop_result", LPCRestoreString.RestoreFromString("([\"round_result\":2,\"targets\":({\"foe0\",\"foe1\",\"foe2\",}),])"));
+        Program.RunUntil(() => false, 2);
+        arena.buttons[2].SendMessage("OnClick");
+        Assert.True(arena.chopPanel.players[1].IsKilled);
+        Assert.False(arena.chopPanel.players[2].IsKilled);
+        Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_CHOP") != null, 100));
+
+        // yesterday's best waits in the box: no fight before it is fetched
+        int chops = bag.server.Received.Count(c => c.Key == "CMD_ARENA_CHOP");
+        bag.SetUser("([\"chop\":([\"best_backup\":3,]),])");
+        Assert.True(Program.RunUntil(() => arena.chopPanel.box.spriteName == "Box0", 100));
+        Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
+        Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.ArenaChopPanel_12, 100));
+        Assert.Equal(chops, bag.server.Received.Count(c => c.Key == "CMD_ARENA_CHOP"));
+        arena.chopPanel.box.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_CHOP_BONUS") != null, 100));
+    }
+
+    [Fact]
     public void NoChallengesLeftIsRefusedWithoutAVipOrWhenTheResetsAreUsedUp()
     {
         Arena arena = EnterArena(0, 0, 0);
