@@ -42,6 +42,42 @@ public class BagTests : IDisposable
         server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
     }
 
+    // the newbie guide's state is the user's newbie task
+    internal void SetStep(int state)
+    {
+        server.Push("msg_task_log_update", LPCRestoreString.RestoreFromString("([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])"));
+        Assert.True(Program.RunUntil(() => NewBie.Step == state, 100));
+    }
+
+    internal int LastState()
+    {
+        LPCValue cmd = server.Last("CMD_NEWBIE_CHANGE_STATE");
+        return cmd == null ? 0 : cmd.AsMapping["state"].AsInt;
+    }
+
+    internal void Enter(int rno, string scene)
+    {
+        server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":" + rno + ",])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == scene && !SceneM.IsLoading, 200));
+    }
+
+    // reads the talk dialog's page once written out and turns it
+    internal string NextPage()
+    {
+        Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.gameObject.activeSelf, 400));
+        DialogContent content = MenuFactory.dialog.GetComponent<Dialog>().dcOb;
+        string text = content.stOb.text;
+        content.nextPageButton.SendMessage("OnClick");
+        return text;
+    }
+
+    // waits for the guide's arrow on the object at this path
+    internal GameObject Pointed(string path)
+    {
+        Assert.True(Program.RunUntil(() => GameObject.Find(path) != null && GameObject.Find(path).GetComponentInChildren<GuideUI>() != null, 400));
+        return GameObject.Find(path);
+    }
+
     internal void Give(string rid, int classId, string pos, int amount)
     {
         server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(string.Format(

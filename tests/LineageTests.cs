@@ -108,47 +108,13 @@ public class LineageTests : IDisposable
         Assert.True(Program.RunUntil(() => ui == null && !PlayerSelector.singleton.gameObject.activeSelf, 100));
     }
 
-    void SetStep(int state)
-    {
-        bag.server.Push("msg_task_log_update", LPCRestoreString.RestoreFromString("([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])"));
-        Assert.True(Program.RunUntil(() => NewBie.Step == state, 100));
-    }
-
-    void Enter(int rno, string scene)
-    {
-        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":" + rno + ",])"));
-        Assert.True(Program.RunUntil(() => SceneM.CurrScene == scene && !SceneM.IsLoading, 200));
-    }
-
     // back from an instance, where the city's steps start
     void EnterCity()
     {
-        Enter(2001, "Instance");
-        Enter(1002, "Pathing");
+        bag.Enter(2001, "Instance");
+        bag.Enter(1002, "Pathing");
         UnityEngine.Object.Destroy(user);
         (user = new GameObject(ME.GetRid())).AddComponent<CharModel>().rid = ME.GetRid();
-    }
-
-    int LastState()
-    {
-        LPCValue cmd = bag.server.Last("CMD_NEWBIE_CHANGE_STATE");
-        return cmd == null ? 0 : cmd.AsMapping["state"].AsInt;
-    }
-
-    string NextPage()
-    {
-        Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.gameObject.activeSelf, 400));
-        DialogContent content = MenuFactory.dialog.GetComponent<Dialog>().dcOb;
-        string text = content.stOb.text;
-        content.nextPageButton.SendMessage("OnClick");
-        return text;
-    }
-
-    // waits for the guide's arrow on the object at this path
-    GameObject Pointed(string path)
-    {
-        Assert.True(Program.RunUntil(() => GameObject.Find(path) != null && GameObject.Find(path).GetComponentInChildren<GuideUI>() != null, 400));
-        return GameObject.Find(path);
     }
 
     [Fact]
@@ -156,49 +122,49 @@ public class LineageTests : IDisposable
     {
         // back in town after the instance that starts it
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1600_1\",\"lineage\":([2:0,]),])");
-        SetStep(1600);
+        bag.SetStep(1600);
         EnterCity();
-        Assert.True(Program.RunUntil(() => LastState() == 1601, 200));
-        Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1600_3, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), NextPage());
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1601, 200));
+        Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1600_3, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), bag.NextPage());
         for (int i = 0; i < 4; i++)
         {
-            Assert.NotEqual(1610, LastState());
-            NextPage();
+            Assert.NotEqual(1610, bag.LastState());
+            bag.NextPage();
         }
-        Assert.True(Program.RunUntil(() => LastState() == 1610, 100));
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1610, 100));
 
         // the right menu's lineage button opens at this step and the arrow points at it
         GameObject button = GameObject.Find("/新界面/RightMenu/Panel/血统");
         Assert.False(button.GetComponent<BoxCollider>().enabled);
-        SetStep(1610);
+        bag.SetStep(1610);
         Assert.True(Program.RunUntil(() => button.GetComponent<BoxCollider>().enabled && button.GetComponentInChildren<GuideUI>() != null, 400));
         OpenLineage();
-        Assert.True(Program.RunUntil(() => LastState() == 1611, 100));
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1611, 100));
 
         // its first lineage's stars lit one by one, then the train button, then the close button
         const string screen = "/新界面/全屏界面挂载点/Lineage(Clone)";
-        Pointed(screen + "/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => LastState() == 1620, 100));
-        SetStep(1620);
-        Assert.True(Program.RunUntil(() => LastState() == 1612, 100));
-        Pointed(screen + "/InfoPanel(Clone)/Panel/按钮(右->左)/0").SendMessage("OnClick");
+        bag.Pointed(screen + "/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1620, 100));
+        bag.SetStep(1620);
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1612, 100));
+        bag.Pointed(screen + "/InfoPanel(Clone)/Panel/按钮(右->左)/0").SendMessage("OnClick");
 
         // a page of talk, the world map; in the instance panel the next instance is entered
-        NextPage();
-        Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
+        bag.NextPage();
+        bag.Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
         bag.SetUser("([\"vigor\":10,\"chapter_cp\":\"Newbie\",])");
         InstancePanel2.Show("Newbie", InstanceM.InstanceType.Normal);
-        Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => LastState() == 1700, 100));
+        bag.Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1700, 100));
         Assert.Equal("NewbieStep1600_2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
 
         // the second instance passed too: the step is over (1700 sent once more)
         int sent = bag.server.Received.Count(c => c.Key == "CMD_NEWBIE_CHANGE_STATE");
         FullScreenUICtr.Close();
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1600_2\",])");
-        SetStep(1600);
+        bag.SetStep(1600);
         EnterCity();
         Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_NEWBIE_CHANGE_STATE") == sent + 1, 100));
-        Assert.Equal(1700, LastState());
+        Assert.Equal(1700, bag.LastState());
     }
 }

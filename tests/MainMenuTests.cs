@@ -51,12 +51,6 @@ public class MainMenuTests : IDisposable
         Program.RunUntil(() => false, 2);
     }
 
-    void SetStep(int state)
-    {
-        Push("msg_task_log_update", "([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])");
-        Assert.True(Program.RunUntil(() => NewBie.Step == state, 100));
-    }
-
     static MainMenuItem Item(string name)
     {
         return MainMenu.instance.GetComponentsInChildren<MainMenuItem>(true).First(i => i.itemName == name);
@@ -68,12 +62,6 @@ public class MainMenuTests : IDisposable
         Assert.True(Program.RunUntil(() => (ui = UnityEngine.Object.FindObjectOfType<T>()) != null, 100));
         Program.RunUntil(() => false, 3);
         return ui;
-    }
-
-    int LastState()
-    {
-        LPCValue cmd = bag.server.Last("CMD_NEWBIE_CHANGE_STATE");
-        return cmd == null ? 0 : cmd.AsMapping["state"].AsInt;
     }
 
     [Fact]
@@ -127,14 +115,14 @@ public class MainMenuTests : IDisposable
     public void Step1500TalksThenRevealsTheReputationButtonAndPointsAtIt()
     {
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1500_1\",])");
-        SetStep(1500);
+        bag.SetStep(1500);
         // back in town from an instance
         Push("msg_enter_room", "([\"rno\":2001,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && !SceneM.IsLoading, 200));
         Push("msg_enter_room", "([\"rno\":1002,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && MainMenu.instance != null, 200));
         (user = new GameObject(ME.GetRid())).AddComponent<CharModel>().rid = ME.GetRid();
-        Assert.True(Program.RunUntil(() => LastState() == 1501, 200));
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1501, 200));
 
         // five pages of talk, then on to 1510
         for (int i = 0; i < 5; i++)
@@ -142,11 +130,11 @@ public class MainMenuTests : IDisposable
             Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.gameObject.activeSelf, 400));
             MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.SendMessage("OnClick");
         }
-        Assert.True(Program.RunUntil(() => LastState() == 1510, 100));
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1510, 100));
         GameObject button = GameObject.Find("/新界面/主界面/Panel/DownButtons/声望");
         GameObject newFunc = U3DUtil.FindChildDeep(button, "声望按钮");
         Assert.False(newFunc.activeSelf);
-        SetStep(1510);
+        bag.SetStep(1510);
 
         // the new function button flies into its place and can be pressed once there
         Assert.True(Program.RunUntil(() => newFunc.activeSelf, 100));
@@ -158,34 +146,27 @@ public class MainMenuTests : IDisposable
 
         // in the reputation screen (as its daily task opens it) at the upgrade button, then the close button
         DailyTaskUI.GoToTarget(2);
-        Pointed("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => LastState() == 1520, 100));
-        SetStep(1520);
-        Assert.True(Program.RunUntil(() => LastState() == 1512, 100));
-        Pointed("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0").SendMessage("OnClick");
+        bag.Pointed("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1520, 100));
+        bag.SetStep(1520);
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1512, 100));
+        bag.Pointed("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0").SendMessage("OnClick");
 
         // a page of talk, the world map; in the instance panel the next instance is entered
         Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.gameObject.activeSelf, 400));
         MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.SendMessage("OnClick");
-        Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
+        bag.Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
         bag.SetUser("([\"vigor\":10,\"chapter_cp\":\"Newbie\",])");
         InstancePanel2.Show("Newbie", InstanceM.InstanceType.Normal);
-        Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => LastState() == 1600, 100));
+        bag.Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1600, 100));
         Assert.Equal("NewbieStep1500_2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
-    }
-
-    // waits for the guide's arrow on the object at this path
-    GameObject Pointed(string path)
-    {
-        Assert.True(Program.RunUntil(() => GameObject.Find(path) != null && GameObject.Find(path).GetComponentInChildren<GuideUI>() != null, 400));
-        return GameObject.Find(path);
     }
 
     [Fact]
     public void AMiracleIsActivatedOnceDueAndItsGodShownAfterTheReward()
     {
-        SetStep(2001);
+        bag.SetStep(2001);
         int now = Communicate.ServerTime;
         bag.SetUser("([\"miracle_time\":([1:([\"start_time\":" + (now + 3600) + ",]),]),])");
         MainMenuItem item = Item("MiracleActive");

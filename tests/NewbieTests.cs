@@ -23,24 +23,6 @@ public class NewbieTests : IDisposable
         bag.server.Push(msg, LPCRestoreString.RestoreFromString(lpc));
     }
 
-    void SetStep(int state)
-    {
-        Push("msg_task_log_update", "([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])");
-        Assert.True(Program.RunUntil(() => NewBie.Step == state, 100));
-    }
-
-    void Enter(int rno, string scene)
-    {
-        Push("msg_enter_room", "([\"rno\":" + rno + ",])");
-        Assert.True(Program.RunUntil(() => SceneM.CurrScene == scene && !SceneM.IsLoading, 200));
-    }
-
-    int LastState()
-    {
-        LPCValue cmd = bag.server.Last("CMD_NEWBIE_CHANGE_STATE");
-        return cmd == null ? 0 : cmd.AsMapping["state"].AsInt;
-    }
-
     // the monster model the instance map puts up, where NewbieBoss looks for it
     GameObject Monster(string name)
     {
@@ -57,42 +39,32 @@ public class NewbieTests : IDisposable
         (user = new GameObject(ME.GetRid())).AddComponent<CharModel>().rid = ME.GetRid();
     }
 
-    // reads the talk dialog's page once written out and turns it
-    string NextPage()
-    {
-        Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.gameObject.activeSelf, 400));
-        DialogContent content = MenuFactory.dialog.GetComponent<Dialog>().dcOb;
-        string text = content.stOb.text;
-        content.nextPageButton.SendMessage("OnClick");
-        return text;
-    }
-
     [Fact]
     public void ANewCharacterStartsInTheNewbieSceneAndAStepTalksPointsAndMovesOnWithItsButton()
     {
-        SetStep(0);
-        Enter(710000, "Newbie");
+        bag.SetStep(0);
+        bag.Enter(710000, "Newbie");
         Assert.True(NewBie.InNewbie);
 
         // back in the city after the instance it had to finish: step 1400 talks, then points at the skill button
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":1,])");
-        SetStep(1400);
-        Enter(1002, "Pathing");
+        bag.SetStep(1400);
+        bag.Enter(1002, "Pathing");
         UserModel();
-        Assert.True(Program.RunUntil(() => LastState() == 1401, 200));
-        Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1400_3, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), NextPage());
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1401, 200));
+        Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1400_3, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), bag.NextPage());
         for (int i = 0; i < 4; i++)
         {
-            Assert.NotEqual(1410, LastState());
-            NextPage();
+            Assert.NotEqual(1410, bag.LastState());
+            bag.NextPage();
         }
-        Assert.True(Program.RunUntil(() => LastState() == 1410, 100));
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1410, 100));
 
         // the right menu's skill button stays shut until the step that guides to it
         GameObject skill = GameObject.Find("/新界面/RightMenu/Panel/技能");
         Assert.Equal("damBoard", skill.GetComponent<UISprite>().spriteName);
         Assert.False(skill.GetComponent<BoxCollider>().enabled);
-        SetStep(1410);
+        bag.SetStep(1410);
         Assert.True(Program.RunUntil(() => skill.GetComponent<BoxCollider>().enabled, 10));
         Assert.True(Program.RunUntil(() => skill.GetComponentInChildren<GuideUI>() != null, 400));
         Assert.Equal(GuideUI.DIRS.RightDown, skill.GetComponentInChildren<GuideUI>().Dir);
@@ -105,57 +77,50 @@ public class NewbieTests : IDisposable
             PlayerSelector.singleton.Show();
             FullScreenHardPoint.Attack(prefab);
         });
-        Assert.True(Program.RunUntil(() => LastState() == 1411, 200));
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1411, 200));
 
         // the guide points at the main skill (SkillPanel(Clone) under the full-screen mount), then at the learn button
-        GameObject mainSkill = Pointed("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/Skills/BaseSkill/MainSkill");
+        GameObject mainSkill = bag.Pointed("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/Skills/BaseSkill/MainSkill");
         Assert.Equal(-1, SkillPanelController.singleton.selectSkillId);
         mainSkill.SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => LastState() == 1412, 100));
-        Pointed("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => LastState() == 1420, 100));
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1412, 100));
+        bag.Pointed("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1420, 100));
         // what the user does meanwhile is recorded with the step
         Assert.NotNull(bag.server.Last("CMD_SKILL_LEARN"));
         Assert.Equal("1410", bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP").AsMapping["step"].AsString);
         Assert.Equal("SkillLearn", bag.server.Last("CMD_RECORD_NEWBIE_OPER_STEP").AsMapping["op"].AsString);
 
         // then the close button, a page of talk, the world map; in the instance panel the next instance is entered
-        SetStep(1420);
-        Assert.True(Program.RunUntil(() => LastState() == 1413, 100));
-        Pointed("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/0").SendMessage("OnClick");
-        Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1400_17, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), NextPage());
-        Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
+        bag.SetStep(1420);
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1413, 100));
+        bag.Pointed("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/0").SendMessage("OnClick");
+        Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1400_17, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), bag.NextPage());
+        bag.Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
         bag.SetUser("([\"vigor\":10,])");
         InstancePanel2.Show("Forest", InstanceM.InstanceType.Normal);
-        Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => LastState() == 1500, 100));
+        bag.Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1500, 100));
         Assert.Equal("森林3", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
-    }
-
-    // waits for the guide's arrow on the object at this path
-    GameObject Pointed(string path)
-    {
-        Assert.True(Program.RunUntil(() => GameObject.Find(path) != null && GameObject.Find(path).GetComponentInChildren<GuideUI>() != null, 400));
-        return GameObject.Find(path);
     }
 
     [Fact]
     public void TheBossStepPointsAtTheBossUntilTheFightAndTheNextStepStartsOnTheWayBackToTown()
     {
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",])");
-        SetStep(1300);
+        bag.SetStep(1300);
         GameObject boss = Monster(L.NewbieBoss_2);
-        Enter(2001, "Instance");
+        bag.Enter(2001, "Instance");
         Assert.True(Program.RunUntil(() => boss.GetComponentInChildren<GuideUI>() != null, 400));
         Assert.Equal(GuideUI.DIRS.RightDown, boss.GetComponentInChildren<GuideUI>().Dir);
         bag.SetUser("([\"status\":([\"COMBAT\":1,]),])");
         Assert.True(Program.RunUntil(() => boss.GetComponentInChildren<GuideUI>() == null, 100));
 
         // the instance passed, the next step in town begins with the way back to town
-        SetStep(1400);
-        Enter(1002, "Pathing");
+        bag.SetStep(1400);
+        bag.Enter(1002, "Pathing");
         UserModel();
-        Assert.True(Program.RunUntil(() => LastState() == 1401, 200));
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1401, 200));
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<NewbieStep1400>().GetComponent<NewbieBackTown>());
     }
 
@@ -163,14 +128,14 @@ public class NewbieTests : IDisposable
     public void ACharacterPastTheGuideSeesNoneOfIt()
     {
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":1,])");
-        SetStep(2001);
+        bag.SetStep(2001);
         Assert.False(NewBie.InNewbie);
         GameObject boss = Monster(L.NewbieBoss_2);
-        Enter(2001, "Instance");
+        bag.Enter(2001, "Instance");
         Program.RunUntil(() => false, 150);
         Assert.Null(boss.GetComponentInChildren<GuideUI>());
 
-        Enter(1002, "Pathing");
+        bag.Enter(1002, "Pathing");
         UserModel();
         Program.RunUntil(() => false, 20);
         Assert.Null(UnityEngine.Object.FindObjectOfType<NewbieStep1400>());
@@ -193,13 +158,13 @@ public class NewbieTests : IDisposable
     [Fact]
     public void TheNewbieLevelFadesInTheAdvanceLineOfEachStep()
     {
-        Enter(710000, "Newbie");
+        bag.Enter(710000, "Newbie");
         NewbieAdvance advance = UnityEngine.Object.FindObjectOfType<NewbieAdvance>();
-        SetStep(40);
+        bag.SetStep(40);
         Assert.True(Program.RunUntil(() => advance.lable.text == "[ffc75a]" + L.NewbieAdvance_1 && advance.lable.alpha == 1f, 200));
-        SetStep(60);
+        bag.SetStep(60);
         Assert.True(Program.RunUntil(() => advance.lable.text == "[ffc75a]" + L.NewbieAdvance_3 && advance.lable.alpha == 1f, 200));
-        SetStep(190);
+        bag.SetStep(190);
         Assert.True(Program.RunUntil(() => !advance.gameObject.activeSelf, 50));
     }
 }
