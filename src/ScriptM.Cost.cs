@@ -97,4 +97,20 @@ public partial class ScriptM
             return COST.GetGoldPetRecruitCost(level);
         return 0;
     }
+
+    // 当天第 num 次银行兑换要的魔石
+    static object CALC_BANK_EXCHANGE_COST(int num)
+    {
+        if (num <= 1) return COST.BANK_EXCHANGE_1;
+        if (num <= 5) return COST.BANK_EXCHANGE_2_TO_5;
+        if (num <= 10) return COST.BANK_EXCHANGE_6_TO_10;
+        if (num <= 20) return COST.BANK_EXCHANGE_11_TO_20;
+        if (num <= 25) return COST.BANK_EXCHANGE_21_TO_25;
+        if (num <= 30) return COST.BANK_EXCHANGE_26_TO_30;
+        if (num <= 40) return COST.BANK_EXCHANGE_31_TO_40;
+        if (num <= 50) return COST.BANK_EXCHANGE_41_TO_50;
+        if (num <= 75) return COST.BANK_EXCHANGE_51_TO_75;
+        if (num <= 100) return COST.BANK_EXCHANGE_76_TO_100;
+        return COST.BANK_EXCHANGE_101_TO_200;
+    }
 }

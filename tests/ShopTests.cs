@@ -252,8 +252,27 @@ public class ShopTests : IDisposable
         return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
     }
 
-    // what one exchange costs and brings (CALC_BANK_EXCHANGE_COST/GET) is in no file: only the bank with no exchange
-    // left, which counts none, is shown
+    // what an exchange brings (CALC_BANK_EXCHANGE_GET) is in no file, so the labels past the cost stay unset; the
+    // cost (CALC_BANK_EXCHANGE_COST over COST) decides the exchange
+    [Fact]
+    public void AnExchangeIsSentWhenTheGemsPayForItAndOtherwiseGoesToRecharge()
+    {
+        Set("\"bank_times\":5,\"exchange_money\":9,\"gem\":9,");
+        UIManager.InitBankExchange();
+        Assert.True(Program.RunUntil(() => Bank.instance != null && Bank.instance.GetComponentInChildren<ScrollInfoPanel>() != null, 100));
+        Program.RunUntil(() => false, 3);
+
+        // the sixth exchange of the day costs 10
+        Bank.instance.GetComponentInChildren<ScrollInfoPanel>().GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => MenuFactory.dialog != null, 100));
+        Assert.Null(bag.server.Last("CMD_BANK_EXCHANGE"));
+
+        Set("\"gem\":10,");
+        Bank.instance.GetComponentInChildren<ScrollInfoPanel>().GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BANK_EXCHANGE") != null, 100));
+    }
+
+    // only the bank with no exchange left, which counts none, is shown
     [Fact]
     public void TheBankWithNoExchangeLeftCountsNoneAndRefusesMore()
     {
