@@ -113,4 +113,10 @@ public partial class ScriptM
         if (num <= 100) return COST.BANK_EXCHANGE_76_TO_100;
         return COST.BANK_EXCHANGE_101_TO_200;
     }
+
+    // 天梯（图书馆）第 floor 层的技能书要的学习精华
+    static object CALC_SKILL_BOOK_PRICE(int floor)
+    {
+        return COST.GetLearnPointsLibrarySkillCost(floor);
+    }
 }

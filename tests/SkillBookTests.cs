@@ -19,6 +19,28 @@ public class SkillBookTests : IDisposable
     }
 
     [Fact]
+    public void ABookOfTheShopIsBoughtForItsFloorsLearnPoints()
+    {
+        SkillBookUI ui = Open();
+        ui.skillShopBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => SkillBookShop.singleton != null && SkillBookShop.singleton.GetComponentInChildren<SkillBookShopItem>() != null, 100));
+        Program.RunUntil(() => false, 2);
+        SkillBookShopItem book = SkillBookShop.singleton.GetComponentInChildren<SkillBookShopItem>();
+        Assert.Equal("1800", U3DUtil.FindChildDeep(book.gameObject, "Price").GetComponent<UILabel>().text);
+
+        // too few learn points
+        book.GetComponentInChildren<CButton>().SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.SkillBookShop_2, 100));
+        Assert.Null(bag.server.Last("CMD_BUY_SKILL_BOOK"));
+
+        bag.SetUser("([\"skill_learn_point\":1800,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("skill_learn_point") == 1800, 100));
+        book.GetComponentInChildren<CButton>().SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BUY_SKILL_BOOK") != null, 100));
+        Assert.Equal("基础技能书", bag.server.Last("CMD_BUY_SKILL_BOOK").AsMapping["name"].AsString);
+    }
+
+    [Fact]
     public void TheFirstDrawOfTheDayIsFreeLaterOnesWantMoneyOrGemsAndTheDrawnBookIsPickedUp()
     {
         SkillBookUI ui = Open();

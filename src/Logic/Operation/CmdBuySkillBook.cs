@@ -4,9 +4,9 @@ namespace Logic
     {
         public class CmdBuySkillBook
         {
-            public static void Go(string data)
+            public static void Go(string name)
             {
-                Communicate.Send2GS("CMD_BUY_SKILL_BOOK", PackArgs("data", data));
+                Communicate.Send2GS("CMD_BUY_SKILL_BOOK", PackArgs("name", name));
             }
         }
     }
