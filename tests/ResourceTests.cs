@@ -40,6 +40,8 @@ public class ResourceTests
     [Fact]
     public void DownloadsRunByPriorityAndDelay()
     {
+        // an earlier test's screens may still have loads queued
+        Assert.True(Program.RunUntil(() => ResourceCtr.GetCount(ResourceCtr.PRIORITY.HIGHT) + ResourceCtr.GetCount(ResourceCtr.PRIORITY.NORMAL) + ResourceCtr.GetCount(ResourceCtr.PRIORITY.LOW) == 0, 1000));
         List<string> order = new List<string>();
         ResourceCtr.DownLoad("etc/game/send", ob => order.Add("low"), ResourceCtr.PRIORITY.LOW);
         ResourceCtr.DownLoad("etc/game/send", ob => order.Add("late"), ResourceCtr.PRIORITY.HIGHT, 300);
