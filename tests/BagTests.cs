@@ -42,10 +42,16 @@ public class BagTests : IDisposable
         server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + ME.GetRid() + "\",\"dbase\":" + dbase + ",])"));
     }
 
+    // the server pushes a message given in LPC's text form
+    internal void Push(string msg, string lpc)
+    {
+        server.Push(msg, LPCRestoreString.RestoreFromString(lpc));
+    }
+
     // the newbie guide's state is the user's newbie task
     internal void SetStep(int state)
     {
-        server.Push("msg_task_log_update", LPCRestoreString.RestoreFromString("([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])"));
+        Push("msg_task_log_update", "([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])");
         Assert.True(Program.RunUntil(() => NewBie.Step == state, 100));
     }
 
@@ -57,7 +63,7 @@ public class BagTests : IDisposable
 
     internal void Enter(int rno, string scene)
     {
-        server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":" + rno + ",])"));
+        Push("msg_enter_room", "([\"rno\":" + rno + ",])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == scene && !SceneM.IsLoading, 200));
     }
 

@@ -14,15 +14,10 @@ public class CrossWarTests : IDisposable
 
     public void Dispose() { bag.Dispose(); }
 
-    void Push(string msg, string lpc)
-    {
-        bag.server.Push(msg, LPCRestoreString.RestoreFromString(lpc));
-    }
-
     // the war's stage with the times of its stages (seconds from now)
     void Stage(string stage)
     {
-        Push("msg_cross_stage_type", "([\"stage\":\"" + stage + "\",\"group\":\"高级区\",\"timeout\":([\"vote\":" + (now - 7200) +
+        bag.Push("msg_cross_stage_type", "([\"stage\":\"" + stage + "\",\"group\":\"高级区\",\"timeout\":([\"vote\":" + (now - 7200) +
             ",\"sign_up\":" + (now + 1800) + ",\"group_prepare\":" + (now + 3600) + ",\"group1\":" + (now + 5400) +
             ",\"final_prepare\":" + (now + 86400) + ",\"final\":" + (now + 90000) + ",]),])");
         Assert.True(Program.RunUntil(() => CrossWarM.GetCrossStage() == stage, 100));
@@ -59,10 +54,10 @@ public class CrossWarTests : IDisposable
         CrossWar.selectIndex = 0; // the team tab first, as on a first entry
         planes.joinBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_OPEN_SCENE") != null, 100));
-        Push("msg_cross_my_team_info", "([\"team_info\":({" + teamInfo + "}),])");
+        bag.Push("msg_cross_my_team_info", "([\"team_info\":({" + teamInfo + "}),])");
         bag.SetUser("([\"status\":([\"CROSS\":1,]),])");
         Assert.True(Program.RunUntil(() => ME.user.status.CheckStatus("CROSS"), 100));
-        Push("msg_enter_room", "([\"rno\":3001,])");
+        bag.Push("msg_enter_room", "([\"rno\":3001,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Arena" && !SceneM.IsLoading && CrossWar.singleton != null && CrossWar.singleton.InfoPanel != null, 200));
         Program.RunUntil(() => false, 3);
         return CrossWar.singleton;
@@ -111,7 +106,7 @@ public class CrossWarTests : IDisposable
         Assert.Equal(L.CrossWarRules_6, rules.label1.text);
         Assert.Equal("[ffc75a]" + L.CrossWar_12 + Left(now + 90000), rules.warTime.text);
 
-        Push("MSG_CROSS_BONUS_INFO", "([\"stage\":\"none\",\"type\":\"\",])");
+        bag.Push("MSG_CROSS_BONUS_INFO", "([\"stage\":\"none\",\"type\":\"\",])");
         Assert.True(Program.RunUntil(() => rules.items.Count == 2, 100));
         string text = rules.GetComponentInChildren<ScrollInfoPanel>().scrollText.GetComponentInChildren<UILabel>().text;
         Assert.Contains(string.Format(L.CALC_CROSSWAR_DESC_2, 2000000, 1430, 14), text);
@@ -137,14 +132,14 @@ public class CrossWarTests : IDisposable
         Stage("group_prepare");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_CROSS_MY_TEAM_INFO") != null, 100));
         string me = ME.GetRid();
-        Push("msg_cross_notify_my_teams", MyTeams(me, "p2", "p3"));
+        bag.Push("msg_cross_notify_my_teams", MyTeams(me, "p2", "p3"));
         Assert.True(Program.RunUntil(() => CrossWarM.GetMyTeamGroup() == "group1", 100));
         Assert.Equal("[ffc75a]" + L.CrossWarTeamViewList_2 + Left(now + 5400), planes.startTime.text);
 
         // my server's teams (the planes page's team view) are asked for and listed, mine chosen
         planes.serverTeamBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => CrossWarTeamViewList.singleton != null && bag.server.Last("CMD_GET_CROSS_INFO") != null, 100));
-        Push("msg_cross_notify_my_teams", MyTeams(me, "p2", "p3"));
+        bag.Push("msg_cross_notify_my_teams", MyTeams(me, "p2", "p3"));
         Assert.True(Program.RunUntil(() => CrossWarTeamViewItem.selectedItem != null, 100));
         Assert.Equal("[e4751b]team one", CrossWarTeamViewItem.selectedItem.nameLabel.text);
         Assert.Equal(2, CrossWarTeamViewList.singleton.teamListGrid.transform.childCount);
@@ -167,8 +162,8 @@ public class CrossWarTests : IDisposable
         Assert.Equal(new[] { "p3", me, "p2" }, bag.server.Last("CMD_CROSS_ARRANGE_TEAM").AsMapping["player_rid"].AsArray.Values.Select(v => v.AsString).ToArray());
 
         // with p2 ahead of me in the team, p2 leads and my drag is refused
-        Push("msg_cross_notify_my_teams", MyTeams("p2", me, "p3"));
-        Push("msg_cross_my_team_info", "([\"team_info\":({" + Member("p2", 1) + Member(me, 1) + Member("p3", 0) + "}),])");
+        bag.Push("msg_cross_notify_my_teams", MyTeams("p2", me, "p3"));
+        bag.Push("msg_cross_my_team_info", "([\"team_info\":({" + Member("p2", 1) + Member(me, 1) + Member("p3", 0) + "}),])");
         Assert.True(Program.RunUntil(() => U3DUtil.FindChild(team.players[0], "Tag").GetComponent<UISprite>().spriteName == "队长", 100));
         team.players[2].SendMessage("OnDragEnd");
         Program.RunUntil(() => false, 2);
@@ -181,7 +176,7 @@ public class CrossWarTests : IDisposable
     {
         string teams = string.Concat(Enumerable.Range(1, count).Select(i => "t" + i).Select(t => "\"" + t + "\":([\"team_name\":\"team " + t + "\",\"dist_name\":\"s" + t +
             "\",\"members_info\":({" + Member(t + "a", 1) + Member(t + "b", 1) + "}),]),"));
-        Push("msg_cross_group_info", "([\"group\":\"" + group + "\",\"type\":\"" + L.CrossWarM_4 + "\",\"grouping\":([" + teams + "]),])");
+        bag.Push("msg_cross_group_info", "([\"group\":\"" + group + "\",\"type\":\"" + L.CrossWarM_4 + "\",\"grouping\":([" + teams + "]),])");
     }
 
     [Fact]
@@ -189,10 +184,10 @@ public class CrossWarTests : IDisposable
     {
         string me = ME.GetRid();
         Stage("group1");
-        Push("msg_cross_notify_my_teams", MyTeams(me));
+        bag.Push("msg_cross_notify_my_teams", MyTeams(me));
         Grouping("A", 4);
         // t2 beat t3, t4 beat t2
-        Push("msg_cross_group_record", "([\"" + L.CrossWarM_4 + "\":([\"A\":({ ({\"t2\",\"t3\",1,0,}), ({\"t4\",\"t2\",1,0,}), }),]),])");
+        bag.Push("msg_cross_group_record", "([\"" + L.CrossWarM_4 + "\":([\"A\":({ ({\"t2\",\"t3\",1,0,}), ({\"t4\",\"t2\",1,0,}), }),]),])");
         Assert.True(Program.RunUntil(() => CrossWarM.GetCrossRecord(L.CrossWarM_4, "A") != null && CrossWarM.GetMyTeamData() != null, 100));
         CrossWar war = EnterWar(OpenPlanesWar(), Member(me, 1));
 
@@ -210,7 +205,7 @@ public class CrossWarTests : IDisposable
         Assert.Equal("t2", bag.server.Last("CMD_CROSS_MARK_LOOK_ON_DIST").AsMapping["team_rid"].AsString);
         bag.SetUser("([\"cross_look_on\":\"t2\",])");
         Assert.True(Program.RunUntil(() => U3DUtil.FindChildDeep(group.items[2].gameObject, "ViewLabel").activeSelf, 100));
-        Push("MSG_CROSS_FIGHTING_DETAIL", "([\"type\":\"" + L.CrossWarM_4 + "\",\"dist1\":\"t2\",\"dist2\":\"t3\",\"formation1\":({\"t2a\",\"t2b\",\"x\",\"x\",\"x\",})," +
+        bag.Push("MSG_CROSS_FIGHTING_DETAIL", "([\"type\":\"" + L.CrossWarM_4 + "\",\"dist1\":\"t2\",\"dist2\":\"t3\",\"formation1\":({\"t2a\",\"t2b\",\"x\",\"x\",\"x\",})," +
             "\"formation2\":({\"t3a\",\"t3b\",\"x\",\"x\",\"x\",}),\"result\":({1,}),\"next\":" + (now + 60) + ",])");
         Assert.True(Program.RunUntil(() => CrossWarFight.singleton != null && war.crossFightingPanel.activeSelf, 100));
         Program.RunUntil(() => false, 2);
@@ -225,11 +220,11 @@ public class CrossWarTests : IDisposable
         war.InfoPanel.GetButton(0).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_CLOSE_SCENE") != null, 100));
         bag.SetUser("([\"status\":([]),])");
-        Push("msg_enter_room", "([\"rno\":1002,])");
+        bag.Push("msg_enter_room", "([\"rno\":1002,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && FullScreenHardPoint.instance != null, 200));
         Stage("final");
         Grouping("final", 8);
-        Push("msg_cross_final_result", "([\"schedule\":([\"" + L.CrossWarM_4 + "\":({\"t1\",\"t2\",\"t3\",\"t4\",\"t5\",\"t6\",\"t7\",\"t8\",}),]),\"result\":([\"" + L.CrossWarM_4 +
+        bag.Push("msg_cross_final_result", "([\"schedule\":([\"" + L.CrossWarM_4 + "\":({\"t1\",\"t2\",\"t3\",\"t4\",\"t5\",\"t6\",\"t7\",\"t8\",}),]),\"result\":([\"" + L.CrossWarM_4 +
             "\":({ ({0,1,2,3,4,5,6,7,}), ({1,2,5,6,}), }),]),\"round_stage\":([\"" + L.CrossWarM_4 + "\":([\"type\":\"rest\",\"timeout\":" + (now + 600) + ",]),]),])");
         Assert.True(Program.RunUntil(() => CrossWarM.GetFinalRestNum(L.CrossWarM_4) == 4, 100));
         war = EnterWar(OpenPlanesWar(), Member(me, 1));
@@ -258,7 +253,7 @@ public class CrossWarTests : IDisposable
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_BET_ON") != null, 100));
         Assert.Equal("t2", bag.server.Last("CMD_CROSS_BET_ON").AsMapping["team_rid"].AsString);
-        Push("msg_cross_bet_on", "([\"team_rid\":\"t2\",])");
+        bag.Push("msg_cross_bet_on", "([\"team_rid\":\"t2\",])");
         Assert.True(Program.RunUntil(() => U3DUtil.FindChildDeep(server(1), "Gameble").activeSelf, 100));
         Assert.False(CrossWarM.CanBetOn(L.CrossWarM_4, "t6"));
 
@@ -274,9 +269,9 @@ public class CrossWarTests : IDisposable
     {
         string me = ME.GetRid();
         Stage("group1");
-        Push("msg_cross_notify_my_teams", MyTeams(me));
+        bag.Push("msg_cross_notify_my_teams", MyTeams(me));
         Grouping("A", 4);
-        Push("msg_cross_group_record", "([\"" + L.CrossWarM_4 + "\":([\"A\":({ ({\"t1\",\"t2\",1,0,}), }),]),])");
+        bag.Push("msg_cross_group_record", "([\"" + L.CrossWarM_4 + "\":([\"A\":({ ({\"t1\",\"t2\",1,0,}), }),]),])");
         Assert.True(Program.RunUntil(() => CrossWarM.GetMyTeamData() != null && CrossWarM.GetCrossRecord(L.CrossWarM_4, "A") != null && CrossWarM.GetCrossRecord(L.CrossWarM_4, "A").Count == 1, 100));
         PlanesWar planes = OpenPlanesWar();
 
@@ -288,7 +283,7 @@ public class CrossWarTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_GET_BONUS_INFO") != null, 100));
         Program.RunUntil(() => false, 2);
         Assert.False(info.GetButton(2).activeSelf);
-        Push("MSG_CROSS_BONUS_INFO", "([\"stage\":\"group\",\"type\":\"" + L.CrossWarM_4 + "\",\"rank\":1,\"win_count\":2,])");
+        bag.Push("MSG_CROSS_BONUS_INFO", "([\"stage\":\"group\",\"type\":\"" + L.CrossWarM_4 + "\",\"rank\":1,\"win_count\":2,])");
         Assert.True(Program.RunUntil(() => info.GetButton(2).activeSelf, 100));
         Assert.Equal(string.Format(L.CALC_CROSSWAR_REWARD_2, 480000 + 2 * 22500, "[8e8e8e]" + L.CALC_CROSSWAR_REWARD_1), info.scrollText.GetComponentInChildren<UILabel>().text);
 
@@ -296,7 +291,7 @@ public class CrossWarTests : IDisposable
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_FETCH_BONUS") != null, 100));
         Assert.False(info.GetButton(2).activeSelf);
-        Push("MSG_CROSS_BONUS_INFO", "([\"stage\":\"none\",\"type\":\"" + L.CrossWarM_4 + "\",])");
+        bag.Push("MSG_CROSS_BONUS_INFO", "([\"stage\":\"none\",\"type\":\"" + L.CrossWarM_4 + "\",])");
         Program.RunUntil(() => false, 3);
         Assert.False(info.GetButton(2).activeSelf);
         Assert.Single(bag.server.Received, c => c.Key == "CMD_CROSS_FETCH_BONUS");
@@ -311,7 +306,7 @@ public class CrossWarTests : IDisposable
         Assert.Equal("[ffc75a]team t2", first.lostTeam.text);
         Assert.False(record.recordItems[1].GetComponent<CrossWarRecordItem>().winTeam.gameObject.activeSelf);
 
-        Push("MSG_CROSS_GROUP_WIN_LOSE", "([\"type\":\"" + L.CrossWarM_4 + "\",\"group\":\"A\",\"record_id\":1,\"slaver1\":\"t3\",\"slaver2\":\"t1\",\"defeat\":2,\"dieout\":0,])");
+        bag.Push("MSG_CROSS_GROUP_WIN_LOSE", "([\"type\":\"" + L.CrossWarM_4 + "\",\"group\":\"A\",\"record_id\":1,\"slaver1\":\"t3\",\"slaver2\":\"t1\",\"defeat\":2,\"dieout\":0,])");
         Assert.True(Program.RunUntil(() => record.recordItems[1].GetComponent<CrossWarRecordItem>().winTeam.gameObject.activeSelf, 100));
         Assert.Equal("[df624d]team t1", first.winTeam.text);
         Assert.Equal("[ffc75a]team t3", first.lostTeam.text);

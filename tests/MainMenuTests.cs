@@ -29,11 +29,6 @@ public class MainMenuTests : IDisposable
         bag.Dispose();
     }
 
-    void Push(string msg, string lpc)
-    {
-        bag.server.Push(msg, LPCRestoreString.RestoreFromString(lpc));
-    }
-
     // the level a function opens at, as a client_config row gives it
     void OpensAt(string name, int level)
     {
@@ -117,9 +112,9 @@ public class MainMenuTests : IDisposable
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1500_1\",])");
         bag.SetStep(1500);
         // back in town from an instance
-        Push("msg_enter_room", "([\"rno\":2001,])");
+        bag.Push("msg_enter_room", "([\"rno\":2001,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && !SceneM.IsLoading, 200));
-        Push("msg_enter_room", "([\"rno\":1002,])");
+        bag.Push("msg_enter_room", "([\"rno\":1002,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && MainMenu.instance != null, 200));
         (user = new GameObject(ME.GetRid())).AddComponent<CharModel>().rid = ME.GetRid();
         Assert.True(Program.RunUntil(() => bag.LastState() == 1501, 200));
@@ -190,7 +185,7 @@ public class MainMenuTests : IDisposable
 
         // (an animated reward dialog of an earlier test, closed before its animation ended, would hold this one back)
         RewardDialog.isWait = false;
-        Push("MSG_NOTIFY_ACTIVITE_MIRACLE", "([\"miracle_id\":1,])");
+        bag.Push("MSG_NOTIFY_ACTIVITE_MIRACLE", "([\"miracle_id\":1,])");
         RewardDialog reward = Open<RewardDialog>();
         reward.confirmBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => MiracleUI2.instance != null && ui == null, 100));
@@ -201,7 +196,7 @@ public class MainMenuTests : IDisposable
     public void TheEscortScreenListsItsRewardsAndJoinsWhenTheFeeIsPaid()
     {
         int now = Communicate.ServerTime;
-        Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 3600) + ",])");
+        bag.Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 3600) + ",])");
         bag.SetUser("([\"money\":100,\"escort_info\":([\"score\":5,]),])");
         Level(2);
         Assert.True(EscortManager.IsOpen());
@@ -210,7 +205,7 @@ public class MainMenuTests : IDisposable
         EscortUI ui = Open<EscortUI>();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ESCORT_INFO") != null, 100));
         Assert.Equal(string.Format(L.Escort_4, 5), ui.lbTip2.text);
-        Push("MSG_NOTIFY_ESCORT_INFO", "([\"top_info\":({([\"score\":30,\"user_name\":\"先锋\",]),}),\"num\":2,])");
+        bag.Push("MSG_NOTIFY_ESCORT_INFO", "([\"top_info\":({([\"score\":30,\"user_name\":\"先锋\",]),}),\"num\":2,])");
         Assert.True(Program.RunUntil(() => ui.items.Count == 5, 100));
         Assert.Contains("先锋", ui.items[2].data.AsMapping["desc"].AsString);
         Assert.Equal(ui.items[0].data.AsMapping["desc"].AsString, ui.GetComponentInChildren<ScrollInfoPanel>().scrollText.GetComponentInChildren<UILabel>().text);
@@ -230,7 +225,7 @@ public class MainMenuTests : IDisposable
     public void AnEscortRewardIsFetchedOnlyAfterTheEscortEnds()
     {
         int now = Communicate.ServerTime;
-        Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 3600) + ",])");
+        bag.Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 3600) + ",])");
         bag.SetUser("([\"escort_bonus\":([2:1,]),])");
         Assert.True(Program.RunUntil(() => EscortManager.IsOpen() && ME.user.Query("escort_bonus") != null, 100));
         EscortUI.Show();
@@ -242,7 +237,7 @@ public class MainMenuTests : IDisposable
         Assert.Null(bag.server.Last("CMD_GET_ESCORT_BONUS"));
 
         // once it is over, the first kind with a reward is fetched
-        Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now - 100) + ",\"end_time\":" + (now - 10) + ",])");
+        bag.Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now - 100) + ",\"end_time\":" + (now - 10) + ",])");
         Assert.True(Program.RunUntil(() => !EscortManager.IsOpen(), 100));
         info.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ESCORT_BONUS") != null, 100));

@@ -18,11 +18,6 @@ public class NewbieTests : IDisposable
         bag.Dispose();
     }
 
-    void Push(string msg, string lpc)
-    {
-        bag.server.Push(msg, LPCRestoreString.RestoreFromString(lpc));
-    }
-
     // the monster model the instance map puts up, where NewbieBoss looks for it
     GameObject Monster(string name)
     {

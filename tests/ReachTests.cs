@@ -16,11 +16,6 @@ public class ReachTests : IDisposable
         bag.Dispose();
     }
 
-    void Push(string msg, string value)
-    {
-        bag.server.Push(msg, LPCRestoreString.RestoreFromString(value));
-    }
-
     static bool Shown(string text)
     {
         return Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == text, 100);
@@ -31,9 +26,9 @@ public class ReachTests : IDisposable
     DemonCity EnterDemonMap(int step, int cd, string insBonus = "({})")
     {
         bag.SetUser("([\"level\":58,\"ins_bonus\":" + insBonus + ",])");
-        Push("msg_task_log_update", "([\"devil@" + ME.GetRid() + "\":([\"step\":" + step + ",\"cur_step\":1,\"cd\":" + cd + ",]),])");
+        bag.Push("msg_task_log_update", "([\"devil@" + ME.GetRid() + "\":([\"step\":" + step + ",\"cur_step\":1,\"cd\":" + cd + ",]),])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == 58 && TaskM.GetTaskInfo("devil@" + ME.GetRid()) != null, 100));
-        Push("msg_enter_room", "([\"rno\":1004,])");
+        bag.Push("msg_enter_room", "([\"rno\":1004,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "WorldMap" && DemonCity.instance != null && DemonCity.instance.data != null, 300));
         Program.RunUntil(() => false, 3);
         return DemonCity.instance;

@@ -12,14 +12,9 @@ public class TaskInstanceTests : IDisposable
 
     public void Dispose() { bag.Dispose(); }
 
-    void Push(string msg, string lpc)
-    {
-        bag.server.Push(msg, LPCRestoreString.RestoreFromString(lpc));
-    }
-
     void SetStep(int state)
     {
-        Push("msg_task_log_update", "([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])");
+        bag.Push("msg_task_log_update", "([\"newbie@" + ME.GetRid() + "\":([\"state\":" + state + ",]),])");
         Assert.True(Program.RunUntil(() => NewBie.Step == state, 100));
     }
 
@@ -27,7 +22,7 @@ public class TaskInstanceTests : IDisposable
     void Enter()
     {
         ME.dbase.Delete("world_map"); // as AbyssAdventureItem does before it enters an abyss (ME.dbase outlives a test's login)
-        Push("msg_enter_room", "([\"rno\":610001,\"task_instance\":\"abyss\",])");
+        bag.Push("msg_enter_room", "([\"rno\":610001,\"task_instance\":\"abyss\",])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "TaskInstance" && !SceneM.IsLoading && TaskInstanceMap.bInit, 300));
         GameObject model = new GameObject(ME.GetRid());
         model.AddComponent<CharModel>().rid = ME.GetRid();
@@ -60,7 +55,7 @@ public class TaskInstanceTests : IDisposable
         Assert.True(Program.RunUntil(() => GameObject.Find("/Map/格子/格子元素/610005") != null, 100));
         Assert.Equal(610001, TaskInstanceMap.GetModelRno());
 
-        Push("msg_taskinstance_monsters", Monsters);
+        bag.Push("msg_taskinstance_monsters", Monsters);
         Assert.True(Program.RunUntil(() => GameObject.Find("/模型/怪物模型/狼王") != null && GameObject.Find("/模型/怪物模型/白狼") != null, 100));
         Assert.True(Program.RunUntil(() => TaskInstanceMap.FindRoom(610004).flag != null && TaskInstanceMap.FindRoom(610004).flag.activeSelf, 100));
         Assert.Equal(8, TaskInstanceMap.FindRoom(610004).flag.GetComponent<InstanceFlag>().treasure);
@@ -74,7 +69,7 @@ public class TaskInstanceTests : IDisposable
     {
         SetStep(2001);
         Enter();
-        Push("msg_taskinstance_monsters", Monsters);
+        bag.Push("msg_taskinstance_monsters", Monsters);
         Assert.True(Program.RunUntil(() => GameObject.Find("/模型/怪物模型/白狼") != null, 100));
 
         Click(610003);
@@ -84,7 +79,7 @@ public class TaskInstanceTests : IDisposable
         Assert.Equal(610003, TaskInstanceMap.GetModelRno());
 
         // the server's answer: the wolf beaten, its model goes and the chest's room is open
-        Push("msg_taskinstance_monsters", "([610003:([\"name\":\"白狼\",\"class_id\":6001,\"fighted\":1,]),])");
+        bag.Push("msg_taskinstance_monsters", "([610003:([\"name\":\"白狼\",\"class_id\":6001,\"fighted\":1,]),])");
         Assert.True(Program.RunUntil(() => GameObject.Find("/模型/怪物模型/白狼") == null, 100));
         Click(610004);
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_TASK_INSTANCE_FIGHT").AsMapping["dst_rno"].AsInt == 610004, 100));
@@ -97,7 +92,7 @@ public class TaskInstanceTests : IDisposable
     {
         SetStep(2001);
         Enter();
-        Push("msg_taskinstance_monsters", "([610003:([\"name\":\"白狼\",\"class_id\":6001,\"fighted\":1,]),610004:([\"fighted\":1,]),610005:([\"fighted\":1,]),])");
+        bag.Push("msg_taskinstance_monsters", "([610003:([\"name\":\"白狼\",\"class_id\":6001,\"fighted\":1,]),610004:([\"fighted\":1,]),610005:([\"fighted\":1,]),])");
         Program.RunUntil(() => false, 10);
         Click(610005);
         Assert.True(Program.RunUntil(() => Player == new Vector3(6, 0, 0), 200));
@@ -106,7 +101,7 @@ public class TaskInstanceTests : IDisposable
         Click(610001);
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LEAVE_INSTANCE") != null, 200));
         Assert.Equal((int)ServerMapIndex.Global, ME.dbase.Query<int>("world_map"));
-        Push("msg_enter_room", "([\"rno\":1002,])");
+        bag.Push("msg_enter_room", "([\"rno\":1002,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 300));
         Program.RunUntil(() => false, 2);
         Assert.Null(GameObject.Find("/Map/格子/格子元素/610001"));
@@ -117,7 +112,7 @@ public class TaskInstanceTests : IDisposable
     {
         SetStep(2001);
         Enter();
-        Push("msg_taskinstance_monsters", Monsters);
+        bag.Push("msg_taskinstance_monsters", Monsters);
         Assert.True(Program.RunUntil(() => GameObject.Find("/模型/怪物模型/白狼") != null, 100));
 
         // the chest behind the wolf: told to beat the wolf first, nobody moves
@@ -141,13 +136,13 @@ public class TaskInstanceTests : IDisposable
     {
         SetStep(1710);
         Enter();
-        Push("msg_taskinstance_monsters", "([610003:([\"name\":\"" + L.NewbieAbyss_1 + "\",\"class_id\":6001,\"fighted\":0,]),])");
+        bag.Push("msg_taskinstance_monsters", "([610003:([\"name\":\"" + L.NewbieAbyss_1 + "\",\"class_id\":6001,\"fighted\":0,]),])");
         GameObject first = null;
         Assert.True(Program.RunUntil(() => (first = GameObject.Find("/模型/怪物模型/" + L.NewbieAbyss_1)) != null && first.GetComponentInChildren<GuideUI>() != null, 400));
         Assert.Equal(GuideUI.DIRS.RightDown, first.GetComponentInChildren<GuideUI>().Dir);
 
         // the first beaten and the chest after it taken: the guide moves on to the next monster
-        Push("msg_taskinstance_monsters", "([610003:([\"name\":\"" + L.NewbieAbyss_1 + "\",\"class_id\":6001,\"fighted\":1,]),610004:([\"fighted\":1,]),"
+        bag.Push("msg_taskinstance_monsters", "([610003:([\"name\":\"" + L.NewbieAbyss_1 + "\",\"class_id\":6001,\"fighted\":1,]),610004:([\"fighted\":1,]),"
             + "610005:([\"name\":\"" + L.NewbieAbyss_2 + "\",\"class_id\":6001,\"fighted\":0,]),])");
         GameObject next = null;
         Assert.True(Program.RunUntil(() => (next = GameObject.Find("/模型/怪物模型/" + L.NewbieAbyss_2)) != null && next.GetComponentInChildren<GuideUI>() != null, 400));
