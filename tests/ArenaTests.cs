@@ -10,7 +10,11 @@ public class ArenaTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
-    public void Dispose() { bag.Dispose(); }
+    public void Dispose()
+    {
+        DuelM.duelInfo = DuelM.topInfo = null;
+        bag.Dispose();
+    }
 
     static string Foe(string rid, int rank)
     {
@@ -221,5 +225,62 @@ public class ArenaTests : IDisposable
         Assert.Equal(L.QualifyingFightUI_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_QUALIFY_QUIT") == 2, 100));
         Assert.Single(bag.server.Received, c => c.Key == "CMD_QUALIFY_FIGHT");
+    }
+
+    // the user's place in the duel tower: the step (the floor less one), the boxes opened (less one), two targets
+    void Duel(int step, int bonused)
+    {
+        string targets = string.Concat(new[] { "duel1", "duel2" }.Select(rid =>
+            "([\"rid\":\"" + rid + "\",\"name\":\"" + rid + "\",\"level\":12,\"style\":1,\"win\":2,\"lose\":1,]),"));
+        bag.Push("msg_duel_info", "([\"step\":" + step + ",\"bonused\":" + bonused + ",\"win\":3,\"lose\":1,\"targets\":({" + targets + "}),])");
+        Assert.True(Program.RunUntil(() => DuelM.GetDeulStep() == step + 1 && DuelM.GetDeulBonus() == bonused + 1, 100));
+    }
+
+    [Fact]
+    public void ADuelFloorIsFoughtOnceItsBoxIsOpenAfterItsCoolDownAndTheTopListAndQuitGoToTheServer()
+    {
+        // the server puts the user in the duel at the seventh floor: its level shows the floors and the targets
+        Duel(6, 6);
+        bag.SetUser("([\"gem\":100,\"level\":12,\"status\":([\"DUEL\":1,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.status.CheckStatus("DUEL"), 100));
+        bag.Push("msg_enter_room", "([\"rno\":3001,])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Arena" && !SceneM.IsLoading && DuelFightUI.singleton != null && DuelFightUI.singleton.infoPanel != null, 200));
+        Program.RunUntil(() => false, 3);
+        DuelFightUI duel = DuelFightUI.singleton;
+        DuelFloor floor = duel.GetComponentInChildren<DuelFloor>();
+        Assert.True(floor.floors[1].transform.Find("Hint").gameObject.activeSelf);
+        Assert.False(floor.floors[0].transform.Find("Hint").gameObject.activeSelf);
+        Assert.Equal("[b6ff83]duel2", duel.GetComponentInChildren<DuelFighter>().items[1].transform.Find("Name").GetComponent<UILabel>().text);
+
+        Assert.True(bag.Press(duel.infoPanel, "fightTex"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_FIGHT") != null, 100));
+        Assert.Equal(0, bag.server.Last("CMD_DUEL_FIGHT").AsMapping["arg0"].AsInt);
+
+        // won: the next floor waits for the box of this one
+        Duel(7, 6);
+        Assert.True(floor.floors[2].transform.Find("Hint").gameObject.activeSelf);
+        Assert.True(bag.Press(duel.infoPanel, "fightTex"));
+        Assert.Equal(L.DuelFightUI_2, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
+        // the box opened, the cool down still running: clearing it is asked first
+        Duel(7, 7);
+        bag.SetUser("([\"duel_fight_time\":" + (Communicate.ServerTime + 300) + ",])");
+        Assert.True(Program.RunUntil(() => DuelM.GetFightTime() > Communicate.ServerTime, 100));
+        Assert.True(bag.Press(duel.infoPanel, "fightTex"));
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_DUEL_FIGHT") == 2, 100));
+        Assert.Equal(1, bag.server.Last("CMD_DUEL_FIGHT").AsMapping["arg0"].AsInt);
+
+        // the top list: players on the same step, wins and losses share a rank
+        duel.rankBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_TOP") != null, 100));
+        bag.Push("msg_duel_top", "([\"top\":({" + string.Concat(new[] { 9, 9, 5 }.Select((step, i) =>
+            "([\"rid\":\"p" + i + "\",\"name\":\"p" + i + "\",\"level\":30,\"step\":" + step + ",\"win\":" + step + ",\"lose\":0,]),")) + "}),])");
+        Assert.True(Program.RunUntil(() => duel.top.activeSelf, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(new[] { "1", "1", "3", "" }, Enumerable.Range(0, 4).Select(i => duel.top.transform.Find("grid/item" + i + "/Rank").GetComponent<UILabel>().text));
+
+        Assert.True(bag.Press(duel.infoPanel, "returnTex"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_QUIT") != null, 100));
     }
 }

@@ -102,7 +102,7 @@ public class MessagingTests : IDisposable
         string result = null;
         Communicate.GSConnector.WaitMsgArrival("msg_duel_time", 5f, new Task((p, l) => result = "arrived"), new Task((p, l) => result = "timeout"));
         Assert.True(Frames(() => server.ClientCount == 1));
-        server.Push("msg_duel_time", LPCValueFactory.CreateMapping());
+        server.Push("msg_duel_time", LPCRestoreString.RestoreFromString("([\"start_time\":0,\"end_time\":0,])"));
         Assert.True(Frames(() => result != null));
         Assert.Equal("arrived", result);
 

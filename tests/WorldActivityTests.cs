@@ -30,6 +30,7 @@ public class WorldActivityTests : IDisposable
         WorldBossManager.canSupplement = false;
         WorldCupM.startTime = WorldCupM.endTime = 0;
         EscortManager.startTime = EscortManager.endTime = 0;
+        DuelM.startTime = DuelM.endTime = 0;
         MessageM.Clear();
         MessageM.Update();
         bag.Dispose();
@@ -118,6 +119,20 @@ public class WorldActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => WorldBossManager.CanGetReward() && !WorldBossManager.canSupplement, 100));
         Click(4);
         Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<WorldBossUI>() != null, 100));
+    }
+
+    [Fact]
+    public void TheDuelEntryShowsWhileTheServersDuelTimeLastsWithItsTimeLeftAndHint()
+    {
+        int now = Communicate.ServerTime;
+        bag.Push("msg_duel_time", "([\"start_time\":" + (now - 60) + ",\"end_time\":" + (now + 1800) + ",])");
+        Assert.True(Program.RunUntil(() => DuelM.IsDuelOpen(), 100));
+        WorldMapControl.singleton.btnActivity.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        WorldActivityItem item = WorldMapControl.singleton.NodeActivityParent.GetComponentsInChildren<WorldActivityItem>(true).Single(i => i.index == 3);
+        Assert.True(item.gameObject.activeInHierarchy);
+        Assert.StartsWith("WorldMapHellItem_8 ", U3DUtil.FindChildDeep(item.gameObject, "时间").GetComponent<UILabel>().text);
+        Assert.True(item.GetComponent<ActivitySceneHint>().bonusHint.activeSelf);
     }
 
     [Fact]
