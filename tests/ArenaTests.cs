@@ -13,6 +13,8 @@ public class ArenaTests : IDisposable
     public void Dispose()
     {
         DuelM.duelInfo = DuelM.topInfo = null;
+        QualifyingM.fightersTarget = null;
+        QualifyingM.FightTimes = 0;
         bag.Dispose();
     }
 
@@ -205,6 +207,16 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => QualifyingFightUI.instance != null, 100));
         QualifyingFightUI fight = QualifyingFightUI.instance;
         ScrollInfoPanel info = QualifyingFightUI.infoPanel;
+
+        // the targets ranked by score, again when one's score changes; the fights joined count down to the join bonus
+        bag.Push("msg_qualify_target", "([\"targets\":({" + string.Concat(new[] { 10, 30, 20 }.Select((score, i) => "([\"rid\":\"q" + i +
+            "\",\"name\":\"q" + i + "\",\"level\":40,\"style\":1,\"dist\":\"s1\",\"score\":" + score + ",]),")) + "}),])");
+        UILabel first = U3DUtil.FindChildDeep(fight.panels[0].GetComponent<QualifyingPlayerPanel>().itemPrefab, "nameLabel").GetComponent<UILabel>();
+        Assert.True(Program.RunUntil(() => first.text == "[b6ff83]q1", 100));
+        bag.Push("msg_qualify_notify_score_changed", "([\"rid\":\"q2\",\"score\":50,])");
+        Assert.True(Program.RunUntil(() => first.text == "[b6ff83]q2", 100));
+        bag.Push("msg_qualify_combat_bonus", "([\"times\":2,])");
+        Assert.True(Program.RunUntil(() => U3DUtil.FindChildDeep(fight.gameObject, "JoinBonusLabel").GetComponent<UILabel>().text.EndsWith(" 3"), 100));
 
         // too little food: buy some first
         Assert.True(bag.Press(info, "fightIcon"));
