@@ -30,7 +30,7 @@ public class WorldActivityTests : IDisposable
         WorldBossManager.canSupplement = false;
         WorldCupM.startTime = WorldCupM.endTime = 0;
         EscortManager.startTime = EscortManager.endTime = 0;
-        DuelM.startTime = DuelM.endTime = 0;
+        DuelM.startTime = DuelM.endTime = DuelM.bonusStep = 0;
         MessageM.Clear();
         MessageM.Update();
         bag.Dispose();
@@ -122,7 +122,7 @@ public class WorldActivityTests : IDisposable
     }
 
     [Fact]
-    public void TheDuelEntryShowsWhileTheServersDuelTimeLastsWithItsTimeLeftAndHint()
+    public void TheDuelEntryShowsWhileTheServersDuelTimeLastsAndItsHintWhileItRunsOrItsBonusWaits()
     {
         int now = Communicate.ServerTime;
         bag.Push("msg_duel_time", "([\"start_time\":" + (now - 60) + ",\"end_time\":" + (now + 1800) + ",])");
@@ -132,7 +132,19 @@ public class WorldActivityTests : IDisposable
         WorldActivityItem item = WorldMapControl.singleton.NodeActivityParent.GetComponentsInChildren<WorldActivityItem>(true).Single(i => i.index == 3);
         Assert.True(item.gameObject.activeInHierarchy);
         Assert.StartsWith("WorldMapHellItem_8 ", U3DUtil.FindChildDeep(item.gameObject, "时间").GetComponent<UILabel>().text);
-        Assert.True(item.GetComponent<ActivitySceneHint>().bonusHint.activeSelf);
+        ActivitySceneHint hint = item.GetComponent<ActivitySceneHint>();
+        Assert.True(hint.bonusHint.activeSelf);
+
+        // over, its bonus waiting: the hint stays when checked again (as the duel screen's return button does); fetched, it goes
+        bag.Push("msg_duel_time", "([\"start_time\":" + (now - 7200) + ",\"end_time\":" + (now - 60) + ",])");
+        bag.Push("msg_duel_bonus_info", "([\"step\":12,])");
+        Assert.True(Program.RunUntil(() => DuelM.bonusStep == 12 && !DuelM.IsDuelOpen(), 100));
+        hint.Start();
+        Assert.True(hint.bonusHint.activeSelf);
+        bag.Push("msg_duel_bonus_info", "([\"step\":0,])");
+        Assert.True(Program.RunUntil(() => DuelM.bonusStep == 0, 100));
+        hint.Start();
+        Assert.False(hint.bonusHint.activeSelf);
     }
 
     [Fact]
