@@ -57,7 +57,7 @@ public class ArenaTests : IDisposable
     }
 
     [Fact]
-    public void ArenaChallengeRefreshAndRevengeGoToTheServerAndTheTargetsFollowIt()
+    public void ArenaChallengeRefreshBoxRevengeAndLeaveGoToTheServerAndTheTargetsFollowIt()
     {
         Arena arena = EnterArena(5, 0, 0);
         arena.buttons[1].SendMessage("OnClick");
@@ -79,12 +79,24 @@ public class ArenaTests : IDisposable
         Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_REFRESH_TARGET") != null, 100));
 
+        // the row's box opens once all its five targets are beaten
+        row.rewardBox.SendMessage("OnClick");
+        Assert.Equal(L.ChallengePlayers_1, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        bag.SetUser("([" + ArenaData(4, 0, 0, string.Concat(Enumerable.Range(0, 5).Select(i => "\"foe" + i + "\":1,"))) + "])");
+        Assert.True(Program.RunUntil(() => row.killAll, 100));
+        row.rewardBox.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_OPEN_BOX") != null, 100));
+        Assert.Equal(0, bag.server.Last("CMD_ARENA_OPEN_BOX").AsMapping["level"].AsInt);
+
         // revenge from the record
         arena.buttons[3].SendMessage("OnClick");
         ArenaRecordItem record = arena.recordPanel.grid.GetComponentsInChildren<ArenaRecordItem>().First(r => r.revengeBtn.activeSelf);
         record.revengeBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_REVENGE") != null, 100));
         Assert.Equal("foe3", bag.server.Last("CMD_ARENA_REVENGE").AsMapping["player_name"].AsString);
+
+        Assert.True(bag.Press(arena.infoPanel, "returnBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LEAVE_ARENA") != null, 100));
     }
 
     [Fact]
@@ -98,6 +110,9 @@ public class ArenaTests : IDisposable
         Assert.False(arena.chopPanel.players[2].IsKilled);
         Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_CHOP") != null, 100));
+        Assert.True(bag.Press(arena.infoPanel, "refreshBtn"));
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_REFRESH_CHOP_TARGET") != null, 100));
 
         // yesterday's best waits in the box: no fight before it is fetched
         int chops = bag.server.Received.Count(c => c.Key == "CMD_ARENA_CHOP");
