@@ -228,4 +228,16 @@ public class GuildTests : IDisposable
         Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FINISH_HUMAN_INVADE") != null, 100));
     }
+
+    [Fact]
+    public void TheLeaderEditsTheAnnouncement()
+    {
+        Set("\"my_group_info\":([\"station\":\"" + L.GroupM_5 + "\",]),");
+        OpenActivities();
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "announceBtn"));
+        Type("welcome");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UPDATE_GANG_DATA") != null, 100));
+        Assert.Contains("welcome", bag.server.Last("CMD_UPDATE_GANG_DATA").ToString());
+        Assert.NotNull(bag.server.Last("CMD_GROUP_INFO"));
+    }
 }

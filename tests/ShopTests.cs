@@ -124,6 +124,31 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
+    public void ASoldItemIsBoughtBackForItsPriceOnlyWithTheMoney()
+    {
+        // two potions sold, kept on the sold page with their price
+        Set("\"money\":100,");
+        bag.server.Push("msg_object_updated", Lpc("([\"rid\":\"sold-1\",\"dbase\":([\"class_id\":1001,\"pos\":\"" + GameUtil.MakePos(9, 0) +
+            "\",\"amount\":2,\"sell_time\":5,\"buy_price\":\"([\\\"money\\\":300,])\",\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(9).Count == 1, 100));
+        MysticalShop shop = OpenShop();
+        shop.backBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("300", Item(shop, 0).money.text);
+
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.Null(bag.server.Last("CMD_BUY_PROPERTY"));
+        Set("\"money\":1000,");
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BUY_PROPERTY") != null, 100));
+        Assert.Equal("sold-1", bag.server.Last("CMD_BUY_PROPERTY").AsMapping["rid"].AsString);
+        LPCMapping into = bag.server.Last("CMD_BUY_PROPERTY").AsMapping["pos_to_amount"].AsMapping;
+        Assert.Equal(2, into.Keys.Cast<object>().Sum(k => into[k].AsInt));
+    }
+
+    [Fact]
     public void TooLittleMoneyOrGemIsRefusedAndTheVipShopWantsVip3()
     {
         Set("\"money\":500,\"gem\":5,");
