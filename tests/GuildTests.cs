@@ -9,7 +9,11 @@ public class GuildTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
-    public void Dispose() { bag.Dispose(); }
+    public void Dispose()
+    {
+        GroupM.SetGroupInfoData(null); // a new process has no guild info yet
+        bag.Dispose();
+    }
 
     static LPCValue Lpc(string s) { return LPCRestoreString.RestoreFromString(s); }
 
