@@ -65,7 +65,7 @@ public class DialogTests
     }
 
     [Fact]
-    public void ServerMenuOpensTheTalkDialogAndTheChosenItemGoesBack()
+    public void ServerMenuOpensTheTalkDialogAndTheChosenItemGoesBackOrAnswersYesWhenItOnlyAsksToBeSure()
     {
         using (GameServer server = new GameServer(0))
         {
@@ -83,6 +83,18 @@ public class DialogTests
                 Frames(1);
             }
             Assert.Equal("buy", server.Last("CMD_SELECT_MENU_ITEM").AsMapping["curr_menu"].AsMapping["name"].AsString);
+
+            // a menu that only asks to be sure is answered yes with its flag, and shows nothing
+            ME.dbase.Set("current_menu/parsed", LPCRestoreString.RestoreFromString("([\"sure_flag\":\"7\",\"content\":\"\",\"tip\":\"\",\"items\":({}),])"));
+            Assert.True(MenuFactory.ShowMenu());
+            for (int i = 0; i < 100 && server.Last("CMD_USER_SURE_RESULT") == null; i++)
+            {
+                Thread.Sleep(5);
+                Frames(1);
+            }
+            Assert.Equal(7, server.Last("CMD_USER_SURE_RESULT").AsMapping["flag"].AsInt);
+            Assert.Equal(1, server.Last("CMD_USER_SURE_RESULT").AsMapping["answer"].AsInt);
+            Assert.Empty(Dialog.items);
             Communicate.Disconnect();
         }
     }
