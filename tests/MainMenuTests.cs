@@ -107,6 +107,27 @@ public class MainMenuTests : IDisposable
     }
 
     [Fact]
+    public void TheVipHintCountsTheVipGiftsNotYetTakenAndTheSkillHintLightsWhenSkillPointsRiseUntilClicked()
+    {
+        VipBtnHint vip = Item("VIP").GetComponent<VipBtnHint>();
+        Assert.False(vip.hint.activeSelf);
+        bag.SetUser("([\"charge_vip\":([\"sum_score\":1000,\"gift_num\":1,]),])");
+        Assert.True(Program.RunUntil(() => vip.hint.activeSelf && vip.numLabel.text == "2", 100));
+        bag.SetUser("([\"charge_vip\":([\"sum_score\":1000,\"gift_num\":3,]),])");
+        Assert.True(Program.RunUntil(() => !vip.hint.activeSelf, 100));
+
+        // past the guide's skill step
+        bag.SetStep(2000);
+        GameObject button = GameObject.Find("/新界面/RightMenu/Panel/技能");
+        SkillBtnHint skill = button.GetComponent<SkillBtnHint>();
+        Assert.False(skill.hint.activeSelf);
+        bag.SetUser("([\"skill_point\":3,])");
+        Assert.True(Program.RunUntil(() => skill.hint.activeSelf, 100));
+        button.SendMessage("OnClick");
+        Assert.False(skill.hint.activeSelf);
+    }
+
+    [Fact]
     public void Step1500TalksThenRevealsTheReputationButtonAndPointsAtIt()
     {
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1500_1\",])");
