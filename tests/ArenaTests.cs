@@ -49,6 +49,12 @@ public class ArenaTests : IDisposable
         return Arena.singleton;
     }
 
+    // the message shown, if any
+    static string Message()
+    {
+        return MessageM.dialog == null ? null : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+    }
+
     static void Confirm()
     {
         Assert.NotNull(MenuFactory.dialog);
@@ -81,7 +87,7 @@ public class ArenaTests : IDisposable
 
         // the row's box opens once all its five targets are beaten
         row.rewardBox.SendMessage("OnClick");
-        Assert.Equal(L.ChallengePlayers_1, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Equal(L.ChallengePlayers_1, Message());
         bag.SetUser("([" + ArenaData(4, 0, 0, string.Concat(Enumerable.Range(0, 5).Select(i => "\"foe" + i + "\":1,"))) + "])");
         Assert.True(Program.RunUntil(() => row.killAll, 100));
         row.rewardBox.SendMessage("OnClick");
@@ -119,7 +125,7 @@ public class ArenaTests : IDisposable
         bag.SetUser("([\"chop\":([\"best_backup\":3,]),])");
         Assert.True(Program.RunUntil(() => arena.chopPanel.box.spriteName == "Box0", 100));
         Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
-        Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.ArenaChopPanel_12, 100));
+        Assert.True(Program.RunUntil(() => Message() == L.ArenaChopPanel_12, 100));
         Assert.Equal(chops, bag.server.Received.Count(c => c.Key == "CMD_ARENA_CHOP"));
         arena.chopPanel.box.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_CHOP_BONUS") != null, 100));
@@ -132,14 +138,14 @@ public class ArenaTests : IDisposable
         arena.buttons[3].SendMessage("OnClick");
         ArenaRecordItem record = arena.recordPanel.grid.GetComponentsInChildren<ArenaRecordItem>().First(r => r.revengeBtn.activeSelf);
         record.revengeBtn.SendMessage("OnClick");
-        Assert.Equal(L.Arena_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Equal(L.Arena_13, Message());
 
         // the resets of the day used up
         bag.SetUser("([" + ArenaData(0, 2, 2, "") + "])");
         Assert.True(Program.RunUntil(() => ArenaM.GetResetTimes() == 2, 100));
         record.revengeBtn.SendMessage("OnClick");
         MessageM.Update();
-        Assert.Equal(L.Arena_14, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Equal(L.Arena_14, Message());
         Program.RunUntil(() => false, 5);
         Assert.Null(bag.server.Last("CMD_ARENA_REVENGE"));
         Assert.Null(bag.server.Last("CMD_ARENA_RESET_CHALLENGE_TIMES"));
@@ -179,7 +185,7 @@ public class ArenaTests : IDisposable
         // the last ranking's reward first
         ladder.players[1].SendMessage("OnClick");
         Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
-        Assert.Equal(L.ArenaLadderPanel_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Equal(L.ArenaLadderPanel_13, Message());
         Assert.True(bag.Press(arena.infoPanel, "rewardBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_LADDER_BONUS") != null, 100));
         bag.SetUser("([\"ladder_bonus_time\":" + Communicate.ServerTime + ",])");
@@ -249,7 +255,7 @@ public class ArenaTests : IDisposable
         // the first round is over: no fight in the rest, and the screen quits by itself
         QualifyingM.round1EndTime = now - 5;
         Assert.True(bag.Press(info, "fightIcon"));
-        Assert.Equal(L.QualifyingFightUI_13, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Equal(L.QualifyingFightUI_13, Message());
         Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_QUALIFY_QUIT") == 2, 100));
         Assert.Single(bag.server.Received, c => c.Key == "CMD_QUALIFY_FIGHT");
     }
@@ -287,7 +293,7 @@ public class ArenaTests : IDisposable
         Duel(7, 6);
         Assert.True(floor.floors[2].transform.Find("Hint").gameObject.activeSelf);
         Assert.True(bag.Press(duel.infoPanel, "fightTex"));
-        Assert.Equal(L.DuelFightUI_2, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Equal(L.DuelFightUI_2, Message());
 
         // the box opened, the cool down still running: clearing it is asked first
         Duel(7, 7);

@@ -27,6 +27,16 @@ public class DialogTests
         }
     }
 
+    // frames until the server stand-in has what it waits for (at most 100)
+    static void Until(System.Func<bool> done)
+    {
+        for (int i = 0; i < 100 && !done(); i++)
+        {
+            Thread.Sleep(5);
+            Frames(1);
+        }
+    }
+
     static void Click(GameObject dialog, string button)
     {
         U3DUtil.FindChildDeep(dialog, button).SendMessage("OnClick");
@@ -77,21 +87,13 @@ public class DialogTests
             GameObject item = Dialog.items[0];
             Assert.Equal("[d9d9d9]buy", item.GetComponent<DialogItem>().stOb.text);
             item.SendMessage("OnClick");
-            for (int i = 0; i < 100 && server.Last("CMD_SELECT_MENU_ITEM") == null; i++)
-            {
-                Thread.Sleep(5);
-                Frames(1);
-            }
+            Until(() => server.Last("CMD_SELECT_MENU_ITEM") != null);
             Assert.Equal("buy", server.Last("CMD_SELECT_MENU_ITEM").AsMapping["curr_menu"].AsMapping["name"].AsString);
 
             // a menu that only asks to be sure is answered yes with its flag, and shows nothing
             ME.dbase.Set("current_menu/parsed", LPCRestoreString.RestoreFromString("([\"sure_flag\":\"7\",\"content\":\"\",\"tip\":\"\",\"items\":({}),])"));
             Assert.True(MenuFactory.ShowMenu());
-            for (int i = 0; i < 100 && server.Last("CMD_USER_SURE_RESULT") == null; i++)
-            {
-                Thread.Sleep(5);
-                Frames(1);
-            }
+            Until(() => server.Last("CMD_USER_SURE_RESULT") != null);
             Assert.Equal(7, server.Last("CMD_USER_SURE_RESULT").AsMapping["flag"].AsInt);
             Assert.Equal(1, server.Last("CMD_USER_SURE_RESULT").AsMapping["answer"].AsInt);
             Assert.Empty(Dialog.items);

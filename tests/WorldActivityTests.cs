@@ -49,14 +49,20 @@ public class WorldActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == level, 100));
     }
 
-    // the activity page's entry of that index, as the page button shows it, clicked
-    void Click(int index)
+    // the activity page's entry of that index, as the page button shows it
+    WorldActivityItem Entry(int index)
     {
         WorldMapControl.singleton.btnActivity.SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
         WorldActivityItem item = WorldMapControl.singleton.NodeActivityParent.GetComponentsInChildren<WorldActivityItem>(true).Single(i => i.index == index);
         Assert.True(item.gameObject.activeInHierarchy);
-        item.SendMessage("OnClick");
+        return item;
+    }
+
+    // that entry, clicked
+    void Click(int index)
+    {
+        Entry(index).SendMessage("OnClick");
         Program.RunUntil(() => false, 3);
     }
 
@@ -127,10 +133,7 @@ public class WorldActivityTests : IDisposable
         int now = Communicate.ServerTime;
         bag.Push("msg_duel_time", "([\"start_time\":" + (now - 60) + ",\"end_time\":" + (now + 1800) + ",])");
         Assert.True(Program.RunUntil(() => DuelM.IsDuelOpen(), 100));
-        WorldMapControl.singleton.btnActivity.SendMessage("OnClick");
-        Program.RunUntil(() => false, 2);
-        WorldActivityItem item = WorldMapControl.singleton.NodeActivityParent.GetComponentsInChildren<WorldActivityItem>(true).Single(i => i.index == 3);
-        Assert.True(item.gameObject.activeInHierarchy);
+        WorldActivityItem item = Entry(3);
         Assert.StartsWith("WorldMapHellItem_8 ", U3DUtil.FindChildDeep(item.gameObject, "时间").GetComponent<UILabel>().text);
         ActivitySceneHint hint = item.GetComponent<ActivitySceneHint>();
         Assert.True(hint.bonusHint.activeSelf);
