@@ -119,4 +119,12 @@ public partial class ScriptM
     {
         return COST.GetLearnPointsLibrarySkillCost(floor);
     }
+
+    // 当天已膜拜 times 次时再膜拜要的魔石（第一次免费，每天四次）
+    static object CALC_WORSHIP_COST(int times)
+    {
+        if (times <= 0) return 0;
+        if (times == 1) return COST.WORSHIP_2;
+        return times == 2 ? COST.WORSHIP_3 : COST.WORSHIP_4;
+    }
 }

@@ -320,6 +320,32 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LIGHT_USER_GOD_FIRE") != null, 100));
     }
 
+    // (worshipping itself asks CALC_WORSHIP_LEVEL_DEFFERENCE, which is in no file)
+    [Fact]
+    public void WithTheFireLitAndWorshipOpenTheFirstWorshipIsFreeAndTheNextCostWhatTheirPriceTableSaysUntilTheFourth()
+    {
+        bag.server.Push("msg_notify_can_worship", LPCRestoreString.RestoreFromString("([\"can_worship\":1,])"));
+        Assert.True(Program.RunUntil(() => GodKingdomM.isWorshipOpen, 100));
+        try
+        {
+            GodKingdomUI ui = OpenGodKingdom("god1");
+            ui.items[0].SendMessage("OnClick");
+            Assert.Equal(ui.worshipIcon.name, ui.infoPanel.GetButtonTextureName(1));
+            Func<string> cost = () => ui.infoPanel.GetButton(1).GetComponentInChildren<UILabel>().text;
+            Assert.Equal(L.ScrollInfoPanel_1, cost());
+            bag.SetUser("([\"worship_times\":1,])");
+            Assert.True(Program.RunUntil(() => cost() == COST.WORSHIP_2.ToString(), 100));
+            bag.SetUser("([\"worship_times\":3,])");
+            Assert.True(Program.RunUntil(() => cost() == COST.WORSHIP_4.ToString(), 100));
+            bag.SetUser("([\"worship_times\":4,])");
+            Assert.True(Program.RunUntil(() => GrayCtr.IsGray(ui.infoPanel.GetButton(1)), 100));
+        }
+        finally
+        {
+            GodKingdomM.isWorshipOpen = false;
+        }
+    }
+
     [Fact]
     public void TheGodCannotChallengeItself()
     {
