@@ -312,6 +312,8 @@ namespace UnityEngine
 
         public void Encapsulate(Vector3 p) { SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p)); }
 
+        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
+
         public bool Contains(Vector3 p) { return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z; }
     }
 
