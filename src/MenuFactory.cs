@@ -223,7 +223,7 @@ public class MenuFactory
         return ShowBoolDialog(title, string.Empty, tip, time, string.Empty, string.Empty, null, true, ok, null, okSound);
     }
 
-    public static GameObject ShowBoolDialog(string title, string content, string tip, string time, string okName, string cancelName, LPCValue reward, bool doHide, MenuBtnProcessor ok, MenuBtnProcessor cancel, string okSound)
+    public static GameObject ShowBoolDialog(string title, string content, string tip, string time, string okName, string cancelName, LPCValue reward, bool doHide, MenuBtnProcessor ok, MenuBtnProcessor cancel = null, string okSound = null)
     {
         LPCValue lpcValue = LPCValueFactory.CreateMapping();
         lpcValue.AsMapping.Add("time", LPCValueFactory.Create(time));
