@@ -19,7 +19,7 @@ public class MenuTests : IDisposable
     }
 
     // as MissionTargetTrace.OpenSettingUI opens it
-    static SystemMenu OpenSystemMenu()
+    internal static SystemMenu OpenSystemMenu()
     {
         SystemMenu menu = null;
         ResourceCtr.DownLoad("prefabs/system/SystemMenu", prefab =>
