@@ -38,6 +38,11 @@ public class ActivityUI : MonoBehaviour
             panel.UpdateHint();
             opPanels.Add(panel);
         }
+        // 直接选中的页（界面里以它为名的面板）
+        Transform page = string.IsNullOrEmpty(quickSelectMenu) ? null : transform.Find(quickSelectMenu);
+        if (page != null)
+            page.gameObject.SetActive(true);
+        quickSelectMenu = null;
     }
 
     void OnDestroy()

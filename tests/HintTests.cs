@@ -87,7 +87,7 @@ public class HintTests : IDisposable
 
         dialog.btnViewDetails.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && dialog == null, 100));
-        Assert.Equal("LordPetReward", ActivityUI.quickSelectMenu);
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton.GetComponentInChildren<LordPetReward>() != null, 10));
         Assert.True(InstanceTouchMove.listening);
 
         // the activity already running: a later reward is not followed by the dialog
@@ -96,6 +96,31 @@ public class HintTests : IDisposable
         Program.RunUntil(() => false, 5);
         Assert.True(reward == null);
         Assert.Null(UnityEngine.Object.FindObjectOfType<LordPetAcDialog>());
+    }
+
+    // the lord pet's page of the activity screen: its reward only once the last step's instance (5-7) is passed
+    [Fact]
+    public void TheLordPetRewardIsFetchedOnlyOnceItsLastStepIsDone()
+    {
+        bag.SetUser("([\"task_pet\":([\"bulkathos\":([\"step\":0,]),]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.GetLordPetStep() == 0, 100));
+        // as the lord pet dialog opens it
+        ActivityUI.quickSelectMenu = "LordPetReward";
+        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.gameObject.transform));
+        LordPetReward page = null;
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && (page = ActivityUI.singleton.GetComponentInChildren<LordPetReward>()) != null, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(ScriptM.Formula<LPCValue>("CALC_LORD_PET_REWARD").AsArray.Count, page.items.Count(i => i.gameObject.activeSelf));
+
+        page.rewardBtn.SendMessage("OnClick");
+        Assert.Equal(L.LordPetReward_3, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        bag.SetUser("([\"mainline_cp\":\"ActivityM_10\",\"task_pet\":([\"bulkathos\":([\"step\":4,]),]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.curLordPetStatus == ActivityM.LordPetStatus.S11 && !GrayCtr.IsGray(page.rewardBtn.gameObject), 100));
+        Assert.Null(bag.server.Last("CMD_GET_TASK_PET_BONUS"));
+        page.rewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TASK_PET_BONUS") != null, 100));
+        Assert.Equal("bulkathos", bag.server.Last("CMD_GET_TASK_PET_BONUS").AsMapping["arg0"].AsString);
+        Assert.Equal(4, bag.server.Last("CMD_GET_TASK_PET_BONUS").AsMapping["arg1"].AsInt);
     }
 
     // the server moves the player to the world map and back: the city and its buttons are built again
