@@ -123,6 +123,29 @@ public class ShopTests : IDisposable
         Assert.Equal(2, buy["count"].AsInt);
     }
 
+    // a lord's gift on sale (item 1007: pet 11, the lord pet's reward items): the info button shows its pets, then its items
+    [Fact]
+    public void ALordsGiftOnSaleShowsItsPetsAndItsItems()
+    {
+        MysticalShop shop = OpenShop();
+        OpenActivityShop(shop, "1:" + ActivityItem(1, "\"gem\":10,", 5).Replace("1001", "1007") + ",");
+        Assert.True(GrayCtr.IsGray(shop.infoPanel.GetButton(2)));
+        Item(shop, 0).SendMessage("OnClick");
+        Assert.True(bag.Press(shop.infoPanel, shop.infoIcon.name));
+        PetActivityPet pets = null;
+        Assert.True(Program.RunUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetActivityPet>()) != null && pets.pets.Count == 1, 200));
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(11, pets.pets[0].PetID);
+        Assert.Equal(string.Join("\n", PropertyDescM.GetStonePetDesc(11)), PetActivityGiftUI.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+
+        PetActivityGiftUI.instance.menus[1].SendMessage("OnClick");
+        PetActivityItem items = PetActivityGiftUI.instance.panels[1].GetComponent<PetActivityItem>();
+        Assert.True(Program.RunUntil(() => items.items.Count > 0, 100));
+        Assert.Equal(ScriptM.Formula<LPCValue>("CALC_LORD_PET_REWARD").AsArray.Count, items.items.Count);
+        Assert.Equal("[df624d]狼主礼包", items.giftName.text);
+        UnityEngine.Object.Destroy(PetActivityGiftUI.instance.gameObject);
+    }
+
     [Fact]
     public void ASoldItemIsBoughtBackForItsPriceOnlyWithTheMoney()
     {
