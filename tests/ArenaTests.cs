@@ -249,6 +249,15 @@ public class ArenaTests : IDisposable
         Assert.True(bag.Press(info, "fightIcon"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_FIGHT") != null, 100));
 
+        // a line typed in the chat dialog goes to the world channel
+        Assert.True(Program.RunUntil(() => ChatUIM.canSay == null, 400));
+        Assert.True(bag.Press(info, "chatIcon"));
+        TypeChatDialog chat = UnityEngine.Object.FindObjectOfType<TypeChatDialog>();
+        chat.input.text = "加油";
+        chat.sendBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SAY") != null, 100));
+        Assert.Equal("加油", bag.server.Last("CMD_SAY").AsMapping["text"].AsString);
+
         Assert.True(bag.Press(info, "returnIcon"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_QUIT") != null, 100));
 

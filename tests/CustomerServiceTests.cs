@@ -42,7 +42,7 @@ public class CustomerServiceTests : IDisposable
     }
 
     [Fact]
-    public void AQuestionAskedIsAnsweredByTheGmAndClosedIntoTheHistory()
+    public void AQuestionAskedIsAnsweredByTheGmAddedToAndClosedIntoTheHistory()
     {
         CustomerServiceUI.selectDefault = 0;
         FullScreenUICtr.Open("prefabs/CustomerService/ui_CustomerService", prefab =>
@@ -79,6 +79,15 @@ public class CustomerServiceTests : IDisposable
         feedback.items[0].SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => Info().Contains("请重新登录"), 200));
         Assert.Contains("进不了副本", Info());
+
+        // more words on the question, typed in the chat dialog, are shown with it
+        Assert.True(bag.Press(CustomerServiceUI.instance.infoPanel, feedback.addToIcon.name));
+        ChatDialog chat = UnityEngine.Object.FindObjectOfType<ChatDialog>();
+        Assert.True(GrayCtr.IsGray(chat.confirmBtn.gameObject));
+        chat.input.text = "还是不行";
+        chat.input.onChanged(chat.input.text);
+        chat.confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => Info().Contains("还是不行"), 200));
 
         CustomerServiceUI.instance.infoPanel.GetButton(3).SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
