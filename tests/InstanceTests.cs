@@ -51,7 +51,12 @@ public class InstanceJobTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
-    public void Dispose() { bag.Dispose(); }
+    // the shop's goods, kept from an earlier test's server, go as in a new process
+    public void Dispose()
+    {
+        ShopM.SetInsShopList(null);
+        bag.Dispose();
+    }
 
     ScrollInfoPanel OpenForest(int select)
     {
@@ -141,6 +146,35 @@ public class InstanceJobTests : IDisposable
         Assert.Equal(sent, bag.server.Received.Count);
     }
 
+
+    // a pet among the goods (exchange 2 gives pet 11): the shop's info button shows the pet
+    [Fact]
+    public void ThePetOfAnInstanceShopsGoodsIsShownFromTheInfoButton()
+    {
+        InstancePanel2.Show("Forest", InstanceM.InstanceType.FestivalActivity);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null, 100));
+        Program.RunUntil(() => false, 2);
+        InstancePanel2.instance.exchangeBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstanceShop.singleton != null && InstanceShop.singleton.infoPanel != null, 100));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_EXCHANGE_LIST") != null, 100));
+        bag.server.Push("MSG_NOTIFY_EXCHANGE_LIST", LPCRestoreString.RestoreFromString("([\"exchange_list\":({1,2,}),])"));
+        Assert.True(Program.RunUntil(() => InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>().Length == 2, 100));
+        Program.RunUntil(() => false, 2);
+        InstanceShopItem[] items = InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>();
+        ScrollInfoPanel info = InstanceShop.singleton.infoPanel;
+        items.Single(i => i.id == 1).SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(info.GetButton(2)));
+        items.Single(i => i.id == 2).SendMessage("OnClick");
+        Assert.False(GrayCtr.IsGray(info.GetButton(2)));
+
+        info.GetButton(2).SendMessage("OnClick");
+        PetActivityPet pets = null;
+        Assert.True(Program.RunUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetActivityPet>()) != null && pets.pets.Count == 1, 200));
+        Assert.Equal(11, pets.pets[0].PetID);
+        UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<InstanceShopItemView>().gameObject);
+        info.GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstanceShop.singleton == null, 10));
+    }
     [Fact]
     public void TheRaffleAsksForItsListDrawsOnePrizeAndKeepsItsSellSettings()
     {

@@ -71,17 +71,15 @@ public class MainMenuTests : IDisposable
         OpensAt("daily", 20);
         OpensAt("friend", 30);
         Level(11);
-        Assert.True(Program.RunUntil(() => !daily.activeSelf && !friend.activeSelf, 100));
-        Assert.Equal(new Vector3(504, -47, 0), vip.transform.localPosition);
-        Assert.Equal(new Vector3(607, -47, 0), system.transform.localPosition);
+        // (the buttons move to their places over frames)
+        Assert.True(Program.RunUntil(() => !daily.activeSelf && !friend.activeSelf && vip.transform.localPosition == new Vector3(504, -47, 0)
+            && system.transform.localPosition == new Vector3(607, -47, 0), 100));
 
         Level(20);
-        Assert.True(Program.RunUntil(() => daily.activeSelf, 100));
+        Assert.True(Program.RunUntil(() => daily.activeSelf && system.transform.localPosition == new Vector3(710, -47, 0), 100));
         Assert.False(friend.activeSelf);
-        Assert.Equal(new Vector3(710, -47, 0), system.transform.localPosition);
         Level(30);
-        Assert.True(Program.RunUntil(() => friend.activeSelf, 100));
-        Assert.Equal(new Vector3(815, -47, 0), friend.transform.localPosition);
+        Assert.True(Program.RunUntil(() => friend.activeSelf && friend.transform.localPosition == new Vector3(815, -47, 0), 100));
     }
 
     [Fact]
