@@ -23,7 +23,7 @@ public static class UIManager
 
     public static void InitGroup() { Open("prefabs/Group/Group"); }
 
-    public static void InitTournament() { Open("prefabs/Tournament/Tournament"); }
+    public static void InitTournament() { Open("prefabs/Tournament/TournamentUI"); }
 
     public static void InitGodKingdom() { Open("prefabs/GodKingdom/GodKingdomUI"); }
 

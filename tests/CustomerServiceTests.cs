@@ -112,7 +112,7 @@ public class CustomerServiceTests : IDisposable
         bag.Enter(1002, "Pathing");
         SystemBtnHint hint = null;
         Assert.True(Program.RunUntil(() => (hint = SystemBtnHint.instance) != null && hint.hint.activeSelf, 200));
-        Assert.True("1" == hint.numLabel.text, "num=[" + hint.numLabel.text + "] csNum=" + SystemBtnHint.csNum);
+        Assert.Equal("1", hint.numLabel.text);
 
         MenuTests.OpenSystemMenu().contactServiceBtn.SendMessage("OnClick");
         Assert.False(hint.hint.activeSelf);
