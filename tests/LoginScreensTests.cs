@@ -36,6 +36,7 @@ public class LoginScreensTests
                 Assert.True(Program.Login("chooser"));
                 Assert.NotNull(second.Last("CMD_LOGIN_AAA"));
                 Assert.Null(first.Last("CMD_LOGIN_AAA"));
+                Assert.Equal(2, ME.serverID);
             }
             finally
             {

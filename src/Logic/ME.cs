@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Logic.LPC;
 
@@ -36,6 +37,9 @@ namespace Logic
             {
                 user = new User(new Dbase(para));
                 privilege = user.Query<int>("privilege");
+                // 登录的服务器：选中的那个（服务器列表里它的段名）
+                Dictionary<string, string> server = GameSetting.RecommendServer;
+                serverID = server == null ? 0 : GameUtil.atoi(server["dist"]);
                 isInGame = true;
                 if (eventLoginOK != null) eventLoginOK();
                 if (eventStartGame != null) eventStartGame();
