@@ -2,7 +2,7 @@ using UnityEngine;
 using Logic.LPC;
 
 /// <summary>
-/// 排行榜里看一个玩家的属性和装备
+/// 排行榜里看一个玩家的属性和装备（服务器给的 target_info）
 /// </summary>
 public class RankAttributeUI : MonoBehaviour
 {
@@ -25,7 +25,7 @@ public class RankAttributeUI : MonoBehaviour
     public void Init(LPCValue data)
     {
         this.data = data;
-        nameLabel.text = Logic.Dbase.ExpressQuery("name", data.AsMapping, string.Empty);
-        levelLabel.text = Logic.Dbase.ExpressQuery("level", data.AsMapping, 0).ToString();
+        nameLabel.text = Logic.Dbase.ExpressQuery("target_info/name", data.AsMapping, string.Empty);
+        levelLabel.text = Logic.Dbase.ExpressQuery("target_info/level", data.AsMapping, 0).ToString();
     }
 }

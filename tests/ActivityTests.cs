@@ -159,7 +159,7 @@ public class ActivityTests : IDisposable
     }
 
     [Fact]
-    public void TopListsComeFromTheServerByTypeAndPageAndAPlayerWithoutFormationIsNotShown()
+    public void TopListsComeFromTheServerByTypeAndPageAndAPlayerIsShownOnlyWithAFormation()
     {
         // as the NPC dialog's rank item opens it
         UIManager.InitRank();
@@ -180,6 +180,11 @@ public class ActivityTests : IDisposable
         Assert.Equal("rid7", bag.server.Last("CMD_GET_TOP_TARGET_INFO").AsMapping["rid"].AsString);
         bag.server.Push("msg_notify_top_target_info", LPCRestoreString.RestoreFromString("([\"target_info\":([\"rid\":\"rid7\",\"formation\":({}),]),])"));
         Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.RankUI_18, 100));
+        // with a formation: the player's attributes are shown
+        bag.server.Push("msg_notify_top_target_info", LPCRestoreString.RestoreFromString("([\"target_info\":([\"rid\":\"rid7\",\"name\":\"name7\",\"level\":33,\"formation\":({\"rid7\",}),]),])"));
+        Assert.True(Program.RunUntil(() => RankAttributeUI.singleton != null && RankAttributeUI.singleton.nameLabel.text == "name7", 100));
+        Assert.Equal("33", RankAttributeUI.singleton.levelLabel.text);
+        FullScreenUICtr.Close();
 
         ui.menus[1].SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TOP").AsMapping["type"].AsString == "level", 100));

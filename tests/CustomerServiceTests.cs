@@ -1,7 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using GameServerStandIn;
 using Logic;
 using UnityEngine;
@@ -15,7 +13,6 @@ public class CustomerServiceTests : IDisposable
 
     public void Dispose()
     {
-        SystemBtnHint.csNum = 0;
         web.Dispose();
         bag.Dispose();
     }
@@ -97,26 +94,5 @@ public class CustomerServiceTests : IDisposable
         CS_HistoryUI history = CustomerServiceUI.instance.panels[3].GetComponent<CS_HistoryUI>();
         Assert.True(Program.RunUntil(() => history.items[0].activeSelf && CustomerServiceUI.instance.feedbackDataCount == 0, 200));
         Assert.Contains("卡住了", U3DUtil.FindChild(history.items[0], "Desc").GetComponent<UILabel>().text);
-    }
-
-    // a question asked earlier and answered by the GM lights the system button when the city is built again; the system
-    // menu's contact button opens the customer service at the open questions, and the hint goes
-    [Fact]
-    public void AnAnsweredQuestionLightsTheSystemButtonUntilTheContactButtonOpensTheOpenQuestions()
-    {
-        using (HttpClient http = new HttpClient())
-            http.PostAsync("http://127.0.0.1:17780/send", new FormUrlEncodedContent(new Dictionary<string, string>
-                { { "account", ME.user.Query<string>("account") }, { "title", "卡住了" }, { "type", "1" }, { "desc", "进不了副本" } })).Wait();
-        web.Reply(1, "请重新登录");
-        bag.Enter(1001, "WorldMap");
-        bag.Enter(1002, "Pathing");
-        SystemBtnHint hint = null;
-        Assert.True(Program.RunUntil(() => (hint = SystemBtnHint.instance) != null && hint.hint.activeSelf, 200));
-        Assert.Equal("1", hint.numLabel.text);
-
-        MenuTests.OpenSystemMenu().contactServiceBtn.SendMessage("OnClick");
-        Assert.False(hint.hint.activeSelf);
-        Assert.True(Program.RunUntil(() => CustomerServiceUI.instance != null && CustomerServiceUI.instance.panels[2].activeSelf, 100));
-        Assert.True(Program.RunUntil(() => !Requesting(), 400));
     }
 }

@@ -19,7 +19,7 @@ public class MenuTests : IDisposable
     }
 
     // as MissionTargetTrace.OpenSettingUI opens it
-    internal static SystemMenu OpenSystemMenu()
+    static SystemMenu OpenSystemMenu()
     {
         SystemMenu menu = null;
         ResourceCtr.DownLoad("prefabs/system/SystemMenu", prefab =>
