@@ -109,21 +109,28 @@ public class InstanceJobTests : IDisposable
         return InstanceRaffleUI.instance;
     }
 
-    [Fact]
-    public void TheInstanceShopListsItsGoodsAndExchangesOneForChipsUntilNoneIsLeft()
+    // the festival instances' shop, as the instance panel's exchange button opens it, with the goods the server lists
+    InstanceShopItem[] OpenShop(string goods)
     {
-        bag.SetUser("([\"ac_ins_chip\":30,])");
-        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("ac_ins_chip") == 30, 100));
         InstancePanel2.Show("Forest", InstanceM.InstanceType.FestivalActivity);
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null, 100));
         Program.RunUntil(() => false, 2);
         InstancePanel2.instance.exchangeBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => InstanceShop.singleton != null && InstanceShop.singleton.infoPanel != null, 100));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_EXCHANGE_LIST") != null, 100));
-        bag.server.Push("MSG_NOTIFY_EXCHANGE_LIST", LPCRestoreString.RestoreFromString("([\"exchange_list\":({1,}),])"));
-        Assert.True(Program.RunUntil(() => InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>().Length == 1, 100));
+        bag.server.Push("MSG_NOTIFY_EXCHANGE_LIST", LPCRestoreString.RestoreFromString("([\"exchange_list\":({" + goods + "}),])"));
+        int count = goods.Split(',').Length - 1;
+        Assert.True(Program.RunUntil(() => InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>().Length == count, 100));
         Program.RunUntil(() => false, 2);
-        InstanceShopItem item = InstanceShop.singleton.grid.GetComponentInChildren<InstanceShopItem>();
+        return InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>();
+    }
+
+    [Fact]
+    public void TheInstanceShopListsItsGoodsAndExchangesOneForChipsUntilNoneIsLeft()
+    {
+        bag.SetUser("([\"ac_ins_chip\":30,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("ac_ins_chip") == 30, 100));
+        InstanceShopItem item = OpenShop("1,")[0];
         Assert.Equal("[d9d9d9]10", item.money.text);
         Assert.Equal("1", item.amountLabel.text);
 
@@ -151,16 +158,7 @@ public class InstanceJobTests : IDisposable
     [Fact]
     public void ThePetOfAnInstanceShopsGoodsIsShownFromTheInfoButton()
     {
-        InstancePanel2.Show("Forest", InstanceM.InstanceType.FestivalActivity);
-        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null, 100));
-        Program.RunUntil(() => false, 2);
-        InstancePanel2.instance.exchangeBtn.SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => InstanceShop.singleton != null && InstanceShop.singleton.infoPanel != null, 100));
-        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_EXCHANGE_LIST") != null, 100));
-        bag.server.Push("MSG_NOTIFY_EXCHANGE_LIST", LPCRestoreString.RestoreFromString("([\"exchange_list\":({1,2,}),])"));
-        Assert.True(Program.RunUntil(() => InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>().Length == 2, 100));
-        Program.RunUntil(() => false, 2);
-        InstanceShopItem[] items = InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>();
+        InstanceShopItem[] items = OpenShop("1,2,");
         ScrollInfoPanel info = InstanceShop.singleton.infoPanel;
         items.Single(i => i.id == 1).SendMessage("OnClick");
         Assert.True(GrayCtr.IsGray(info.GetButton(2)));
