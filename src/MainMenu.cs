@@ -13,6 +13,19 @@ public class MainMenu : MonoBehaviour
         instance = this;
     }
 
+    // 菜单按钮打开各自的界面：按钮上的 FunctionPath 给出界面的预设，挂到整屏界面挂载点下
+    void Start()
+    {
+        foreach (FunctionPath function in GetComponentsInChildren<FunctionPath>(true))
+        {
+            string path = function.path;
+            function.GetComponent<CButton>().ClickHandler += delegate(GameObject sender)
+            {
+                ResourceCtr.DownLoad(path, FullScreenHardPoint.instance.gameObject, ResourceCtr.PRIORITY.HIGHT);
+            };
+        }
+    }
+
     void OnDestroy()
     {
         if (instance == this)

@@ -187,8 +187,8 @@ public class MainMenuTests : IDisposable
         Level(13);
         Assert.False(item.tip.gameObject.activeSelf);
 
-        // not yet due: the activate button is grey and sends nothing
-        MiracleActiveUI.Show();
+        // not yet due: the activate button is grey and sends nothing (the button opens its screen)
+        item.SendMessage("OnClick");
         MiracleActiveUI ui = Open<MiracleActiveUI>();
         Assert.True(GrayCtr.IsGray(ui.btnActive.gameObject));
         ui.btnActive.SendMessage("OnClick");
@@ -276,8 +276,7 @@ public class MainMenuTests : IDisposable
         bag.SetUser("([\"online_bonus\":([\"id\":0,\"start_time\":" + (now - 100) + ",]),])");
         Assert.True(Program.RunUntil(() => register.tip.gameObject.activeSelf, 100));
 
-        // as the register button opens its screen (our path)
-        ResourceCtr.DownLoad("prefabs/Register/ui_Register", FullScreenHardPoint.instance.gameObject, ResourceCtr.PRIORITY.HIGHT);
+        register.SendMessage("OnClick");
         RegisterRewardUI ui = Open<RegisterRewardUI>();
         ui.onlineRewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ONLINE_BONUS") != null, 100));
@@ -299,5 +298,42 @@ public class MainMenuTests : IDisposable
         ui.GetComponentInChildren<ScrollInfoPanel>().GetButton(0).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => ui == null, 10));
         Assert.False(register.tip.gameObject.activeSelf);
+    }
+    [Fact]
+    public void TheLotteryBoxShowsWhileItsActivityRunsAndDrawsOnlyWithTheGemsForADraw()
+    {
+        int now = Communicate.ServerTime;
+        MainMenuItem item = Item("LotteryBox");
+        Assert.False(item.gameObject.activeSelf);
+        bag.server.Push("msg_notify_server_condition", LPCRestoreString.RestoreFromString("([\"type\":\"lottery\",\"extra_data\":([\"cost_map\":([\"one\":10,\"ten\":90,]),"
+            + "\"activity_time\":([\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 5400) + ",]),]),])"));
+        Assert.True(Program.RunUntil(() => item.gameObject.activeSelf && LotteryBoxM.remainTime > 0, 100));
+
+        item.SendMessage("OnClick");
+        LotteryBox box = Open<LotteryBox>();
+        Assert.Equal("10", U3DUtil.FindChildDeep(box.gameObject, "Price(one)/Label").GetComponent<UILabel>().text);
+        Assert.Equal(string.Format(L.LotteryBox_9, 2), box.time.text);
+
+        // too few gems: the recharge dialog, no draw
+        bag.SetUser("([\"gem\":5,])");
+        U3DUtil.FindChild(box.gameObject, "OneBtn").SendMessage("OnClick");
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed").AsMapping["tip"].AsString);
+        MenuFactory.HideMenu();
+        bag.SetUser("([\"gem\":100,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 100, 100));
+        U3DUtil.FindChild(box.gameObject, "OneBtn").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LOTTERY") != null, 100));
+        Assert.Equal("one", bag.server.Last("CMD_LOTTERY").AsMapping["arg0"].AsString);
+        Assert.False(box.gameObject.activeSelf);
+
+        // the draw's reward; confirmed, the box is back
+        RewardDialog.isWait = false;
+        bag.Push("msg_notify_lottery_bonus", "([\"type\":\"one\",\"all_bonus\":({([\"type\":\"blacksmith_enchant\",\"enchant_id\":1,\"amount\":1,]),}),])");
+        Assert.True(Program.RunUntil(() => AnimationRewardDialog.instance != null && !GrayCtr.IsGray(AnimationRewardDialog.instance.btnConfirm.gameObject), 300));
+        AnimationRewardDialog.instance.btnConfirm.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => box.gameObject.activeSelf, 10));
+        U3DUtil.FindChild(box.gameObject, "Canel").SendMessage("OnClick");
+        Assert.True(box == null);
+        LotteryBoxM.startTime = LotteryBoxM.endTime = 0;
     }
 }

@@ -209,11 +209,9 @@ public class ShopTests : IDisposable
 
     static VipUI OpenVip()
     {
-        // nothing in the first commit opens it but the main menu's VIP item
-        FullScreenUICtr.Open("prefabs/Vip/VipUI", delegate(GameObject prefab)
-        {
-            GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.transform);
-        });
+        // the main menu's VIP button opens it
+        Assert.True(Program.RunUntil(() => MainMenu.instance != null, 100));
+        GameObject.Find("/新界面/主界面/Panel/DownButtons/VIP").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => VipUI.singleton != null, 100));
         Program.RunUntil(() => false, 3);
         return VipUI.singleton;
