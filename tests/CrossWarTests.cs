@@ -24,6 +24,7 @@ public class CrossWarTests : IDisposable
     }
 
     // hh：mm：ss to a time from now, as the screens count down
+    // (a label is compared with this until they agree: the second may turn between the two)
     static string Left(int t)
     {
         t -= Communicate.ServerTime;
@@ -83,19 +84,19 @@ public class CrossWarTests : IDisposable
 
         Stage("sign_up");
         Program.RunUntil(() => false, 2);
-        Assert.Equal("[ffc75a]" + L.CrossWarTeamViewList_11 + Left(now + 3600), planes.startTime.text);
+        Assert.True(Program.RunUntil(() => planes.startTime.text == "[ffc75a]" + L.CrossWarTeamViewList_11 + Left(now + 3600), 60));
         Assert.Equal(L.PlanesWar_6, planes.label1.text);
 
         // the groups are prepared; a user not signed up waits for the final
         Stage("group_prepare");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_CROSS_MY_TEAM_INFO") != null, 100));
         Program.RunUntil(() => false, 2);
-        Assert.Equal("[ffc75a]" + L.CrossWarTeamViewList_6 + Left(now + 90000), planes.startTime.text);
+        Assert.True(Program.RunUntil(() => planes.startTime.text == "[ffc75a]" + L.CrossWarTeamViewList_6 + Left(now + 90000), 60));
         Assert.True(planes.teamViewBtnPanel.activeSelf);
 
         Stage("final_prepare");
         Program.RunUntil(() => false, 2);
-        Assert.Equal("[ffc75a]" + L.CrossWar_12 + Left(now + 90000), planes.startTime.text);
+        Assert.True(Program.RunUntil(() => planes.startTime.text == "[ffc75a]" + L.CrossWar_12 + Left(now + 90000), 60));
 
         // the rules page: the final's instructions and rewards, its time, and the bonus asked of the server
         planes.infoBtn.SendMessage("OnClick");
@@ -104,7 +105,7 @@ public class CrossWarTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_GET_BONUS_INFO") != null, 100));
         Program.RunUntil(() => false, 2);
         Assert.Equal(L.CrossWarRules_6, rules.label1.text);
-        Assert.Equal("[ffc75a]" + L.CrossWar_12 + Left(now + 90000), rules.warTime.text);
+        Assert.True(Program.RunUntil(() => rules.warTime.text == "[ffc75a]" + L.CrossWar_12 + Left(now + 90000), 60));
 
         bag.Push("MSG_CROSS_BONUS_INFO", "([\"stage\":\"none\",\"type\":\"\",])");
         Assert.True(Program.RunUntil(() => rules.items.Count == 2, 100));
@@ -134,7 +135,7 @@ public class CrossWarTests : IDisposable
         string me = ME.GetRid();
         bag.Push("msg_cross_notify_my_teams", MyTeams(me, "p2", "p3"));
         Assert.True(Program.RunUntil(() => CrossWarM.GetMyTeamGroup() == "group1", 100));
-        Assert.Equal("[ffc75a]" + L.CrossWarTeamViewList_2 + Left(now + 5400), planes.startTime.text);
+        Assert.True(Program.RunUntil(() => planes.startTime.text == "[ffc75a]" + L.CrossWarTeamViewList_2 + Left(now + 5400), 60));
 
         // my server's teams (the planes page's team view) are asked for and listed, mine chosen
         planes.serverTeamBtn.SendMessage("OnClick");

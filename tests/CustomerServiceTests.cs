@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net.Http;
 using GameServerStandIn;
 using Logic;
 using UnityEngine;
@@ -8,11 +10,13 @@ using Xunit;
 // Customer service (opened as SystemMenu's contact button opens it) over the web stand-in at comm.ini's webgm
 public class CustomerServiceTests : IDisposable
 {
-    readonly BagTests bag = new BagTests();
+    // (the web first: the city built at login asks it for answered questions)
     readonly CustomerServiceWeb web = new CustomerServiceWeb(17780);
+    readonly BagTests bag = new BagTests();
 
     public void Dispose()
     {
+        SystemBtnHint.csNum = 0;
         web.Dispose();
         bag.Dispose();
     }
@@ -94,5 +98,29 @@ public class CustomerServiceTests : IDisposable
         CS_HistoryUI history = CustomerServiceUI.instance.panels[3].GetComponent<CS_HistoryUI>();
         Assert.True(Program.RunUntil(() => history.items[0].activeSelf && CustomerServiceUI.instance.feedbackDataCount == 0, 200));
         Assert.Contains("卡住了", U3DUtil.FindChild(history.items[0], "Desc").GetComponent<UILabel>().text);
+    }
+    // a question asked earlier and answered by the GM lights the system button when the city is built again; the system
+    // button's menu has the contact button, which opens the customer service at the open questions, and the hint goes
+    [Fact]
+    public void AnAnsweredQuestionLightsTheSystemButtonUntilTheContactButtonOpensTheOpenQuestions()
+    {
+        using (HttpClient http = new HttpClient())
+            http.PostAsync("http://127.0.0.1:17780/send", new FormUrlEncodedContent(new Dictionary<string, string>
+                { { "account", ME.user.Query<string>("account") }, { "title", "卡住了" }, { "type", "1" }, { "desc", "进不了副本" } })).Wait();
+        web.Reply(1, "请重新登录");
+        bag.Enter(1001, "WorldMap");
+        bag.Enter(1002, "Pathing");
+        SystemBtnHint hint = null;
+        Assert.True(Program.RunUntil(() => (hint = SystemBtnHint.instance) != null && hint.hint.activeSelf, 200));
+        Assert.Equal("1", hint.numLabel.text);
+
+        hint.SendMessage("OnClick");
+        SystemMenu menu = null;
+        Assert.True(Program.RunUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SystemMenu>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        menu.contactServiceBtn.SendMessage("OnClick");
+        Assert.False(hint.hint.activeSelf);
+        Assert.True(Program.RunUntil(() => CustomerServiceUI.instance != null && CustomerServiceUI.instance.panels[2].activeSelf, 100));
+        Assert.True(Program.RunUntil(() => !Requesting(), 400));
     }
 }
