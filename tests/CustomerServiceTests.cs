@@ -117,7 +117,8 @@ public class CustomerServiceTests : IDisposable
         hint.SendMessage("OnClick");
         SystemMenu menu = null;
         Assert.True(Program.RunUntil(() => (menu = UnityEngine.Object.FindObjectOfType<SystemMenu>()) != null, 100));
-        Program.RunUntil(() => false, 2);
+        // its contact button glows
+        Assert.NotNull(menu.contactServiceBtn.GetComponent<EffectHintTool>());
         menu.contactServiceBtn.SendMessage("OnClick");
         Assert.False(hint.hint.activeSelf);
         Assert.True(Program.RunUntil(() => CustomerServiceUI.instance != null && CustomerServiceUI.instance.panels[2].activeSelf, 100));

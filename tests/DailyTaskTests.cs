@@ -141,4 +141,29 @@ public class DailyTaskTests : IDisposable
         reward.SendMessage("OnClick");
         Assert.Equal(1, Sent("CMD_GET_SEVEN_DAYS_TASK_BONUS"));
     }
+    [Fact]
+    public void TheSevenDaysAbyssTaskOpensTheAbyssTowerWhoseRoundIsEnteredAsATaskInstance()
+    {
+        bag.SetUser("([\"abyss_step\":1,\"seven_days_bonus_data\":([\"day\":2,\"bonus_day\":({}),]),])");
+        Assert.True(Program.RunUntil(() => AbyssM.MaxStep == 1 && ActivityM.GetSevenDaysStatus() == 1 && MainMenu.instance != null, 100));
+        // the main menu's seven-day button opens its screen; the second day has the abyss task (10)
+        Assert.True(Program.RunUntil(() => GameObject.Find("/新界面/主界面/Panel/grid/SevenDaysTask") != null, 100));
+        GameObject.Find("/新界面/主界面/Panel/grid/SevenDaysTask").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => SevenDaysTaskUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        SevenDaysTaskUI.singleton.details[1].SendMessage("OnClick");
+        SDTGroupItem abyss = SevenDaysTaskUI.singleton.groupGrid.GetComponentsInChildren<SDTGroupItem>().Single(t => t.groupName.text == "[ffc75a]seven_days_task_10");
+        abyss.gotoBtn.SendMessage("OnClick");
+
+        // the tower shows the layer's rounds, the one after the highest beaten chosen
+        Assert.True(Program.RunUntil(() => AbyssAdventure.instance != null && AbyssAdventure.instance.Selected >= 0, 100));
+        AbyssAdventure tower = AbyssAdventure.instance;
+        Assert.Equal("Abyss1", tower.instanceName);
+        Assert.Equal(new[] { "Lv.1", "Lv.1" }, tower.items.Select(i => i.GetComponent<AbyssAdventureItem>().level.text));
+        Assert.Equal(2, tower.data.rounds[tower.Selected].step);
+        tower.info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_TASK_INSTANCE") != null, 100));
+        Assert.Equal("abyss", bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["type"].AsString);
+        Assert.Equal(2, bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["step"].AsInt);
+    }
 }
