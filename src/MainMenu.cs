@@ -7,6 +7,7 @@ public class MainMenu : MonoBehaviour
     public static MainMenu instance;
     public UIGrid grid;
     public GameObject registerBtn;
+    public CButton worldMap;
 
     void Awake()
     {
@@ -24,6 +25,8 @@ public class MainMenu : MonoBehaviour
                 ResourceCtr.DownLoad(path, FullScreenHardPoint.instance.gameObject, ResourceCtr.PRIORITY.HIGHT);
             };
         }
+        // 世界地图按钮打开世界地图（整屏界面，WorldMapControl.Show 会回到上次的章节）
+        worldMap.ClickHandler += delegate(GameObject sender) { WorldMapControl.Show(); };
     }
 
     void OnDestroy()

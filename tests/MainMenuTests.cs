@@ -168,7 +168,10 @@ public class MainMenuTests : IDisposable
         // a page of talk, the world map; in the instance panel the next instance is entered
         Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.gameObject.activeSelf, 400));
         MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.SendMessage("OnClick");
-        bag.Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
+        WorldMapControl.lastInstance = string.Empty; // (no chapter opened before, as in a new process)
+        bag.Pointed("/新界面/主界面/Panel/WorldMap/世界地图").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+        // the chapter, as the world map's entry opens it
         bag.SetUser("([\"vigor\":10,\"chapter_cp\":\"Newbie\",])");
         InstancePanel2.Show("Newbie", InstanceM.InstanceType.Normal);
         bag.Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
