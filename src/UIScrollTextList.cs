@@ -20,7 +20,7 @@ public class UIScrollTextList : MonoBehaviour
 
     public void UpdateText(List<string> text)
     {
-        lines = new List<string>(text);
+        lines = text == null ? new List<string>() : new List<string>(text); // (no description: nothing shown)
         first = 0;
         UpdateText();
     }

@@ -80,9 +80,17 @@ public class DialogTests
         using (GameServer server = new GameServer(0))
         {
             Assert.True(Communicate.Connect("127.0.0.1", server.port));
-            LPCValue menu = LPCRestoreString.RestoreFromString("([\"content\":\"hi\",\"tip\":\"\",\"items\":({([\"name\":\"buy\",\"type\":\"shop\",]),([\"name\":\"bye\",\"type\":\"close\",]),}),])");
+            string words = new string('x', 200);
+            LPCValue menu = LPCRestoreString.RestoreFromString("([\"content\":\"" + words + "\",\"tip\":\"\",\"items\":({([\"name\":\"buy\",\"type\":\"shop\",]),([\"name\":\"bye\",\"type\":\"close\",]),}),])");
             ME.dbase.Set("current_menu/parsed", menu);
             Assert.True(MenuFactory.ShowMenu());
+            // the words are written letter by letter; a press on the dialog writes the rest at once
+            Frames(3);
+            DialogContent content = MenuFactory.dialog.GetComponent<Dialog>().dcOb;
+            Assert.NotEqual("[d9d9d9]" + words, content.stOb.text);
+            content.dialogBgOb.SendMessage("OnClick");
+            Frames(3);
+            Assert.Equal("[d9d9d9]" + words, content.stOb.text);
             Frames(20);
             GameObject item = Dialog.items[0];
             Assert.Equal("[d9d9d9]buy", item.GetComponent<DialogItem>().stOb.text);

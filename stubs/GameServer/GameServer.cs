@@ -148,6 +148,7 @@ namespace GameServerStandIn
                     dbase.AsMapping["account"] = LPCValueFactory.Create(account);
                     dbase.AsMapping["level"] = LPCValueFactory.Create(1);
                     dbase.AsMapping["container_size"] = LPCRestoreString.RestoreFromString("([\"0\":16,\"1\":40,\"2\":5,\"143\":20,])");
+                    dbase.AsMapping["moor_cp"] = LPCValueFactory.Create(new byte[0]); // no moor explored yet (the world map reads it)
                     LPCValue room = LPCValueFactory.CreateMapping();
                     room.AsMapping["rno"] = LPCValueFactory.Create(FirstRoom);
                     Send(c, "msg_enter_room", room);

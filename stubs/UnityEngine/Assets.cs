@@ -101,6 +101,9 @@ namespace UnityEngine
                 if (o != null) loaded[path] = o;
             }
             if (o != null) return type.IsInstanceOfType(o) ? o : null;
+            // an effect is a prefab: a blank one
+            if (path.StartsWith("EffectPrefabs/") && (type == typeof(Object) || type == typeof(GameObject)))
+                return loaded[path] = new GameObject(Path.GetFileName(path), true);
             if (typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) || type == typeof(TextAsset)) return null;
             // art: a blank placeholder of the kind asked for
             Type kind = type == typeof(Object) ? typeof(Texture2D) : type == typeof(Texture) ? typeof(Texture2D) : type;

@@ -154,6 +154,8 @@ public class iTween : MonoBehaviour
         if (to is Vector2) return (Vector2)from + ((Vector2)to - (Vector2)from) * e;
         if (to is Color) return (Color)from + ((Color)to - (Color)from) * e;
         float a = Convert.ToSingle(from), b = Convert.ToSingle(to);
+        // whole numbers in, whole numbers out (the counters' onupdate handlers take an int)
+        if (from is int && to is int) return (int)Math.Round(a + (b - a) * e);
         return a + (b - a) * e;
     }
 
