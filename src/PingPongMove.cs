@@ -14,8 +14,7 @@ public class PingPongMove : MonoBehaviour
 
     public static PingPongMove Get(GameObject go)
     {
-        PingPongMove move = go.GetComponent<PingPongMove>();
-        return move != null ? move : go.AddComponent<PingPongMove>();
+        return U3DUtil.Get<PingPongMove>(go);
     }
 
     public void Play()

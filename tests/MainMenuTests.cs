@@ -25,6 +25,7 @@ public class MainMenuTests : IDisposable
         foreach (IRow row in rows)
             GameConfig_client_config.instance.Values.Remove(row);
         MenuFactory.HideMenu();
+        LotteryBoxM.startTime = LotteryBoxM.endTime = 0; // (the lottery's times, as a new process has them)
         UnityEngine.Object.Destroy(user);
         bag.Dispose();
     }
@@ -308,8 +309,8 @@ public class MainMenuTests : IDisposable
         int now = Communicate.ServerTime;
         MainMenuItem item = Item("LotteryBox");
         Assert.False(item.gameObject.activeSelf);
-        bag.server.Push("msg_notify_server_condition", LPCRestoreString.RestoreFromString("([\"type\":\"lottery\",\"extra_data\":([\"cost_map\":([\"one\":10,\"ten\":90,]),"
-            + "\"activity_time\":([\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 5400) + ",]),]),])"));
+        bag.Push("msg_notify_server_condition", "([\"type\":\"lottery\",\"extra_data\":([\"cost_map\":([\"one\":10,\"ten\":90,]),"
+            + "\"activity_time\":([\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 5400) + ",]),]),])");
         Assert.True(Program.RunUntil(() => item.gameObject.activeSelf && LotteryBoxM.remainTime > 0, 100));
 
         item.SendMessage("OnClick");
@@ -337,6 +338,5 @@ public class MainMenuTests : IDisposable
         Assert.True(Program.RunUntil(() => box.gameObject.activeSelf, 10));
         U3DUtil.FindChild(box.gameObject, "Canel").SendMessage("OnClick");
         Assert.True(box == null);
-        LotteryBoxM.startTime = LotteryBoxM.endTime = 0;
     }
 }

@@ -154,9 +154,9 @@ public class iTween : MonoBehaviour
         if (to is Vector2) return (Vector2)from + ((Vector2)to - (Vector2)from) * e;
         if (to is Color) return (Color)from + ((Color)to - (Color)from) * e;
         float a = Convert.ToSingle(from), b = Convert.ToSingle(to);
+        float v = a + (b - a) * e;
         // whole numbers in, whole numbers out (the counters' onupdate handlers take an int)
-        if (from is int && to is int) return (int)Math.Round(a + (b - a) * e);
-        return a + (b - a) * e;
+        return from is int && to is int ? (object)(int)Math.Round(v) : v;
     }
 
     float Ease(float t)
