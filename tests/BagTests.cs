@@ -187,7 +187,8 @@ public class BagEquipTests : IDisposable
     public void EquippingAndUnequippingGoThroughTheServerAndTheViewFollows()
     {
         bag.Give("sword-1", 2001, GameUtil.MakePos(1, 0), 1);
-        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"sword-1\",\"dbase\":([\"enchase_cost\":({1,2,}),]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && Rid.FindObjectByRid("sword-1").Query("enchase_cost") != null, 100));
         BaggageContainerUI ui = bag.OpenBag();
         ui.items.First(i => i.rid == "sword-1").SendMessage("OnClick");
         Assert.True(bag.Press(BaggageUI.instance.info, "btEquip"));
@@ -199,6 +200,9 @@ public class BagEquipTests : IDisposable
         bag.server.Push("msg_notify_pos_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"sword-1\",\"pos\":\"0-0-0\",])"));
         BaggageEquipItem weapon = BaggageUI.instance.bec.playerEquipContainer.transform.Find("weapon").GetComponent<BaggageEquipItem>();
         Assert.True(Program.RunUntil(() => weapon.rid == "sword-1", 100));
+        // the slot counts what can still be worked on the weapon: its two enchase holes
+        Assert.True(weapon.remouldIcon.gameObject.activeSelf);
+        Assert.Equal("2", weapon.remouldProgress.text);
 
         // dragged back onto the bag
         ui.items[0].SendMessage("OnDrop", weapon.gameObject);

@@ -149,6 +149,10 @@ namespace GameServerStandIn
                     dbase.AsMapping["level"] = LPCValueFactory.Create(1);
                     dbase.AsMapping["container_size"] = LPCRestoreString.RestoreFromString("([\"0\":16,\"1\":40,\"2\":5,\"143\":20,])");
                     dbase.AsMapping["moor_cp"] = LPCValueFactory.Create(new byte[0]); // no moor explored yet (the world map reads it)
+                    // a new character is on the first of its seven days and has no escort score or reward yet (the screens read them)
+                    dbase.AsMapping["seven_days_bonus_data"] = LPCRestoreString.RestoreFromString("([\"day\":1,\"bonus_day\":({}),])");
+                    dbase.AsMapping["escort_info"] = LPCRestoreString.RestoreFromString("([\"score\":0,])");
+                    dbase.AsMapping["escort_bonus"] = LPCValueFactory.CreateMapping();
                     LPCValue room = LPCValueFactory.CreateMapping();
                     room.AsMapping["rno"] = LPCValueFactory.Create(FirstRoom);
                     Send(c, "msg_enter_room", room);
