@@ -38,6 +38,10 @@ public class ActivityUI : MonoBehaviour
             panel.UpdateHint();
             opPanels.Add(panel);
         }
+        // 其余面板打开时各自初始化：菜单上的提示，要的数据
+        foreach (ActivityPanel panel in GetComponentsInChildren<ActivityPanel>(true))
+            if (!(panel is OpActivityPanel))
+                panel.Init();
         // 直接选中的页（界面里以它为名的面板）
         Transform page = string.IsNullOrEmpty(quickSelectMenu) ? null : transform.Find(quickSelectMenu);
         if (page != null)

@@ -124,9 +124,8 @@ public class ActivityTests : IDisposable
             "([\"type\":\"level_ranking\",\"extra_data\":([\"start_time\":" + (now - 100) + ",\"end_time\":" + (now + 3600) + ",\"level_request\":10,]),])"));
         Assert.True(Program.RunUntil(() => ActivityM.levelRankMinLevel == 10, 100));
         OpenActivityUI();
-        // the activity menu chooses the panel
+        // the screen's panels ask for their data as it opens
         LevelRank rank = ActivityUI.singleton.GetComponentInChildren<LevelRank>();
-        rank.Init();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LEVEL_RANKING_INFO") != null, 100));
         bag.server.Push("msg_notify_level_ranking_info", LPCRestoreString.RestoreFromString("([\"rank\":7,\"level_ranking_info\":({([\"user_name\":\"top1\",\"level\":50,]),}),])"));
         Assert.True(Program.RunUntil(() => ActivityM.GetLevelRank() == 7 && rank.items.Count == 5, 100));
@@ -146,8 +145,7 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS") != null, 100));
         Assert.Equal(2, bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS").AsMapping["id"].AsInt);
 
-        // the cost-top panel asks for its ranking (its rewards wait for CALC_RANK_REWARD)
-        ActivityUI.singleton.GetComponentsInChildren<RankReward>(true)[0].Init();
+        // so does the cost-top panel (its rewards wait for CALC_RANK_REWARD)
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_COST_TOP_INFO") != null, 100));
         bag.server.Push("msg_notify_cost_top_info", LPCRestoreString.RestoreFromString("([\"cost_top_info\":({}),\"attrib\":\"gem\",\"num\":3,\"cost_num\":900,])"));
         Assert.True(Program.RunUntil(() => ActivityM.myRank == 3 && ActivityM.myCost == 900, 100));
@@ -369,7 +367,6 @@ public class ActivityTests : IDisposable
         // the activity menu switches the media card panel on (its reward list waits for CALC_MEDIA_CARD_REWARD)
         MediaCardReward card = ActivityUI.singleton.GetComponentsInChildren<MediaCardReward>(true)[0];
         card.gameObject.SetActive(true);
-        card.Init();
         Program.RunUntil(() => false, 3);
         Assert.True(GrayCtr.IsGray(card.rewardBtn.gameObject));
         card.rewardBtn.SendMessage("OnClick");
@@ -420,7 +417,6 @@ public class ActivityTests : IDisposable
         // the activity menu switches the invite panel on; its input page is chosen
         InviteFriend invite = ActivityUI.singleton.GetComponentsInChildren<InviteFriend>(true)[0];
         invite.gameObject.SetActive(true);
-        invite.Init();
         invite.inputBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 3);
         Assert.True(invite.input.gameObject.activeInHierarchy);

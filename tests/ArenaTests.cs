@@ -154,11 +154,10 @@ public class ArenaTests : IDisposable
     [Fact]
     public void LadderRankingAndItsBonusThenTheLadderRewardAndALadderFightGoToTheServer()
     {
-        // the ladder ranking activity, in the activity screen as ChargeBefore opens it; the activity menu chooses the panel
+        // the ladder ranking activity, in the activity screen as ChargeBefore opens it; its panel asks for the ranking
         FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
         Assert.True(Program.RunUntil(() => ActivityUI.singleton != null, 100));
         WarFame fame = ActivityUI.singleton.GetComponentInChildren<WarFame>();
-        fame.Init();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LADDER_RANKING_INFO") != null, 100));
         bag.server.Push("msg_notify_ladder_ranking_info", LPCRestoreString.RestoreFromString("([\"rank\":3,\"ladder_ranking_info\":({([\"name\":\"foe1\",\"level\":20,]),}),])"));
         Assert.True(Program.RunUntil(() => ActivityM.GetWarFameRank() == 3 && fame.items.Count == 5, 100));

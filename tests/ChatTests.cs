@@ -27,6 +27,11 @@ public class ChatTests : IDisposable
         bag.SetUser("([\"level\":20,])");
         Assert.True(Program.RunUntil(() => ME.user.Query<int>("level") == 20, 100));
         Engine.Frame(10f); // ten seconds since anyone spoke
+        // only blanks: nothing is said
+        chat.input.text = "  ";
+        chat.sendBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_SAY"));
         chat.input.text = "hello";
         chat.sendBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SAY") != null, 100));
