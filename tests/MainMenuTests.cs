@@ -249,7 +249,7 @@ public class MainMenuTests : IDisposable
         int now = Communicate.ServerTime;
         bag.Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 3600) + ",])");
         bag.SetUser("([\"escort_bonus\":([2:1,]),])");
-        Assert.True(Program.RunUntil(() => EscortManager.IsOpen() && ME.user.Query("escort_bonus") != null, 100));
+        Assert.True(Program.RunUntil(() => EscortManager.IsOpen() && ME.user.Query("escort_bonus/2") != null, 100));
         EscortUI.Show();
         ScrollInfoPanel info = Open<EscortUI>().GetComponentInChildren<ScrollInfoPanel>();
 

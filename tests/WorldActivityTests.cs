@@ -91,8 +91,6 @@ public class WorldActivityTests : IDisposable
     {
         int now = Communicate.ServerTime;
         Activity("escort", now - 10, now + 3600);
-        bag.SetUser("([\"escort_info\":([\"score\":0,]),])");
-        Assert.True(Program.RunUntil(() => ME.user.Query("escort_info") != null, 100));
         Click(6);
         Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<EscortUI>() != null, 100));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ESCORT_INFO") != null, 100));

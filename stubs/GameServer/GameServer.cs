@@ -153,6 +153,11 @@ namespace GameServerStandIn
                     dbase.AsMapping["seven_days_bonus_data"] = LPCRestoreString.RestoreFromString("([\"day\":1,\"bonus_day\":({}),])");
                     dbase.AsMapping["escort_info"] = LPCRestoreString.RestoreFromString("([\"score\":0,])");
                     dbase.AsMapping["escort_bonus"] = LPCValueFactory.CreateMapping();
+                    // nor lineage, guild stall purchases, invitations or friendship with the oracle
+                    dbase.AsMapping["lineage"] = LPCValueFactory.CreateMapping();
+                    dbase.AsMapping["gang_stall"] = LPCValueFactory.CreateMapping();
+                    dbase.AsMapping["invitation_info"] = LPCValueFactory.CreateMapping();
+                    dbase.AsMapping["oracle_friendly"] = LPCValueFactory.Create(0);
                     LPCValue room = LPCValueFactory.CreateMapping();
                     room.AsMapping["rno"] = LPCValueFactory.Create(FirstRoom);
                     Send(c, "msg_enter_room", room);
