@@ -278,6 +278,13 @@ public class ActivityTests : IDisposable
         Assert.True(bag.Press(ui.infoPanel, ui.challengeIcon.name));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_START_GOD_COMBAT") != null, 100));
 
+        // the god's skill: its dialog names the skill set
+        bag.SetUser("([\"user_god_skill_info\":([\"skill_id\":20141,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("user_god_skill_info") != null, 100));
+        ui.items[2].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => GodKingdomSetSkill.singleton != null, 100));
+        Assert.Equal(SkillM.GetSkillName(20141), GodKingdomSetSkill.singleton.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+
         ui.noteBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GOD_KINGDOM_LOG") != null, 100));
         Assert.False(ui.kingdomPanel.gameObject.activeSelf);

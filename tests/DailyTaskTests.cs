@@ -72,6 +72,17 @@ public class DailyTaskTests : IDisposable
     }
 
     [Fact]
+    public void ASelectedTasksGoButtonOpensItsScreen()
+    {
+        // nothing done yet: the bank task (1) is selected, and its button opens the bank
+        Daily(0, "0,0,", "0,0,", "0,0,0,");
+        DailyTaskUI ui = Open<DailyTaskUI>("prefabs/DailyTask/DailyTaskUI");
+        Assert.Equal(1, ui.selectedTask);
+        ui.infoPanel.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<Bank>() != null, 100));
+    }
+
+    [Fact]
     public void AnActivityBoxIsFetchedOnceReachedAndOnlyOnce()
     {
         // every task done and taken: the first box (30) is selected, 40 activity reaches it

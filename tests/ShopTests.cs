@@ -313,9 +313,17 @@ public class ShopTests : IDisposable
         Assert.True(Program.RunUntil(() => MenuFactory.dialog != null, 100));
         Assert.Null(bag.server.Last("CMD_BANK_EXCHANGE"));
 
+        // two chosen: the sixth and the seventh together, which 10 gems do not pay
         Set("\"gem\":10,");
+        Bank.instance.btn_AddExcNum.SendMessage("OnClick");
+        Bank.instance.GetComponentInChildren<ScrollInfoPanel>().GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_BANK_EXCHANGE"));
+
+        Set("\"gem\":20,");
         Bank.instance.GetComponentInChildren<ScrollInfoPanel>().GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BANK_EXCHANGE") != null, 100));
+        Assert.Equal(2, bag.server.Last("CMD_BANK_EXCHANGE").AsMapping["i_exc_num_sel"].AsInt);
     }
 
     // only the bank with no exchange left, which counts none, is shown

@@ -15,7 +15,7 @@ public static class DailyTaskM
     //任务名（CS+".inc"）
     public static Dictionary<int, string> TaskNames = new Dictionary<int, string>()
     {
-        {1,"Bank/BankUI"},
+        {1,"Bank/ui_BankUI"},
         {2,"Reputation/Reputation"},
         {3,"Evocation/EvocationUI"},
         {4,"pathing/WorldMapUI"},
