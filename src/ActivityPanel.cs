@@ -15,15 +15,15 @@ public class ActivityPanel : MonoBehaviour
     public UIGrid grid;
     public GameObject itemPrefab;
     public UITexture image;
-    public CButton rewardBtn;
+    public CButton getRewardBtn;
 
     // 面板开着时领奖按钮领奖（InviteFriend、QQInvite 有自己的 Awake）
     void OnEnable()
     {
-        if (rewardBtn != null)
+        if (getRewardBtn != null)
         {
-            rewardBtn.ClickHandler -= RewardClick;
-            rewardBtn.ClickHandler += RewardClick;
+            getRewardBtn.ClickHandler -= RewardClick;
+            getRewardBtn.ClickHandler += RewardClick;
         }
     }
 
@@ -97,8 +97,8 @@ public class ActivityPanel : MonoBehaviour
 
     protected void EnableRewardBtn(bool enable)
     {
-        if (rewardBtn != null)
-            GrayCtr.SetGrayType(rewardBtn.gameObject, !enable);
+        if (getRewardBtn != null)
+            GrayCtr.SetGrayType(getRewardBtn.gameObject, !enable);
     }
 
     protected void ShowDesc(LPCValue data)

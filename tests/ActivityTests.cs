@@ -47,7 +47,7 @@ public class ActivityTests : IDisposable
 
         panel.items[1].SendMessage("OnClick");
         Assert.StartsWith("[ffc75a]lv5", panel.items[1].data.AsMapping["desc"].AsString);
-        panel.rewardBtn.SendMessage("OnClick");
+        panel.getRewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS") != null, 100));
         Assert.Equal(7, bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS").AsMapping["activity_id"].AsInt);
         Assert.Equal(1, bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS").AsMapping["index"].AsInt);
@@ -64,17 +64,17 @@ public class ActivityTests : IDisposable
         OpenActivityUI();
         OpActivityPanel panel = ActivityUI.singleton.opPanels[1];
         panel.items[2].SendMessage("OnClick");
-        panel.rewardBtn.SendMessage("OnClick");
+        panel.getRewardBtn.SendMessage("OnClick");
         panel.items[0].SendMessage("OnClick");
-        panel.rewardBtn.SendMessage("OnClick");
-        Assert.True(GrayCtr.IsGray(panel.rewardBtn.gameObject));
+        panel.getRewardBtn.SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(panel.getRewardBtn.gameObject));
 
         // the server ends activity 7: a reached reward is refused
         panel.items[1].SendMessage("OnClick");
-        Assert.False(GrayCtr.IsGray(panel.rewardBtn.gameObject));
+        Assert.False(GrayCtr.IsGray(panel.getRewardBtn.gameObject));
         OpActivities(Communicate.ServerTime - 1);
         Assert.True(Program.RunUntil(() => panel.selectedItem == null, 100));
-        panel.rewardBtn.SendMessage("OnClick");
+        panel.getRewardBtn.SendMessage("OnClick");
         Assert.Equal(L.OpActivityPanel_94, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         Program.RunUntil(() => false, 5);
         Assert.Null(bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS"));
@@ -131,17 +131,17 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => ActivityM.GetLevelRank() == 7 && rank.items.Count == 5, 100));
         Assert.Contains("top1", rank.items[0].data.AsMapping["desc"].AsString);
         Assert.Equal("[df624d]" + L.LevelRank_3 + string.Format(L.LevelRank_2, 10), rank.labelRank.text);
-        Assert.True(GrayCtr.IsGray(rank.rewardBtn.gameObject));
+        Assert.True(GrayCtr.IsGray(rank.getRewardBtn.gameObject));
 
         // the server grants the second bonus: that one only is fetched
         bag.SetUser("([\"level_rank_bonus\":2,])");
         Assert.True(Program.RunUntil(() => rank.selectedItem == rank.items[1], 100));
         rank.items[0].SendMessage("OnClick");
-        rank.rewardBtn.SendMessage("OnClick");
+        rank.getRewardBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 3);
         Assert.Null(bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS"));
         rank.items[1].SendMessage("OnClick");
-        rank.rewardBtn.SendMessage("OnClick");
+        rank.getRewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS") != null, 100));
         Assert.Equal(2, bag.server.Last("CMD_GET_LEVEL_RANKING_BONUS").AsMapping["id"].AsInt);
 
@@ -213,7 +213,7 @@ public class ActivityTests : IDisposable
         Assert.Equal(6, week.items.Count);
         Assert.Equal("2", week.menuHint.text);
         Assert.Equal(1, week.selectPacket);
-        week.rewardBtn.SendMessage("OnClick");
+        week.getRewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT") != null, 100));
         Assert.Equal(1, bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT").AsMapping["select_packet"].AsInt);
         bag.SetUser("([\"wr_bonus\":" + (1 << 4) + ",])");
@@ -226,8 +226,8 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_VALENTINE_BONUS") != null, 100));
         Assert.Equal(0, bag.server.Last("CMD_FETCH_VALENTINE_BONUS").AsMapping["type"].AsInt);
         Valentine(ActivityM.GetValentineEndTime(), 1);
-        Assert.False(GrayCtr.IsGray(valentine.rewardBtn.gameObject));
-        valentine.rewardBtn.SendMessage("OnClick");
+        Assert.False(GrayCtr.IsGray(valentine.getRewardBtn.gameObject));
+        valentine.getRewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_VALENTINE_BONUS").AsMapping["type"].AsInt == 1, 100));
     }
 
@@ -238,7 +238,7 @@ public class ActivityTests : IDisposable
         Valentine(Communicate.ServerTime + 3600, 0);
         OpenActivityUI();
         WeekRebate week = ActivityUI.singleton.GetComponentInChildren<WeekRebate>();
-        Assert.True(GrayCtr.IsGray(week.rewardBtn.gameObject));
+        Assert.True(GrayCtr.IsGray(week.getRewardBtn.gameObject));
         Assert.False(week.menuHint.gameObject.activeSelf);
 
         // too few gems: the charge offer instead of the purchase
@@ -374,20 +374,26 @@ public class ActivityTests : IDisposable
         // the activity menu switches the media card panel on (its reward list waits for CALC_MEDIA_CARD_REWARD)
         MediaCardReward card = ActivityUI.singleton.GetComponentsInChildren<MediaCardReward>(true)[0];
         card.gameObject.SetActive(true);
+        int urls = Application.calls.Count(c => c.StartsWith("OpenURL"));
         Program.RunUntil(() => false, 3);
-        Assert.True(GrayCtr.IsGray(card.rewardBtn.gameObject));
-        card.rewardBtn.SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(card.getRewardBtn.gameObject));
+        card.getRewardBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 3);
         Assert.Null(bag.server.Last("CMD_INPUT_BILLING_CARD"));
 
         card.input.text = " 1234-5678 ";
         Program.RunUntil(() => false, 2);
-        Assert.False(GrayCtr.IsGray(card.rewardBtn.gameObject));
-        card.rewardBtn.SendMessage("OnClick");
+        Assert.False(GrayCtr.IsGray(card.getRewardBtn.gameObject));
+        card.getRewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INPUT_BILLING_CARD") != null, 100));
         Assert.Equal("1234-5678", bag.server.Last("CMD_INPUT_BILLING_CARD").AsMapping["card"].AsString);
         Assert.Equal(1, bag.server.Last("CMD_INPUT_BILLING_CARD").AsMapping["type"].AsInt);
         Assert.Equal(string.Empty, card.input.text);
+
+        // the claim opened no page; the panel's own button opens the card's page
+        Assert.Equal(urls, Application.calls.Count(c => c.StartsWith("OpenURL")));
+        card.rewardBtn.SendMessage("OnClick");
+        Assert.Equal(urls + 1, Application.calls.Count(c => c.StartsWith("OpenURL")));
     }
 
     [Fact]
@@ -428,18 +434,18 @@ public class ActivityTests : IDisposable
         Program.RunUntil(() => false, 3);
         Assert.True(invite.input.gameObject.activeInHierarchy);
         Assert.Equal(L.InviteFriend_5, invite.label1.text);
-        Assert.True(GrayCtr.IsGray(invite.rewardBtn.gameObject));
+        Assert.True(GrayCtr.IsGray(invite.getRewardBtn.gameObject));
 
         invite.input.text = "abc";
         Program.RunUntil(() => false, 2);
-        invite.rewardBtn.SendMessage("OnClick");
+        invite.getRewardBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 3);
         Assert.Equal(L.InviteFriend_10, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         Assert.Null(bag.server.Last("CMD_SET_FRIEND_ID"));
 
         invite.input.text = " 12345 ";
         Program.RunUntil(() => false, 2);
-        invite.rewardBtn.SendMessage("OnClick");
+        invite.getRewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SET_FRIEND_ID") != null, 100));
         Assert.Equal(12345, bag.server.Last("CMD_SET_FRIEND_ID").AsMapping["friend_id"].AsInt);
 

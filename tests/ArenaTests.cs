@@ -166,7 +166,7 @@ public class ArenaTests : IDisposable
         // the server grants the second bonus
         bag.SetUser("([\"ladder_rank_bonus\":2,])");
         Assert.True(Program.RunUntil(() => fame.selectedItem == fame.items[1], 100));
-        fame.rewardBtn.SendMessage("OnClick");
+        fame.getRewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LADDER_RANKING_BONUS") != null, 100));
         Assert.Equal(2, bag.server.Last("CMD_GET_LADDER_RANKING_BONUS").AsMapping["id"].AsInt);
         FullScreenUICtr.Close();

@@ -112,12 +112,12 @@ public class HintTests : IDisposable
         Program.RunUntil(() => false, 3);
         Assert.Equal(ScriptM.Formula<LPCValue>("CALC_LORD_PET_REWARD").AsArray.Count, page.items.Count(i => i.gameObject.activeSelf));
 
-        page.rewardBtn.SendMessage("OnClick");
+        page.getRewardBtn.SendMessage("OnClick");
         Assert.Equal(L.LordPetReward_3, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         bag.SetUser("([\"mainline_cp\":\"ActivityM_10\",\"task_pet\":([\"bulkathos\":([\"step\":4,]),]),])");
-        Assert.True(Program.RunUntil(() => ActivityM.curLordPetStatus == ActivityM.LordPetStatus.S11 && !GrayCtr.IsGray(page.rewardBtn.gameObject), 100));
+        Assert.True(Program.RunUntil(() => ActivityM.curLordPetStatus == ActivityM.LordPetStatus.S11 && !GrayCtr.IsGray(page.getRewardBtn.gameObject), 100));
         Assert.Null(bag.server.Last("CMD_GET_TASK_PET_BONUS"));
-        page.rewardBtn.SendMessage("OnClick");
+        page.getRewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TASK_PET_BONUS") != null, 100));
         Assert.Equal("bulkathos", bag.server.Last("CMD_GET_TASK_PET_BONUS").AsMapping["arg0"].AsString);
         Assert.Equal(4, bag.server.Last("CMD_GET_TASK_PET_BONUS").AsMapping["arg1"].AsInt);
