@@ -29,5 +29,5 @@ public static class UIManager
 
     public static void InitRank() { Open("prefabs/Rank/Rank"); }
 
-    public static void InitEnchant() { Open("prefabs/Enchant/Enchant"); }
+    public static void InitEnchant() { Open("prefabs/BlackSmith/EnchantMat"); }
 }

@@ -126,6 +126,31 @@ public class InstanceJobTests : IDisposable
     }
 
     [Fact]
+    public void APetIsExchangedOnlyWithRoomOnThePetPage()
+    {
+        bag.SetUser("([\"ac_ins_chip\":30,])");
+        for (int i = 0; i < 4; i++)
+            bag.Give("shop-pet-" + i, 6001, GameUtil.MakePos(2, i), 1);
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("ac_ins_chip") == 30 && ME.user.baggage.GetPageCarry(2).Count == 4, 100));
+        InstanceShopItem item = OpenShop("2,")[0];
+
+        // a fifth place is free: the exchange is offered
+        item.exchangeBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        BoolDialog offer = UnityEngine.Object.FindObjectOfType<BoolDialog>();
+        Assert.NotNull(offer);
+        U3DUtil.FindChildDeep(offer.gameObject, "cancelButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<BoolDialog>() == null, 100));
+
+        // the page full: nothing is offered
+        bag.Give("shop-pet-4", 6001, GameUtil.MakePos(2, 4), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 5, 100));
+        item.exchangeBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<BoolDialog>());
+    }
+
+    [Fact]
     public void TheInstanceShopListsItsGoodsAndExchangesOneForChipsUntilNoneIsLeft()
     {
         bag.SetUser("([\"ac_ins_chip\":30,])");

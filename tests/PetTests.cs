@@ -93,6 +93,7 @@ public class PetTests : IDisposable
         FullScreenUICtr.Close();
         Program.RunUntil(() => false, 2);
 
+        // the new screen: no message in any file sets its mode (as msg_notify_gapp sets gappMode), so the test does
         OptionM.evocationMode = 1;
         try
         {
@@ -137,7 +138,7 @@ public class PetTests : IDisposable
     }
 
     [Fact]
-    public void TheGrowthScreenListsThePetsByPage()
+    public void TheGrowthScreenListsThePetsByPageAndSublimesTheChosenOne()
     {
         bag.SetUser("([\"container_size\":([\"0\":16,\"1\":40,\"2\":20,\"143\":20,]),])");
         for (int i = 0; i < 9; i++)
@@ -155,6 +156,14 @@ public class PetTests : IDisposable
         Assert.Equal("grow-8", ui.pets[0].rid);
         Assert.Equal("18", ui.pets[0].levelLabel.text);
         Assert.False(ui.pets[1].gameObject.activeSelf);
+
+        // the chosen pet is sublimed; once sublimed, the button greys
+        ui.pets[0].SendMessage("OnClick");
+        ui.growthCBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_PET_SUBLIME") != null, 100));
+        Assert.Equal("grow-8", bag.server.Last("CMD_PET_SUBLIME").AsMapping["selected_rid"].AsString);
+        bag.SetUser("([\"sublimed\":1,])");
+        Assert.True(Program.RunUntil(() => GrayCtr.IsGray(ui.growthBtn), 100));
         UnityEngine.Object.Destroy(ui.gameObject);
     }
 
