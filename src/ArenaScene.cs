@@ -1,13 +1,23 @@
 using UnityEngine;
 
 /// <summary>
-/// 场景 Arena：竞技类状态共用的场景；跨服战（状态CROSS）、决战之塔（状态DUEL）时载入各自的Unity场景
+/// 场景 Arena：竞技类状态共用的场景；跨服战（状态CROSS）、决战之塔（状态DUEL）时载入各自的Unity场景，
+/// 排位赛（状态QUALIFY）载入 Qualifying 场景，载入后打开排位赛战斗界面
 /// </summary>
 public class ArenaScene : Scene
 {
     public override void OnEnter(string name)
     {
+        bool qualify = Logic.ME.isInGame && Logic.ME.user.status.CheckStatus("QUALIFY");
+        if (qualify)
+            SceneM.eventLoaded += ShowQualifying;
         Application.LoadLevel(Logic.ME.isInGame && Logic.ME.user.status.CheckStatus("CROSS") ? "CrossWar"
-            : Logic.ME.isInGame && Logic.ME.user.status.CheckStatus("DUEL") ? "Duel" : name);
+            : Logic.ME.isInGame && Logic.ME.user.status.CheckStatus("DUEL") ? "Duel" : qualify ? "Qualifying" : name);
+    }
+
+    static void ShowQualifying(string scene)
+    {
+        SceneM.eventLoaded -= ShowQualifying;
+        QualifyingFightUI.ShowInFullScreen();
     }
 }

@@ -222,9 +222,11 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_ENTER") != null, 100));
         Assert.Single(bag.server.Received, c => c.Key == "CMD_QUALIFY_SIGN_IN");
 
-        // the fight screen (its own ShowInFullScreen; no file calls it)
-        QualifyingFightUI.ShowInFullScreen();
-        Assert.True(Program.RunUntil(() => QualifyingFightUI.instance != null, 100));
+        // the server puts the user in the qualifying: the arena scene opens the fight screen
+        bag.SetUser("([\"status\":([\"QUALIFY\":1,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.status.CheckStatus("QUALIFY"), 100));
+        bag.Push("msg_enter_room", "([\"rno\":3001,])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Arena" && !SceneM.IsLoading && QualifyingFightUI.instance != null, 200));
         QualifyingFightUI fight = QualifyingFightUI.instance;
         ScrollInfoPanel info = QualifyingFightUI.infoPanel;
 

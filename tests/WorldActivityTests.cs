@@ -135,6 +135,9 @@ public class WorldActivityTests : IDisposable
         Assert.StartsWith("WorldMapHellItem_8 ", U3DUtil.FindChildDeep(item.gameObject, "时间").GetComponent<UILabel>().text);
         ActivitySceneHint hint = item.GetComponent<ActivitySceneHint>();
         Assert.True(hint.bonusHint.activeSelf);
+        // entered: the duel's bonus is asked for (its screen waits for CALC_DUEL_TOWER)
+        Click(3);
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_QUERY_BONUS") != null, 100));
 
         // over, its bonus waiting: the hint stays when checked again (as the duel screen's return button does); fetched, it goes
         bag.Push("msg_duel_time", "([\"start_time\":" + (now - 7200) + ",\"end_time\":" + (now - 60) + ",])");
