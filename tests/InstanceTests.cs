@@ -23,7 +23,14 @@ public class InstanceTests : IDisposable
         // the first instance done, so the second is open and the third still locked
         bag.SetUser("([\"mainline_cp\":\"森林1\",\"vigor\":3,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 3, 100));
-        InstancePanel2.Show("Forest", InstanceM.InstanceType.Normal);
+        // the chapter chosen on the world map's main line
+        WorldMapControl.Show();
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        WorldMapControl.singleton.btnMain.SendMessage("OnClick");
+        WorldMapItem forest = WorldMapControl.singleton.NodeMainLineParent.GetComponentsInChildren<WorldMapItem>(true).Single(i => i.instanceName == "Forest");
+        Assert.True(Program.RunUntil(() => forest.gameObject.activeSelf, 100));
+        forest.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
         Program.RunUntil(() => false, 2);
         Assert.Equal(1, InstancePanel2.instance.Selected);
@@ -60,7 +67,14 @@ public class InstanceJobTests : IDisposable
 
     ScrollInfoPanel OpenForest(int select)
     {
-        InstancePanel2.Show("Forest", InstanceM.InstanceType.Normal);
+        // the chapter chosen on the world map's main line
+        WorldMapControl.Show();
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        WorldMapControl.singleton.btnMain.SendMessage("OnClick");
+        WorldMapItem forest = WorldMapControl.singleton.NodeMainLineParent.GetComponentsInChildren<WorldMapItem>(true).Single(i => i.instanceName == "Forest");
+        Assert.True(Program.RunUntil(() => forest.gameObject.activeSelf, 100));
+        forest.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
         Program.RunUntil(() => false, 2);
         InstancePanel2.instance.itemParent.transform.FindChild(select.ToString()).GetComponent<InstancePanel_Item>().background.SendMessage("OnClick");

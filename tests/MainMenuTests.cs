@@ -172,9 +172,14 @@ public class MainMenuTests : IDisposable
         WorldMapControl.lastInstance = string.Empty; // (no chapter opened before, as in a new process)
         bag.Pointed("/新界面/主界面/Panel/WorldMap/世界地图").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
-        // the chapter, as the world map's entry opens it
+        // the chapter, from the world map's main line
         bag.SetUser("([\"vigor\":10,\"chapter_cp\":\"Newbie\",])");
-        InstancePanel2.Show("Newbie", InstanceM.InstanceType.Normal);
+        Assert.True(Program.RunUntil(() => ME.user.Query<string>("chapter_cp") == "Newbie", 100));
+        WorldMapControl.singleton.btnMain.SendMessage("OnClick");
+        WorldMapItem newbie = WorldMapControl.singleton.NodeMainLineParent.GetComponentsInChildren<WorldMapItem>(true).Single(i => i.instanceName == "Newbie");
+        Assert.True(Program.RunUntil(() => newbie.gameObject.activeSelf, 100));
+        newbie.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null, 100));
         bag.Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.LastState() == 1600, 100));
         Assert.Equal("NewbieStep1500_2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
