@@ -17,20 +17,26 @@ public class InstanceTests : IDisposable
         return InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>();
     }
 
+    // the chapter chosen on the world map's main line (the map opened if it is not up yet)
+    internal static void ChooseOnTheWorldMap(string chapter)
+    {
+        if (WorldMapControl.singleton == null)
+            WorldMapControl.Show();
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        WorldMapControl.singleton.btnMain.SendMessage("OnClick");
+        WorldMapItem entry = WorldMapControl.singleton.NodeMainLineParent.GetComponentsInChildren<WorldMapItem>(true).Single(i => i.instanceName == chapter);
+        Assert.True(Program.RunUntil(() => entry.gameObject.activeSelf, 100));
+        entry.SendMessage("OnClick");
+    }
+
     [Fact]
     public void AnOpenInstanceIsEnteredWithVigorAndALockedOneIsNot()
     {
         // the first instance done, so the second is open and the third still locked
         bag.SetUser("([\"mainline_cp\":\"森林1\",\"vigor\":3,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 3, 100));
-        // the chapter chosen on the world map's main line
-        WorldMapControl.Show();
-        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
-        Program.RunUntil(() => false, 2);
-        WorldMapControl.singleton.btnMain.SendMessage("OnClick");
-        WorldMapItem forest = WorldMapControl.singleton.NodeMainLineParent.GetComponentsInChildren<WorldMapItem>(true).Single(i => i.instanceName == "Forest");
-        Assert.True(Program.RunUntil(() => forest.gameObject.activeSelf, 100));
-        forest.SendMessage("OnClick");
+        ChooseOnTheWorldMap("Forest");
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
         Program.RunUntil(() => false, 2);
         Assert.Equal(1, InstancePanel2.instance.Selected);
@@ -62,19 +68,14 @@ public class InstanceJobTests : IDisposable
     public void Dispose()
     {
         ShopM.SetInsShopList(null);
+        ActivityM.festivalActivityEndTime = 0;
+        ActivityM.curFestivalType = ActivityM.FestivalType.None;
         bag.Dispose();
     }
 
     ScrollInfoPanel OpenForest(int select)
     {
-        // the chapter chosen on the world map's main line
-        WorldMapControl.Show();
-        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
-        Program.RunUntil(() => false, 2);
-        WorldMapControl.singleton.btnMain.SendMessage("OnClick");
-        WorldMapItem forest = WorldMapControl.singleton.NodeMainLineParent.GetComponentsInChildren<WorldMapItem>(true).Single(i => i.instanceName == "Forest");
-        Assert.True(Program.RunUntil(() => forest.gameObject.activeSelf, 100));
-        forest.SendMessage("OnClick");
+        InstanceTests.ChooseOnTheWorldMap("Forest");
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
         Program.RunUntil(() => false, 2);
         InstancePanel2.instance.itemParent.transform.FindChild(select.ToString()).GetComponent<InstancePanel_Item>().background.SendMessage("OnClick");
@@ -107,6 +108,25 @@ public class InstanceJobTests : IDisposable
         InstanceRaffleUI raffle = OpenRaffle();
         Assert.True(raffle.mopReward.activeSelf);
         Assert.Equal(new[] { "[ffc75a]1200", "[ffc75a]300" }, raffle.bonus.grid.GetComponentsInChildren<InstanceMopBonusContent>().Select(c => c.label.text).ToArray());
+    }
+
+    [Fact]
+    public void AFestivalInstancePassedIsMoppedUpAsAnActivityInstance()
+    {
+        // the national day's instances run (past its last three days, the jigsaw's), the first one passed (ac_ins_cp 1)
+        int now = Communicate.ServerTime;
+        bag.Push("msg_notify_activity_time", "([\"task_name\":\"national_day@common_instance\",\"start_time\":" + (now - 60) + ",\"end_time\":" + (now + 4 * 24 * 3600) + ",])");
+        bag.SetUser("([\"level\":45,\"ac_ins_cp\":1,\"vigor\":10,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("ac_ins_cp") == 1 && InstanceM.isFestivalActivity(), 100));
+        InstancePanel2.Show("Forest", InstanceM.InstanceType.FestivalActivity);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Program.RunUntil(() => false, 2);
+        InstancePanel2.instance.itemParent.transform.FindChild("0").GetComponent<InstancePanel_Item>().background.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        InstancePanel2.instance.info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ACTIVITY_INSTANCE_MOP_UP") != null, 100));
+        Assert.Equal("森林1", bag.server.Last("CMD_ACTIVITY_INSTANCE_MOP_UP").AsMapping["name"].AsString);
+        Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
     }
 
     internal const string GambleList = "([\"bonus_info\":({([\"attrib\":\"money\",\"amount\":10,]),([\"attrib\":\"money\",\"amount\":20,]),([\"attrib\":\"money\",\"amount\":30,]),([\"attrib\":\"money\",\"amount\":40,]),([\"attrib\":\"money\",\"amount\":50,]),"

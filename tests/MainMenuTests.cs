@@ -175,10 +175,7 @@ public class MainMenuTests : IDisposable
         // the chapter, from the world map's main line
         bag.SetUser("([\"vigor\":10,\"chapter_cp\":\"Newbie\",])");
         Assert.True(Program.RunUntil(() => ME.user.Query<string>("chapter_cp") == "Newbie", 100));
-        WorldMapControl.singleton.btnMain.SendMessage("OnClick");
-        WorldMapItem newbie = WorldMapControl.singleton.NodeMainLineParent.GetComponentsInChildren<WorldMapItem>(true).Single(i => i.instanceName == "Newbie");
-        Assert.True(Program.RunUntil(() => newbie.gameObject.activeSelf, 100));
-        newbie.SendMessage("OnClick");
+        InstanceTests.ChooseOnTheWorldMap("Newbie");
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null, 100));
         bag.Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.LastState() == 1600, 100));
