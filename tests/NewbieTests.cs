@@ -91,9 +91,10 @@ public class NewbieTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.LastState() == 1413, 100));
         bag.Pointed("/新界面/全屏界面挂载点/SkillPanel(Clone)/Panel/InfoPanel(Clone)/Panel/按钮(右->左)/0").SendMessage("OnClick");
         Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1400_17, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), bag.NextPage());
-        bag.Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
         bag.SetUser("([\"vigor\":10,])");
-        InstancePanel2.Show("Forest", InstanceM.InstanceType.Normal);
+        bag.Pointed("/新界面/主界面/Panel/WorldMap/世界地图").SendMessage("OnClick");
+        InstanceTests.ChooseOnTheWorldMap("Forest");
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null, 100));
         bag.Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.LastState() == 1500, 100));
         Assert.Equal("森林3", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
