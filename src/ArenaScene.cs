@@ -8,11 +8,14 @@ public class ArenaScene : Scene
 {
     public override void OnEnter(string name)
     {
-        bool qualify = Logic.ME.isInGame && Logic.ME.user.status.CheckStatus("QUALIFY");
-        if (qualify)
+        if (InStatus("QUALIFY"))
             SceneM.eventLoaded += ShowQualifying;
-        Application.LoadLevel(Logic.ME.isInGame && Logic.ME.user.status.CheckStatus("CROSS") ? "CrossWar"
-            : Logic.ME.isInGame && Logic.ME.user.status.CheckStatus("DUEL") ? "Duel" : qualify ? "Qualifying" : name);
+        Application.LoadLevel(InStatus("CROSS") ? "CrossWar" : InStatus("DUEL") ? "Duel" : InStatus("QUALIFY") ? "Qualifying" : name);
+    }
+
+    static bool InStatus(string status)
+    {
+        return Logic.ME.isInGame && Logic.ME.user.status.CheckStatus(status);
     }
 
     static void ShowQualifying(string scene)
