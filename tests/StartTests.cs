@@ -110,7 +110,10 @@ public class EnterRoomTests
         }
         finally
         {
+            // back in the start's scene: the next login loads the city anew, its menus bound to the user that logs in
             ME.isInGame = false;
+            SceneM.Instance.Load("Splash", false);
+            Engine.Frame();
         }
     }
 }
