@@ -31,6 +31,12 @@ public partial class ScriptM
         return COST.BOOK_DEGRADE_COST_GEM;
     }
 
+    // 提取一条血统要的魔石
+    static object CALC_CHAR_LINEAGE_EXTRA_COST(int lineageId)
+    {
+        return COST.LINEAGE_EXTRA_COST;
+    }
+
     // 点燃圣火要的魔石
     static object CALC_COST_FOR_LIGHT_GOD_FIRE()
     {

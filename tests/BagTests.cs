@@ -92,12 +92,7 @@ public class BagTests : IDisposable
 
     internal BaggageContainerUI OpenBag()
     {
-        // as SDTGroupItem.OpenBaggageUI opens it
-        FullScreenUICtr.Open("prefabs/Baggage/Baggage", delegate(GameObject prefab)
-        {
-            PlayerSelector.singleton.Show();
-            FullScreenHardPoint.Attack(prefab);
-        });
+        DailyTaskUI.GoToTarget(13); // the daily bag task's go button
         Assert.True(Program.RunUntil(() => BaggageContainerUI.instance != null && BaggageContainerUI.instance.items.Count == 12, 100));
         Program.RunUntil(() => false, 3);
         return BaggageContainerUI.instance;
@@ -477,7 +472,6 @@ public class BagExSkillBookTests : IDisposable
     [Fact]
     public void AnExtraSkillBookIsRefusedForThePlayerAndForAWhitePet()
     {
-        // (teaching it goes on to the skill's cost: the formula named by ios_ex_skills' upgrade_request is in no file)
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
             "([\"rid\":\"exbook-1\",\"dbase\":([\"class_id\":54508,\"pos\":\"1-0-0\",\"amount\":1,\"ios_ex_skill_book\":1,\"ex_skill_id\":26,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
@@ -496,5 +490,47 @@ public class BagExSkillBookTests : IDisposable
         Assert.Equal(L.BaggageContainerUI_35, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         Program.RunUntil(() => false, 3);
         Assert.Null(bag.server.Last("CMD_ADD_PET_EX_SKILL"));
+    }
+
+    // skill 26 (ios_ex_skills) costs 50 growth points at first and conflicts with 27
+    [Fact]
+    public void AGoldPetIsTaughtAnExtraSkillForItsGrowthPointsButNotBesideAConflictingOne()
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"exbook-2\",\"dbase\":([\"class_id\":54508,\"pos\":\"1-0-0\",\"amount\":1,\"ios_ex_skill_book\":1,\"ex_skill_id\":26,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Pet("\"growth_point\":49,");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        PlayerSelector.singleton.SelectRid("expet-2");
+        Func<string> use = () =>
+        {
+            MessageM.dialog = null;
+            ui.items.First(i => i.rid == "exbook-2").SendMessage("OnClick");
+            Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+            return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+        };
+        Assert.Equal(string.Format(L.BaggageContainerUI_8, "pet", 49, 50), use());
+
+        Pet("\"growth_point\":50,\"ex_skills\":([27:1,]),");
+        Assert.True(Program.RunUntil(() => Rid.FindObjectByRid("expet-2").Query("ex_skills") != null, 100));
+        Assert.StartsWith("BaggageContainerUI_37", use());
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_ADD_PET_EX_SKILL"));
+
+        Pet("\"growth_point\":50,\"ex_skills\":([]),");
+        Assert.True(Program.RunUntil(() => Rid.FindObjectByRid("expet-2").Query("ex_skills").AsMapping.Count == 0, 100));
+        Assert.Equal(string.Empty, use());
+        BoolDialog dialog = null;
+        Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<BoolDialog>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(dialog.gameObject, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ADD_PET_EX_SKILL") != null, 100));
+        Assert.Equal("expet-2", bag.server.Last("CMD_ADD_PET_EX_SKILL").AsMapping["rid"].AsString);
+    }
+
+    void Pet(string fields)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"expet-2\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,"
+            + "\"name\":\"pet\",\"color\":195," + fields + "\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
     }
 }

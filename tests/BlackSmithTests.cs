@@ -121,7 +121,7 @@ public class BlackSmithTests : IDisposable
     {
         bag.server.Push("msg_update_rob_lineage_targets", LPCRestoreString.RestoreFromString(Targets(0)));
         Assert.True(Program.RunUntil(() => LineageChipM.GetRobTargetList() != null && LineageChipM.GetRobTargetList().AsArray.Count == 6, 100));
-        DevilBlood.Show();
+        DailyTaskUI.GoToTarget(22); // the daily task's go button: DevilBlood.Show has no caller
         Assert.True(Program.RunUntil(() => DevilBlood.singleton != null && DevilBlood.singleton.robPanel.activeInHierarchy, 100));
         Program.RunUntil(() => false, 3);
         RobLineage rob = DevilBlood.singleton.robPanel.GetComponent<RobLineage>();
