@@ -37,6 +37,22 @@ public partial class ScriptM
         return COST.LINEAGE_EXTRA_COST;
     }
 
+    // 联盟捐赠三档（普通、高级、超级）各要的：前两档金钱，第三档魔石（COST 的基础、普通、高级捐赠）
+    static object CALC_DONATE_CONDITION()
+    {
+        string[] types = { "money", "money", "gem" };
+        int[] values = { COST.BASE_DONATE, COST.NORMAL_DONATE, COST.ADVANCE_DONATE };
+        LPCValue ret = LPCValueFactory.CreateArray();
+        for (int i = 0; i < types.Length; i++)
+        {
+            LPCValue v = LPCValueFactory.CreateMapping();
+            v.AsMapping.Add("cost_type", LPCValueFactory.Create(types[i]));
+            v.AsMapping.Add("cost_value", LPCValueFactory.Create(values[i]));
+            ret.AsArray.Add(v);
+        }
+        return ret;
+    }
+
     // 点燃圣火要的魔石
     static object CALC_COST_FOR_LIGHT_GOD_FIRE()
     {

@@ -233,6 +233,62 @@ public class GuildTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FINISH_HUMAN_INVADE") != null, 100));
     }
 
+    // the church donation's three grades cost money, money and gems (CALC_DONATE_CONDITION); once a day. (The gamble's
+    // prizes, CALC_DONATE_INFO, are in no file: the screen's info panel is not built, and only its refusal is tested)
+    [Fact]
+    public void ADonationIsSentWhenItsMoneyOrGemsPayOnceADayAndNoGambleLeftIsRefused()
+    {
+        Set("\"money\":0,\"gem\":0,\"donate\":0,\"gang_gamble\":0,");
+        GroupActivityPanel activities = OpenActivities();
+        activities.menus[0].SendMessage("OnClick");
+        AlliesGambleUI ui = null;
+        Assert.True(Program.RunUntil(() => (ui = UnityEngine.Object.FindObjectOfType<AlliesGambleUI>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+
+        ui.normalBtn.SendMessage("OnClick");
+        Assert.Equal(L.AlliesGambleUI_3, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        MenuFactory.HideMenu();
+        ui.hugeBtn.SendMessage("OnClick");
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        MenuFactory.HideMenu();
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_CORPS_DONATE"));
+
+        Set("\"money\":" + COST.BASE_DONATE + ",");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == COST.BASE_DONATE, 100));
+        ui.advBtn.SendMessage("OnClick");
+        MenuFactory.HideMenu();
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_CORPS_DONATE"));
+        ui.normalBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CORPS_DONATE") != null, 100));
+        Assert.Equal(AlliesGambleUI.GANG_DONATE_NORMAL, bag.server.Last("CMD_CORPS_DONATE").AsMapping["g_ang_donate_normal"].AsInt);
+
+        Set("\"donate\":1,");
+        Assert.True(Program.RunUntil(() => ME.user.dbase.Query("donate", 0) == 1, 100));
+        ui.normalBtn.SendMessage("OnClick");
+        Assert.Equal(L.AlliesGambleUI_2, Message());
+        ui.startBtn.SendMessage("OnClick");
+        Assert.Equal(L.AlliesGambleUI_7, Message());
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(1, bag.server.Received.FindAll(c => c.Key == "CMD_CORPS_DONATE").Count);
+        Assert.Null(bag.server.Last("CMD_GANG_GAMBLE"));
+        UnityEngine.Object.Destroy(ui.gameObject); // (its return button is the info panel's, not built)
+    }
+
+    // the guild's info names this member to take over from a leader gone: the take-over button sends it
+    [Fact]
+    public void TheMemberNamedToReplaceTheLeaderTakesOver()
+    {
+        OpenActivities();
+        Assert.False(bag.Press(GroupUI.singleton.infoPanel, "succeedBtn"));
+        bag.server.Push("msg_notify_group_info", Lpc("([\"value\":([\"name\":\"lions\",\"level\":2,\"exp\":0,\"replacer_rid\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => GroupM.GetGroupReplacer() == ME.GetRid(), 100));
+        Program.RunUntil(() => false, 2);
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "succeedBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REPLACE_GROUP_LEADER") != null, 100));
+    }
+
     [Fact]
     public void TheLeaderEditsTheAnnouncement()
     {

@@ -338,6 +338,18 @@ public class MainMenuTests : IDisposable
         Assert.True(Program.RunUntil(() => AnimationRewardDialog.instance != null && !GrayCtr.IsGray(AnimationRewardDialog.instance.btnConfirm.gameObject), 300));
         AnimationRewardDialog.instance.btnConfirm.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => box.gameObject.activeSelf, 10));
+
+        // the pet page (5) must keep a place for a pet drawn: ten draws with four pets, one draw with five, are refused
+        for (int i = 0; i < 4; i++) bag.Give("lottery-pet-" + i, 6001, GameUtil.MakePos(2, i), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 4, 100));
+        MessageM.dialog = null;
+        U3DUtil.FindChild(box.gameObject, "TenBtn").SendMessage("OnClick");
+        Assert.Equal(L.LotteryBox_11, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        bag.Give("lottery-pet-4", 6001, GameUtil.MakePos(2, 4), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 5, 100));
+        U3DUtil.FindChild(box.gameObject, "OneBtn").SendMessage("OnClick");
+        Program.RunUntil(() => false, 5);
+        Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_LOTTERY"));
         U3DUtil.FindChild(box.gameObject, "Canel").SendMessage("OnClick");
         Assert.True(box == null);
     }

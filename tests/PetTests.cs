@@ -11,7 +11,13 @@ public class PetTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
-    public void Dispose() { bag.Dispose(); }
+    public void Dispose()
+    {
+        PetSacrificeM.favourableInfo = null; // (the offer's state, as a new process has it)
+        PetSacrificeM.needHint = true;
+        PetEvaluationM.favourableInfo = null;
+        bag.Dispose();
+    }
 
     void GivePet(string rid, int index, int level)
     {
@@ -55,6 +61,27 @@ public class PetTests : IDisposable
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"pet-1\",\"dbase\":([\"level\":11,]),])"));
         bag.server.Push("msg_upgrade_pet", LPCValueFactory.CreateMapping());
         Assert.True(Program.RunUntil(() => ui.geter.levelLabel.text == "11", 100));
+    }
+
+    // after the day's free one a sacrifice costs COST.PET_SACRIFICE_COST_2_TO_5, unless the server's special offer prices it
+    [Fact]
+    public void ALaterSacrificeCostsGemsAndTheServersSpecialOfferPricesItWithAHint()
+    {
+        GivePet("pet-5", 0, 10);
+        bag.SetUser("([\"daily_upgrade_pet\":1,])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1 && ME.user.Query<int>("daily_upgrade_pet") == 1, 100));
+        PetSacrificeUI ui = Open<PetSacrificeUI>("prefabs/PetStore/PetSacrificeUI");
+        ui.geter.SendMessage("OnDrop", ui.pets[0].gameObject);
+        Assert.Equal("[ffc75a]" + COST.PET_SACRIFICE_COST_2_TO_5, ui.cost.price.text);
+        Assert.False(ui.favourableHint.activeSelf);
+
+        MessageM.dialog = null;
+        bag.server.Push("msg_notify_server_condition", LPCRestoreString.RestoreFromString(
+            "([\"type\":\"upgrade_pet\",\"extra_data\":([\"special_offers_info\":([\"type\":1,\"cost\":7,]),]),])"));
+        Assert.True(Program.RunUntil(() => ui.cost.price.text == "[ffc75a]7", 100));
+        Assert.True(ui.favourableHint.activeSelf);
+        Assert.True(Program.RunUntil(() => MessageM.dialog != null, 50));
+        Assert.Equal(PetSacrificeM.GetHintContent(), Message());
     }
 
     [Fact]
@@ -192,5 +219,41 @@ public class PetTests : IDisposable
 
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"eval-pet\",\"dbase\":([\"evaluate_level\":2,]),])"));
         Assert.True(Program.RunUntil(() => info.scrollText.GetComponentInChildren<UILabel>().text.Contains(string.Format(L.CALC_PET_EVALUATION_DESC_5, 2)), 100));
+    }
+
+    // during the server's timed offer the friendship missing is paid in gems, four a point, after asking
+    [Fact]
+    public void DuringTheOfferMissingFriendshipIsBoughtForFourGemsAPoint()
+    {
+        int now = Communicate.ServerTime;
+        bag.server.Push("msg_notify_server_condition", LPCRestoreString.RestoreFromString("([\"type\":\"pet_evaluate\",\"extra_data\":([\"special_offers_info\":"
+            + "([\"type\":2,\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 3600) + ",]),]),])"));
+        bag.SetUser("([\"oracle_friendly\":0,\"gem\":0,])");
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"offer-pet\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"evaluate_level\":1,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1 && PetEvaluationM.FavourableEnable(), 100));
+        PetEvaluation ui = Open<PetEvaluation>("prefabs/PetStore/PetEvaluation");
+        ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
+        ui.pets[0].SendMessage("OnClick");
+        int gems = COST.GetPetEvaluationCost(2) * 4;
+
+        Action ask = () =>
+        {
+            info.GetButton(1).SendMessage("OnClick");
+            BoolDialog dialog = null;
+            Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<BoolDialog>()) != null, 100));
+            Program.RunUntil(() => false, 2);
+            U3DUtil.FindChildDeep(dialog.gameObject, "confirmButton").SendMessage("OnClick");
+        };
+        ask();
+        Assert.True(Program.RunUntil(() => ME.dbase.Query("current_menu/parsed/tip").AsString == L.MenuFactory_1, 100));
+        MenuFactory.HideMenu();
+        Assert.Null(bag.server.Last("CMD_PET_EVALUATE"));
+
+        bag.SetUser("([\"gem\":" + gems + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == gems, 100));
+        ask();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_PET_EVALUATE") != null, 100));
+        Assert.Equal("offer-pet", bag.server.Last("CMD_PET_EVALUATE").AsMapping["pet_rid"].AsString);
     }
 }
