@@ -15,6 +15,7 @@ public class ArenaTests : IDisposable
         DuelM.duelInfo = DuelM.topInfo = null;
         QualifyingM.fightersTarget = null;
         QualifyingM.FightTimes = 0;
+        QualifyingM.bonusInfo = null;
         bag.Dispose();
     }
 
@@ -268,6 +269,19 @@ public class ArenaTests : IDisposable
         Assert.Equal(L.QualifyingFightUI_13, Message());
         Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_QUALIFY_QUIT") == 2, 100));
         Assert.Single(bag.server.Received, c => c.Key == "CMD_QUALIFY_FIGHT");
+    }
+
+    // the last qualifying's bonus (its description, CALC_QUALIFY_REWARD_DESC, is in no file): the screen's reward button fetches it
+    [Fact]
+    public void TheLastQualifyingsBonusIsFetchedFromTheQualifyingScreen()
+    {
+        bag.Push("msg_qualify_bonus_info", "([\"ver\":3,\"rank\":2,\"group_order\":1,\"count\":8,])");
+        Assert.True(Program.RunUntil(() => QualifyingM.CanGetReward(), 100));
+        QualifyingUI.Show();
+        Assert.True(Program.RunUntil(() => QualifyingUI.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.True(bag.Press(QualifyingUI.singleton.GetComponentInChildren<ScrollInfoPanel>(), "rewardBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_FETCH_BONUS") != null, 100));
     }
 
     // the user's place in the duel tower: the step (the floor less one), the boxes opened (less one), two targets

@@ -271,7 +271,7 @@ public class GuildTests : IDisposable
         ui.startBtn.SendMessage("OnClick");
         Assert.Equal(L.AlliesGambleUI_7, Message());
         Program.RunUntil(() => false, 3);
-        Assert.Equal(1, bag.server.Received.FindAll(c => c.Key == "CMD_CORPS_DONATE").Count);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_CORPS_DONATE");
         Assert.Null(bag.server.Last("CMD_GANG_GAMBLE"));
         UnityEngine.Object.Destroy(ui.gameObject); // (its return button is the info panel's, not built)
     }

@@ -135,15 +135,22 @@ public class WorldActivityTests : IDisposable
         Assert.StartsWith("WorldMapHellItem_8 ", U3DUtil.FindChildDeep(item.gameObject, "时间").GetComponent<UILabel>().text);
         ActivitySceneHint hint = item.GetComponent<ActivitySceneHint>();
         Assert.True(hint.bonusHint.activeSelf);
-        // entered: the duel's bonus is asked for (its screen waits for CALC_DUEL_TOWER)
-        Click(3);
-        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_QUERY_BONUS") != null, 100));
 
-        // over, its bonus waiting: the hint stays when checked again (as the duel screen's return button does); fetched, it goes
+        // over, its bonus waiting; entered: the bonus is asked for again and the tower screen's reward button fetches it
+        // (the screen's floors, CALC_DUEL_TOWER, are in no file: its Awake stops there)
         bag.Push("msg_duel_time", "([\"start_time\":" + (now - 7200) + ",\"end_time\":" + (now - 60) + ",])");
         bag.Push("msg_duel_bonus_info", "([\"step\":12,])");
         Assert.True(Program.RunUntil(() => DuelM.bonusStep == 12 && !DuelM.IsDuelOpen(), 100));
-        hint.Start();
+        Click(3);
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_QUERY_BONUS") != null && DuelTower.singleton != null, 100));
+        ScrollInfoPanel info = DuelTower.singleton.GetComponentInChildren<ScrollInfoPanel>();
+        Assert.False(GrayCtr.IsGray(info.GetButton(1)));
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_FETCH_BONUS") != null, 100));
+
+        // its return button checks the hint again: it stays while the bonus waits; fetched, it goes
+        info.GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => DuelTower.singleton == null, 100));
         Assert.True(hint.bonusHint.activeSelf);
         bag.Push("msg_duel_bonus_info", "([\"step\":0,])");
         Assert.True(Program.RunUntil(() => DuelM.bonusStep == 0, 100));
