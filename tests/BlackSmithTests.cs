@@ -51,6 +51,41 @@ public class BlackSmithTests : IDisposable
         return BlackSmithUI.singleton;
     }
 
+    // past the newbie steps a function's help (its function_illustration rows) shows the first time it opens, and the server is told
+    [Fact]
+    public void PastTheNewbieStepsTheBlacksmithsHelpShowsTheFirstTimeOnly()
+    {
+        // (the helps shown, as a new process has them: none, and no help dialog left from an earlier test's screens)
+        Program.RunUntil(() => false, 20);
+        if (HelpDialogUI.instance != null)
+            UnityEngine.Object.Destroy(HelpDialogUI.instance.gameObject);
+        int shown = HelpDialogUIM.firstFlag;
+        HelpDialogUIM.firstFlag = 0;
+        try
+        {
+            bag.SetStep(2000);
+            OpenBlackSmith("sword-help", "([])");
+            Assert.True(Program.RunUntil(() => HelpDialogUI.instance != null && HelpDialogUI.instance.trans.GetComponentsInChildren<UILabel>().Any(l => l.text == "BlackSmithUI"), 100));
+            Assert.Equal(1 << 8, bag.server.Last("CMD_MENU_FIRST_CLICK").AsMapping["first_flag"].AsInt);
+            HelpDialogUI.instance.okBtn.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => HelpDialogUI.instance == null, 100));
+
+            BlackSmithUI.singleton.infoPanel.GetButton(0).SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => BlackSmithUI.singleton == null, 100));
+            BaggageUI.instance.gameObject.SetActive(true);
+            BaggageContainerUI.instance.items.First(i => i.rid == "sword-help").SendMessage("OnClick");
+            Assert.True(bag.Press(BaggageUI.instance.info, "btRemould"));
+            Assert.True(Program.RunUntil(() => BlackSmithUI.singleton != null, 100));
+            Program.RunUntil(() => false, 20);
+            Assert.Single(bag.server.Received, c => c.Key == "CMD_MENU_FIRST_CLICK");
+            Assert.True(HelpDialogUI.instance == null);
+        }
+        finally
+        {
+            HelpDialogUIM.firstFlag = shown;
+        }
+    }
+
     [Fact]
     public void EnchantingTakesEnoughMaterialAndTheSlotFollowsTheServer()
     {
