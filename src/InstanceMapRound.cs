@@ -92,9 +92,10 @@ public class InstanceMapRound
         return Title;
     }
 
+    // 精英关卡（category 为 elite）按精英章节的通关数开启
     public virtual bool EnterEnable
     {
-        get { return step != -1 || InstanceM.IsInstanceEnable(cn); }
+        get { return step != -1 || (Texture == "elite" ? InstanceM.EnableEliteInstance(cn, index) : InstanceM.IsInstanceEnable(cn)); }
     }
 
     public int GetSort()

@@ -57,6 +57,54 @@ public class InstanceTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
         Assert.Equal("森林2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
     }
+
+    // the elite chapter (森林精英: its first instance passed, so the second open), from the world map's elite page:
+    // three fights a day; past them, refused without VIP 3, else asked to pay for the next, with the gems for it
+    [Fact]
+    public void AnEliteInstanceIsFoughtThriceADayThenOnlyByAVip3ForGems()
+    {
+        bag.SetUser("([\"elite_chapter\":([\"森林精英\":1,]),\"elite_fight_times\":3,\"vigor\":10,\"gem\":0,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("elite_fight_times") == 3, 100));
+        if (WorldMapControl.singleton == null)
+            WorldMapControl.Show();
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.True(WorldMapControl.singleton.btnEtile.gameObject.activeSelf);
+        WorldMapControl.singleton.btnEtile.SendMessage("OnClick");
+        WorldMapItem entry = WorldMapControl.singleton.NodeEliteParent.GetComponentsInChildren<WorldMapItem>(true).Single(i => i.instanceName == "ForestElite");
+        Assert.True(Program.RunUntil(() => entry.gameObject.activeInHierarchy, 100));
+        entry.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(InstanceM.InstanceType.Elite, InstancePanel2.instance.instanceType);
+        Assert.Equal(1, InstancePanel2.instance.Selected);
+
+        ScrollInfoPanel info = InstancePanel2.instance.info;
+        MessageM.dialog = null;
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.Equal(L.InstancePanel_Item_46, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
+        Action ask = () =>
+        {
+            info.GetButton(1).SendMessage("OnClick");
+            BoolDialog dialog = null;
+            Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<BoolDialog>()) != null, 100));
+            Program.RunUntil(() => false, 2);
+            U3DUtil.FindChildDeep(dialog.gameObject, "confirmButton").SendMessage("OnClick");
+        };
+        bag.SetUser("([\"charge_vip\":([\"sum_score\":1000,]),])");
+        Assert.True(Program.RunUntil(() => VipM.GetUserVipRankLevel() == 3, 100));
+        ask();
+        Assert.True(Program.RunUntil(() => ME.dbase.Query("current_menu/parsed/tip").AsString == L.MenuFactory_1, 100));
+        MenuFactory.HideMenu();
+        Assert.Null(bag.server.Last("CMD_ENTER_INSTANCE"));
+
+        bag.SetUser("([\"gem\":" + COST.ELITE_CHALLENGE_4 + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.ELITE_CHALLENGE_4, 100));
+        ask();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
+        Assert.Equal("精英2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+    }
 }
 
 // Mop-up and the raffle after it, the instance shop, weekend boxes, moving in an instance, an abyss task instance
