@@ -25,7 +25,8 @@ public class MainMenuTests : IDisposable
         foreach (IRow row in rows)
             GameConfig_client_config.instance.Values.Remove(row);
         MenuFactory.HideMenu();
-        LotteryBoxM.startTime = LotteryBoxM.endTime = 0; // (the lottery's times, as a new process has them)
+        LotteryBoxM.startTime = LotteryBoxM.endTime = 0; // (the lottery's and world boss's times, as a new process has them)
+        WorldBossManager.startTime = WorldBossManager.endTime = 0;
         UnityEngine.Object.Destroy(user);
         bag.Dispose();
     }
@@ -305,6 +306,26 @@ public class MainMenuTests : IDisposable
         Assert.True(Program.RunUntil(() => ui == null, 10));
         Assert.False(register.tip.gameObject.activeSelf);
     }
+    // the world boss's button shows while the world boss runs, counting down to the player's next fight, and goes when it ends
+    [Fact]
+    public void TheWorldBossButtonShowsWhileItRunsAndCountsDownToTheNextFight()
+    {
+        int now = Communicate.ServerTime;
+        MainMenuItem item = Item("WorldBoss");
+        Assert.False(item.gameObject.activeSelf);
+        bag.Push("msg_notify_activity_time", "([\"task_name\":\"world_boss\",\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 3600) + ",])");
+        Assert.True(Program.RunUntil(() => item.gameObject.activeSelf, 100));
+
+        UILabel label = item.transform.Find("Label").GetComponent<UILabel>();
+        bag.SetUser("([\"world_boss_fight_time\":" + (now + 90) + ",])");
+        Assert.True(Program.RunUntil(() => label.text.StartsWith("01："), 100));
+        bag.SetUser("([\"world_boss_fight_time\":" + (now - 1) + ",])");
+        Assert.True(Program.RunUntil(() => label.text == string.Empty, 100));
+
+        bag.Push("msg_notify_activity_time", "([\"task_name\":\"world_boss\",\"start_time\":" + (now - 3600) + ",\"end_time\":" + (now - 10) + ",])");
+        Assert.True(Program.RunUntil(() => !item.gameObject.activeSelf, 100));
+    }
+
     [Fact]
     public void TheLotteryBoxShowsWhileItsActivityRunsAndDrawsOnlyWithTheGemsForADraw()
     {
