@@ -98,6 +98,15 @@ public class BagTests : IDisposable
         return BaggageContainerUI.instance;
     }
 
+    // the yes/no dialog shown: its confirm button pressed once the dialog has started
+    internal void Confirm()
+    {
+        BoolDialog dialog = null;
+        Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<BoolDialog>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(dialog.gameObject, "confirmButton").SendMessage("OnClick");
+    }
+
     // presses the info panel's button that shows that picture
     internal bool Press(ScrollInfoPanel info, string button)
     {
@@ -520,10 +529,7 @@ public class BagExSkillBookTests : IDisposable
         Pet("\"growth_point\":50,\"ex_skills\":([]),");
         Assert.True(Program.RunUntil(() => Rid.FindObjectByRid("expet-2").Query("ex_skills").AsMapping.Count == 0, 100));
         Assert.Equal(string.Empty, use());
-        BoolDialog dialog = null;
-        Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<BoolDialog>()) != null, 100));
-        Program.RunUntil(() => false, 2);
-        U3DUtil.FindChildDeep(dialog.gameObject, "confirmButton").SendMessage("OnClick");
+        bag.Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ADD_PET_EX_SKILL") != null, 100));
         Assert.Equal("expet-2", bag.server.Last("CMD_ADD_PET_EX_SKILL").AsMapping["rid"].AsString);
     }

@@ -87,10 +87,7 @@ public class InstanceTests : IDisposable
         Action ask = () =>
         {
             info.GetButton(1).SendMessage("OnClick");
-            BoolDialog dialog = null;
-            Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<BoolDialog>()) != null, 100));
-            Program.RunUntil(() => false, 2);
-            U3DUtil.FindChildDeep(dialog.gameObject, "confirmButton").SendMessage("OnClick");
+            bag.Confirm();
         };
         bag.SetUser("([\"charge_vip\":([\"sum_score\":1000,]),])");
         Assert.True(Program.RunUntil(() => VipM.GetUserVipRankLevel() == 3, 100));

@@ -122,7 +122,7 @@ public class LineageTests : IDisposable
 
         extract.SendMessage("OnClick");
         Assert.Null(bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT"));
-        Confirm();
+        bag.Confirm();
         Assert.True(Program.RunUntil(() => ME.dbase.Query("current_menu/parsed/tip").AsString == L.MenuFactory_1, 100));
         Assert.Null(bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT"));
         MenuFactory.HideMenu();
@@ -130,18 +130,10 @@ public class LineageTests : IDisposable
         bag.SetUser("([\"gem\":" + COST.LINEAGE_EXTRA_COST + ",])");
         Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.LINEAGE_EXTRA_COST, 100));
         extract.SendMessage("OnClick");
-        Confirm();
+        bag.Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT") != null, 100));
         Assert.Equal(ME.GetRid(), bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT").AsMapping["select_rid"].AsString);
         Assert.Equal(2, bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT").AsMapping["lineage_id"].AsInt);
-    }
-
-    static void Confirm()
-    {
-        BoolDialog dialog = null;
-        Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<BoolDialog>()) != null, 100));
-        Program.RunUntil(() => false, 2);
-        U3DUtil.FindChildDeep(dialog.gameObject, "confirmButton").SendMessage("OnClick");
     }
 
     // back from an instance, where the city's steps start

@@ -240,10 +240,7 @@ public class PetTests : IDisposable
         Action ask = () =>
         {
             info.GetButton(1).SendMessage("OnClick");
-            BoolDialog dialog = null;
-            Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<BoolDialog>()) != null, 100));
-            Program.RunUntil(() => false, 2);
-            U3DUtil.FindChildDeep(dialog.gameObject, "confirmButton").SendMessage("OnClick");
+            bag.Confirm();
         };
         ask();
         Assert.True(Program.RunUntil(() => ME.dbase.Query("current_menu/parsed/tip").AsString == L.MenuFactory_1, 100));
