@@ -1,15 +1,13 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 副本地图上玩家的走动：MoveTo 走向某个房间的一个点，到了记下所在房间
+/// 副本地图上玩家的走动：MoveTo 按 InstancePathing 找出经过的房间和点，交给模型所在物体（父物体）的 ModelMoveCtr 去走，
+/// 经过房间的驻点时记下所在房间
 /// </summary>
 public class InstanceUserMoveController : MonoBehaviour
 {
     public static InstanceUserMoveController instance;
-    public float speed = 5f;
-    bool walking;
-    Vector3 target;
-    int targetRno;
 
     void Awake()
     {
@@ -22,40 +20,40 @@ public class InstanceUserMoveController : MonoBehaviour
             instance = null;
     }
 
-    Transform Mover
+    ModelMoveCtr Mover
     {
-        get { return transform.parent != null ? transform.parent : transform; }
+        get { return transform.parent.GetComponent<ModelMoveCtr>(); }
     }
 
     // 正在走时不接受新的移动，force 时总可以
     public static bool CheckMove(bool force)
     {
-        return instance != null && (force || !instance.walking);
+        return instance != null && (force || !instance.Mover.isMoving);
     }
 
     public static void MoveTo(int rno, Vector3 pos, bool force)
     {
         if (!CheckMove(force))
             return;
-        instance.targetRno = rno;
-        instance.target = pos;
-        instance.walking = true;
+        int modelRno = InstanceMap.GetModelRno();
+        List<int> rooms = new List<int>();
+        if (modelRno != rno)
+        {
+            rooms = InstancePathing.FindPath(modelRno, rno);
+            if (rooms == null)
+                return;
+        }
+        else
+        {
+            rooms.Add(rno);
+        }
+        Dictionary<Vector3, int> anchors;
+        List<Vector3> points = InstancePathing.FindPath(rooms, pos, modelRno, out anchors);
+        instance.Mover.InstanceMove(points, pos, anchors);
     }
 
     public void CancelWalk()
     {
-        walking = false;
-    }
-
-    void Update()
-    {
-        if (!walking)
-            return;
-        Mover.position = Vector3.MoveTowards(Mover.position, target, speed * Time.deltaTime);
-        if (Mover.position == target)
-        {
-            walking = false;
-            Logic.ME.SetModelPos(targetRno, target, Mover.eulerAngles);
-        }
+        Mover.StopMove();
     }
 }

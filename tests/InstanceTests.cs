@@ -363,13 +363,20 @@ public class InstanceJobTests : IDisposable
         Assert.True(Program.RunUntil(() => InstanceMap.FindRoom(2003).status == InstanceRoom.RoomStatus.OPEN, 100));
         Assert.Equal(new[] { 2002, 2003 }, InstancePathing.FindPath(2001, 2003).ToArray());
 
-        // a click on the bridge: the player walks to the point clicked, in the bridge's first room
-        GameObject bridge = InstanceMap.GetBridges().First(b => b.toRno == 2002).gameObject;
-        UICamera.lastHit.point = new Vector3(1, 0, 5);
-        bridge.SendMessage("OnClick");
+        // the user's model stands on the level's mover (its loader is not written), in the first room. A click on the
+        // bridge to 2003, in 2002: the player walks the map's path (InstancePathing), over 2001's anchor towards 2002, to
+        // the point clicked
         Transform player = InstanceUserMoveController.instance.transform.parent;
-        Assert.True(Program.RunUntil(() => player.position == new Vector3(1, 0, 0), 300));
-        Assert.Equal(2001, ME.dbase.Query<int>("model_rno"));
+        GameObject model = new GameObject(ME.GetRid());
+        model.AddComponent<CharModel>().rid = ME.GetRid();
+        model.transform.parent = player;
+        Assert.True(Program.RunUntil(() => CharModel.FindModel(ME.GetRid()) != null, 10));
+        GameObject bridge = InstanceMap.GetBridges().First(b => b.toRno == 2003).gameObject;
+        UICamera.lastHit.point = new Vector3(2.5f, 0, 5);
+        bridge.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => player.position == new Vector3(1, 1, 0), 300));
+        Assert.True(Program.RunUntil(() => player.position == new Vector3(2.5f, 0, 0), 300));
+        Assert.Equal(2002, ME.dbase.Query<int>("model_rno"));
 
         // a player still in the newbie steps leaves the instance's raffle without a draw: teleported out, back in the city when the server moves him
         bag.server.Push("msg_task_log_update", LPCRestoreString.RestoreFromString("([\"newbie@" + ME.GetRid() + "\":([\"state\":1900,]),])"));

@@ -201,8 +201,7 @@ namespace UnityEngine
                 // "position=x y z": where the object stands in its parent (map rooms' points)
                 if (name.StartsWith("position="))
                 {
-                    float[] v = name.Substring(eq + 1).Trim().Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-                    g.transform.localPosition = new Vector3(v[0], v[1], v[2]);
+                    g.transform.localPosition = ParseVector(name.Substring(eq + 1));
                     continue;
                 }
                 if (eq > 0 && last != null)
@@ -211,13 +210,22 @@ namespace UnityEngine
                     if (f == null) throw new InvalidOperationException("prefabs.txt: no field " + name + " for " + path);
                     // "field=" with no value: an Object field the prefab leaves empty (a script fills it at run time)
                     if (name.Substring(eq + 1).Trim().Length == 0) { empty.GetOrCreateValue(last).Add(f.Name); continue; }
-                    f.SetValue(last, Convert.ChangeType(name.Substring(eq + 1).Trim(), f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+                    // points saved in a Vector3[] field: "x y z;x y z"
+                    string text = name.Substring(eq + 1).Trim();
+                    f.SetValue(last, f.FieldType == typeof(Vector3[]) ? (object)text.Split(';').Select(ParseVector).ToArray()
+                        : Convert.ChangeType(text, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                     continue;
                 }
                 Type t = Engine.FindType(name);
                 if (t == null) throw new InvalidOperationException("prefabs.txt: no type " + name + " for " + path);
                 last = g.AddComponent(t);
             }
+        }
+
+        static Vector3 ParseVector(string text)
+        {
+            float[] v = text.Trim().Split(' ').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(v[0], v[1], v[2]);
         }
 
         // fill the Object fields left empty, as the prefab's wiring would: a child for a GameObject or
