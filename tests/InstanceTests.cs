@@ -378,6 +378,22 @@ public class InstanceJobTests : IDisposable
         Assert.True(Program.RunUntil(() => player.position == new Vector3(2.5f, 0, 0), 300));
         Assert.Equal(2002, ME.dbase.Query<int>("model_rno"));
 
+        // auto exploring, switched on by the level's auto button (and kept for this player): the player walks to the
+        // nearest room still to explore, 2003
+        InstanceAutoCombat autoCombat = UnityEngine.Object.FindObjectOfType<InstanceAutoCombat>();
+        try
+        {
+            autoCombat.GetComponentInChildren<CButton>().SendMessage("OnClick");
+            Assert.Equal(1, PlayerPrefs.GetInt("auto_search_" + ME.GetRid(), 0));
+            Assert.True(Program.RunUntil(() => player.position == new Vector3(4, 0, 0), 600));
+            Assert.Equal(2003, ME.dbase.Query<int>("model_rno"));
+        }
+        finally
+        {
+            PlayerPrefs.DeleteKey("auto_search_" + ME.GetRid());
+            InstanceAutoCombat.auto = false;
+        }
+
         // a player still in the newbie steps leaves the instance's raffle without a draw: teleported out, back in the city when the server moves him
         bag.server.Push("msg_task_log_update", LPCRestoreString.RestoreFromString("([\"newbie@" + ME.GetRid() + "\":([\"state\":1900,]),])"));
         Assert.True(Program.RunUntil(() => NewBie.Step == 1900, 100));
