@@ -346,7 +346,7 @@ public class InstanceJobTests : IDisposable
     }
 
     [Fact]
-    public void InAnInstanceTheMapLoadsRoomsOpenAsExploredAndThePlayerWalksOverABridge()
+    public void InAnInstanceTheMapLoadsRoomsOpenAsExploredAndThePlayerWalksItsPathsByClickOrAutoAndIsTransported()
     {
         // the server puts the player in the first room of 森林1: the Instance level and its map (instance/forest)
         bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":2001,])"));
@@ -393,6 +393,10 @@ public class InstanceJobTests : IDisposable
             PlayerPrefs.DeleteKey("auto_search_" + ME.GetRid());
             InstanceAutoCombat.auto = false;
         }
+
+        // the server transports the player back to the first room: he stands on its arrest point
+        bag.server.Push("msg_notify_instance_transport", LPCRestoreString.RestoreFromString("([\"rno\":2001,])"));
+        Assert.True(Program.RunUntil(() => player.position == Vector3.zero, 100));
 
         // a player still in the newbie steps leaves the instance's raffle without a draw: teleported out, back in the city when the server moves him
         bag.server.Push("msg_task_log_update", LPCRestoreString.RestoreFromString("([\"newbie@" + ME.GetRid() + "\":([\"state\":1900,]),])"));
