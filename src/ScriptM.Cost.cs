@@ -31,12 +31,6 @@ public partial class ScriptM
         return COST.BOOK_DEGRADE_COST_GEM;
     }
 
-    // 提取一条血统要的魔石
-    static object CALC_CHAR_LINEAGE_EXTRA_COST(int lineageId)
-    {
-        return COST.LINEAGE_EXTRA_COST;
-    }
-
     // 联盟捐赠三档（普通、高级、超级）各要的：前两档金钱，第三档魔石（COST 的基础、普通、高级捐赠）
     static object CALC_DONATE_CONDITION()
     {

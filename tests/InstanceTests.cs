@@ -58,12 +58,12 @@ public class InstanceTests : IDisposable
         Assert.Equal("森林2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
     }
 
-    // the elite chapter (森林精英: its first instance passed, so the second open), from the world map's elite page:
-    // three fights a day; past them, refused without VIP 3, else asked to pay for the next, with the gems for it
+    // the elite chapter (森林精英), from the world map's elite page: an instance opens once the one before is passed
+    // (elite_chapter counts them); three fights a day, past them refused without VIP 3, else paid for with gems
     [Fact]
-    public void AnEliteInstanceIsFoughtThriceADayThenOnlyByAVip3ForGems()
+    public void AnEliteInstanceOpensAfterThePreviousAndIsFoughtThriceADayThenOnlyByAVip3ForGems()
     {
-        bag.SetUser("([\"elite_chapter\":([\"森林精英\":1,]),\"elite_fight_times\":3,\"vigor\":10,\"gem\":0,])");
+        bag.SetUser("([\"elite_chapter\":([\"森林精英\":0,]),\"elite_fight_times\":3,\"vigor\":10,\"gem\":0,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("elite_fight_times") == 3, 100));
         if (WorldMapControl.singleton == null)
             WorldMapControl.Show();
@@ -77,6 +77,11 @@ public class InstanceTests : IDisposable
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
         Program.RunUntil(() => false, 2);
         Assert.Equal(InstanceM.InstanceType.Elite, InstancePanel2.instance.instanceType);
+        Assert.Equal(0, InstancePanel2.instance.Selected);
+        Assert.False(Item(1).data.EnterEnable);
+        bag.SetUser("([\"elite_chapter\":([\"森林精英\":1,]),])");
+        Assert.True(Program.RunUntil(() => Item(1).data.EnterEnable, 100));
+        Item(1).background.SendMessage("OnClick");
         Assert.Equal(1, InstancePanel2.instance.Selected);
 
         ScrollInfoPanel info = InstancePanel2.instance.info;

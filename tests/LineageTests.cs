@@ -95,7 +95,7 @@ public class LineageTests : IDisposable
         Assert.False(info.GetButton(1).transform.Find("cost").gameObject.activeSelf);
         info.GetButton(1).SendMessage("OnClick");
 
-        // it cannot be extracted: no extract button, and pressing it only says so
+        // neither can be extracted: no extract button, and pressing it only says so
         Assert.False(info.GetButton(2).activeSelf);
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.LineageUI_1, 100));
@@ -106,34 +106,6 @@ public class LineageTests : IDisposable
         // the return button closes it
         info.GetButton(0).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => ui == null && !PlayerSelector.singleton.gameObject.activeSelf, 100));
-    }
-
-    // the wolf can be extracted for COST.LINEAGE_EXTRA_COST gems, asked first; too few gems ask for a recharge
-    [Fact]
-    public void AnExtractableLineageIsExtractedForItsGemsAfterAsking()
-    {
-        bag.SetUser("([\"lineage\":([1:3,2:5,]),\"lineage_point\":100,\"gem\":0,])");
-        Assert.True(Program.RunUntil(() => LineageM.GetLineageLevel(ME.GetRid(), 2) == 5, 100));
-        LineageUI ui = OpenLineage();
-        GameObject extract = ui.infoPanel.GetButton(2);
-        Assert.Equal(2, ui.lineageId);
-        Assert.True(extract.activeSelf);
-        Assert.Equal(COST.LINEAGE_EXTRA_COST.ToString(), extract.transform.Find("cost").GetComponent<UILabel>().text);
-
-        extract.SendMessage("OnClick");
-        Assert.Null(bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT"));
-        bag.Confirm();
-        Assert.True(Program.RunUntil(() => ME.dbase.Query("current_menu/parsed/tip").AsString == L.MenuFactory_1, 100));
-        Assert.Null(bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT"));
-        MenuFactory.HideMenu();
-
-        bag.SetUser("([\"gem\":" + COST.LINEAGE_EXTRA_COST + ",])");
-        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.LINEAGE_EXTRA_COST, 100));
-        extract.SendMessage("OnClick");
-        bag.Confirm();
-        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT") != null, 100));
-        Assert.Equal(ME.GetRid(), bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT").AsMapping["select_rid"].AsString);
-        Assert.Equal(2, bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT").AsMapping["lineage_id"].AsInt);
     }
 
     // back from an instance, where the city's steps start

@@ -136,11 +136,15 @@ public class WorldActivityTests : IDisposable
         ActivitySceneHint hint = item.GetComponent<ActivitySceneHint>();
         Assert.True(hint.bonusHint.activeSelf);
 
-        // over, its bonus waiting; entered: the bonus is asked for again and the tower screen's reward button fetches it
-        // (the screen's floors, CALC_DUEL_TOWER, are in no file: its Awake stops there)
+        // over, its bonus waiting: the hint stays when checked again
         bag.Push("msg_duel_time", "([\"start_time\":" + (now - 7200) + ",\"end_time\":" + (now - 60) + ",])");
         bag.Push("msg_duel_bonus_info", "([\"step\":12,])");
         Assert.True(Program.RunUntil(() => DuelM.bonusStep == 12 && !DuelM.IsDuelOpen(), 100));
+        hint.Start();
+        Assert.True(hint.bonusHint.activeSelf);
+
+        // entered: the bonus is asked for again and the tower screen's reward button fetches it (the screen's floors,
+        // CALC_DUEL_TOWER, are in no file: its Awake stops there)
         Click(3);
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_QUERY_BONUS") != null && DuelTower.singleton != null, 100));
         ScrollInfoPanel info = DuelTower.singleton.GetComponentInChildren<ScrollInfoPanel>();
@@ -148,13 +152,12 @@ public class WorldActivityTests : IDisposable
         info.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_FETCH_BONUS") != null, 100));
 
-        // its return button checks the hint again: it stays while the bonus waits; fetched, it goes
-        info.GetButton(0).SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => DuelTower.singleton == null, 100));
-        Assert.True(hint.bonusHint.activeSelf);
+        // fetched, as the server answers: the screen's return button checks the entry's hint again, and it goes
         bag.Push("msg_duel_bonus_info", "([\"step\":0,])");
         Assert.True(Program.RunUntil(() => DuelM.bonusStep == 0, 100));
-        hint.Start();
+        Assert.True(hint.bonusHint.activeSelf);
+        info.GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => DuelTower.singleton == null, 100));
         Assert.False(hint.bonusHint.activeSelf);
     }
 
