@@ -1,9 +1,8 @@
 public partial class ChatUIM
 {
-    // 发言的方式：ShowSand 显示在聊天里，HideSand 不显示
+    // 发言的方式：HideSand 是频道1，发言不受 canSay 的限制
     public enum SandType
     {
-        ShowSand,
-        HideSand,
+        HideSand = 1,
     }
 }

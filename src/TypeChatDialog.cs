@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 输入一句话发出去的对话框；sandType 是发送方式（ChatUIM.SandType）
+/// 输入一句话发出去的对话框；发到界面聊天的频道（ChatUIM.uiForSendType）
 /// </summary>
 public class TypeChatDialog : MonoBehaviour
 {
@@ -27,7 +27,7 @@ public class TypeChatDialog : MonoBehaviour
             string text = dlg.input.text;
             Destroy(dlg.gameObject);
             if (dlg.send != null)
-                dlg.send(text, (int)ChatUIM.SandType.ShowSand);
+                dlg.send(text, ChatUIM.uiForSendType);
         };
         dlg.closeBtn.ClickHandler += delegate(GameObject sender) { Destroy(dlg.gameObject); };
     }

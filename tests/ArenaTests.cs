@@ -259,6 +259,7 @@ public class ArenaTests : IDisposable
         chat.sendBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SAY") != null, 100));
         Assert.Equal("加油", bag.server.Last("CMD_SAY").AsMapping["text"].AsString);
+        Assert.Equal(3, bag.server.Last("CMD_SAY").AsMapping["send_type"].AsInt);
 
         Assert.True(bag.Press(info, "returnIcon"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_QUIT") != null, 100));
