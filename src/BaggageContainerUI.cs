@@ -1547,6 +1547,7 @@ public class BaggageContainerUI : MonoBehaviour
                     }, "ef_big_prize");
                 }
             }
+            return;
         }
         if (PropertyM.IsChip(itemOb))
         {

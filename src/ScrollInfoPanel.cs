@@ -40,7 +40,7 @@ public class ScrollInfoPanel : MonoBehaviour
         scrollText.UpdateText(string.Empty);
     }
 
-    // 显示玩家的一项属性
+    // 显示玩家的一项属性，属性变了跟着变
     public void AddAttribInfo(string attrib, Texture icon)
     {
         GameObject item = new GameObject(attrib);
@@ -48,8 +48,17 @@ public class ScrollInfoPanel : MonoBehaviour
         item.AddComponent<UITexture>().mainTexture = icon;
         GameObject value = new GameObject("Label");
         value.transform.parent = item.transform;
-        value.AddComponent<UILabel>().text = ME.user == null ? "0" : ME.user.QueryAttrib(attrib).ToString();
+        UILabel label = value.AddComponent<UILabel>();
+        label.text = ME.user == null ? "0" : ME.user.QueryAttrib(attrib).ToString();
         attribGrid.repositionNow = true;
+        if (ME.user == null) return;
+        Dbase dbase = ME.user.dbase;
+        string name = "ScrollInfoPanel" + label.GetInstanceID();
+        dbase.RegisterTriggerField(name, new string[] { attrib }, delegate(object para, object[] list)
+        {
+            if (label == null) dbase.RemoveTriggerField(name);
+            else label.text = ME.user.QueryAttrib(attrib).ToString();
+        });
     }
 
     public void ClearAttrib()

@@ -126,6 +126,7 @@ public class BagTests : IDisposable
             Give("potion-" + i, 1001, GameUtil.MakePos(1, i), 1 + i);
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 14, 100));
         BaggageContainerUI bag = OpenBag();
+        Assert.Equal(bag.items, bag.grid.GetComponentsInChildren<BaggageItem>());
         Assert.Equal(12, bag.items.Count(i => !string.IsNullOrEmpty(i.rid)));
         Assert.Equal("1/4", bag.pageSwitch.pageIndex.text);
 
@@ -263,6 +264,7 @@ public class BagComposeTests : IDisposable
         ui.items.First(i => i.rid == "stone-many").SendMessage("OnClick");
         Assert.True(bag.Press(info, "btSynthetic"));
         Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_APPLY"));
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_COMPOSE_SOUL_STONE") != null, 100));
         Assert.Equal("stone-many", bag.server.Last("CMD_COMPOSE_SOUL_STONE").AsMapping["rid"].AsString);

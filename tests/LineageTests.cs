@@ -74,6 +74,8 @@ public class LineageTests : IDisposable
         bag.SetUser("([\"lineage\":([1:6,2:2,]),\"lineage_point\":350,])");
         Assert.True(Program.RunUntil(() => Item(ui, 1).level.text == "4", 100));
         Assert.False(GrayCtr.IsGray(con.transform.GetChild(3).gameObject));
+        // the points left are shown
+        Assert.Equal("350", ui.infoPanel.attribGrid.transform.Find("lineage_point/Label").GetComponent<UILabel>().text);
     }
 
     [Fact]

@@ -57,9 +57,22 @@ public class LpcTests
         Assert.Null(d.Query("current_room/rno"));
         Assert.Equal(2, fired);
 
+        // the same name on other fields keeps both; on the same field it replaces the earlier task
+        int level = 0;
+        d.RegisterTriggerField("ui", new string[] { "level" }, new Task((para, list) => level++));
+        d.Set("current_room/rno", 3);
+        d.Set("level", 2);
+        Assert.Equal(3, fired);
+        Assert.Equal(1, level);
+        d.RegisterTriggerField("ui", new string[] { "level" }, new Task((para, list) => level += 10));
+        d.Set("level", 3);
+        Assert.Equal(11, level);
+
         d.RemoveTriggerField("ui");
         d.Set("current_room/rno", 1);
-        Assert.Equal(2, fired);
+        d.Set("level", 4);
+        Assert.Equal(3, fired);
+        Assert.Equal(11, level);
     }
 
     [Fact]

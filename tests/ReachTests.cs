@@ -115,14 +115,10 @@ public class ReachTests : IDisposable
         Assert.EndsWith("2", item(0).amountLabel.text);
         Assert.EndsWith("∞", item(1).amountLabel.text);
 
-        // the server counts one bought, then the second: the limit of 2 is reached (shown when the page is shown again)
+        // the server counts one bought, then the second: the page follows, and the limit of 2 is reached
         bag.SetUser("([\"vip_shop_num\":<01>,])");
-        Assert.True(Program.RunUntil(() => MysticalShopM.GetVipShopBuyNum(1) == 1, 100));
-        shop.vipBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => item(0).amountLabel.text.EndsWith("1"), 100));
         bag.SetUser("([\"vip_shop_num\":<02>,])");
-        Assert.True(Program.RunUntil(() => MysticalShopM.GetVipShopBuyNum(1) == 2, 100));
-        shop.vipBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => !item(0).buyBtn.gameObject.activeSelf, 100));
         Assert.Equal(string.Empty, item(0).amountLabel.text);
         Assert.True(item(1).buyBtn.gameObject.activeSelf);

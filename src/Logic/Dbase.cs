@@ -127,9 +127,14 @@ namespace Logic
             new Dbase(m).Set(path, v);
         }
 
+        // 同一个名字可以关注几组字段；同名又关注同一字段的，换掉原来的
         public void RegisterTriggerField(string name, string[] fields, Task task)
         {
-            RemoveTriggerField(name);
+            foreach (Trigger t in triggers.FindAll(t => t.name == name))
+            {
+                t.fields = Array.FindAll(t.fields, f => Array.IndexOf(fields, f) < 0);
+                if (t.fields.Length == 0) triggers.Remove(t);
+            }
             triggers.Add(new Trigger { name = name, fields = fields, task = task });
         }
 
