@@ -157,7 +157,7 @@ public class InstanceMapRound
 
     public int MopupRemain
     {
-        get { return (extra["mopup_times"] != null ? extra["mopup_times"].AsInt : 0) - ME.user.Query<int>("mopup/" + En); }
+        get { return (extra["mopup_times"] != null ? extra["mopup_times"].AsInt : 0) - ME.user.Query<int>("ins_mop_up/" + En); }
     }
 
     public LPCArray MopupCost

@@ -23,10 +23,10 @@ public class InstanceRoom : MonoBehaviour
     public GameObject lightOb;
     public GameObject guideOb;
 
-    // 房间里还有看得见的东西（怪物、事件）
+    // 副本的出口房间（exit_rno），同 TaskInstanceRoom.isExist
     public bool isExist
     {
-        get { return InstanceM.GetVisibleData(rno) != null; }
+        get { return InstanceM.IsExitRoom(rno); }
     }
 
     // 打开的动画在放

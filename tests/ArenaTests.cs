@@ -130,6 +130,13 @@ public class ArenaTests : IDisposable
         Assert.Equal(chops, bag.server.Received.Count(c => c.Key == "CMD_ARENA_CHOP"));
         arena.chopPanel.box.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_CHOP_BONUS") != null, 100));
+
+        // the chop settles at five: a reward fetched since the last five o'clock is taken, one fetched before is not
+        int five = Communicate.ServerTime >= GameUtil.GetTodayTime(5) ? GameUtil.GetTodayTime(5) : GameUtil.GetYestodayTime(5);
+        bag.SetUser("([\"chop\":([\"best_backup\":3,\"reward_time\":" + (five + 60) + ",]),])");
+        Assert.True(Program.RunUntil(() => arena.chopPanel.box.spriteName == "OpenBox0", 100));
+        bag.SetUser("([\"chop\":([\"best_backup\":3,\"reward_time\":" + (five - 60) + ",]),])");
+        Assert.True(Program.RunUntil(() => arena.chopPanel.box.spriteName == "Box0", 100));
     }
 
     [Fact]

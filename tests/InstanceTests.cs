@@ -143,6 +143,13 @@ public class InstanceJobTests : IDisposable
         Assert.Equal(0, InstancePanel2.instance.Selected);
         Assert.True(info.isExsitButton(2));
 
+        // the day's three mop-ups counted by the server: no more until the count is reset
+        Assert.False(GrayCtr.IsGray(info.GetButton(2)));
+        bag.SetUser("([\"ins_mop_up\":([\"Forest_0\":3,]),])");
+        Assert.True(Program.RunUntil(() => GrayCtr.IsGray(info.GetButton(2)), 100));
+        bag.SetUser("([\"ins_mop_up\":([\"Forest_0\":0,]),])");
+        Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(info.GetButton(2)), 100));
+
         // too little money: the money exchange is offered, nothing sent
         info.GetButton(2).SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
@@ -153,6 +160,7 @@ public class InstanceJobTests : IDisposable
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_MOP_UP") != null, 100));
         Assert.Equal("森林1", bag.server.Last("CMD_INSTANCE_MOP_UP").AsMapping["name"].AsString);
+
 
         // the server's answer: the lottery status and the raffle list with the mop-up's bonus; the city's lottery check opens the raffle
         InstanceRaffleUI raffle = OpenRaffle();
@@ -272,6 +280,7 @@ public class InstanceJobTests : IDisposable
         items.Single(i => i.id == 1).SendMessage("OnClick");
         Assert.True(GrayCtr.IsGray(info.GetButton(2)));
         items.Single(i => i.id == 2).SendMessage("OnClick");
+        for (int i = 0; i < 5; i++) System.Console.WriteLine("DBG " + i + " " + (info.GetButton(i) == null ? "null" : info.GetButtonTextureName(i) + " " + GrayCtr.IsGray(info.GetButton(i))));
         Assert.False(GrayCtr.IsGray(info.GetButton(2)));
 
         info.GetButton(2).SendMessage("OnClick");
@@ -377,6 +386,8 @@ public class InstanceJobTests : IDisposable
         model.transform.parent = player;
         Assert.True(Program.RunUntil(() => CharModel.FindModel(ME.GetRid()) != null, 10));
         GameObject bridge = InstanceMap.GetBridges().First(b => b.toRno == 2003).gameObject;
+        // the map's rooms and bridges around the camera, which follows the player, are shown
+        Assert.True(Program.RunUntil(() => bridge.activeInHierarchy, 100));
         UICamera.lastHit.point = new Vector3(2.5f, 0, 5);
         bridge.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => player.position == new Vector3(1, 1, 0), 300));
@@ -384,7 +395,9 @@ public class InstanceJobTests : IDisposable
         Assert.Equal(2002, ME.dbase.Query<int>("model_rno"));
 
         // auto exploring, switched on by the level's auto button (and kept for this player): the player walks to the
-        // nearest room still to explore, 2003
+        // nearest room still to explore, 2003, where the server shows a monster
+        bag.server.Push("msg_notify_instance_visible", LPCRestoreString.RestoreFromString("([\"visible_data\":({([\"rno\":2003,\"type\":5,]),}),])"));
+        Assert.True(Program.RunUntil(() => InstanceM.GetVisibleData(2003) != null, 100));
         InstanceAutoCombat autoCombat = UnityEngine.Object.FindObjectOfType<InstanceAutoCombat>();
         try
         {
@@ -414,6 +427,8 @@ public class InstanceJobTests : IDisposable
         Assert.NotNull(bag.server.Last("CMD_GAMBLE_FINISH"));
         bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":1002,])"));
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 300));
+        // the instance left, its rooms are forgotten
+        Assert.False(InstanceM.IsOpen(2002));
     }
 
     [Fact]

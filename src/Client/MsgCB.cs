@@ -79,6 +79,7 @@ namespace Client
 						WorldMapControl.lastInstance = chapterByInstanceName;
 					}
 					SoundPlay.Stop();
+					SceneM.eventUnload += new SceneHook(ClearInstance);
 					SceneM.Instance.Load("Instance", false, CommonLoading.New(), true);
 				}
 				if (SceneM.CurrScene != "TaskInstance" && TaskInstanceM.IsInTaskInstance())

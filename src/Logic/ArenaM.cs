@@ -58,7 +58,8 @@ namespace Logic
         // 每天20点结算的天梯奖励领过了
         public static bool IsGetArenaLadderReward() { return GameUtil.IsGetReward(GetLadderRewardTime(), 20); }
 
-        public static bool IsGetArenaChopReward() { return GameUtil.IsGetReward(ME.user.Query<int>("chop/reward_time"), 20); }
+        // 斩将五点结算（ArenaChopPanel 的倒计时）
+        public static bool IsGetArenaChopReward() { return GameUtil.IsGetReward(ME.user.Query<int>("chop/reward_time"), 5); }
 
         public static void SetLadderTargets(LPCValue targets) { ladderTargets = targets; }
 
