@@ -20,11 +20,15 @@ public class VipGiftItem : MonoBehaviour
             nameLabel.text = data.AsMapping["name"].AsString;
     }
 
+    // 选中的礼物在VIP界面的信息栏里说明（礼物只有名字）
     public void SetSelected(bool selected)
     {
         selectOb.SetActive(selected);
         if (selected)
+        {
             selectItem = this;
+            VipUI.singleton.ShowGiftInfo(nameLabel.text);
+        }
     }
 
     void OnClick()

@@ -98,6 +98,14 @@ public class CustomerServiceTests : IDisposable
         CS_HistoryUI history = CustomerServiceUI.instance.panels[3].GetComponent<CS_HistoryUI>();
         Assert.True(Program.RunUntil(() => history.items[0].activeSelf && CustomerServiceUI.instance.feedbackDataCount == 0, 200));
         Assert.Contains("卡住了", U3DUtil.FindChild(history.items[0], "Desc").GetComponent<UILabel>().text);
+
+        // a closed question is read with its answer, then removed once asked
+        history.items[0].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => Info().Contains("请重新登录"), 200));
+        CustomerServiceUI.instance.infoPanel.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => web.Titles(ME.user.Query<string>("account"), true).Count == 0 && !history.items[0].activeSelf, 200));
     }
     // a question asked earlier and answered by the GM lights the system button when the city is built again; the system
     // button's menu has the contact button, which opens the customer service at the open questions, and the hint goes

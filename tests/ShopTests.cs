@@ -238,6 +238,11 @@ public class ShopTests : IDisposable
         Assert.Equal("VIP3特权", Info(info));
         Assert.Equal("宝石", vip.giftItems[0].nameLabel.text);
         Assert.False(vip.giftItems[1].gameObject.activeSelf);
+        // a gift chosen is shown in the info, until a level is chosen again
+        vip.giftItems[0].SendMessage("OnClick");
+        Assert.Equal("宝石", Info(info));
+        rows[2].SendMessage("OnClick");
+        Assert.Equal("VIP3特权", Info(info));
 
         // the second level's gift not yet taken; 10% of the 600 charged comes back
         info.GetButton(2).SendMessage("OnClick");
