@@ -116,7 +116,7 @@ public class EvocationNew : PetStore
 
                 ME.user.dbase.RegisterTriggerField(gameObject.GetInstanceID().ToString(), new string[] { "sp", "bsp", "gsp" }, new Task(UpdateSp));
                 ME.user.dbase.RegisterTriggerField(gameObject.GetInstanceID().ToString(), new string[] {
-                    "chargeVip",
+                    "charge_vip",
                     "daily_sp",
                     "bsp_free",
                 }, new Task(updateGatherInfo));

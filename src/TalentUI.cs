@@ -32,12 +32,22 @@ public class TalentUI : MonoBehaviour
             else
                 types[i].gameObject.SetActive(false);
         }
+        // 天赋的等级、经验变了：类型的完成度和天赋图标跟着变（升级、加经验的效果）
+        Logic.ME.user.dbase.RegisterTriggerField("TalentUI", new string[] { "talents" }, delegate(object para, object[] list)
+        {
+            detail.UpdateTalents();
+            foreach (TalentType t in types)
+                if (t.gameObject.activeSelf)
+                    t.UpdateData();
+        });
     }
 
     void OnDestroy()
     {
         if (singleton == this)
             singleton = null;
+        if (Logic.ME.user != null)
+            Logic.ME.user.dbase.RemoveTriggerField("TalentUI");
     }
 
     public void TalentTypeSelected(int groupId)

@@ -93,10 +93,11 @@ public class CustomerServiceTests : IDisposable
         CustomerServiceUI.instance.infoPanel.GetButton(3).SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => web.Titles(ME.user.Query<string>("account"), true).Count == 1, 200));
+        // (closed, the open questions are fetched again and the history read afresh)
+        Assert.True(Program.RunUntil(() => web.Titles(ME.user.Query<string>("account"), true).Count == 1 && CustomerServiceUI.instance.feedbackDataCount == 0, 200));
         Menu(3);
         CS_HistoryUI history = CustomerServiceUI.instance.panels[3].GetComponent<CS_HistoryUI>();
-        Assert.True(Program.RunUntil(() => history.items[0].activeSelf && CustomerServiceUI.instance.feedbackDataCount == 0, 200));
+        Assert.True(Program.RunUntil(() => history.items[0].activeSelf && !Requesting(), 200));
         Assert.Contains("卡住了", U3DUtil.FindChild(history.items[0], "Desc").GetComponent<UILabel>().text);
 
         // a closed question is read with its answer, then removed once asked

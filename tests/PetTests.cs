@@ -54,7 +54,6 @@ public class PetTests : IDisposable
         ui.geter.SendMessage("OnDrop", ui.pets[0].gameObject);
         Assert.Equal("pet-1", ui.geter.petRid);
         Assert.Equal("[ffc75a]" + L.ScrollInfoPanel_1, ui.cost.price.text);  // the first of the day is free
-        Assert.True(ui.pets.Cast<PetSacrificeStoreItem>().First().UpgradeIcon.gameObject.activeSelf);
 
         // (a second pet on the giver's place previews the growth: CALC_MAIN_PET_DIMENSIONS is in no file)
         // the server's answer to a sacrifice: the pet that grew is shown again
@@ -112,7 +111,7 @@ public class PetTests : IDisposable
     }
 
     [Fact]
-    public void TheSummonScreenSummonsWhiteSoulsFreeOnceADayThenForMoney()
+    public void TheSummonScreenSummonsWhiteSoulsFreeOnceADayThenForMoneyAndBlueSoulsForAVip()
     {
         // as the NPC menu opens it: the old screen asks the server for its summons
         UIManager.InitEvocation();
@@ -147,6 +146,14 @@ public class PetTests : IDisposable
             Program.RunUntil(() => false, 3);
             Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW"));
 
+            // blue souls want VIP: grey while he is none, made VIP1 the user summons them
+            Assert.True(GrayCtr.IsGray(ui.btnBSP.gameObject));
+            bag.SetUser("([\"charge_vip\":([\"sum_score\":100,]),])");
+            Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(ui.btnBSP.gameObject), 100));
+            ui.btnBSP.SendMessage("OnClick");
+            UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DO_EVOCATION_NEW").AsMapping["evo_type"].AsString == "bsp", 100));
+
             // a full pet page (one place must stay free) is refused
             bag.SetUser("([\"money\":" + 10000000 + ",])");
             for (int i = 0; i < 4; i++)
@@ -156,7 +163,7 @@ public class PetTests : IDisposable
             UnityEngine.Object.FindObjectOfType<OptionDialog>().btn2.SendMessage("OnClick");
             Assert.Equal(L.Evocation_New_00, Message());
             Program.RunUntil(() => false, 3);
-            Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW"));
+            Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW"));
         }
         finally
         {

@@ -96,5 +96,11 @@ public class SkillTests : IDisposable
 
         ui.detail.talents[0].SendMessage("OnClick");
         Assert.StartsWith("利爪 Lv.2/5", ui.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+
+        // a level won: the talent, its type and its detail follow
+        bag.SetUser("([\"talents\":([101:([\"level\":3,\"exp\":0,]),]),])");
+        Assert.True(Program.RunUntil(() => ui.detail.talents[0].levelLabel.text == "3", 100));
+        Assert.Equal("30%", ui.types[0].progress.text);
+        Assert.StartsWith("利爪 Lv.3/5", ui.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
     }
 }
