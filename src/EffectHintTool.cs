@@ -15,6 +15,15 @@ public class EffectHintTool : MonoBehaviour
         return U3DUtil.Get<EffectHintTool>(go);
     }
 
+    // 去掉按钮上的提示光效（连同这个组件）
+    public static void Destroy(GameObject go)
+    {
+        EffectHintTool tool = go == null ? null : go.GetComponent<EffectHintTool>();
+        if (tool == null) return;
+        tool.DetachEffect();
+        Object.Destroy(tool);
+    }
+
     public void AttachEffect(string path, Transform parent)
     {
         AttachEffect(path, parent, Vector3.zero);
@@ -79,7 +88,7 @@ public class EffectHintTool : MonoBehaviour
     public void DetachEffect()
     {
         path = null;
-        if (effectOb != null) Destroy(effectOb);
+        if (effectOb != null) Object.Destroy(effectOb);
         effectOb = null;
     }
 }

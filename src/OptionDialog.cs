@@ -3,10 +3,12 @@ using UnityEngine;
 using Logic.LPC;
 
 /// <summary>
-/// 两个选项的对话框：para 给出各按钮的文字（lblBtn1、lblBtn2）和价钱（lblMoney1、lblMoney2）
+/// 两个选项的对话框：para 给出标题（title）、说明（desc）、各按钮的文字（lblBtn1、lblBtn2）和价钱（lblMoney1、lblMoney2）
 /// </summary>
 public class OptionDialog : MonoBehaviour
 {
+    public UILabel lblTitle;
+    public UILabel lblDesc;
     public UILabel lblBtn1;
     public UILabel lblBtn2;
     public UILabel lblMoney1;
@@ -26,6 +28,8 @@ public class OptionDialog : MonoBehaviour
         dlg.option1 = option1;
         dlg.option2 = option2;
         dlg.close = close;
+        dlg.Set(dlg.lblTitle, para, "title");
+        dlg.Set(dlg.lblDesc, para, "desc");
         dlg.Set(dlg.lblBtn1, para, "lblBtn1");
         dlg.Set(dlg.lblBtn2, para, "lblBtn2");
         dlg.Set(dlg.lblMoney1, para, "lblMoney1");

@@ -14,29 +14,25 @@ public class ScrollInfoPanel : MonoBehaviour
     public UIGrid buttonGrid;
 
     List<GameObject> buttons = new List<GameObject>();
-    List<string> strings = new List<string>();
 
     public void UpdateText(string text)
     {
-        strings.Clear();
         scrollText.UpdateText(text);
     }
 
     public void UpdateText(List<string> text)
     {
-        strings.Clear();
         scrollText.UpdateText(text);
     }
 
+    // 在说明文字后面加一行
     public void AddString(string text)
     {
-        strings.Add(text);
-        scrollText.UpdateText(strings);
+        scrollText.Add(text);
     }
 
     public void Clear()
     {
-        strings.Clear();
         scrollText.UpdateText(string.Empty);
     }
 
@@ -115,7 +111,7 @@ public class ScrollInfoPanel : MonoBehaviour
         if (btn == null) return;
         GrayCtr.SetGrayType(btn, !enable);
         if (enable && effect) EffectHintTool.Get(btn).AttachEffect("EffectPrefabs/ef_ui_008_1", btn.transform);
-        else EffectHintTool.Get(btn).DetachEffect();
+        else EffectHintTool.Destroy(btn);
     }
 
     public void ShowButton(int index, bool show)
@@ -138,12 +134,15 @@ public class ScrollInfoPanel : MonoBehaviour
 
     public void SetButtonShowFree(int index)
     {
+        ClearButtonCost(index);
         SetButtonString(index, L.ScrollInfoPanel_1);
     }
 
+    // 没有花费：数目和图标都去掉
     public void ClearButtonCost(int index)
     {
         SetButtonString(index, string.Empty);
+        if (isExsitButton(index)) U3DUtil.Get<UITexture>(U3DUtil.FindChild(buttons[index], "cost")).mainTexture = null;
     }
 
     public void ClearButton()

@@ -268,6 +268,17 @@ public class ArenaTests : IDisposable
         Assert.Equal("加油", bag.server.Last("CMD_SAY").AsMapping["text"].AsString);
         Assert.Equal(3, bag.server.Last("CMD_SAY").AsMapping["send_type"].AsInt);
 
+        // the world's chat is shown; a second line at once is refused (ten seconds apart) below it
+        bag.Push("msg_chat", "([\"type\":3,\"sender_name\":\"bob\",\"message\":\"hi\",])");
+        Assert.True(Program.RunUntil(() => info.scrollText.GetComponentInChildren<UILabel>().text.Contains("hi"), 100));
+        Assert.True(bag.Press(info, "chatIcon"));
+        chat = UnityEngine.Object.FindObjectOfType<TypeChatDialog>();
+        chat.input.text = "再来";
+        chat.sendBtn.SendMessage("OnClick");
+        Assert.Contains("hi", info.scrollText.GetComponentInChildren<UILabel>().text);
+        Assert.EndsWith(L.ChatUIM_1, info.scrollText.GetComponentInChildren<UILabel>().text);
+        Assert.Single(bag.server.Received.Where(c => c.Key == "CMD_SAY"));
+
         Assert.True(bag.Press(info, "returnIcon"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_QUIT") != null, 100));
 

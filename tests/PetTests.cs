@@ -128,6 +128,7 @@ public class PetTests : IDisposable
             EvocationNew ui = (EvocationNew)PetStore.singleton;
             Program.RunUntil(() => false, 2);
             ui.btnWSP.SendMessage("OnClick");
+            Assert.Equal(L.Evocation_New_01, UnityEngine.Object.FindObjectOfType<OptionDialog>().lblTitle.text);
             UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
             Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DO_EVOCATION_NEW") != null, 100));
             Assert.Equal("sp", bag.server.Last("CMD_DO_EVOCATION_NEW").AsMapping["evo_type"].AsString);

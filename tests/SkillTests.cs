@@ -46,6 +46,7 @@ public class SkillTests : IDisposable
         // the server's answer: learned, point spent; degrading is open now
         bag.SetUser("([\"skill_point\":0,\"skills\":([20141:1,]),])");
         Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(info.GetButton(2)), 100));
+        Assert.True(info.GetButton(1) != null); // the learn button stays, without its glow
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_DEGRADE") != null, 100));
         Assert.Equal(20141, bag.server.Last("CMD_SKILL_DEGRADE").AsMapping["skill_id"].AsInt);
