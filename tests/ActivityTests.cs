@@ -297,7 +297,7 @@ public class ActivityTests : IDisposable
         Assert.Equal(L.GodKingdomM_28, dialog.names[0].text);
         dialog.confirmButton.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CHOICE_GOD_RANK") != null, 100));
-        Assert.Equal(L.GodKingdomM_28, bag.server.Last("CMD_CHOICE_GOD_RANK").AsMapping["rank"].AsString);
+        Assert.Equal(L.GodKingdomM_28, bag.server.Last("CMD_CHOICE_GOD_RANK").AsMapping["god_rank"].AsString);
     }
 
     [Fact]

@@ -32,7 +32,6 @@ public class BagTests : IDisposable
         FullScreenUICtr.Close();
         Engine.Frame();
         Communicate.Disconnect();
-        ME.isInGame = false;
         server.Dispose();
     }
 

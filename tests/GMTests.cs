@@ -13,7 +13,6 @@ public class GMTests : IDisposable
     public void Dispose()
     {
         Communicate.Disconnect();
-        ME.isInGame = false;
         server.Dispose();
     }
 
@@ -39,7 +38,6 @@ public class GMTests : IDisposable
         LogIn("player", 0);
         Assert.False(gm.enableGM);
         Communicate.Disconnect();
-        ME.isInGame = false;
 
         LogIn("admin", 100);
         Assert.True(gm.enableGM);

@@ -42,7 +42,6 @@ public class LoginScreensTests
             {
                 PlayerPrefs.SetString("recommend_server", "1");
                 Communicate.Disconnect();
-                ME.isInGame = false;
             }
         }
     }

@@ -26,6 +26,7 @@ public class LoginTests
 
             Assert.True(Program.Login("newcomer"));
             Assert.Equal("newcomer", server.Last("CMD_LOGIN_AAA").AsMapping["account"].AsString);
+            Assert.Equal("newcomer", Communicate.AccountInfo.Query<string>("account"));
             Logic.LPC.LPCValue create = server.Last("CMD_CREATE_NEW_CHAR");
             Assert.Equal(4, create.AsMapping["new_channels"].AsMapping["style"].AsInt);
             Assert.False(string.IsNullOrEmpty(create.AsMapping["char_name"].AsString));
@@ -44,7 +45,6 @@ public class LoginTests
             Engine.Frame();
             Assert.True(notice == null);
             Communicate.Disconnect();
-            ME.isInGame = false;
         }
     }
 }

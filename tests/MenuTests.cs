@@ -39,6 +39,8 @@ public class MenuTests : IDisposable
     [Fact]
     public void LoggingOutFromTheSystemMenuSendsLogoutAndTheClosedLinkLeadsToLogin()
     {
+        bag.Give("relog-1", 1001, "1-0-0", 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetCarryByPos("1-0-0") != null, 100));
         SystemMenu menu = OpenSystemMenu();
         Assert.False(menu.bindAccountBtn.gameObject.activeSelf);
 
@@ -51,6 +53,13 @@ public class MenuTests : IDisposable
         // the server ends the session by closing the link
         bag.server.DropClients();
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Login" && !SceneM.IsLoading, 200));
+        Assert.False(ME.isInGame);
+
+        // logged in again, the server sends the bag again: it is in the new user's bag
+        Operation.CmdLogin.Go("bagger", "127.0.0.1", bag.server.port);
+        Assert.True(Program.RunUntil(() => ME.isInGame && SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 200));
+        bag.Give("relog-1", 1001, "1-0-0", 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetCarryByPos("1-0-0") != null, 100));
     }
 
     [Fact]

@@ -110,6 +110,16 @@ public class MessagingTests : IDisposable
         Communicate.GSConnector.WaitMsgArrival("msg_login_notify_ok", 0.1f, new Task((p, l) => result = "arrived"), new Task((p, l) => result = "timeout"));
         Assert.True(Frames(() => result != null));
         Assert.Equal("timeout", result);
+
+        // waited for again before it came: the new wait replaces the old one, its time-out too
+        result = null;
+        Communicate.GSConnector.WaitMsgArrival("msg_duel_time", 0.1f, new Task((p, l) => result = "first"), new Task((p, l) => result = "first timeout"));
+        Communicate.GSConnector.WaitMsgArrival("msg_duel_time", 5f, new Task((p, l) => result = "arrived"), new Task((p, l) => result = "timeout"));
+        Program.RunUntil(() => false, 60);
+        Assert.Null(result);
+        server.Push("msg_duel_time", LPCRestoreString.RestoreFromString("([\"start_time\":0,\"end_time\":0,])"));
+        Assert.True(Frames(() => result != null));
+        Assert.Equal("arrived", result);
     }
 
     [Fact]

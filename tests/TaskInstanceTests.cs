@@ -100,6 +100,7 @@ public class TaskInstanceTests : IDisposable
 
         Click(610001);
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LEAVE_INSTANCE") != null, 200));
+        Assert.Equal(1, bag.server.Last("CMD_LEAVE_INSTANCE").AsMapping["arg1"].AsInt); // back to town, not on to another instance
         Assert.Equal((int)ServerMapIndex.Global, ME.dbase.Query<int>("world_map"));
         bag.Push("msg_enter_room", "([\"rno\":1002,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 300));

@@ -77,6 +77,7 @@ namespace Logic
             client = null;
             stream = null;
             received.Clear();
+            ME.isInGame = false;
             MsgM.Disconnected();
         }
 
@@ -135,7 +136,7 @@ namespace Logic
             public static void WaitMsgArrival(string msg, float timeout, Task onArrival, Task onTimeout)
             {
                 string owner = "GSConnector" + msg;
-                string timer = owner + Time.frameCount;
+                string timer = owner; // 同一条消息再等：原来的等待连同它的超时换掉
                 MsgM.RegisterDoneHook(msg, owner, delegate(string cmd, LPCValue para)
                 {
                     MsgM.RemoveDoneHook(msg, owner);

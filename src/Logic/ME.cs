@@ -35,6 +35,8 @@ namespace Logic
 
             public void Go(LPCValue para)
             {
+                // 重新登录：上次的对象都不要了，服务器会重新送来
+                Rid.objects.Clear();
                 user = new User(new Dbase(para));
                 privilege = user.Query<int>("privilege");
                 // 登录的服务器：选中的那个（服务器列表里它的段名）

@@ -6,7 +6,7 @@ namespace Logic
         {
             public static void Go(string rank)
             {
-                Communicate.Send2GS("CMD_CHOICE_GOD_RANK", PackArgs("rank", rank));
+                Communicate.Send2GS("CMD_CHOICE_GOD_RANK", PackArgs("god_rank", rank));
             }
         }
     }
