@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 周末副本的三个宝箱：能领的宝箱闪
+/// 周末副本一页的三个宝箱（第 InstancePanel2.curPage 页：宝箱 curPage*3+1 起）：能领的宝箱闪
 /// </summary>
 public class InstancePanel2Opt4 : MonoBehaviour
 {
@@ -27,8 +27,8 @@ public class InstancePanel2Opt4 : MonoBehaviour
             UITexture btn = Buttons[i];
             if (btn == null)
                 continue;
-            int id = i + 1;
-            ResourceCtr.DownLoad("Textures/Instance/Weekend_" + id + (ActivitySceneM.HasGetWeekendBonus(id) ? "_open" : string.Empty), delegate(Object tex)
+            int id = InstancePanel2.curPage * btnCount + i + 1;
+            ResourceCtr.DownLoad("Textures/Instance/Weekend_" + (i + 1) + (ActivitySceneM.HasGetWeekendBonus(id) ? "_open" : string.Empty), delegate(Object tex)
             {
                 if (btn != null && tex != null)
                     btn.mainTexture = tex as Texture;
@@ -42,7 +42,7 @@ public class InstancePanel2Opt4 : MonoBehaviour
             if (Buttons[i] != null)
             {
                 TextureScaleFade fade = U3DUtil.Get<TextureScaleFade>(Buttons[i].gameObject);
-                fade.enabled = ActivitySceneM.CanGetBonusBox(i + 1);
+                fade.enabled = ActivitySceneM.CanGetBonusBox(InstancePanel2.curPage * btnCount + i + 1);
                 fade.timeSpace = shineTimeSpan;
             }
     }

@@ -10,7 +10,7 @@ public class PlayerSelector : MonoBehaviour
     public delegate void PlayerSelectedHandler(string rid);
 
     public static PlayerSelector singleton;
-    public const int LINE_SIZE = 5;
+    public const int LINE_SIZE = 4; // 一行四个（BaggageUI：第5个起在第二行）
 
     public GameObject iconPrefab;
     public List<PlayerSelectorIcon> playerIcons = new List<PlayerSelectorIcon>();

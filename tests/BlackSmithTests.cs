@@ -218,7 +218,7 @@ public class BlackSmithTests : IDisposable
     {
         User("([\"level\":58,\"devil_metal\":" + COST.UPGRADE_DEVIL_LEVEL_1_TO_5 + ",])");
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"devil-2\",\"dbase\":([\"class_id\":49302,\"pos\":\"1-0-0\",\"amount\":1,"
-            + "\"devil_sub\":({3,1,3,1,1,1,}),\"sub_num\":6,\"max_level\":10,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+            + "\"devil_sub\":({3,1,3,1,1,1,1,}),\"sub_num\":7,\"max_level\":10,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.QueryAttrib("level") == 58, 100));
         BaggageContainerUI ui = bag.OpenBag();
         ui.items.First(i => i.rid == "devil-2").SendMessage("OnClick");
@@ -226,6 +226,7 @@ public class BlackSmithTests : IDisposable
         Assert.True(Program.RunUntil(() => DevilEquip.singleton != null, 100));
         Program.RunUntil(() => false, 2);
         GameObject parts = U3DUtil.FindChild(DevilEquip.singleton.gameObject, "equip6");
+        Assert.Equal(1, U3DUtil.FindChild(parts, "Part6").GetComponent<DevilEquipItem>().level); // six parts, each with its level
 
         // a part as high as the main part is refused
         U3DUtil.FindChild(parts, "Part2").SendMessage("OnClick");

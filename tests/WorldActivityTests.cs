@@ -100,7 +100,8 @@ public class WorldActivityTests : IDisposable
     public void TheWorldBossEntryClosedIsRefusedWithoutARewardAndOffersTheMissedFightToAFormerFighterOrOpensTheReward()
     {
         int now = Communicate.ServerTime;
-        Activity("world_boss", now + 600, now + 3600);
+        // ended an hour ago: its entry stays, where a reward is fetched
+        Activity("world_boss", now - 7200, now - 3600);
 
         // closed, no reward waiting: refused
         Click(4);

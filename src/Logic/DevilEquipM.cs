@@ -26,10 +26,10 @@ namespace Logic
             return row == null || string.IsNullOrEmpty(row.Query<string>("sub")) ? LPCValueFactory.CreateArray() : LPCRestoreString.RestoreFromString(row.Query<string>("sub"));
         }
 
-        // 主部件加副部件的个数
+        // 副部件的个数（DevilEquip 按它用 equip6/7/8）
         public static int GetDevilEquipPartNum(int classId)
         {
-            return Equip(classId) == null ? 0 : 1 + GetEquipDevilPart(classId).AsArray.Count;
+            return Equip(classId) == null ? 0 : GetEquipDevilPart(classId).AsArray.Count;
         }
 
         public static IRow GetDevilPartInfo(int subId)

@@ -25,10 +25,10 @@ namespace Logic
             return startTime <= Communicate.ServerTime && Communicate.ServerTime < endTime;
         }
 
-        // 活动当天（开始前到结束）都显示入口
+        // 有活动时间就显示入口：开始前倒数，结束后还能领奖
         public static bool IsShow()
         {
-            return endTime > Communicate.ServerTime && GameUtil.GetServerTime(startTime).Date == GameUtil.GetServerTime(Communicate.ServerTime).Date;
+            return endTime > 0 && endTime > startTime;
         }
 
         public static int LastJoinTime()
