@@ -111,7 +111,7 @@ public class ScrollInfoPanel : MonoBehaviour
         if (btn == null) return;
         GrayCtr.SetGrayType(btn, !enable);
         if (enable && effect) EffectHintTool.Get(btn).AttachEffect("EffectPrefabs/ef_ui_008_1", btn.transform);
-        else EffectHintTool.Destroy(btn);
+        else if (!enable) EffectHintTool.Destroy(btn);
     }
 
     public void ShowButton(int index, bool show)

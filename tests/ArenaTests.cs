@@ -275,6 +275,7 @@ public class ArenaTests : IDisposable
         chat = UnityEngine.Object.FindObjectOfType<TypeChatDialog>();
         chat.input.text = "再来";
         chat.sendBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
         Assert.Contains("hi", info.scrollText.GetComponentInChildren<UILabel>().text);
         Assert.EndsWith(L.ChatUIM_1, info.scrollText.GetComponentInChildren<UILabel>().text);
         Assert.Single(bag.server.Received.Where(c => c.Key == "CMD_SAY"));

@@ -161,7 +161,6 @@ public class InstanceJobTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_MOP_UP") != null, 100));
         Assert.Equal("森林1", bag.server.Last("CMD_INSTANCE_MOP_UP").AsMapping["name"].AsString);
 
-
         // the server's answer: the lottery status and the raffle list with the mop-up's bonus; the city's lottery check opens the raffle
         InstanceRaffleUI raffle = OpenRaffle();
         Assert.True(raffle.mopReward.activeSelf);
@@ -280,7 +279,6 @@ public class InstanceJobTests : IDisposable
         items.Single(i => i.id == 1).SendMessage("OnClick");
         Assert.True(GrayCtr.IsGray(info.GetButton(2)));
         items.Single(i => i.id == 2).SendMessage("OnClick");
-        for (int i = 0; i < 5; i++) System.Console.WriteLine("DBG " + i + " " + (info.GetButton(i) == null ? "null" : info.GetButtonTextureName(i) + " " + GrayCtr.IsGray(info.GetButton(i))));
         Assert.False(GrayCtr.IsGray(info.GetButton(2)));
 
         info.GetButton(2).SendMessage("OnClick");

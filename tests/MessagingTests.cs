@@ -114,6 +114,7 @@ public class MessagingTests : IDisposable
         // waited for again before it came: the new wait replaces the old one, its time-out too
         result = null;
         Communicate.GSConnector.WaitMsgArrival("msg_duel_time", 0.1f, new Task((p, l) => result = "first"), new Task((p, l) => result = "first timeout"));
+        Engine.Frame();
         Communicate.GSConnector.WaitMsgArrival("msg_duel_time", 5f, new Task((p, l) => result = "arrived"), new Task((p, l) => result = "timeout"));
         Program.RunUntil(() => false, 60);
         Assert.Null(result);
