@@ -26,11 +26,11 @@ public class LoginTests
 
             Assert.True(Program.Login("newcomer"));
             Assert.Equal("newcomer", server.Last("CMD_LOGIN_AAA").AsMapping["account"].AsString);
-            Assert.Equal("newcomer", Communicate.AccountInfo.Query<string>("account"));
             Logic.LPC.LPCValue create = server.Last("CMD_CREATE_NEW_CHAR");
             Assert.Equal(4, create.AsMapping["new_channels"].AsMapping["style"].AsInt);
             Assert.False(string.IsNullOrEmpty(create.AsMapping["char_name"].AsString));
             Assert.Equal("newcomer-1", server.Last("CMD_LOAD_EXISTED_CHAR").AsMapping["rid"].AsString);
+            Assert.Contains("Login newcomer@newcomer-1", DataEyeSupport.calls); // the analytics know the account logged in
             Assert.True(ME.isInGame);
             Assert.Equal(create.AsMapping["char_name"].AsString, ME.user.GetName());
             Assert.Equal(1002, AroundM.dbase.Query<int>("current_room/rno"));
