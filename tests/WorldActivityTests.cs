@@ -100,6 +100,10 @@ public class WorldActivityTests : IDisposable
     public void TheWorldBossEntryClosedIsRefusedWithoutARewardAndOffersTheMissedFightToAFormerFighterOrOpensTheReward()
     {
         int now = Communicate.ServerTime;
+        // two days ahead, its entry already counts down to it
+        Activity("world_boss", now + 2 * 86400, now + 2 * 86400 + 3600);
+        Assert.StartsWith("WorldMapHellItem_4", U3DUtil.FindChildDeep(Entry(4).gameObject, "时间").GetComponent<UILabel>().text);
+
         // ended an hour ago: its entry stays, where a reward is fetched
         Activity("world_boss", now - 7200, now - 3600);
 
