@@ -19,6 +19,12 @@ public class InstancePanel2Opt4 : MonoBehaviour
         get { return new UITexture[] { btn1, btn2, btn3 }; }
     }
 
+    // 这一页第 i 个按钮的宝箱
+    static int BoxId(int i)
+    {
+        return InstancePanel2.curPage * btnCount + i + 1;
+    }
+
     // 宝箱打开过的用打开的图
     public void SetBtnIcon()
     {
@@ -27,7 +33,7 @@ public class InstancePanel2Opt4 : MonoBehaviour
             UITexture btn = Buttons[i];
             if (btn == null)
                 continue;
-            int id = InstancePanel2.curPage * btnCount + i + 1;
+            int id = BoxId(i);
             ResourceCtr.DownLoad("Textures/Instance/Weekend_" + (i + 1) + (ActivitySceneM.HasGetWeekendBonus(id) ? "_open" : string.Empty), delegate(Object tex)
             {
                 if (btn != null && tex != null)
@@ -42,7 +48,7 @@ public class InstancePanel2Opt4 : MonoBehaviour
             if (Buttons[i] != null)
             {
                 TextureScaleFade fade = U3DUtil.Get<TextureScaleFade>(Buttons[i].gameObject);
-                fade.enabled = ActivitySceneM.CanGetBonusBox(InstancePanel2.curPage * btnCount + i + 1);
+                fade.enabled = ActivitySceneM.CanGetBonusBox(BoxId(i));
                 fade.timeSpace = shineTimeSpan;
             }
     }
