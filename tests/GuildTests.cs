@@ -85,6 +85,7 @@ public class GuildTests : IDisposable
 
         bag.server.Push("msg_tag_content", Lpc(Card("bob-1")));
         Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(InfoDialog.singleton.addFriendBtn), 100));
+        Assert.Contains("bob", InfoDialog.singleton.infoPanel.GetComponentInChildren<UILabel>().text);
         InfoDialog.singleton.addFriendBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");

@@ -57,10 +57,14 @@ public class LoginScreensTests
         Program.RunUntil(() => false, 3);
         Assert.Equal("useAgreement", agreement.agreement1.GetComponentInChildren<UILabel>().text);
         Assert.Equal("secrecyAgreement", agreement.agreement2.GetComponentInChildren<UILabel>().text);
+        Assert.True(GrayCtr.IsGray(agreement.okBtn.gameObject));
         agreement.okBtn.SendMessage("OnClick");
         Assert.Equal(0, PlayerPrefs.GetInt("agreement", 0));
-        agreement.checkbox1.isChecked = true;
-        agreement.checkbox2.isChecked = true;
+        // the player ticks both boxes: the OK button comes alive
+        agreement.checkbox1.SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(agreement.okBtn.gameObject));
+        agreement.checkbox2.SendMessage("OnClick");
+        Assert.False(GrayCtr.IsGray(agreement.okBtn.gameObject));
         agreement.okBtn.SendMessage("OnClick");
         Assert.Equal(GameSetting.GetAgreementVersion(), PlayerPrefs.GetInt("agreement", 0));
         Engine.Frame();

@@ -67,6 +67,8 @@ public class MainMenuTests : IDisposable
         Level(10);
         GameObject daily = Item("日常").gameObject, vip = Item("VIP").gameObject, system = Item("系统").gameObject, friend = Item("好友").gameObject;
         Assert.True(daily.activeSelf && friend.activeSelf);
+        // past the guide, the reputation button that step 1500 revealed is there
+        Assert.True(U3DUtil.FindChildDeep(GameObject.Find("/新界面/主界面/Panel/DownButtons/声望"), "声望按钮").activeSelf);
         Assert.Equal(new Vector3(607, -47, 0), vip.transform.localPosition);
         Assert.Equal(new Vector3(815, -47, 0), friend.transform.localPosition);
 

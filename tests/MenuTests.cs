@@ -50,8 +50,6 @@ public class MenuTests : IDisposable
         Assert.True(ReconnectCtr.normalDisconnect);
         Assert.True(Program.RunUntil(() => menu == null, 5));
 
-        // the server ends the session by closing the link
-        bag.server.DropClients();
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Login" && !SceneM.IsLoading, 200));
         Assert.False(ME.isInGame);
 

@@ -3,7 +3,7 @@
 // it gets and lets a test or the host push any server message to the connected clients. It answers the login
 // handshake: a login (CMD_LOGIN_AAA or CMD_LOGIN) gets the account's characters (msg_existed_char_list), a new
 // character joins that list, and loading a character enters FirstRoom (msg_enter_room) and sends a fresh
-// user (msg_login_notify_ok).
+// user (msg_login_notify_ok); CMD_LOGOUT closes the link.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -162,6 +162,9 @@ namespace GameServerStandIn
                     room.AsMapping["rno"] = LPCValueFactory.Create(FirstRoom);
                     Send(c, "msg_enter_room", room);
                     Send(c, "msg_login_notify_ok", dbase);
+                    break;
+                case "CMD_LOGOUT":
+                    c.Close(); // the session ends: the client takes the closed link as a normal disconnect
                     break;
             }
         }

@@ -194,6 +194,9 @@ public class UICheckbox : MonoBehaviour
 
     public static UICheckbox current;
     public OnStateChange onStateChange;
+    // the object that the prefab has told of each change, by the name of its method
+    public GameObject eventReceiver;
+    public string functionName;
     [SerializeField] bool mChecked = true;
 
     public bool isChecked
@@ -205,9 +208,14 @@ public class UICheckbox : MonoBehaviour
             mChecked = value;
             current = this;
             if (onStateChange != null) onStateChange(value);
+            if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+                eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
             current = null;
         }
     }
+
+    // a tap ticks or unticks the box
+    void OnClick() { isChecked = !isChecked; }
 }
 
 public class UIScrollBar : MonoBehaviour

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's assets and Resources (not Unity's code). Resources.Load reads text assets from
 // the Resources folder beside the program, builds prefabs from Resources/prefabs.txt (`path: Type, Type`,
 // fields of Object types wired to blank placeholder children; `inactive` in the list: saved inactive; `field=value`
-// after a type: a value saved in that component's field), and gives
+// after a type: a value saved in that component's field, `field=/` the prefab's root), and gives
 // blank placeholders for art.
 using System;
 using System.Collections.Generic;
@@ -212,6 +212,8 @@ namespace UnityEngine
                     if (name.Substring(eq + 1).Trim().Length == 0) { empty.GetOrCreateValue(last).Add(f.Name); continue; }
                     // points saved in a Vector3[] field: "x y z;x y z"
                     string text = name.Substring(eq + 1).Trim();
+                    // "field=/": a GameObject field that holds the prefab's root (a checkbox's event receiver)
+                    if (text == "/") { f.SetValue(last, g.transform.root.gameObject); continue; }
                     f.SetValue(last, f.FieldType == typeof(Vector3[]) ? (object)text.Split(';').Select(ParseVector).ToArray()
                         : Convert.ChangeType(text, f.FieldType, System.Globalization.CultureInfo.InvariantCulture));
                     continue;
