@@ -535,6 +535,30 @@ public class BagExSkillBookTests : IDisposable
         Assert.Equal("expet-2", bag.server.Last("CMD_ADD_PET_EX_SKILL").AsMapping["rid"].AsString);
     }
 
+    [Fact]
+    public void APetWithThreeExtraSkillsHasTheOneChosenReplacedByTheBooks()
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"exbook-3\",\"dbase\":([\"class_id\":54508,\"pos\":\"1-0-0\",\"amount\":1,\"ios_ex_skill_book\":1,\"ex_skill_id\":26,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Pet("\"growth_point\":50,\"ex_skills\":([1:1,28:1,29:2,]),");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        PlayerSelector.singleton.SelectRid("expet-2");
+        ui.items.First(i => i.rid == "exbook-3").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Assert.True(Program.RunUntil(() => PetExSkillUI.singleton != null && PetExSkillUI.singleton.skill[2].GetComponent<PetExSkillItem>() != null, 100));
+        PetExSkillUI screen = PetExSkillUI.singleton;
+        Assert.Equal(new[] { 26, 28, 29 }, screen.skill.Select(s => s.GetComponent<PetExSkillItem>().skillID));
+
+        screen.buttons[1].SendMessage("OnClick");
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ADD_PET_EX_SKILL") != null, 100));
+        LPCValue sent = bag.server.Last("CMD_ADD_PET_EX_SKILL");
+        Assert.Equal("exbook-3", sent.AsMapping["item_ob"].AsString);
+        Assert.Equal(29, sent.AsMapping["arg2"].AsInt);
+        Assert.True(Program.RunUntil(() => screen == null, 5));
+    }
+
     void Pet(string fields)
     {
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"expet-2\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,"
