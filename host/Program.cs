@@ -51,8 +51,9 @@ public static class Program
         RunUntil(() => SceneM.CurrScene == "CharCreate" || Logic.ME.isInGame, 400);
         if (SceneM.CurrScene == "CharCreate")
         {
-            RunUntil(() => UnityEngine.Object.FindObjectOfType<CharCreate>() != null, 100);
-            UnityEngine.Object.FindObjectOfType<CharCreate>().SendMessage("BtnCreatePlayerClick");
+            CharCreate create = null;
+            RunUntil(() => (create = UnityEngine.Object.FindObjectOfType<CharCreate>()) != null && create.infoPanel != null, 100);
+            create.infoPanel.GetButton(1).SendMessage("OnClick"); // its create button
         }
         return RunUntil(() => Logic.ME.isInGame && !SceneM.IsLoading && SceneM.CurrScene != "CharCreate" && SceneM.CurrScene != "Login", 800);
     }

@@ -8,6 +8,8 @@ public class MainMenu : MonoBehaviour
     public UIGrid grid;
     public GameObject registerBtn;
     public CButton worldMap;
+    public CButton skillBtn;    // 右侧菜单的技能按钮
+    public CButton lineageBtn;  // 右侧菜单的血统按钮
 
     void Awake()
     {
@@ -27,6 +29,17 @@ public class MainMenu : MonoBehaviour
         }
         // 世界地图按钮打开世界地图（整屏界面，WorldMapControl.Show 会回到上次的章节）
         worldMap.ClickHandler += delegate(GameObject sender) { WorldMapControl.Show(); };
+        // 右侧菜单：技能打开技能面板，血统打开血统界面（带选人栏，如七日任务打开它）
+        skillBtn.ClickHandler += delegate(GameObject sender) { PetSkillPanel.ShowSkillPanel(); };
+        lineageBtn.ClickHandler += delegate(GameObject sender)
+        {
+            FullScreenUICtr.Open("prefabs/lineage/Lineage", delegate(GameObject prefab)
+            {
+                GameObject ob = GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.transform);
+                PlayerSelector.singleton.Show();
+                FunctionSelect.CurrPanel = ob;
+            });
+        };
     }
 
     void OnDestroy()

@@ -64,9 +64,9 @@ public class CustomerServiceTests : IDisposable
         Menu(1);
         CS_AskUI ask = CustomerServiceUI.instance.panels[1].GetComponent<CS_AskUI>();
         Assert.True(GrayCtr.IsGray(CustomerServiceUI.instance.infoPanel.GetButton(1)));
-        ask.titleInput.text = "卡住了";
-        ask.descInput.text = "进不了副本";
-        ask.descInput.onChanged(ask.descInput.text);
+        ask.titleInput.SendMessage("OnInput", "卡住了");
+        Assert.True(GrayCtr.IsGray(CustomerServiceUI.instance.infoPanel.GetButton(1)));
+        ask.descInput.SendMessage("OnInput", "进不了副本");
         CustomerServiceUI.instance.infoPanel.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => web.Titles(ME.user.Query<string>("account"), false).Count == 1, 200));
         // the screen has its answer (it then forgets the open questions it had read)
@@ -85,8 +85,7 @@ public class CustomerServiceTests : IDisposable
         Assert.True(bag.Press(CustomerServiceUI.instance.infoPanel, feedback.addToIcon.name));
         ChatDialog chat = UnityEngine.Object.FindObjectOfType<ChatDialog>();
         Assert.True(GrayCtr.IsGray(chat.confirmBtn.gameObject));
-        chat.input.text = "还是不行";
-        chat.input.onChanged(chat.input.text);
+        chat.input.SendMessage("OnInput", "还是不行");
         chat.confirmBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => Info().Contains("还是不行"), 200));
 

@@ -19,15 +19,10 @@ public class LineageTests : IDisposable
         bag.Dispose();
     }
 
-    // as SDTGroupItem.GoToTarget opens it for a lineage task
+    // by the city's right menu's lineage button
     LineageUI OpenLineage()
     {
-        FullScreenUICtr.Open("prefabs/lineage/Lineage", delegate(GameObject prefab)
-        {
-            GameObject ob = GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.transform);
-            PlayerSelector.singleton.Show();
-            FunctionSelect.CurrPanel = ob;
-        });
+        GameObject.Find("/新界面/RightMenu/Panel/血统").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => LineageUI.singleton != null, 100));
         Program.RunUntil(() => false, 3);
         return LineageUI.singleton;

@@ -63,15 +63,9 @@ public class NewbieTests : IDisposable
         Assert.True(Program.RunUntil(() => skill.GetComponent<BoxCollider>().enabled, 10));
         Assert.True(Program.RunUntil(() => skill.GetComponentInChildren<GuideUI>() != null, 400));
         Assert.Equal(GuideUI.DIRS.RightDown, skill.GetComponentInChildren<GuideUI>().Dir);
+        // the button opens the skill panel
         skill.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => skill.GetComponentInChildren<GuideUI>() == null, 10));
-
-        // the skill panel the button opens (as SDTGroupItem.OpenSkillPanel opens it)
-        FullScreenUICtr.Open("prefabs/SkillPanel/SkillPanel", delegate(GameObject prefab)
-        {
-            PlayerSelector.singleton.Show();
-            FullScreenHardPoint.Attack(prefab);
-        });
         Assert.True(Program.RunUntil(() => bag.LastState() == 1411, 200));
 
         // the guide points at the main skill (SkillPanel(Clone) under the full-screen mount), then at the learn button

@@ -5,7 +5,7 @@ using Logic.LPC;
 using UnityEngine;
 using Xunit;
 
-// The skill panel, opened as the main city's menu opens it, for a fresh user (its basic skill)
+// The skill panel, opened by the main city's skill button, for a fresh user (its basic skill)
 public class SkillTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
@@ -14,12 +14,9 @@ public class SkillTests : IDisposable
 
     SkillPanelController OpenSkillPanel()
     {
-        // as SDTGroupItem.OpenSkillPanel opens it
-        FullScreenUICtr.Open("prefabs/SkillPanel/SkillPanel", delegate(GameObject prefab)
-        {
-            PlayerSelector.singleton.Show();
-            FullScreenHardPoint.Attack(prefab);
-        });
+        // the city's right menu's skill button opens it (once the city has started)
+        Program.RunUntil(() => false, 2);
+        GameObject.Find("/新界面/RightMenu/Panel/技能").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => SkillPanelController.singleton != null && SkillPanelController.singleton.selectSkillId != 0, 100));
         return SkillPanelController.singleton;
     }

@@ -186,6 +186,17 @@ public class UIInput : MonoBehaviour
         if (onSubmit != null) onSubmit(mText);
         current = null;
     }
+
+    // what typing does: the characters join the text, up to maxChars, and onChanged is told
+    void OnInput(string input)
+    {
+        if (maxChars > 0 && mText.Length + input.Length > maxChars)
+            input = input.Substring(0, Mathf.Max(0, maxChars - mText.Length));
+        text = mText + input;
+        current = this;
+        if (onChanged != null) onChanged(mText);
+        current = null;
+    }
 }
 
 public class UICheckbox : MonoBehaviour
