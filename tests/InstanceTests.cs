@@ -134,6 +134,18 @@ public class InstanceJobTests : IDisposable
     }
 
     [Fact]
+    public void APassedInstancesBonusIsFetchedByItsButton()
+    {
+        // 森林1 passed, its bonus not yet taken (ins_bonus bit 1 without bit 2)
+        bag.SetUser("([\"mainline_cp\":\"森林1\",\"ins_bonus\":({1,}),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("ins_bonus") != null, 100));
+        ScrollInfoPanel info = OpenForest(0);
+        Assert.True(bag.Press(info, "bonus1"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_INSTANCE_BONUS") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_FETCH_INSTANCE_BONUS").AsMapping["id"].AsInt);
+    }
+
+    [Fact]
     public void APassedInstanceIsMoppedUpForItsCostAndNotWithoutIt()
     {
         // 森林1 passed (ins_bonus bit 1): mop-up costs 100 money, three a day
