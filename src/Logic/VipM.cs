@@ -76,9 +76,10 @@ namespace Logic
             return ME.user.Query<int>("charge_vip/gift_num");
         }
 
+        // 上次领白金礼包时的积分（0：没领过）；fc_bonus 是首充奖励领没领的标记（ActivityM）
         public static int GetUserPlatinumBonus()
         {
-            return ME.user.Query<int>("charge_vip/fc_bonus");
+            return ME.user.Query<int>("charge_vip/platinum_bonus");
         }
 
         public static string GetVipPrivilegeInfo(int level)
