@@ -506,12 +506,7 @@ public class BagExSkillBookTests : IDisposable
     [Fact]
     public void AGoldPetIsTaughtAnExtraSkillForItsGrowthPointsButNotBesideAConflictingOne()
     {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
-            "([\"rid\":\"exbook-2\",\"dbase\":([\"class_id\":54508,\"pos\":\"1-0-0\",\"amount\":1,\"ios_ex_skill_book\":1,\"ex_skill_id\":26,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
-        Pet("\"growth_point\":49,");
-        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
-        BaggageContainerUI ui = bag.OpenBag();
-        PlayerSelector.singleton.SelectRid("expet-2");
+        BaggageContainerUI ui = OpenWithBookAndPet("exbook-2", "\"growth_point\":49,");
         Func<string> use = () =>
         {
             MessageM.dialog = null;
@@ -538,12 +533,7 @@ public class BagExSkillBookTests : IDisposable
     [Fact]
     public void APetWithThreeExtraSkillsHasTheOneChosenReplacedByTheBooks()
     {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
-            "([\"rid\":\"exbook-3\",\"dbase\":([\"class_id\":54508,\"pos\":\"1-0-0\",\"amount\":1,\"ios_ex_skill_book\":1,\"ex_skill_id\":26,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
-        Pet("\"growth_point\":50,\"ex_skills\":([1:1,28:1,29:2,]),");
-        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
-        BaggageContainerUI ui = bag.OpenBag();
-        PlayerSelector.singleton.SelectRid("expet-2");
+        BaggageContainerUI ui = OpenWithBookAndPet("exbook-3", "\"growth_point\":50,\"ex_skills\":([1:1,28:1,29:2,]),");
         ui.items.First(i => i.rid == "exbook-3").SendMessage("OnClick");
         Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
         Assert.True(Program.RunUntil(() => PetExSkillUI.singleton != null && PetExSkillUI.singleton.skill[2].GetComponent<PetExSkillItem>() != null, 100));
@@ -557,6 +547,18 @@ public class BagExSkillBookTests : IDisposable
         Assert.Equal("exbook-3", sent.AsMapping["item_ob"].AsString);
         Assert.Equal(29, sent.AsMapping["arg2"].AsInt);
         Assert.True(Program.RunUntil(() => screen == null, 5));
+    }
+
+    // a book of skill 26 in the bag, the pet with those fields on the pet page, the bag open with the pet chosen
+    BaggageContainerUI OpenWithBookAndPet(string book, string petFields)
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"" + book + "\",\"dbase\":([\"class_id\":54508,\"pos\":\"1-0-0\",\"amount\":1,\"ios_ex_skill_book\":1,\"ex_skill_id\":26,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Pet(petFields);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        PlayerSelector.singleton.SelectRid("expet-2");
+        return ui;
     }
 
     void Pet(string fields)
