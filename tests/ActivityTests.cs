@@ -321,8 +321,9 @@ public class ActivityTests : IDisposable
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_START_GOD_COMBAT") != null, 100));
 
-        // the god fire, not yet lit
+        // the god fire, not yet lit: its button takes the place of the challenge's
         ui.items[0].SendMessage("OnClick");
+        Assert.False(ui.infoPanel.isExsitButton(2));
         Assert.Equal(COST.LIGHT_GOD_FIRE.ToString(), ui.infoPanel.GetButton(1).GetComponentInChildren<UILabel>().text);
         Assert.True(bag.Press(ui.infoPanel, ui.godFireIcon.name));
         Program.RunUntil(() => false, 2);

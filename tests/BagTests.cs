@@ -164,6 +164,10 @@ public class BagUseTests : IDisposable
         Assert.True(bag.Press(info, "btSell"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SELL_PROPERTY") != null, 100));
         Assert.Equal("gem-1", bag.server.Last("CMD_SELL_PROPERTY").AsMapping["rid"].AsString);
+        // the server's answer takes it out of the bag and its view
+        bag.server.Push("msg_property_vanished", LPCRestoreString.RestoreFromString("([\"rid\":\"gem-1\",])"));
+        Assert.True(Program.RunUntil(() => !ui.items.Any(i => i.rid == "gem-1"), 100));
+        Assert.Null(Rid.FindObjectByRid("gem-1"));
 
         ui.items.First(i => i.rid == "potion-a").SendMessage("OnClick");
         Assert.False(bag.Press(info, "btSell"));

@@ -11,6 +11,7 @@ public class LpcTests
         LPCValue v = LPCValueFactory.CreateMapping();
         v.AsMapping.Add("name", LPCValueFactory.Create("a \"b\"\n\\c"));
         v.AsMapping.Add(3, LPCValueFactory.Create(1.5f));
+        v.AsMapping.Add("whole", LPCValueFactory.Create(2f));
         LPCValue arr = LPCValueFactory.CreateArray();
         arr.AsArray.Add(LPCValueFactory.Create(-7));
         arr.AsArray.Add(LPCValueFactory.CreateMapping());
@@ -25,6 +26,7 @@ public class LpcTests
         Assert.Equal(LPCSaveString.SaveToString(v), LPCSaveString.SaveToString(back));
         Assert.Equal("a \"b\"\n\\c", back.AsMapping["name"].AsString);
         Assert.True(back.AsMapping[3].IsFloat);
+        Assert.True(back.AsMapping["whole"].IsFloat);
         Assert.Equal(-7, back.AsMapping["list"].AsArray[0].AsInt);
         Assert.Equal(new byte[] { 1, 255 }, back.AsMapping["list"].AsArray[2].AsBuffer);
     }
@@ -73,6 +75,12 @@ public class LpcTests
         d.Set("level", 4);
         Assert.Equal(3, fired);
         Assert.Equal(11, level);
+
+        // a watched sub-field fires when its parent is set whole, as msg_object_updated sets the top-level fields
+        int rno = 0;
+        d.RegisterTriggerField("room", new string[] { "current_room/rno" }, new Task((para, list) => rno++));
+        d.Set("current_room", LPCRestoreString.RestoreFromString("([\"rno\":5,])"));
+        Assert.Equal(1, rno);
     }
 
     [Fact]

@@ -69,6 +69,8 @@ public class MessagingTests : IDisposable
     public void DoneHookFiresForItsMessageUntilRemoved()
     {
         List<int> got = new List<int>();
+        MsgM.RegisterDoneHook("MSG_ENTER_ROOM", "test", (cmd, para) => got.Add(-1));
+        // the same owner registering again replaces its hook
         MsgM.RegisterDoneHook("MSG_ENTER_ROOM", "test", (cmd, para) => got.Add(para.AsMapping["rno"].AsInt));
         Assert.True(Frames(() => server.ClientCount == 1));
         server.Push("msg_enter_room", Map("rno", 710000));
@@ -107,8 +109,12 @@ public class MessagingTests : IDisposable
         Assert.Equal("arrived", result);
 
         result = null;
-        Communicate.GSConnector.WaitMsgArrival("msg_login_notify_ok", 0.1f, new Task((p, l) => result = "arrived"), new Task((p, l) => result = "timeout"));
+        Communicate.GSConnector.WaitMsgArrival("msg_duel_time", 0.1f, new Task((p, l) => result = "arrived"), new Task((p, l) => result = "timeout"));
         Assert.True(Frames(() => result != null));
+        Assert.Equal("timeout", result);
+        // come after its time-out, the message no longer runs the task
+        server.Push("msg_duel_time", LPCRestoreString.RestoreFromString("([\"start_time\":0,\"end_time\":0,])"));
+        Frames(() => false);
         Assert.Equal("timeout", result);
 
         // waited for again before it came: the new wait replaces the old one, its time-out too
@@ -120,6 +126,9 @@ public class MessagingTests : IDisposable
         Assert.Null(result);
         server.Push("msg_duel_time", LPCRestoreString.RestoreFromString("([\"start_time\":0,\"end_time\":0,])"));
         Assert.True(Frames(() => result != null));
+        Assert.Equal("arrived", result);
+        // once it came, its time-out no longer runs
+        Frames(() => false);
         Assert.Equal("arrived", result);
     }
 

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -52,5 +53,41 @@ public class ResourceTests
         Assert.Equal(1, ResourceCtr.GetCount(ResourceCtr.PRIORITY.HIGHT));
         Frames(10);
         Assert.Equal("late", order[3]);
+    }
+
+    static IEnumerator Count(List<string> log, string name, int n)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            log.Add(name + i);
+            yield return null;
+        }
+    }
+
+    static IEnumerator Nested(List<string> log)
+    {
+        yield return Count(log, "inner", 2);
+        log.Add("after");
+    }
+
+    [Fact]
+    public void ACoroutineRunsItsNestedStepsAndStopsWithItsOwnerOrByName()
+    {
+        List<string> log = new List<string>();
+        bool done = false;
+        Coroutine.DispatchService(Nested(log), null, () => done = true);
+        Frames(3);
+        Assert.Equal(new[] { "inner0", "inner1", "after" }, log);
+        Assert.True(done);
+
+        // a destroyed owner stops its coroutines; one stopped by its name goes too
+        log.Clear();
+        GameObject owner = new GameObject("owner");
+        Coroutine.DispatchService(Count(log, "owned", 5), owner);
+        Coroutine.DispatchService(Count(log, "named", 5), null, null, "CoroutineTest");
+        Object.DestroyImmediate(owner);
+        Coroutine.Stop("CoroutineTest");
+        Frames(3);
+        Assert.Equal(new[] { "owned0", "named0" }, log);
     }
 }

@@ -198,6 +198,16 @@ public class ShopTests : IDisposable
         Assert.Equal("MenuFactory_1", Tip());
         Assert.Null(bag.server.Last("CMD_BUY_ACTIVITY_SHOP_ITEM"));
 
+        // with the gems but no room left in the bag: refused too
+        Set("\"gem\":10,\"container_size\":([\"1\":1,]),");
+        bag.Give("potion-1", 1001, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        UnityEngine.Object.Destroy(MenuFactory.dialog);
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.BaggageItem_6, 100));
+        Assert.Null(bag.server.Last("CMD_BUY_ACTIVITY_SHOP_ITEM"));
+
         // below VIP3 the VIP shop asks for a recharge and stays shut
         UnityEngine.Object.Destroy(MenuFactory.dialog);
         Program.RunUntil(() => false, 2);
