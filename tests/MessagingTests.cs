@@ -101,10 +101,11 @@ public class MessagingTests : IDisposable
     [Fact]
     public void WaitedMessageRunsItsTaskOrTimesOut()
     {
+        LPCValue duelTime = LPCRestoreString.RestoreFromString("([\"start_time\":0,\"end_time\":0,])");
         string result = null;
         Communicate.GSConnector.WaitMsgArrival("msg_duel_time", 5f, new Task((p, l) => result = "arrived"), new Task((p, l) => result = "timeout"));
         Assert.True(Frames(() => server.ClientCount == 1));
-        server.Push("msg_duel_time", LPCRestoreString.RestoreFromString("([\"start_time\":0,\"end_time\":0,])"));
+        server.Push("msg_duel_time", duelTime);
         Assert.True(Frames(() => result != null));
         Assert.Equal("arrived", result);
 
@@ -113,7 +114,7 @@ public class MessagingTests : IDisposable
         Assert.True(Frames(() => result != null));
         Assert.Equal("timeout", result);
         // come after its time-out, the message no longer runs the task
-        server.Push("msg_duel_time", LPCRestoreString.RestoreFromString("([\"start_time\":0,\"end_time\":0,])"));
+        server.Push("msg_duel_time", duelTime);
         Frames(() => false);
         Assert.Equal("timeout", result);
 
@@ -124,7 +125,7 @@ public class MessagingTests : IDisposable
         Communicate.GSConnector.WaitMsgArrival("msg_duel_time", 5f, new Task((p, l) => result = "arrived"), new Task((p, l) => result = "timeout"));
         Program.RunUntil(() => false, 60);
         Assert.Null(result);
-        server.Push("msg_duel_time", LPCRestoreString.RestoreFromString("([\"start_time\":0,\"end_time\":0,])"));
+        server.Push("msg_duel_time", duelTime);
         Assert.True(Frames(() => result != null));
         Assert.Equal("arrived", result);
         // once it came, its time-out no longer runs
