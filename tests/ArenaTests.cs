@@ -257,6 +257,13 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => fight.foodLabel.text.Contains("150"), 100));
         Assert.True(bag.Press(info, "fightIcon"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_FIGHT") != null, 100));
+        // the server's cool-down after a fight: another at once is refused
+        bag.SetUser("([\"qualify_fight_time\":" + (now + 60) + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("qualify_fight_time") > 0, 100));
+        Assert.True(bag.Press(info, "fightIcon"));
+        Assert.Equal(L.QualifyingFightUI_10, Message());
+        MessageM.Clear();
+        MessageM.Update();
 
         // a line typed in the chat dialog goes to the world channel
         Assert.True(Program.RunUntil(() => ChatUIM.canSay == null, 400));

@@ -473,6 +473,15 @@ public class BagBookLevelTests : IDisposable
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DEGRADE_BOOK_LEVEL") != null, 100));
         Assert.Equal("crystal-1", bag.server.Last("CMD_DEGRADE_BOOK_LEVEL").AsMapping["rid"].AsString);
+
+        // upgrading for gems shows their price, and too few gems ask for a recharge
+        bag.SetUser("([\"gem\":0,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 0, 100));
+        int byGem = Enumerable.Range(0, 10).First(i => info.GetButtonTextureName(i) == "btBookup1");
+        Assert.Equal(COST.BOOK_UPGRADE_COST_GEM_LV2_TO_5.ToString(), info.GetButton(byGem).GetComponentInChildren<UILabel>().text);
+        Assert.True(bag.Press(info, "btBookup1"));
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_UPGRADE_BOOK_LEVEL");
     }
 }
 

@@ -216,7 +216,7 @@ public class BlackSmithTests : IDisposable
     [Fact]
     public void ADevilPartIsUpgradedForDevilMetalButNotPastTheMainPart()
     {
-        User("([\"level\":58,\"devil_metal\":" + COST.UPGRADE_DEVIL_LEVEL_1_TO_5 + ",])");
+        User("([\"level\":58,\"devil_metal\":" + (COST.UPGRADE_DEVIL_LEVEL_1_TO_5 - 1) + ",])");
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"devil-2\",\"dbase\":([\"class_id\":49302,\"pos\":\"1-0-0\",\"amount\":1,"
             + "\"devil_sub\":({3,1,3,1,1,1,1,}),\"sub_num\":7,\"max_level\":10,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.QueryAttrib("level") == 58, 100));
@@ -237,6 +237,12 @@ public class BlackSmithTests : IDisposable
         // a lower part, its cost from COST's price table
         U3DUtil.FindChild(parts, "Part1").SendMessage("OnClick");
         Assert.Equal(COST.UPGRADE_DEVIL_LEVEL_1_TO_5.ToString(), DevilEquip.singleton.infoPanel.GetButton(1).GetComponentInChildren<UILabel>().text);
+        // one devil metal short: refused
+        DevilEquip.singleton.infoPanel.GetButton(1).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Null(bag.server.Last("CMD_UPGRADE_DEVIL_EQUIP"));
+        User("([\"devil_metal\":" + COST.UPGRADE_DEVIL_LEVEL_1_TO_5 + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("devil_metal") == COST.UPGRADE_DEVIL_LEVEL_1_TO_5, 100));
         DevilEquip.singleton.infoPanel.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UPGRADE_DEVIL_EQUIP") != null, 100));
         Assert.Equal("devil-2", bag.server.Last("CMD_UPGRADE_DEVIL_EQUIP").AsMapping["rid"].AsString);

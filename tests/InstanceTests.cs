@@ -167,8 +167,19 @@ public class InstanceJobTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
 
-        bag.SetUser("([\"money\":500,])");
-        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 500, 100));
+        // the money there but the bag full: refused with its message
+        bag.SetUser("([\"money\":500,\"container_size\":([\"1\":1,]),])");
+        bag.Give("gem-1", 1003, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 500 && ME.IsBaggageFull, 100));
+        MessageM.Clear();
+        MessageM.Update();
+        info.GetButton(2).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.InstancePanel_Item_68, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
+
+        bag.SetUser("([\"container_size\":([\"1\":2,]),])");
+        Assert.True(Program.RunUntil(() => !ME.IsBaggageFull, 100));
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_MOP_UP") != null, 100));
         Assert.Equal("森林1", bag.server.Last("CMD_INSTANCE_MOP_UP").AsMapping["name"].AsString);
@@ -196,6 +207,21 @@ public class InstanceJobTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ACTIVITY_INSTANCE_MOP_UP") != null, 100));
         Assert.Equal("森林1", bag.server.Last("CMD_ACTIVITY_INSTANCE_MOP_UP").AsMapping["name"].AsString);
         Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
+
+        // the day's free festival fights used up (by its sort, 0): neither a mop-up nor an entry
+        bag.SetUser("([\"ac_ins_fight_times\":([0:" + InstanceM.FEST_FIGHT_FREE_TIMES + ",]),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("ac_ins_fight_times") != null, 100));
+        Program.RunUntil(() => false, 2);
+        foreach (int button in new[] { 2, 1 })
+        {
+            MessageM.Clear();
+            MessageM.Update();
+            InstancePanel2.instance.info.GetButton(button).SendMessage("OnClick");
+            Program.RunUntil(() => false, 2);
+            Assert.Equal(L.InstancePanel_Item_46, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        }
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_ACTIVITY_INSTANCE_MOP_UP");
+        Assert.Null(bag.server.Last("CMD_ENTER_INSTANCE"));
     }
 
     internal const string GambleList = "([\"bonus_info\":({([\"attrib\":\"money\",\"amount\":10,]),([\"attrib\":\"money\",\"amount\":20,]),([\"attrib\":\"money\",\"amount\":30,]),([\"attrib\":\"money\",\"amount\":40,]),([\"attrib\":\"money\",\"amount\":50,]),"
@@ -322,6 +348,13 @@ public class InstanceJobTests : IDisposable
         Assert.True(Program.RunUntil(() => raffle.tempSlots.tempSlots[0].v != null, 400));
         Assert.Equal(30, raffle.tempSlots.tempSlots[0].v.AsMapping["amount"].AsInt);
         Assert.Equal("30", raffle.loopCirle.seletedItem.count.text);
+
+        // the server's list marks the prize drawn: the next draw wants 100 money, which the user lacks
+        bag.server.Push("msg_gamble_list", LPCRestoreString.RestoreFromString(GambleList.Replace("\"amount\":30,]", "\"amount\":30,\"selected\":1,]")));
+        Program.RunUntil(() => false, 3);
+        raffle.raffleBtn.SendMessage("OnClick");
+        Assert.Equal(L.InstanceRaffleUI_5, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_GAMBLE_CHOOSE");
 
         // the settings: selling white equipment chosen and confirmed
         raffle.settingBtn.SendMessage("OnClick");

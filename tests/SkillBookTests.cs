@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Logic;
 using UnityEngine;
 using Xunit;
@@ -82,8 +83,8 @@ public class SkillBookTests : IDisposable
     [Fact]
     public void AFloorIsExtendedForLearnPointsNotForMissingGemsAndItsBonusFetched()
     {
-        bag.SetUser("([\"level\":60,\"skill_learn_point\":10000,])");
-        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("skill_learn_point") == 10000, 100));
+        bag.SetUser("([\"level\":65,\"skill_learn_point\":20000,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("skill_learn_point") == 20000, 100));
         SkillBookUI ui = Open();
         ui.skillExpandBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => SkillBookExpand.singleton != null && SkillBookFloorItem.selectedItem != null, 100));
@@ -92,6 +93,13 @@ public class SkillBookTests : IDisposable
         Assert.Equal(0, SkillBookFloorItem.selectedItem.index);
         Assert.Equal("1888", info.GetButton(1).GetComponentInChildren<UILabel>().text);
         Assert.Equal("10000", info.GetButton(2).GetComponentInChildren<UILabel>().text);
+
+        // the floor above, within the level and points, waits for this one
+        SkillBookFloorItem first = SkillBookFloorItem.selectedItem;
+        UnityEngine.Object.FindObjectsOfType(typeof(SkillBookFloorItem)).Cast<SkillBookFloorItem>().First(f => f.index == 1).SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(info.GetButton(2)));
+        first.SendMessage("OnClick");
+        Assert.False(GrayCtr.IsGray(info.GetButton(2)));
 
         // no gems: refused
         GameObject before = MenuFactory.dialog;
