@@ -325,6 +325,13 @@ public class ActivityTests : IDisposable
         ui.items[0].SendMessage("OnClick");
         Assert.False(ui.infoPanel.isExsitButton(2));
         Assert.Equal(COST.LIGHT_GOD_FIRE.ToString(), ui.infoPanel.GetButton(1).GetComponentInChildren<UILabel>().text);
+        // a gem short: the recharge offer
+        bag.SetUser("([\"gem\":" + (COST.LIGHT_GOD_FIRE - 1) + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.LIGHT_GOD_FIRE - 1, 100));
+        Assert.True(bag.Press(ui.infoPanel, ui.godFireIcon.name));
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        bag.SetUser("([\"gem\":" + COST.LIGHT_GOD_FIRE + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.LIGHT_GOD_FIRE, 100));
         Assert.True(bag.Press(ui.infoPanel, ui.godFireIcon.name));
         Program.RunUntil(() => false, 2);
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");

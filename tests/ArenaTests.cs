@@ -82,6 +82,16 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => row.players[2].IsKilled, 100));
         Assert.False(row.players[1].IsKilled);
 
+        // refreshing the targets costs COST's gems: a gem short asks for a recharge
+        bag.SetUser("([\"gem\":" + (COST.CHEST_REFRESH - 1) + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.CHEST_REFRESH - 1, 100));
+        Assert.True(bag.Press(arena.infoPanel, "refreshBtn"));
+        Confirm();
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        Assert.Null(bag.server.Last("CMD_ARENA_REFRESH_TARGET"));
+        bag.SetUser("([\"gem\":" + COST.CHEST_REFRESH + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.CHEST_REFRESH, 100));
         Assert.True(bag.Press(arena.infoPanel, "refreshBtn"));
         Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_REFRESH_TARGET") != null, 100));

@@ -380,7 +380,8 @@ public class BagTaskPetItemTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
-    public void Dispose() { bag.Dispose(); }
+    // the player chosen again, as the next test (a new login) expects
+    public void Dispose() { PlayerSelector.singleton.SelectRid(ME.GetRid()); bag.Dispose(); }
 
     [Fact]
     public void TheLordPetsFirstPartIsUsedOnlyByAPayingPlayerPastItsInstance()
@@ -403,6 +404,31 @@ public class BagTaskPetItemTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_USE_TASK_PET_ITEM") != null, 100));
         Assert.Equal("lord-leg", bag.server.Last("CMD_USE_TASK_PET_ITEM").AsMapping["item_rid"].AsString);
         Assert.Equal(ME.GetRid(), bag.server.Last("CMD_USE_TASK_PET_ITEM").AsMapping["selected_rid"].AsString);
+    }
+
+    [Fact]
+    public void TheLordPetsLaterPartsGoOnlyToTheLordPetPastTheirInstance()
+    {
+        bag.Give("lord-hind", 48033, GameUtil.MakePos(1, 0), 1);
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"lord-1\",\"dbase\":([\"class_id\":9316,\"pos\":\"2-0-0\",\"level\":10,\"color\":193,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+
+        // the player: not the lord pet
+        ui.items.First(i => i.rid == "lord-hind").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Assert.Equal(L.BaggageContainerUI_44, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
+        // the lord pet, before the instance 5-1 is passed
+        MessageM.Clear();
+        MessageM.Update();
+        PlayerSelector.singleton.SelectRid("lord-1");
+        ui.items.First(i => i.rid == "lord-hind").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Assert.Equal(L.BaggageContainerUI_41, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_USE_TASK_PET_ITEM"));
     }
 }
 

@@ -170,6 +170,14 @@ public class BlackSmithTests : IDisposable
         bag.server.Push("msg_update_rob_lineage_targets", LPCRestoreString.RestoreFromString(Targets(1)));
         Assert.True(Program.RunUntil(() => rob.items[0].transform.Find("Killed").gameObject.activeSelf, 100));
 
+        // the day's second rob costs COST's money, which the user lacks: the money exchange is offered
+        bag.server.Push("msg_update_rob_lineage_targets", LPCRestoreString.RestoreFromString(Targets(1).Replace("\"rob_count\":0", "\"rob_count\":1")));
+        Assert.True(Program.RunUntil(() => LineageChipM.GetRobCount() == 1, 100));
+        rob.items[1].SendMessage("OnClick");
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.Equal(L.RobLineage_10, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_ROB_LINEAGE");
+
         // refreshing the targets costs gems: too few ask for a recharge
         info.GetButton(1).SendMessage("OnClick");
         Program.RunUntil(() => false, 2);

@@ -108,6 +108,15 @@ public class PetTests : IDisposable
         gift.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GIFT_ORACLE") != null, 100));
         Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_VISIT_ORACLE"));
+
+        // the day's last gift given, as the server counts them: refused
+        bag.SetUser("([\"gift_oracle_info\":([\"times\":" + PetM.maxDailyGiftTimes + ",]),])");
+        Assert.True(Program.RunUntil(() => GrayCtr.IsGray(ui.giftBtn), 100));
+        MessageM.Clear();
+        MessageM.Update();
+        gift.SendMessage("OnClick");
+        Assert.Equal(L.PetEvaluation_3, Message());
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_GIFT_ORACLE");
     }
 
     [Fact]
