@@ -239,6 +239,7 @@ public class ArenaTests : IDisposable
         ui.joinBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_ENTER") != null, 100));
         Assert.Single(bag.server.Received, c => c.Key == "CMD_QUALIFY_SIGN_IN");
+        Assert.Null(bag.server.Last("CMD_INSTANCE_TELEPORT")); // not in an instance: none to leave first
 
         // the server puts the user in the qualifying: the arena scene opens the fight screen
         bag.SetUser("([\"status\":([\"QUALIFY\":1,]),])");

@@ -86,6 +86,7 @@ public class CrossWarTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.True(Program.RunUntil(() => planes.startTime.text == "[ffc75a]" + L.CrossWarTeamViewList_11 + Left(now + 3600), 60));
         Assert.Equal(L.PlanesWar_6, planes.label1.text);
+        Assert.Null(bag.server.Last("CMD_GET_CROSS_MY_TEAM_INFO")); // no teams before the groups
 
         // the groups are prepared; a user not signed up waits for the final
         Stage("group_prepare");

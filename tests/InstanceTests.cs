@@ -146,7 +146,7 @@ public class InstanceJobTests : IDisposable
     }
 
     [Fact]
-    public void APassedInstanceIsMoppedUpForItsCostAndNotWithoutIt()
+    public void APassedInstanceIsMoppedUpForItsCostWithRoomInTheBag()
     {
         // 森林1 passed (ins_bonus bit 1): mop-up costs 100 money, three a day
         bag.SetUser("([\"mainline_cp\":\"森林1\",\"ins_bonus\":({1,}),\"vigor\":10,\"money\":50,])");
@@ -191,7 +191,7 @@ public class InstanceJobTests : IDisposable
     }
 
     [Fact]
-    public void AFestivalInstancePassedIsMoppedUpAsAnActivityInstance()
+    public void AFestivalInstancePassedIsMoppedUpAsAnActivityInstanceUntilItsFreeFightsAreUsed()
     {
         // the national day's instances run (past its last three days, the jigsaw's), the first one passed (ac_ins_cp 1)
         int now = Communicate.ServerTime;
@@ -486,6 +486,9 @@ public class InstanceJobTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_TASK_INSTANCE") != null, 100));
         Assert.Equal("abyss", bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["type"].AsString);
         Assert.Equal(InstancePanel2.instance.data.rounds[InstancePanel2.instance.Selected].step, bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["step"].AsInt);
+        // from the city: no instance to leave first
+        Assert.Null(bag.server.Last("CMD_INSTANCE_TELEPORT"));
+        Assert.Null(bag.server.Last("CMD_LEAVE_INSTANCE"));
     }
 
     [Fact]
