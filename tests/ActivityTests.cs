@@ -314,8 +314,8 @@ public class ActivityTests : IDisposable
         Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
         Assert.Null(bag.server.Last("CMD_START_GOD_COMBAT"));
 
-        bag.SetUser("([\"gem\":" + COST.LIGHT_GOD_FIRE + ",])");
-        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.LIGHT_GOD_FIRE, 100));
+        bag.SetUser("([\"gem\":" + COST.GOD_ROAD_COMBAT_2_TO_5 + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.GOD_ROAD_COMBAT_2_TO_5, 100));
         Assert.True(bag.Press(ui.infoPanel, ui.challengeIcon.name));
         Program.RunUntil(() => false, 2);
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");

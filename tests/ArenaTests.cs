@@ -233,7 +233,7 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_SIGN_IN") != null, 100));
 
         // signed in for the first round, which begins
-        bag.SetUser("([\"gem\":100,\"qualify\":([\"ver\":31,\"food\":50,\"ftimes\":0,]),])");
+        bag.SetUser("([\"gem\":" + COST.GetQualifyingFoodCost(0) + ",\"qualify\":([\"ver\":31,\"food\":50,\"ftimes\":0,]),])");
         Assert.True(Program.RunUntil(() => QualifyingM.signUpRound == 1, 100));
         QualifyingM.round1StartTime = now - 10;
         ui.joinBtn.SendMessage("OnClick");

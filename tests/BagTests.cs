@@ -250,7 +250,7 @@ public class BagComposeTests : IDisposable
     public void Dispose() { bag.Dispose(); }
 
     [Fact]
-    public void SoulStonesComposeOnlyWhenEnoughAndDecomposeByTheChosenCount()
+    public void SoulStonesComposeOnlyWhenEnoughWithRoomForThePetAndDecomposeByTheChosenCount()
     {
         // 10 stones (item 3001) compose the pet of ios_pet 1
         bag.Give("stone-few", 3001, GameUtil.MakePos(1, 0), 4);
@@ -264,10 +264,22 @@ public class BagComposeTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.True(MenuFactory.dialog == null);
 
+        // enough, but no room on the pet page: refused
+        bag.SetUser("([\"container_size\":([\"0\":16,\"1\":40,\"2\":0,\"143\":20,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(2) == 0, 100));
         ui.items.First(i => i.rid == "stone-many").SendMessage("OnClick");
         Assert.True(bag.Press(info, "btSynthetic"));
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_APPLY"));
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.StoneDialog_8, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Null(bag.server.Last("CMD_COMPOSE_SOUL_STONE"));
+
+        bag.SetUser("([\"container_size\":([\"0\":16,\"1\":40,\"2\":5,\"143\":20,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(2) == 5, 100));
+        Assert.True(bag.Press(info, "btSynthetic"));
+        Program.RunUntil(() => false, 2);
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_COMPOSE_SOUL_STONE") != null, 100));
         Assert.Equal("stone-many", bag.server.Last("CMD_COMPOSE_SOUL_STONE").AsMapping["rid"].AsString);
@@ -285,13 +297,24 @@ public class BagComposeTests : IDisposable
     }
 
     [Fact]
-    public void EquipmentChipsComposeTheirEquipmentAndDecomposeByCount()
+    public void EquipmentChipsComposeTheirEquipmentWithRoomInTheBagAndDecomposeByCount()
     {
+        // the chips alone fill a bag of one: no room for the equipment, refused
+        bag.SetUser("([\"container_size\":([\"0\":16,\"1\":1,\"2\":5,\"143\":20,]),])");
         bag.Give("chips-1", 1006, GameUtil.MakePos(1, 0), 6);
-        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.IsBaggageFull, 100));
         BaggageContainerUI ui = bag.OpenBag();
         ScrollInfoPanel info = BaggageUI.instance.info;
         ui.items.First(i => i.rid == "chips-1").SendMessage("OnClick");
+        Assert.True(bag.Press(info, "btSynthetic"));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.EquipChipDialog_6, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Null(bag.server.Last("CMD_COMPOSE_EQUIPMENT"));
+
+        bag.SetUser("([\"container_size\":([\"0\":16,\"1\":40,\"2\":5,\"143\":20,]),])");
+        Assert.True(Program.RunUntil(() => !ME.IsBaggageFull, 100));
         Assert.True(bag.Press(info, "btSynthetic"));
         Program.RunUntil(() => false, 2);
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");

@@ -168,9 +168,9 @@ public class InstanceJobTests : IDisposable
         Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
 
         // the money there but the bag full: refused with its message
-        bag.SetUser("([\"money\":500,\"container_size\":([\"1\":1,]),])");
+        bag.SetUser("([\"money\":100,\"container_size\":([\"1\":1,]),])");
         bag.Give("gem-1", 1003, GameUtil.MakePos(1, 0), 1);
-        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 500 && ME.IsBaggageFull, 100));
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 100 && ME.IsBaggageFull, 100));
         MessageM.Clear();
         MessageM.Update();
         info.GetButton(2).SendMessage("OnClick");
@@ -385,11 +385,19 @@ public class InstanceJobTests : IDisposable
         U3DUtil.FindChildDeep(UnityEngine.Object.FindObjectOfType<BoolDialog>().gameObject, "confirmButton").SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS"));
+        // with the twelve: sent
+        bag.SetUser("([\"gem\":12,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 12, 100));
+        Assert.True(bag.Press(info, open.name));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(UnityEngine.Object.FindObjectOfType<BoolDialog>().gameObject, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS") != null, 100));
 
+        // all ten chips there: sent at once
         bag.SetUser("([\"weekend_chip\":10,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_chip") == 10, 100));
         Assert.True(bag.Press(info, open.name));
-        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS") != null, 100));
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_GET_ACTIVITY_BOX_BONUS") == 2, 100));
         Assert.Equal("weekend", bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS").AsMapping["activity"].AsString);
         Assert.Equal(1, bag.server.Last("CMD_GET_ACTIVITY_BOX_BONUS").AsMapping["id"].AsInt);
 
