@@ -348,8 +348,8 @@ public class MainMenuTests : IDisposable
         U3DUtil.FindChild(box.gameObject, "OneBtn").SendMessage("OnClick");
         Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed").AsMapping["tip"].AsString);
         MenuFactory.HideMenu();
-        bag.SetUser("([\"gem\":100,])");
-        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 100, 100));
+        bag.SetUser("([\"gem\":10,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 10, 100));
         U3DUtil.FindChild(box.gameObject, "OneBtn").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LOTTERY") != null, 100));
         Assert.Equal("one", bag.server.Last("CMD_LOTTERY").AsMapping["arg0"].AsString);

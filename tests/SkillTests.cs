@@ -47,6 +47,10 @@ public class SkillTests : IDisposable
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_DEGRADE") != null, 100));
         Assert.Equal(20141, bag.server.Last("CMD_SKILL_DEGRADE").AsMapping["skill_id"].AsInt);
+
+        // at its highest level, with a point left: no more learning
+        bag.SetUser("([\"skill_point\":1,\"skills\":([20141:" + SkillM.GetSkillMaxLevel(20141) + ",]),])");
+        Assert.True(Program.RunUntil(() => GrayCtr.IsGray(info.GetButton(1)), 100));
     }
 
     [Fact]
