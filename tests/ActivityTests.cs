@@ -178,6 +178,8 @@ public class ActivityTests : IDisposable
         Assert.Equal("rid7", bag.server.Last("CMD_GET_TOP_TARGET_INFO").AsMapping["rid"].AsString);
         bag.server.Push("msg_notify_top_target_info", LPCRestoreString.RestoreFromString("([\"target_info\":([\"rid\":\"rid7\",\"formation\":({}),]),])"));
         Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.RankUI_18, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.Null(RankAttributeUI.singleton);
         // with a formation: the player's attributes are shown
         bag.server.Push("msg_notify_top_target_info", LPCRestoreString.RestoreFromString("([\"target_info\":([\"rid\":\"rid7\",\"name\":\"name7\",\"level\":33,\"formation\":({\"rid7\",}),]),])"));
         Assert.True(Program.RunUntil(() => RankAttributeUI.singleton != null && RankAttributeUI.singleton.nameLabel.text == "name7", 100));

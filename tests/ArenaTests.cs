@@ -275,6 +275,7 @@ public class ArenaTests : IDisposable
         Assert.Equal(L.QualifyingFightUI_10, Message());
         MessageM.Clear();
         MessageM.Update();
+        bag.SetUser("([\"qualify_fight_time\":0,])");
 
         // a line typed in the chat dialog goes to the world channel
         Assert.True(Program.RunUntil(() => ChatUIM.canSay == null, 400));
