@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Logic;
 using Logic.LPC;
 using UnityEngine;
@@ -264,6 +265,12 @@ public class GuildTests : IDisposable
         ui.normalBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CORPS_DONATE") != null, 100));
         Assert.Equal(AlliesGambleUI.GANG_DONATE_NORMAL, bag.server.Last("CMD_CORPS_DONATE").AsMapping["g_ang_donate_normal"].AsInt);
+        // the gem donation: the guild's gems count with the user's, just enough
+        Set("\"gem\":" + (COST.ADVANCE_DONATE - 1) + ",\"gang_gem\":1,");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.ADVANCE_DONATE - 1 && ME.user.QueryAttrib("gang_gem") == 1, 100));
+        ui.hugeBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_CORPS_DONATE") == 2, 100));
+        Assert.Equal(AlliesGambleUI.GANG_DONATE_HUGE, bag.server.Last("CMD_CORPS_DONATE").AsMapping["g_ang_donate_normal"].AsInt);
 
         Set("\"donate\":1,");
         Assert.True(Program.RunUntil(() => ME.user.dbase.Query("donate", 0) == 1, 100));
@@ -272,7 +279,7 @@ public class GuildTests : IDisposable
         ui.startBtn.SendMessage("OnClick");
         Assert.Equal(L.AlliesGambleUI_7, Message());
         Program.RunUntil(() => false, 3);
-        Assert.Single(bag.server.Received, c => c.Key == "CMD_CORPS_DONATE");
+        Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_CORPS_DONATE"));
         Assert.Null(bag.server.Last("CMD_GANG_GAMBLE"));
         UnityEngine.Object.Destroy(ui.gameObject); // (its return button is the info panel's, not built)
     }
