@@ -101,7 +101,7 @@ public class ShopTests : IDisposable
     [Fact]
     public void TheActivityShopSellsItsItemsUpToTheirLimit()
     {
-        Set("\"gem\":30,\"shop_limit_forever\":([1:2,]),");
+        Set("\"gem\":15,\"shop_gem\":5,\"shop_limit_forever\":([1:2,]),"); // just two at 10, the shop's gems counted
         MysticalShop shop = OpenShop();
         OpenActivityShop(shop, "1:" + ActivityItem(1, "\"gem\":10,", 5) + ",");
         Assert.Equal("activity", shop.shopType);
