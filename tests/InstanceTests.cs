@@ -167,7 +167,7 @@ public class InstanceJobTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
 
-        // the money there but the bag full: refused with its message
+        // just the money, but the bag full: refused with its message
         bag.SetUser("([\"money\":100,\"container_size\":([\"1\":1,]),])");
         bag.Give("gem-1", 1003, GameUtil.MakePos(1, 0), 1);
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 100 && ME.IsBaggageFull, 100));

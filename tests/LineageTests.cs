@@ -36,7 +36,7 @@ public class LineageTests : IDisposable
     [Fact]
     public void TheScreenListsTheLineagesByRarityAndUpgradesTheSelectedOne()
     {
-        bag.SetUser("([\"lineage\":([1:5,2:2,]),\"lineage_point\":" + LineageM.GetLineageNumCost(1, 5) + ",])"); // just the upgrade of the first
+        bag.SetUser("([\"lineage\":([1:5,2:2,]),\"lineage_point\":" + LineageM.GetLineageNumCost(1, 5) + ",])"); // just what lineage 1 at level 5 asks
         Assert.True(Program.RunUntil(() => LineageM.GetLineageLevel(ME.GetRid(), 1) == 5, 100));
         LineageUI ui = OpenLineage();
 
