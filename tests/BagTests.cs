@@ -89,6 +89,13 @@ public class BagTests : IDisposable
             "([\"rid\":\"{0}\",\"dbase\":([\"class_id\":{1},\"pos\":\"{2}\",\"amount\":{3},\"domain_address\":\"{4}\",]),])", rid, classId, pos, amount, user)));
     }
 
+    // a level 10 pet of that colour on the pet page (2-0-0), with more fields if any
+    internal void GivePet(string rid, int classId, int color, string fields)
+    {
+        server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(string.Format(
+            "([\"rid\":\"{0}\",\"dbase\":([\"class_id\":{1},\"pos\":\"2-0-0\",\"level\":10,\"color\":{2},{3}\"domain_address\":\"{4}\",]),])", rid, classId, color, fields, user)));
+    }
+
     internal BaggageContainerUI OpenBag()
     {
         DailyTaskUI.GoToTarget(13); // the daily bag task's go button
@@ -433,8 +440,7 @@ public class BagTaskPetItemTests : IDisposable
     public void TheLordPetsLaterPartsGoOnlyToTheLordPetPastTheirInstance()
     {
         bag.Give("lord-hind", 48033, GameUtil.MakePos(1, 0), 1);
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
-            "([\"rid\":\"lord-1\",\"dbase\":([\"class_id\":9316,\"pos\":\"2-0-0\",\"level\":10,\"color\":193,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        bag.GivePet("lord-1", 9316, 193, "");
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
         BaggageContainerUI ui = bag.OpenBag();
 
@@ -546,8 +552,7 @@ public class BagExSkillBookTests : IDisposable
     {
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
             "([\"rid\":\"exbook-1\",\"dbase\":([\"class_id\":54508,\"pos\":\"1-0-0\",\"amount\":1,\"ios_ex_skill_book\":1,\"ex_skill_id\":26,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
-            "([\"rid\":\"expet-1\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"color\":193,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        bag.GivePet("expet-1", 6001, 193, "");
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
         BaggageContainerUI ui = bag.OpenBag();
         ui.items.First(i => i.rid == "exbook-1").SendMessage("OnClick");
@@ -625,7 +630,6 @@ public class BagExSkillBookTests : IDisposable
 
     void Pet(string fields)
     {
-        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"expet-2\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,"
-            + "\"name\":\"pet\",\"color\":195," + fields + "\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        bag.GivePet("expet-2", 6001, 195, "\"name\":\"pet\"," + fields);
     }
 }
