@@ -8,10 +8,7 @@ public static class HintM
 {
     public static class HINT_FLAG
     {
-        public const int EVENT = 1;
-        public const int COMBAT = 2;
         public const int BONUS = 3;
-        public const int FESTIVAL = 4;
         public const int ATTR = 5;
     }
 

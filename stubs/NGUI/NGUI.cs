@@ -283,7 +283,7 @@ public class UICamera : MonoBehaviour
 {
     public class MouseOrTouch
     {
-        public Vector2 pos, delta, totalDelta;
+        public Vector2 pos, delta;
         public GameObject current, pressed;
     }
 

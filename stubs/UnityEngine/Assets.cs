@@ -39,8 +39,6 @@ namespace UnityEngine
 
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 
-        public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
-
         public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
 
         public void Apply() { }
@@ -112,8 +110,6 @@ namespace UnityEngine
             o.name = Path.GetFileName(path);
             return o;
         }
-
-        public static void UnloadUnusedAssets() { }
 
         static TextAsset LoadText(string path)
         {

@@ -8,7 +8,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, started;
-        public bool useGUILayout = true;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 
@@ -19,8 +18,6 @@ namespace UnityEngine
             object r = Engine.Invoke(this, methodName, value);
             return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r, methodName) : null;
         }
-
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, r => r.methodName == methodName); }
 

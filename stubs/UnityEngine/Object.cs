@@ -139,13 +139,6 @@ namespace UnityEngine
             Engine.ActiveChanged(this, was);
         }
 
-        public void SetActiveRecursively(bool value)
-        {
-            bool was = activeInHierarchy;
-            foreach (Transform t in transform.SelfAndDescendants()) t.gameObject._active = value;
-            Engine.ActiveChanged(this, was);
-        }
-
         public bool CompareTag(string t) { return tag == t; }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
@@ -250,16 +243,9 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Engine.LiveObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
         }
     }
 
@@ -364,8 +350,6 @@ namespace UnityEngine
             }
         }
 
-        public void SetParent(Transform p) { parent = p; }
-
         internal void AttachTo(Transform p)
         {
             _parent = p;
@@ -392,8 +376,6 @@ namespace UnityEngine
         public Transform FindChild(string name) { return Find(name); }
 
         public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
-
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 

@@ -20,7 +20,6 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static bool isPlaying = true;
         public static bool isWebPlayer = false;
-        public static bool isEditor = false;
         public static int targetFrameRate = -1;
         public static string absoluteURL = string.Empty;
         public static string bundleIdentifier = "com.example.game";
@@ -29,19 +28,7 @@ namespace UnityEngine
         public static bool quit;
         public static string loadedLevelName = string.Empty;
 
-        public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/'); } }
-
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-
-        public static string persistentDataPath
-        {
-            get
-            {
-                string p = Path.Combine(Path.GetTempPath(), "game-persistent");
-                Directory.CreateDirectory(p);
-                return p;
-            }
-        }
 
         public static void Quit() { quit = true; calls.Add("Quit"); }
 
@@ -70,22 +57,15 @@ namespace UnityEngine
     public static class SleepTimeout
     {
         public const int NeverSleep = -1;
-        public const int SystemSetting = -2;
     }
 
     public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, KeypadEnter = 271 }
 
     public static class Input
     {
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
-
         public static bool GetKeyDown(KeyCode key) { return false; }
 
-        public static bool GetKey(KeyCode key) { return false; }
-
         public static bool GetMouseButtonDown(int button) { return false; }
-
-        public static bool GetMouseButton(int button) { return false; }
     }
 
     public static class PlayerPrefs
@@ -94,15 +74,11 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); }
         public static void Save() { }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
-        public static float GetFloat(string key, float defaultValue) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
         public static string GetString(string key) { return GetString(key, string.Empty); }
         public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
     }
@@ -134,8 +110,6 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
-        public static string deviceModel { get { return "stand-in"; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         // 兆字节
         public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
     }
@@ -145,7 +119,6 @@ namespace UnityEngine
         public static string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
         static int level = 3;
 
-        public static int GetQualityLevel() { return level; }
         public static void SetQualityLevel(int index) { level = index; }
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
     }
@@ -160,7 +133,5 @@ namespace UnityEngine
             if (i < 0) { layers.Add(name); i = layers.Count - 1; }
             return i;
         }
-
-        public static string LayerToName(int layer) { return layer >= 0 && layer < layers.Count ? layers[layer] : string.Empty; }
     }
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 1, fieldOfView = 60, depth, nearClipPlane = 0.3f, farClipPlane = 1000;
-        public bool orthographic;
-        public int cullingMask = -1;
         public Color backgroundColor;
         public Matrix4x4 projectionMatrix = Matrix4x4.identity;
 
@@ -27,12 +25,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
-
-        public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-
-        public Vector3 WorldToViewportPoint(Vector3 p) { return new Vector3(p.x / Screen.width, p.y / Screen.height, p.z); }
 
         public Ray ScreenPointToRay(Vector3 p) { return new Ray(new Vector3(p.x, p.y, -1000), Vector3.forward); }
     }
@@ -60,9 +52,7 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public Material material = new Material();
-        public Material sharedMaterial;
         public Material[] materials = new Material[0];
-        public Material[] sharedMaterials = new Material[0];
         public Bounds bounds;
     }
 
@@ -91,7 +81,6 @@ namespace UnityEngine
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip;
-        public bool playAutomatically = true;
         public WrapMode wrapMode;
         string playing;
 
@@ -121,11 +110,7 @@ namespace UnityEngine
 
         public void Stop(string name) { if (playing == name) playing = null; }
 
-        public void AddClip(AnimationClip c, string name) { this[name].clip = c; }
-
         public AnimationClip GetClip(string name) { return this[name].clip; }
-
-        public int GetClipCount() { return states.Count; }
 
         public IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
     }
