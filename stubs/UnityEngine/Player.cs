@@ -117,10 +117,10 @@ namespace UnityEngine
     public static class QualitySettings
     {
         public static string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-        static int level = 3;
 
-        public static void SetQualityLevel(int index) { level = index; }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
+        // nothing is drawn: the quality chosen changes nothing
+        public static void SetQualityLevel(int index) { }
+        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
     }
 
     public struct LayerMask
