@@ -71,6 +71,9 @@ public class ArenaTests : IDisposable
         ChallengePlayers row = arena.challengePanel.playerList[0];
         Assert.Equal("foe0", row.players[0].rid);
         Assert.Equal("Lv.12", row.players[0].levelLabel.text);
+        // the rows below hold the next fives of the server's fifteen targets
+        Assert.Equal("foe5", arena.challengePanel.playerList[1].players[0].rid);
+        Assert.Equal("foe14", arena.challengePanel.playerList[2].players[4].rid);
 
         row.players[2].SendMessage("OnClick");
         Assert.True(bag.Press(arena.infoPanel, "fightBtn"));

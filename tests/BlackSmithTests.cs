@@ -178,6 +178,12 @@ public class BlackSmithTests : IDisposable
         Assert.Equal(L.RobLineage_10, ME.dbase.Query("current_menu/parsed/tip").AsString);
         Assert.Single(bag.server.Received, c => c.Key == "CMD_ROB_LINEAGE");
 
+        // the day's five robs (below VIP 7) all used: the rob button is greyed
+        bag.server.Push("msg_update_rob_lineage_targets", LPCRestoreString.RestoreFromString(Targets(1).Replace("\"rob_count\":0", "\"rob_count\":5")));
+        Assert.True(Program.RunUntil(() => LineageChipM.GetRobCount() == 5, 100));
+        rob.items[2].SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(info.GetButton(2)));
+
         // refreshing the targets costs gems: too few ask for a recharge
         info.GetButton(1).SendMessage("OnClick");
         Program.RunUntil(() => false, 2);

@@ -245,20 +245,21 @@ public class PetTests : IDisposable
         int now = Communicate.ServerTime;
         bag.server.Push("msg_notify_server_condition", LPCRestoreString.RestoreFromString("([\"type\":\"pet_evaluate\",\"extra_data\":([\"special_offers_info\":"
             + "([\"type\":2,\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 3600) + ",]),]),])"));
-        bag.SetUser("([\"oracle_friendly\":0,\"gem\":0,])");
+        int gems = COST.GetPetEvaluationCost(2) * 4;
+        bag.SetUser("([\"oracle_friendly\":0,\"gem\":" + (gems - 1) + ",])");
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
             "([\"rid\":\"offer-pet\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"evaluate_level\":1,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1 && PetEvaluationM.FavourableEnable(), 100));
         PetEvaluation ui = Open<PetEvaluation>("prefabs/PetStore/PetEvaluation");
         ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
         ui.pets[0].SendMessage("OnClick");
-        int gems = COST.GetPetEvaluationCost(2) * 4;
 
         Action ask = () =>
         {
             info.GetButton(1).SendMessage("OnClick");
             bag.Confirm();
         };
+        // a gem short: a recharge is offered
         ask();
         Assert.True(Program.RunUntil(() => ME.dbase.Query("current_menu/parsed/tip").AsString == L.MenuFactory_1, 100));
         MenuFactory.HideMenu();

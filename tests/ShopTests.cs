@@ -235,7 +235,7 @@ public class ShopTests : IDisposable
     [Fact]
     public void TheVipScreenShowsLevelsPrivilegesAndGiftsAndSendsTheBonusTunnelAndProfit()
     {
-        Set("\"charge_vip\":([\"sum_score\":600,\"gift_num\":1,]),\"improvement\":([\"bind_gem_return\":100,]),");
+        Set("\"charge_vip\":([\"sum_score\":600,\"gift_num\":1,\"sum_return\":20,]),\"improvement\":([\"bind_gem_return\":100,]),");
         Assert.True(Program.RunUntil(() => VipM.GetUserVipRankLevel() == 2, 100));
         VipUI vip = OpenVip();
         ScrollInfoPanel info = vip.GetComponentInChildren<ScrollInfoPanel>();
@@ -254,12 +254,14 @@ public class ShopTests : IDisposable
         rows[2].SendMessage("OnClick");
         Assert.Equal("VIP3特权", Info(info));
 
-        // the second level's gift not yet taken; 10% of the 600 charged comes back
+        // the second level's gift not yet taken; 10% of the 600 charged comes back, less the 20 returned before
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_VIP_BONUS") != null, 100));
         info.GetButton(3).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RETURN_CHARGE_PROFIT") != null, 100));
-        Assert.Equal("VipUI_1", UnityEngine.Object.FindObjectOfType<RewardDialog>().title.text);
+        RewardDialog profit = UnityEngine.Object.FindObjectOfType<RewardDialog>();
+        Assert.Equal("VipUI_1", profit.title.text);
+        Assert.EndsWith(" +40", profit.detail.text.TrimEnd());
 
         // VIP9 with the VIP service open has the tunnel; its nine gifts taken, no bonus is asked for
         FullScreenUICtr.Close();
