@@ -214,6 +214,14 @@ public class ArenaTests : IDisposable
         Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LADDER_FIGHT") != null, 100));
         Assert.Equal("foe2", bag.server.Last("CMD_LADDER_FIGHT").AsMapping["rid"].AsString);
+
+        // risen to third, among targets ranked 1, 2, 4 and 5: the user stands in third place, the lower ones after
+        bag.SetUser("([\"ladder_rank\":3,])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("ladder_rank") == 3, 100));
+        bag.server.Push("msg_notify_ladder_targets", LPCRestoreString.RestoreFromString("([\"targets\":({" +
+            string.Concat(new[] { 1, 2, 4, 5 }.Select(i => Foe("foe" + i, i))) + "}),])"));
+        Assert.True(Program.RunUntil(() => ladder.players[2].Rid == ME.GetRid(), 100));
+        Assert.Equal(new[] { "foe4", "foe5" }, new[] { ladder.players[3].Rid, ladder.players[4].Rid });
     }
 
     [Fact]
