@@ -10,7 +10,13 @@ public class ActivityTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
-    public void Dispose() { bag.Dispose(); }
+    // the festival an earlier test's server announced goes, as in a new process
+    public void Dispose()
+    {
+        ActivityM.curFestivalType = ActivityM.FestivalType.None;
+        ActivityM.midAutumnData = null;
+        bag.Dispose();
+    }
 
     // the activity screen as ChargeBefore opens it
     void OpenActivityUI()
@@ -202,6 +208,18 @@ public class ActivityTests : IDisposable
         bag.server.Push("msg_notify_activity_time", LPCRestoreString.RestoreFromString(
             "([\"task_name\":\"valentine\",\"start_time\":0,\"end_time\":" + end + ",\"extra_info\":([\"status\":" + status + ",]),])"));
         Assert.True(Program.RunUntil(() => ActivityM.GetValentineStatus() == status && ActivityM.GetValentineEndTime() == end, 100));
+    }
+
+    // the mid-autumn festival's state, as msg_notify_activity_status gives it: a user of level 40 in the city is told it has begun
+    [Fact]
+    public void TheMidAutumnFestivalsStateStartsTheFestivalWithItsNotice()
+    {
+        bag.SetUser("([\"level\":40,])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("level") == 40, 100));
+        bag.server.Push("msg_notify_activity_status", LPCRestoreString.RestoreFromString(
+            "([\"task_name\":\"midautumn\",\"end_time\":" + (Communicate.ServerTime + 3600) + ",\"status\":([\"status\":0,]),])"));
+        Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.MsgNotifyActivityTime_5, 100));
+        Assert.Equal(ActivityM.FestivalType.MidAutumnDay, ActivityM.curFestivalType);
     }
 
     [Fact]
