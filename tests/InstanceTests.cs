@@ -326,6 +326,11 @@ public class InstanceJobTests : IDisposable
         UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<InstanceShopItemView>().gameObject);
         info.GetButton(0).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => InstanceShop.singleton == null, 10));
+
+        // opened again, the shop shows the goods the server gave without asking for them again
+        InstancePanel2.instance.exchangeBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstanceShop.singleton != null && InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>().Length == 2, 100));
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_GET_EXCHANGE_LIST");
     }
     [Fact]
     public void TheRaffleAsksForItsListDrawsOnePrizeAndKeepsItsSellSettings()
