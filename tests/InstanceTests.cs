@@ -333,7 +333,7 @@ public class InstanceJobTests : IDisposable
         Assert.Single(bag.server.Received, c => c.Key == "CMD_GET_EXCHANGE_LIST");
     }
     [Fact]
-    public void TheRaffleAsksForItsListDrawsOnePrizeAndKeepsItsSellSettings()
+    public void TheRaffleAsksForItsListDrawsAPrizeAndSellsADrawnWhiteEquipmentAsSet()
     {
         // the lottery status before the list: the raffle waits and asks for the list
         bag.SetUser("([\"status\":([\"LOTTERY\":1,]),])");
@@ -370,6 +370,19 @@ public class InstanceJobTests : IDisposable
         Assert.True(bag.Press(InstanceRaffleSetting.setting.GetComponentInChildren<ScrollInfoPanel>(), InstanceRaffleSetting.setting.confirmIcon.name));
         Assert.True(raffle.gameObject.activeSelf);
         Assert.Equal(new[] { 0 }, InstanceRaffleSetting.GetCurSellSetting().ToArray());
+
+        // paid, the next draw lands on a white sword, which the server puts in the bag and names in its result: sold at once, as set
+        bag.Give("won-sword", 2001, GameUtil.MakePos(1, 0), 1);
+        bag.SetUser("([\"money\":100,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 100 && Rid.FindObjectByRid("won-sword") != null, 100));
+        bag.server.Push("msg_gamble_list", LPCRestoreString.RestoreFromString(GambleList.Replace("\"amount\":30,]", "\"amount\":30,\"selected\":1,]")
+            .Replace("([\"attrib\":\"exp\",\"amount\":60,])", "([\"class_id\":2001,\"amount\":1,\"is_equipment\":1,])")));
+        Program.RunUntil(() => false, 3);
+        raffle.raffleBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_GAMBLE_CHOOSE") == 2, 100));
+        bag.server.Push("msg_gamble_operate_result", LPCRestoreString.RestoreFromString("([\"oper\":\"choose\",\"oper_info\":5,\"rid\":\"won-sword\",])"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SELL_PROPERTY") != null, 400));
+        Assert.Equal("won-sword", bag.server.Last("CMD_SELL_PROPERTY").AsMapping["rid"].AsString);
     }
 
     [Fact]

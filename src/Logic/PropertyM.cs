@@ -78,7 +78,8 @@ namespace Logic
 
         public static bool IsUser(Property ob) { return ob is User; }
 
-        public static bool IsItem(Property ob) { return ob is Item && GameConfig_item.FindByClassId(ob.GetClassID()) != null; }
+        // 物件（道具、药品、装备：角色和宠物以外的东西），抽奖卖掉抽中的装备时这样问
+        public static bool IsItem(Property ob) { return ob is Item; }
 
         public static bool IsDrug(Property ob) { return ob != null && GameConfig_drug.FindByClassId(ob.GetClassID()) != null; }
 
