@@ -310,7 +310,7 @@ public class InstanceJobTests : IDisposable
 
     // a pet among the goods (exchange 2 gives pet 11): the shop's info button shows the pet
     [Fact]
-    public void ThePetOfAnInstanceShopsGoodsIsShownFromTheInfoButton()
+    public void ThePetOfAnInstanceShopsGoodsIsShownAndTheGoodsStayForTheShopOpenedAgain()
     {
         InstanceShopItem[] items = OpenShop("1,2,");
         ScrollInfoPanel info = InstanceShop.singleton.infoPanel;
