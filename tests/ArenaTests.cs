@@ -334,10 +334,10 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_FETCH_BONUS") != null, 100));
     }
 
-    // the user's place in the duel tower: the step (the floor less one), the boxes opened (less one), two targets
+    // the user's place in the duel tower: the step (the floor less one), the boxes opened (less one), the floor's two targets
     void Duel(int step, int bonused)
     {
-        string targets = string.Concat(new[] { "duel1", "duel2" }.Select(rid =>
+        string targets = string.Concat(new[] { 1, 2 }.Select(n => "duel" + (step + 1) + "-" + n).Select(rid =>
             "([\"rid\":\"" + rid + "\",\"name\":\"" + rid + "\",\"level\":12,\"style\":1,\"win\":2,\"lose\":1,]),"));
         bag.Push("msg_duel_info", "([\"step\":" + step + ",\"bonused\":" + bonused + ",\"win\":3,\"lose\":1,\"targets\":({" + targets + "}),])");
         Assert.True(Program.RunUntil(() => DuelM.GetDeulStep() == step + 1 && DuelM.GetDeulBonus() == bonused + 1, 100));
@@ -357,15 +357,17 @@ public class ArenaTests : IDisposable
         DuelFloor floor = duel.GetComponentInChildren<DuelFloor>();
         Assert.True(floor.floors[1].transform.Find("Hint").gameObject.activeSelf);
         Assert.False(floor.floors[0].transform.Find("Hint").gameObject.activeSelf);
-        Assert.Equal("[b6ff83]duel2", duel.GetComponentInChildren<DuelFighter>().items[1].transform.Find("Name").GetComponent<UILabel>().text);
+        DuelFighter fighters = duel.GetComponentInChildren<DuelFighter>();
+        Assert.Equal("[b6ff83]duel7-2", fighters.items[1].transform.Find("Name").GetComponent<UILabel>().text);
 
         Assert.True(bag.Press(duel.infoPanel, "fightTex"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_FIGHT") != null, 100));
         Assert.Equal(0, bag.server.Last("CMD_DUEL_FIGHT").AsMapping["arg0"].AsInt);
 
-        // won: the next floor waits for the box of this one
+        // won: the next floor, its targets shown, waits for the box of this one
         Duel(7, 6);
         Assert.True(floor.floors[2].transform.Find("Hint").gameObject.activeSelf);
+        Assert.Equal("[b6ff83]duel8-2", fighters.items[1].transform.Find("Name").GetComponent<UILabel>().text);
         Assert.True(bag.Press(duel.infoPanel, "fightTex"));
         Assert.Equal(L.DuelFightUI_2, Message());
 
@@ -386,6 +388,10 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => duel.top.activeSelf, 100));
         Program.RunUntil(() => false, 2);
         Assert.Equal(new[] { "1", "1", "3", "" }, Enumerable.Range(0, 4).Select(i => duel.top.transform.Find("grid/item" + i + "/Rank").GetComponent<UILabel>().text));
+
+        // a floor with no target left: nothing to fight
+        bag.Push("msg_duel_info", "([\"step\":8,\"bonused\":8,\"win\":4,\"lose\":1,\"targets\":({}),])");
+        Assert.True(Program.RunUntil(() => GrayCtr.IsGray(duel.infoPanel.GetButton(1)), 100));
 
         Assert.True(bag.Press(duel.infoPanel, "returnTex"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_QUIT") != null, 100));
