@@ -47,4 +47,39 @@ public class LoginTests
             Communicate.Disconnect();
         }
     }
+
+    [Fact]
+    public void AChosenProfessionCreatesItsStyleAndALockedOneOnlyTellsWhy()
+    {
+        using (GameServer server = new GameServer(GameSetting.GetAAAPort()))
+        {
+            Program.RunUntil(() => false, 2);
+            SceneM.Instance.Load("Login", true);
+            Assert.True(Program.RunUntil(() => Object.FindObjectOfType<LoginUI>() != null, 100));
+            LoginUI ui = Object.FindObjectOfType<LoginUI>();
+            ui.accountInput.text = ui.passwordInput.text = "professional";
+            ui.startBtn.SendMessage("OnClick");
+            CharCreate create = null;
+            Assert.True(Program.RunUntil(() => (create = Object.FindObjectOfType<CharCreate>()) != null && create.infoPanel != null, 400));
+            Program.RunUntil(() => false, 20); // the half icons slide in; the first one ends selected
+            try
+            {
+                // the web's mask locks the third profession (style 5): a tip, no choice
+                GameInitCtr.iCanCreateMummy = 63 & ~(1 << 4);
+                U3DUtil.FindChild(create.objHalfIcons[2], "btn").SendMessage("OnClick");
+                Assert.Equal(L.CharCreate_6, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+                U3DUtil.FindChild(create.objHalfIcons[3], "btn").SendMessage("OnClick");
+                create.infoPanel.GetButton(1).SendMessage("OnClick");
+                Assert.True(Program.RunUntil(() => server.Last("CMD_CREATE_NEW_CHAR") != null, 100));
+                Assert.Equal(3, server.Last("CMD_CREATE_NEW_CHAR").AsMapping["new_channels"].AsMapping["style"].AsInt);
+                Assert.Equal(2, server.Last("CMD_CREATE_NEW_CHAR").AsMapping["gender"].AsInt);
+            }
+            finally
+            {
+                GameInitCtr.iCanCreateMummy = 63;
+                Program.RunUntil(() => ME.isInGame, 200);
+                Communicate.Disconnect();
+            }
+        }
+    }
 }

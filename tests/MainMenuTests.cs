@@ -359,6 +359,9 @@ public class MainMenuTests : IDisposable
         RewardDialog.isWait = false;
         bag.Push("msg_notify_lottery_bonus", "([\"type\":\"one\",\"all_bonus\":({([\"type\":\"blacksmith_enchant\",\"enchant_id\":1,\"amount\":1,]),}),])");
         Assert.True(Program.RunUntil(() => AnimationRewardDialog.instance != null && !GrayCtr.IsGray(AnimationRewardDialog.instance.btnConfirm.gameObject), 300));
+        // drawn again from the reward (MsgNotifyLotteryBonus's Again), then confirmed
+        AnimationRewardDialog.instance.btnAgain.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_LOTTERY") == 2, 100));
         AnimationRewardDialog.instance.btnConfirm.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => box.gameObject.activeSelf, 10));
 
@@ -372,7 +375,7 @@ public class MainMenuTests : IDisposable
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 5, 100));
         U3DUtil.FindChild(box.gameObject, "OneBtn").SendMessage("OnClick");
         Program.RunUntil(() => false, 5);
-        Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_LOTTERY"));
+        Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_LOTTERY"));
         U3DUtil.FindChild(box.gameObject, "Canel").SendMessage("OnClick");
         Assert.True(box == null);
     }
