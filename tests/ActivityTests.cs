@@ -315,9 +315,12 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<GodRankDialog>()) != null, 100));
         Program.RunUntil(() => false, 2);
         Assert.Equal(L.GodKingdomM_28, dialog.names[0].text);
+        // the third chosen in place of the first
+        U3DUtil.FindChild(dialog.gameObject, "select2").SendMessage("OnClick");
         dialog.confirmButton.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CHOICE_GOD_RANK") != null, 100));
-        Assert.Equal(L.GodKingdomM_28, bag.server.Last("CMD_CHOICE_GOD_RANK").AsMapping["god_rank"].AsString);
+        Assert.NotEqual(L.GodKingdomM_28, dialog.names[2].text);
+        Assert.Equal(dialog.names[2].text, bag.server.Last("CMD_CHOICE_GOD_RANK").AsMapping["god_rank"].AsString);
     }
 
     [Fact]

@@ -196,7 +196,8 @@ public class BagEquipTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
-    public void Dispose() { bag.Dispose(); }
+    // the player chosen again, as the next test (a new login) expects
+    public void Dispose() { PlayerSelector.singleton.SelectRid(ME.GetRid()); bag.Dispose(); }
 
     [Fact]
     public void EquippingAndUnequippingGoThroughTheServerAndTheViewFollows()
@@ -224,6 +225,26 @@ public class BagEquipTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UNEQUIP") != null, 100));
         Assert.Equal("sword-1", bag.server.Last("CMD_UNEQUIP").AsMapping["rid"].AsString);
         Assert.Equal("1-0-0", bag.server.Last("CMD_UNEQUIP").AsMapping["pos"].AsString);
+    }
+
+    // on a pet a book goes to its bound slot by its type's name (equip_basic), other equipment to the pet's first free slot
+    [Fact]
+    public void APetWearsABookInItsBookSlotAndASwordInItsFirstSlot()
+    {
+        bag.Give("pet-sword", 2001, GameUtil.MakePos(1, 0), 1);
+        bag.Give("pet-book", 3012, GameUtil.MakePos(1, 1), 1);
+        bag.GivePet("equip-pet", 6001, 193, "");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 2 && Rid.FindObjectByRid("equip-pet") != null, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        PlayerSelector.singleton.SelectRid("equip-pet");
+        Program.RunUntil(() => false, 2);
+        foreach (string[] equip in new[] { new[] { "pet-book", "0-0-12" }, new[] { "pet-sword", "0-0-9" } })
+        {
+            ui.items.First(i => i.rid == equip[0]).SendMessage("OnClick");
+            Assert.True(bag.Press(BaggageUI.instance.info, "btEquip"));
+            Assert.True(Program.RunUntil(() => bag.server.Last("CMD_EQUIP") != null && bag.server.Last("CMD_EQUIP").AsMapping["rid"].AsString == equip[0], 100));
+            Assert.Equal(equip[1], bag.server.Last("CMD_EQUIP").AsMapping["pos"].AsString);
+        }
     }
 }
 

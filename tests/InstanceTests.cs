@@ -383,6 +383,7 @@ public class InstanceJobTests : IDisposable
         bag.server.Push("msg_gamble_operate_result", LPCRestoreString.RestoreFromString("([\"oper\":\"choose\",\"oper_info\":5,\"rid\":\"won-sword\",])"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SELL_PROPERTY") != null, 400));
         Assert.Equal("won-sword", bag.server.Last("CMD_SELL_PROPERTY").AsMapping["rid"].AsString);
+        Assert.Equal("5", InstanceRaffleSlot.lastSlot.count.text); // the slot now shows the money it sold for
     }
 
     [Fact]

@@ -46,6 +46,33 @@ public class LoginScreensTests
         }
     }
 
+    // the quick game: the account service (QuickGameLoginURL) takes the device's account, which then logs in
+    [Fact]
+    public void TheQuickGameLogsInTheDevicesAccountOnceTheAccountServiceTakesIt()
+    {
+        Assert.True(StartTests.started);
+        using (GameServer server = new GameServer(GameSetting.GetAAAPort()))
+        using (AccountWeb web = new AccountWeb(17779))
+        {
+            try
+            {
+                LoginLevel().GetComponent<LoginUI>().quickBtn.SendMessage("OnClick");
+                Assert.True(Program.RunUntil(() => server.Last("CMD_LOGIN_AAA") != null, 200));
+                Assert.StartsWith("/quick?id=", web.Requests.Single());
+                string account = server.Last("CMD_LOGIN_AAA").AsMapping["account"].AsString;
+                Assert.StartsWith("qg", account);
+                Assert.Contains("&account=" + account + "&", web.Requests[0]);
+                Assert.Equal(1, server.Last("CMD_LOGIN_AAA").AsMapping["extra"].AsMapping["quickgame"].AsInt);
+                Assert.True(LoginUI.isQuickLogin);
+            }
+            finally
+            {
+                LoginUI.isQuickLogin = false;
+                Communicate.Disconnect();
+            }
+        }
+    }
+
     [Fact]
     public void AgreementShowsItsTextsAndIsAccepted()
     {

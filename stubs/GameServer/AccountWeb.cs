@@ -1,6 +1,6 @@
 // Stand-in for the game's account web service (not its code; an account service is not rebuilt): listens on
-// 127.0.0.1 at the port of config.txt's BindAccountURL, records each request's query and answers
-// {"result":"ok"}, as a bind that went through.
+// 127.0.0.1 at the port of config.txt's BindAccountURL and QuickGameLoginURL, records each request's query and answers
+// {"result":"ok"}, as a bind or a quick-game account that went through.
 using System;
 using System.Collections.Generic;
 using System.Net;
