@@ -479,6 +479,15 @@ public class BagTaskPetItemTests : IDisposable
         Assert.Equal(L.BaggageContainerUI_41, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         Program.RunUntil(() => false, 3);
         Assert.Null(bag.server.Last("CMD_USE_TASK_PET_ITEM"));
+
+        // past it (5-1): the lord pet takes the part
+        bag.SetUser("([\"mainline_cp\":\"ActivityM_7\",])");
+        Assert.True(Program.RunUntil(() => ActivityM.IsLordPetInsFinish("5-1"), 100));
+        ui.items.First(i => i.rid == "lord-hind").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_USE_TASK_PET_ITEM") != null, 100));
+        Assert.Equal("lord-hind", bag.server.Last("CMD_USE_TASK_PET_ITEM").AsMapping["item_rid"].AsString);
+        Assert.Equal("lord-1", bag.server.Last("CMD_USE_TASK_PET_ITEM").AsMapping["selected_rid"].AsString);
     }
 }
 

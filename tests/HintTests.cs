@@ -123,6 +123,31 @@ public class HintTests : IDisposable
         Assert.Equal(4, bag.server.Last("CMD_GET_TASK_PET_BONUS").AsMapping["arg1"].AsInt);
     }
 
+    // the lord pet page's go button leads to the step's instance, then, once it is passed and paid for, to the part in the bag
+    [Fact]
+    public void TheLordPetsGoButtonLeadsToTheStepsInstanceAndThenToItsPartInTheBag()
+    {
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_2\",\"chapter_cp\":\"Lord\",\"task_pet\":([\"bulkathos\":([\"step\":0,]),]),])");
+        bag.Give("go-leg", 45751, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ActivityM.GetLordPetStep() == 0 && ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        ActivityUI.quickSelectMenu = "LordPetReward";
+        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.gameObject.transform));
+        LordPetReward page = null;
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && (page = ActivityUI.singleton.GetComponentInChildren<LordPetReward>()) != null, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(ActivityM.LordPetStatus.S1, ActivityM.curLordPetStatus);
+        page.btnGoTo.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
+        Assert.Equal("Lord", InstancePanel2.instance.instanceName);
+        Assert.Equal(0, InstancePanel2.instance.Selected);
+
+        bag.SetUser("([\"mainline_cp\":\"ActivityM_6\",\"charge_vip\":([\"sum_score\":100,]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.curLordPetStatus == ActivityM.LordPetStatus.S3, 100));
+        page.btnGoTo.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => BaggageContainerUI.instance != null && BaggageContainerUI.instance.selected != null
+            && BaggageContainerUI.instance.selected.rid == "go-leg", 100));
+    }
+
     // the server moves the player to the world map and back: the city and its buttons are built again
     void ReenterCity()
     {
