@@ -248,6 +248,27 @@ public class MainMenuTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_START_ESCORT") != null, 100));
     }
 
+    // before its start the escort screen counts down with its join greyed; at the start time it opens
+    [Fact]
+    public void TheEscortCountsDownToItsStartAndOnlyThenJoins()
+    {
+        int now = Communicate.ServerTime;
+        bag.Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now + 2) + ",\"end_time\":" + (now + 3600) + ",])");
+        bag.SetUser("([\"money\":1000,\"escort_info\":([\"score\":5,]),])");
+        Level(2);
+        Assert.True(Program.RunUntil(() => EscortManager.startTime == now + 2, 100));
+        EscortUI.Show();
+        EscortUI ui = Open<EscortUI>();
+        Assert.Equal(L.Escort_1, ui.lbTip1.text);
+        Assert.True(GrayCtr.IsGray(ui.btnJoin.gameObject));
+        ui.btnJoin.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(ui.btnJoin.gameObject), 1000));
+        Assert.Null(bag.server.Last("CMD_START_ESCORT"));
+        Assert.Equal(L.Escort_3, ui.lbTip1.text);
+        ui.btnJoin.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_START_ESCORT") != null, 100));
+    }
+
     [Fact]
     public void AnEscortRewardIsFetchedOnlyAfterTheEscortEnds()
     {

@@ -54,7 +54,7 @@ public class SkillTests : IDisposable
     }
 
     [Fact]
-    public void ASkillDroppedOnATacticsSlotIsArrangedAndMovesBetweenSlots()
+    public void ASkillDroppedOnATacticsSlotIsArrangedMovesBetweenSlotsAndIsDraggedOff()
     {
         SkillPanelController panel = OpenSkillPanel();
         Program.RunUntil(() => false, 2);
@@ -76,6 +76,13 @@ public class SkillTests : IDisposable
         slots[2].SendMessage("OnDrop", slots[0].gameObject);
         Assert.True(Program.RunUntil(() => LPCSaveString.SaveToString(bag.server.Last("CMD_CHANGE_SKILL_TACTICS").AsMapping["stac"]) == "({0,0,20141,})", 100));
         Assert.Equal(0, slots[0].skillId);
+
+        // dragged off the slots (NGUI's touch ends over another object): the slot is emptied
+        UICamera.currentTouch = new UICamera.MouseOrTouch { current = panel.gameObject };
+        slots[2].SendMessage("OnDragEnd");
+        UICamera.currentTouch = null;
+        Assert.True(Program.RunUntil(() => LPCSaveString.SaveToString(bag.server.Last("CMD_CHANGE_SKILL_TACTICS").AsMapping["stac"]) == "({0,0,0,})", 100));
+        Assert.Equal(0, slots[2].skillId);
     }
 
     [Fact]
