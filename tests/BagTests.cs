@@ -148,6 +148,16 @@ public class BagTests : IDisposable
         bag.pageSwitch.pageUp.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => server.Last("CMD_MARK_VIEWED") != null, 100));
         Assert.Equal("potion-13", server.Last("CMD_MARK_VIEWED").AsMapping["rids"].AsArray[0].AsString);
+
+        // the server's count shows on the item; at 0 the item leaves the bag
+        BaggageItem last = bag.items.First(i => i.rid == "potion-9");
+        Assert.Equal("*10", last.amountOb.text);
+        Push("msg_object_updated", "([\"rid\":\"potion-9\",\"dbase\":([\"amount\":2,]),])");
+        Assert.True(Program.RunUntil(() => last.amountOb.text == "*2", 100));
+        Push("msg_object_updated", "([\"rid\":\"potion-9\",\"dbase\":([\"amount\":0,]),])");
+        Assert.True(Program.RunUntil(() => last.rid == null, 100));
+        Assert.Equal(13, ME.user.baggage.GetPageCarry(1).Count);
+        Assert.Single(bag.items, i => !string.IsNullOrEmpty(i.rid));
     }
 }
 
@@ -225,6 +235,25 @@ public class BagEquipTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UNEQUIP") != null, 100));
         Assert.Equal("sword-1", bag.server.Last("CMD_UNEQUIP").AsMapping["rid"].AsString);
         Assert.Equal("1-0-0", bag.server.Last("CMD_UNEQUIP").AsMapping["pos"].AsString);
+    }
+
+    // a bag item dragged onto another equipment's slot is refused, onto its own slot it is equipped
+    [Fact]
+    public void ASwordDraggedOntoTheHeadSlotIsRefusedAndOntoTheWeaponSlotEquipped()
+    {
+        bag.Give("sword-2", 2001, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        GameObject sword = bag.OpenBag().items.First(i => i.rid == "sword-2").gameObject;
+        Transform slots = BaggageUI.instance.bec.playerEquipContainer.transform;
+        slots.Find("head").SendMessage("OnDrop", sword);
+        Assert.Equal(L.BaggageEquipItem_1, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_EQUIP"));
+
+        slots.Find("weapon").SendMessage("OnDrop", sword);
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_EQUIP") != null, 100));
+        Assert.Equal("sword-2", bag.server.Last("CMD_EQUIP").AsMapping["rid"].AsString);
+        Assert.Equal("0-0-0", bag.server.Last("CMD_EQUIP").AsMapping["pos"].AsString);
     }
 
     // on a pet a book goes to its bound slot by its type's name (equip_basic), other equipment to the pet's first free slot
@@ -312,9 +341,24 @@ public class BagComposeTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_COMPOSE_SOUL_STONE") != null, 100));
         Assert.Equal("stone-many", bag.server.Last("CMD_COMPOSE_SOUL_STONE").AsMapping["rid"].AsString);
 
+        // the count runs from 1 to the 12 held; cancelled, nothing is sent
         Assert.True(bag.Press(info, "btRefine"));
         Program.RunUntil(() => false, 2);
         BuyInputDialog count = UnityEngine.Object.FindObjectOfType<BuyInputDialog>();
+        count.leftBtn.SendMessage("OnClick");
+        Assert.Equal("1", count.lbCount.text);
+        count.maxBtn.SendMessage("OnClick");
+        count.rightBtn.SendMessage("OnClick");
+        Assert.Equal("12", count.lbCount.text);
+        count.leftBtn.SendMessage("OnClick");
+        Assert.Equal("11", count.lbCount.text);
+        count.cancelBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_DECOMPOSE_SOUL_STONE"));
+
+        Assert.True(bag.Press(info, "btRefine"));
+        Program.RunUntil(() => false, 2);
+        count = UnityEngine.Object.FindObjectOfType<BuyInputDialog>();
         count.rightBtn.SendMessage("OnClick");
         count.rightBtn.SendMessage("OnClick");
         Assert.Equal("3", count.lbCount.text);
@@ -567,6 +611,16 @@ public class BagBookLevelTests : IDisposable
         Assert.True(bag.Press(info, "btBookup1"));
         Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
         Assert.Single(bag.server.Received, c => c.Key == "CMD_UPGRADE_BOOK_LEVEL");
+
+        // enough gems: upgraded for them, and the points button then waits out the same 5 seconds
+        bag.SetUser("([\"gem\":" + COST.BOOK_UPGRADE_COST_GEM_LV2_TO_5 + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.BOOK_UPGRADE_COST_GEM_LV2_TO_5, 100));
+        Assert.True(bag.Press(info, "btBookup1"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UPGRADE_BOOK_LEVEL").AsMapping["cost_type"].AsString == "gem", 100));
+        Assert.Equal("crystal-1", bag.server.Last("CMD_UPGRADE_BOOK_LEVEL").AsMapping["rid"].AsString);
+        Assert.True(bag.Press(info, "btBookup0"));
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_UPGRADE_BOOK_LEVEL"));
     }
 }
 

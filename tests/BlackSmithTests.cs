@@ -142,6 +142,32 @@ public class BlackSmithTests : IDisposable
         Assert.Equal("sword-enchase", bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["para"].AsMapping["equipment_rid"].AsString);
     }
 
+    // an enchantment's slot chosen, on the enchant page or on the enchase page, is cleared by its position
+    [Fact]
+    public void AChosenEnchantmentIsClearedByItsSlot()
+    {
+        BlackSmithUI smith = OpenBlackSmith("sword-clear", "([])");
+        Update("sword-clear", "([\"enchant_cost\":({({}),({2,}),}),])");
+        EquipEnchantItem slot = EquipEnchantUI.singleton.propItems[1].GetComponent<EquipEnchantItem>();
+        Assert.True(Program.RunUntil(() => slot.propId == 2, 100));
+        slot.SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION") != null, 100));
+        LPCValue cmd = bag.server.Last("CMD_BLACK_SMITH_ACTION");
+        Assert.Equal("clear_enchant", cmd.AsMapping["action"].AsString);
+        Assert.Equal("sword-clear", cmd.AsMapping["para"].AsMapping["equipment_rid"].AsString);
+        Assert.Equal(1, cmd.AsMapping["para"].AsMapping["pos_id"].AsInt);
+
+        smith.menuBtns[1].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => EquipEnchaseUI.singleton != null && EquipEnchaseUI.singleton.gameObject.activeInHierarchy, 100));
+        Program.RunUntil(() => false, 3);
+        EquipEnchaseUI.singleton.propItems[1].SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => Count("CMD_BLACK_SMITH_ACTION") == 2, 100));
+        Assert.Equal("clear_enchant", bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["action"].AsString);
+        Assert.Equal(1, bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["para"].AsMapping["pos_id"].AsInt);
+    }
+
     // six players to rob a chip of lineage 72 from, the first already robbed or not
     string Targets(int firstKilled)
     {

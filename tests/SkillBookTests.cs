@@ -51,10 +51,15 @@ public class SkillBookTests : IDisposable
         Assert.Equal("SkillBookLottery_3", lottery.button0.GetComponentInChildren<UILabel>().text);
         Assert.Equal("68", lottery.button1.GetComponentInChildren<UILabel>().text);
 
+        // nothing drawn yet: nothing to pick up
+        lottery.getAllBook.SendMessage("OnClick");
+        Assert.Equal(L.SkillBookLottery_5, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
         // no gems: the gem draw is refused
         lottery.button1.SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_SKILL_BOOK_GAMBLE"));
+        Assert.Null(bag.server.Last("CMD_SKILL_BOOK_PICKUP"));
         lottery.button0.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_BOOK_GAMBLE") != null, 100));
         Assert.Equal(0, bag.server.Last("CMD_SKILL_BOOK_GAMBLE").AsMapping["gem"].AsInt);
