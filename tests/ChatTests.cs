@@ -50,4 +50,41 @@ public class ChatTests : IDisposable
         Assert.Contains("**hi", chat.smallText.GetComponentInChildren<UILabel>().text);
         Assert.DoesNotContain("法轮", chat.smallText.GetComponentInChildren<UILabel>().text);
     }
+
+    // the world, guild and system buttons turn their channel's lines off (the button greyed) and on again
+    [Fact]
+    public void TheChannelButtonsHideAndShowTheirChannelsLines()
+    {
+        ChatUI chat = UnityEngine.Object.FindObjectOfType<ChatUI>();
+        Program.RunUntil(() => false, 2);
+        UILabel shown = chat.smallText.GetComponentInChildren<UILabel>();
+        try
+        {
+            bag.Push("msg_chat", "([\"type\":3,\"sender_name\":\"bob\",\"message\":\"world line\",])");
+            bag.Push("msg_chat", "([\"type\":6,\"message\":\"system line\",])");
+            Assert.True(Program.RunUntil(() => shown.text.Contains("system line"), 200));
+            Assert.False(GrayCtr.IsGray(chat.sysChatBtn.gameObject));
+
+            chat.sysChatBtn.SendMessage("OnClick");
+            Assert.True(GrayCtr.IsGray(chat.sysChatBtn.gameObject));
+            Assert.Contains("world line", shown.text);
+            chat.worldChatBtn.SendMessage("OnClick");
+            Assert.True(GrayCtr.IsGray(chat.worldChatBtn.gameObject));
+            Assert.DoesNotContain("world line", shown.text);
+            // a world line coming now is not shown either
+            bag.Push("msg_chat", "([\"type\":3,\"sender_name\":\"bob\",\"message\":\"later line\",])");
+            Program.RunUntil(() => false, 30);
+            Assert.DoesNotContain("later line", shown.text);
+
+            chat.worldChatBtn.SendMessage("OnClick");
+            Assert.False(GrayCtr.IsGray(chat.worldChatBtn.gameObject));
+            Assert.Contains("later line", shown.text);
+            chat.sysChatBtn.SendMessage("OnClick");
+            Assert.False(GrayCtr.IsGray(chat.sysChatBtn.gameObject));
+        }
+        finally
+        {
+            ChatUIM.chatTypes = new System.Collections.Generic.List<int> { 3, 2, 6, 9, 7 };
+        }
+    }
 }

@@ -60,6 +60,20 @@ public class CustomerServiceTests : IDisposable
         answer.SendMessage("OnClick");
         Assert.Contains("在登录界面找回密码", Info());
 
+        // searching the answers: under two letters the query button stays grey; the answers whose title holds the text
+        // are listed, and none found is told
+        qa.input.SendMessage("OnInput", "充");
+        Assert.True(GrayCtr.IsGray(qa.queryBtn));
+        qa.input.SendMessage("OnInput", "值");
+        Assert.False(GrayCtr.IsGray(qa.queryBtn));
+        qa.queryBtn.SendMessage("OnClick");
+        Assert.Equal(new[] { "充值没有到账" }, qa.grid.GetComponentsInChildren<AnswersItem>().Select(a => a.GetComponentInChildren<UILabel>().text));
+        Assert.True(GrayCtr.IsGray(qa.queryBtn));
+        qa.input.SendMessage("OnInput", "删号");
+        qa.queryBtn.SendMessage("OnClick");
+        Assert.Empty(qa.grid.GetComponentsInChildren<AnswersItem>());
+        Assert.Equal(L.CS_QuestionAnswerUI_12, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
         // asking: nothing is sent without a title and a text
         Menu(1);
         CS_AskUI ask = CustomerServiceUI.instance.panels[1].GetComponent<CS_AskUI>();

@@ -73,6 +73,48 @@ public class LoginScreensTests
         }
     }
 
+    // a server of a later version than the game's (the server list's Version): the player is asked to update; cancelled, a
+    // forced update (ForceUpdate=1) is alerted and the game quits, else the login goes on
+    [Fact]
+    public void ALaterServerVersionAsksToUpdateAndACancelledForcedUpdateQuits()
+    {
+        string list = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.streamingAssetsPath, "distlist.txt"));
+        using (GameServer server = new GameServer(17777))
+        {
+            try
+            {
+                // what GameInitCtr.LoadServerList does with the list it reads
+                ServerListM.Set(list.Replace("Version=1.0.0", "Version=9.0.0\nForceUpdate=1"));
+                LoginUI login = LoginLevel().GetComponent<LoginUI>();
+                login.accountInput.text = login.passwordInput.text = "updater";
+                login.startBtn.SendMessage("OnClick");
+                Assert.True(Program.RunUntil(() => MenuFactory.dialog != null, 20));
+                Program.RunUntil(() => false, 2);
+                U3DUtil.FindChildDeep(MenuFactory.dialog, "cancelButton").SendMessage("OnClick");
+                Assert.Equal(L.VER_CANCEL, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+                for (int i = 0; i < 6 && !Application.quit; i++)
+                    Engine.Frame(1f);
+                Assert.True(Application.quit);
+                Assert.Null(server.Last("CMD_LOGIN_AAA"));
+
+                Application.quit = false;
+                ServerListM.Set(list.Replace("Version=1.0.0", "Version=9.0.0"));
+                login.startBtn.SendMessage("OnClick");
+                Assert.True(Program.RunUntil(() => MenuFactory.dialog != null, 20));
+                Program.RunUntil(() => false, 2);
+                U3DUtil.FindChildDeep(MenuFactory.dialog, "cancelButton").SendMessage("OnClick");
+                Assert.True(Program.RunUntil(() => server.Last("CMD_LOGIN_AAA") != null, 200));
+                Assert.False(Application.quit);
+            }
+            finally
+            {
+                Application.quit = false;
+                ServerListM.Set(list);
+                Communicate.Disconnect();
+            }
+        }
+    }
+
     [Fact]
     public void AgreementShowsItsTextsAndIsAccepted()
     {

@@ -76,6 +76,71 @@ public class ShopTests : IDisposable
         Assert.Equal(1, buy["index"].AsInt);
     }
 
+    // a list longer than a page: the right arrow turns to the second page, whose item is bought by its index on the whole list
+    [Fact]
+    public void AnItemOnTheSecondPageIsBoughtByItsIndexOnTheList()
+    {
+        Set("\"money\":5000,");
+        MysticalShop shop = OpenShop();
+        bag.server.Push("msg_notify_shop_list", Lpc("([\"type\":\"attrib\",\"refresh_time\":1234,\"new_flag\":0,\"item_info\":({"
+            + string.Concat(Enumerable.Range(1, 8).Select(i => "([\"attrib\":\"sp\",\"amount\":" + i + ",\"buy_price\":([\"money\":" + (100 * i) + ",]),]),")) + "}),])"));
+        Assert.True(Program.RunUntil(() => shop.pageLabel.text == "1/2", 100));
+        shop.rightArrow.SendMessage("OnClick");
+        Assert.Equal("2/2", shop.pageLabel.text);
+        Assert.Equal("[d9d9d9]800", Item(shop, 1).money.text);
+        Assert.False(Item(shop, 2).itemOb.activeSelf);
+
+        Item(shop, 1).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BUY_ITEM") != null, 100));
+        Assert.Equal(7, bag.server.Last("CMD_BUY_ITEM").AsMapping["index"].AsInt);
+    }
+
+    // the items kept for the player (page 143), the one of higher ksort first; taking one out moves it to a free bag slot
+    [Fact]
+    public void AKeptItemIsTakenOutToAFreeBagSlot()
+    {
+        bag.Give("badge-a", 1004, "143-0-0", 1);
+        bag.server.Push("msg_object_updated", Lpc("([\"rid\":\"badge-b\",\"dbase\":([\"class_id\":1004,\"pos\":\"143-0-1\",\"amount\":3,\"ksort\":5,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        bag.Give("potion-1", 1001, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(143).Count == 2 && ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        MysticalShop shop = OpenShop();
+        shop.itemBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("Special", shop.shopType);
+        Assert.EndsWith("3", Item(shop, 0).amountLabel.text);
+        Assert.True(Item(shop, 1).itemOb.activeSelf);
+        Assert.False(Item(shop, 2).itemOb.activeSelf);
+        Assert.Equal("1/1", shop.pageLabel.text);
+
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SWITCH_PROPERTY") != null, 100));
+        Assert.Equal("143-0-1", bag.server.Last("CMD_SWITCH_PROPERTY").AsMapping["pos"].AsString);
+        Assert.Equal(GameUtil.MakePos(1, 1), bag.server.Last("CMD_SWITCH_PROPERTY").AsMapping["pos_click"].AsString);
+    }
+
+    // the server's gapp mode (msg_notify_gapp): the shop's gem prices are shown as money, 10000 a gem
+    [Fact]
+    public void InGappModeTheShopsGemPricesShowAsMoney()
+    {
+        try
+        {
+            bag.Push("msg_notify_gapp", "([\"enable\":1,])");
+            Assert.True(Program.RunUntil(() => OptionM.gappMode, 100));
+            MysticalShop shop = OpenShop();
+            bag.server.Push("msg_notify_shop_list", Lpc(AttribList));
+            Assert.True(Program.RunUntil(() => Item(shop, 1).money.text == "[d9d9d9]1000", 100));
+            Assert.Equal("[ffc75a]50000", Item(shop, 0).money.text);
+            Assert.Equal("money", Item(shop, 0).moneyIcon.spriteName);
+        }
+        finally
+        {
+            bag.Push("msg_notify_gapp", "([\"enable\":0,])");
+            Program.RunUntil(() => !OptionM.gappMode, 100);
+        }
+    }
+
     static string Tip()
     {
         return MenuFactory.dialog == null ? string.Empty : U3DUtil.FindChildDeep(MenuFactory.dialog, "tip").GetComponent<UILabel>().text;
