@@ -487,4 +487,32 @@ public class ActivityTests : IDisposable
         Assert.Equal(L.InviteFriend_1, invite.title.text);
         Assert.False(invite.input.gameObject.activeInHierarchy);
     }
+
+    // 12 friends invited reach the first two steps (CALC_INVITE_NUM), the first already taken: only the second is claimed
+    [Fact]
+    public void AnInvitationStepIsClaimedOnlyWhenReachedAndNotYetTaken()
+    {
+        bag.SetUser("([\"invitation_info\":([\"invitation_num\":12,\"invitation_bonus\":({1,}),]),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("invitation_info") != null, 100));
+        OpenActivityUI();
+        InviteFriend invite = ActivityUI.singleton.GetComponentsInChildren<InviteFriend>(true)[0];
+        invite.gameObject.SetActive(true);
+        invite.inviteBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(6, invite.items.Count);
+
+        foreach (int taken in new[] { 0, 2 })
+        {
+            invite.items[taken].SendMessage("OnClick");
+            Assert.True(GrayCtr.IsGray(invite.getRewardBtn.gameObject));
+            invite.getRewardBtn.SendMessage("OnClick");
+        }
+        Assert.Null(bag.server.Last("CMD_GET_INVITATION_BONUS"));
+
+        invite.items[1].SendMessage("OnClick");
+        Assert.False(GrayCtr.IsGray(invite.getRewardBtn.gameObject));
+        invite.getRewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_INVITATION_BONUS") != null, 100));
+        Assert.Equal(2, bag.server.Last("CMD_GET_INVITATION_BONUS").AsMapping["selected_id"].AsInt);
+    }
 }

@@ -73,6 +73,29 @@ public class CrossWarTests : IDisposable
         return PlanesWar.instance;
     }
 
+    // the world map's planes tab shows from level 20 while a war has a stage: it opens the planes page, another tab closes it
+    [Fact]
+    public void TheWorldMapsPlanesTabOpensThePlanesPageFromLevel20InAWar()
+    {
+        bag.SetUser("([\"level\":20,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == 20, 100));
+        WorldMapControl.Show();
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        WorldMapControl map = WorldMapControl.singleton;
+        map.btnMain.SendMessage("OnClick");
+        Assert.False(map.btnPlanes.gameObject.activeSelf);
+
+        Stage("sign_up");
+        map.btnMain.SendMessage("OnClick");
+        Assert.True(map.btnPlanes.gameObject.activeSelf);
+        map.btnPlanes.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => PlanesWar.instance != null, 100));
+        Assert.Equal(PlanesWar.instance, map.NodePlanesParent.GetComponentInChildren<PlanesWar>());
+        map.btnMain.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => PlanesWar.instance == null, 100));
+    }
+
     [Fact]
     public void TheStageAndItsTimesShowOnThePlanesPageAndTheRulesPage()
     {

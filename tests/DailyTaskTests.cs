@@ -152,6 +152,41 @@ public class DailyTaskTests : IDisposable
         reward.SendMessage("OnClick");
         Assert.Equal(1, Sent("CMD_GET_SEVEN_DAYS_TASK_BONUS"));
     }
+    // a seven-day task's go button, pressed on the screen the main menu opens (on the given day's page)
+    void GoTo(int day, string task)
+    {
+        FullScreenUICtr.Close();
+        Assert.True(Program.RunUntil(() => SevenDaysTaskUI.singleton == null, 100));
+        GameObject.Find("/新界面/主界面/Panel/grid/SevenDaysTask").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => SevenDaysTaskUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        SevenDaysTaskUI.singleton.details[day - 1].SendMessage("OnClick");
+        SevenDaysTaskUI.singleton.groupGrid.GetComponentsInChildren<SDTGroupItem>().Single(t => t.groupName.text == "[ffc75a]" + task).gotoBtn.SendMessage("OnClick");
+    }
+
+    // the go buttons of the first tasks: the main line opens the chapter of the last instance passed, the skill task the
+    // user's own skills, the third task the bag
+    [Fact]
+    public void TheSevenDaysGoButtonsOpenTheMainLineChapterTheUsersSkillsAndTheBag()
+    {
+        bag.SetStep(2000);
+        bag.SetUser("([\"mainline_cp\":\"森林1\",\"seven_days_bonus_data\":([\"day\":2,\"bonus_day\":({}),]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.GetSevenDaysStatus() == 1 && InstanceM.IsInstanceFinished("森林1"), 100));
+        Assert.True(Program.RunUntil(() => GameObject.Find("/新界面/主界面/Panel/grid/SevenDaysTask") != null, 100));
+
+        GoTo(1, "seven_days_task_1");
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.instanceName == "Forest" && WorldMapControl.singleton != null, 100));
+        Assert.Equal(InstanceM.InstanceType.NORMAL, InstancePanel2.instance.instanceType);
+
+        GoTo(1, "seven_days_task_2");
+        Assert.True(Program.RunUntil(() => SkillPanelController.singleton != null, 100));
+        Assert.Equal(SkillPanelType.basis, SkillTypeSelector.selectedType);
+        Assert.Equal(ME.GetRid(), PlayerSelector.singleton.selectedRid);
+
+        GoTo(2, "seven_days_task_3");
+        Assert.True(Program.RunUntil(() => BaggageContainerUI.instance != null, 100));
+    }
+
     [Fact]
     public void TheSevenDaysAbyssTaskOpensTheAbyssTowerWhoseRoundIsEnteredAsATaskInstance()
     {

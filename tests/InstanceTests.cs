@@ -188,6 +188,37 @@ public class InstanceJobTests : IDisposable
         InstanceRaffleUI raffle = OpenRaffle();
         Assert.True(raffle.mopReward.activeSelf);
         Assert.Equal(new[] { "[ffc75a]1200", "[ffc75a]300" }, raffle.bonus.grid.GetComponentsInChildren<InstanceMopBonusContent>().Select(c => c.label.text).ToArray());
+
+        // mopped up again from the raffle's own button: too little vigor alerts, too little money offers the exchange, a full bag is refused
+        GameObject again = raffle.GetComponentInChildren<ScrollInfoPanel>().GetButton(1);
+        bag.SetUser("([\"vigor\":1,\"money\":50,\"container_size\":([\"1\":1,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 1 && ME.IsBaggageFull, 100));
+        again.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("[d9d9d9]" + L.InstancePanel_Item_34 + "[b6ff83]" + L.InstancePanel_Item_35, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        bag.SetUser("([\"vigor\":10,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 10, 100));
+        again.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.InstancePanel_Item_36, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        bag.SetUser("([\"money\":100,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 100, 100));
+        MessageM.Clear();
+        MessageM.Update();
+        again.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.InstancePanel_Item_68, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_INSTANCE_MOP_UP");
+
+        // room in the bag: nothing drawn yet, so it asks first; confirmed, the raffle is finished and the instance mopped up
+        bag.SetUser("([\"container_size\":([\"1\":2,]),])");
+        Assert.True(Program.RunUntil(() => !ME.IsBaggageFull, 100));
+        again.SendMessage("OnClick");
+        Assert.Equal(L.InstanceRaffleUI_19, ME.dbase.Query("current_menu/parsed/content").AsString);
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_INSTANCE_MOP_UP") == 2, 100));
+        Assert.NotNull(bag.server.Last("CMD_GAMBLE_FINISH"));
+        Assert.Equal("森林1", bag.server.Last("CMD_INSTANCE_MOP_UP").AsMapping["name"].AsString);
     }
 
     [Fact]
@@ -208,6 +239,14 @@ public class InstanceJobTests : IDisposable
         Assert.Equal("森林1", bag.server.Last("CMD_ACTIVITY_INSTANCE_MOP_UP").AsMapping["name"].AsString);
         Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
 
+        // mopped up again from the raffle after it (for the instance's own cost): an activity instance's mop-up too
+        bag.SetUser("([\"money\":100,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 100, 100));
+        OpenRaffle().GetComponentInChildren<ScrollInfoPanel>().GetButton(1).SendMessage("OnClick");
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_ACTIVITY_INSTANCE_MOP_UP") == 2, 100));
+        Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
+
         // the day's free festival fights used up (by its sort, 0): neither a mop-up nor an entry
         bag.SetUser("([\"ac_ins_fight_times\":([0:" + InstanceM.FEST_FIGHT_FREE_TIMES + ",]),])");
         Assert.True(Program.RunUntil(() => ME.user.Query("ac_ins_fight_times") != null, 100));
@@ -220,7 +259,7 @@ public class InstanceJobTests : IDisposable
             Program.RunUntil(() => false, 2);
             Assert.Equal(L.InstancePanel_Item_46, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         }
-        Assert.Single(bag.server.Received, c => c.Key == "CMD_ACTIVITY_INSTANCE_MOP_UP");
+        Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_ACTIVITY_INSTANCE_MOP_UP"));
         Assert.Null(bag.server.Last("CMD_ENTER_INSTANCE"));
     }
 
@@ -499,6 +538,20 @@ public class InstanceJobTests : IDisposable
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 300));
         // the instance left, its rooms are forgotten
         Assert.False(InstanceM.IsOpen(2002));
+    }
+
+    // the server's exit menu in an instance shows nothing: its item goes back at once with the path from the current room to the exit
+    [Fact]
+    public void TheServersExitMenuInAnInstanceIsAnsweredWithThePathToTheExit()
+    {
+        bag.server.Push("msg_enter_room", LPCRestoreString.RestoreFromString("([\"rno\":2001,])"));
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && InstanceMap.bInit, 300));
+        bag.server.Push("msg_menu_opened", LPCRestoreString.RestoreFromString("([\"content\":\"\",\"tip\":\"\",\"extend\":\"exit\",\"items\":({([\"name\":\"leave\",\"exit_rno\":2003,]),}),])"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SELECT_MENU_ITEM") != null, 100));
+        LPCMapping item = bag.server.Last("CMD_SELECT_MENU_ITEM").AsMapping["curr_menu"].AsMapping;
+        Assert.Equal("leave", item["name"].AsString);
+        Assert.Equal(new[] { 2001, 2003 }, LPCRestoreString.RestoreFromString(item["path"].AsString).AsArray.Values.Select(v => v.AsInt).ToArray());
+        Assert.Null(MenuFactory.dialog);
     }
 
     [Fact]

@@ -95,6 +95,33 @@ public class ReachTests : IDisposable
         Assert.Equal(1, bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["step"].AsInt);
     }
 
+    // the right arrow: no further before the next floor group is fought, nor before its mainline instance (森林1) is passed; then it shows that group
+    [Fact]
+    public void TheRightArrowShowsTheNextFloorsOnlyOnceFoughtAndTheirMainlineInstancePassed()
+    {
+        DemonCity city = EnterDemonMap(2, 0);
+        city.rArraw.SendMessage("OnClick");
+        Assert.True(Shown(L.DemonCity_2));
+
+        // the fourth floor fought: the city opens on the first group, as the mainline instance is not passed
+        MessageM.Clear();
+        MessageM.Update();
+        bag.Push("msg_task_log_update", "([\"devil@" + ME.GetRid() + "\":([\"step\":4,\"cur_step\":1,\"cd\":0,]),])");
+        Assert.True(Program.RunUntil(() => DemonCityM.MaxStep == 4, 100));
+        Assert.Equal("Devil1", city.instanceName);
+        city.rArraw.SendMessage("OnClick");
+        Assert.True(Shown(string.Format(L.DemonCity_3, "森林1")));
+        Assert.Equal("Devil1", city.instanceName);
+
+        bag.SetUser("([\"mainline_cp\":\"森林1\",])");
+        Assert.True(Program.RunUntil(() => InstanceM.IsInstanceFinished("森林1"), 100));
+        city.rArraw.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => city.instanceName == "Devil2", 100));
+        Assert.True(city.page1.activeSelf);
+        city.lArraw.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => city.instanceName == "Devil1", 100));
+    }
+
     // the VIP shop of the mystical shop (an NPC menu's "ios_shop" item) of a VIP3 user
     [Fact]
     public void AVipShopItemCountsItsPurchasesDownToSoldOut()
