@@ -275,6 +275,26 @@ public class BagEquipTests : IDisposable
             Assert.Equal(equip[1], bag.server.Last("CMD_EQUIP").AsMapping["pos"].AsString);
         }
     }
+
+    // a white pet has one equipment slot: a sword dropped on its second is refused, and a book on a plain slot
+    [Fact]
+    public void OnAWhitePetASwordOnItsSecondSlotAndABookOnAPlainSlotAreRefused()
+    {
+        bag.Give("drop-sword", 2001, GameUtil.MakePos(1, 0), 1);
+        bag.Give("drop-book", 3012, GameUtil.MakePos(1, 1), 1);
+        bag.GivePet("drop-pet", 6001, 193, "");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 2 && Rid.FindObjectByRid("drop-pet") != null, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        PlayerSelector.singleton.SelectRid("drop-pet");
+        Program.RunUntil(() => false, 2);
+        Transform slots = BaggageUI.instance.bec.petEquipContainer.transform;
+        slots.Find("0-0-10").SendMessage("OnDrop", ui.items.First(i => i.rid == "drop-sword").gameObject);
+        Assert.Equal(L.BaggageEquipItem_3, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        slots.Find("0-0-9").SendMessage("OnDrop", ui.items.First(i => i.rid == "drop-book").gameObject);
+        Assert.Equal(L.BaggageEquipItem_2, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_EQUIP"));
+    }
 }
 
 public class BagDecomposeTests : IDisposable
@@ -406,7 +426,37 @@ public class BagComposeFruitTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
 
-    public void Dispose() { bag.Dispose(); }
+    // the player chosen again, as the next test (a new login) expects
+    public void Dispose() { PlayerSelector.singleton.SelectRid(ME.GetRid()); bag.Dispose(); }
+
+    // the fruit is used on a white pet only, not on the player nor on the lord pet, and applied once its effect has played
+    [Fact]
+    public void TheFruitIsUsedOnAWhitePetOnly()
+    {
+        bag.Give("fruit-2", 52294, GameUtil.MakePos(1, 0), 1);
+        bag.GivePet("fruit-pet", 6001, 193, "");
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"fruit-lord\",\"dbase\":([\"class_id\":9316,\"pos\":\"2-0-1\",\"level\":10,\"color\":193,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 2, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        Func<string, string> use = pet =>
+        {
+            MessageM.Clear();
+            MessageM.Update();
+            PlayerSelector.singleton.SelectRid(pet);
+            ui.items.First(i => i.rid == "fruit-2").SendMessage("OnClick");
+            Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+            return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+        };
+        Assert.Equal(L.BaggageContainerUI_20, use(ME.GetRid()));
+        Assert.Equal(L.BaggageContainerUI_45, use("fruit-lord"));
+        Assert.Equal(string.Empty, use("fruit-pet"));
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_APPLY"));
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_APPLY") != null, 400));
+        Assert.Equal("fruit-2", bag.server.Last("CMD_APPLY").AsMapping["rid"].AsString);
+    }
 
     [Fact]
     public void ComposingFruitCostsGemsAndWithTooFewAsksForARecharge()
@@ -436,7 +486,6 @@ public class BagComposePetTests : IDisposable
     [Fact]
     public void ThePetIsComposedOnlyFromAllItsPartsForItsGems()
     {
-        bag.SetUser("([\"gem\":" + COST.PET_COMPOSE_COST + ",])");
         bag.Give("part-1", 48030, GameUtil.MakePos(1, 0), 1);
         bag.Give("part-2", 48031, GameUtil.MakePos(1, 1), 1);
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 2, 100));
@@ -448,6 +497,16 @@ public class BagComposePetTests : IDisposable
 
         bag.Give("part-3", 48032, GameUtil.MakePos(1, 2), 1);
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 3, 100));
+        // too few gems: a recharge is asked for
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Program.RunUntil(() => false, 2);
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        Assert.Null(bag.server.Last("CMD_COMPOSE_PET"));
+
+        bag.SetUser("([\"gem\":" + COST.PET_COMPOSE_COST + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.PET_COMPOSE_COST, 100));
         Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
         Program.RunUntil(() => false, 2);
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
@@ -493,8 +552,18 @@ public class BagTaskPetItemTests : IDisposable
         Assert.Null(bag.server.Last("CMD_USE_TASK_PET_ITEM"));
         Assert.Equal(L.BaggageContainerUI_39, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
 
-        bag.SetUser("([\"charge_vip\":([\"sum_score\":100,]),])");
-        Assert.True(Program.RunUntil(() => VipM.GetUserVipCost() == 100, 100));
+        // charged, but no room on the pet page for the lord pet: refused
+        MessageM.Clear();
+        MessageM.Update();
+        bag.SetUser("([\"charge_vip\":([\"sum_score\":100,]),\"container_size\":([\"0\":16,\"1\":40,\"2\":0,\"143\":20,]),])");
+        Assert.True(Program.RunUntil(() => VipM.GetUserVipCost() == 100 && ME.user.baggage.GetPageSize(2) == 0, 100));
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Assert.Equal(L.BaggageContainerUI_40, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_USE_TASK_PET_ITEM"));
+
+        bag.SetUser("([\"container_size\":([\"0\":16,\"1\":40,\"2\":5,\"143\":20,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(2) == 5, 100));
         Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_USE_TASK_PET_ITEM") != null, 100));
         Assert.Equal("lord-leg", bag.server.Last("CMD_USE_TASK_PET_ITEM").AsMapping["item_rid"].AsString);
@@ -670,6 +739,10 @@ public class BagExSkillBookTests : IDisposable
         Pet("\"growth_point\":50,\"ex_skills\":([27:1,]),");
         Assert.True(Program.RunUntil(() => Rid.FindObjectByRid("expet-2").Query("ex_skills") != null, 100));
         Assert.StartsWith("BaggageContainerUI_37", use());
+        // the skill known already
+        Pet("\"growth_point\":50,\"ex_skills\":([26:1,]),");
+        Assert.True(Program.RunUntil(() => SkillM.GetPetExSkillID(Rid.FindObjectByRid("expet-2")).Contains(26), 100));
+        Assert.StartsWith("BaggageContainerUI_33", use());
         Program.RunUntil(() => false, 3);
         Assert.Null(bag.server.Last("CMD_ADD_PET_EX_SKILL"));
 
@@ -698,6 +771,29 @@ public class BagExSkillBookTests : IDisposable
         Assert.Equal("exbook-3", sent.AsMapping["item_ob"].AsString);
         Assert.Equal(29, sent.AsMapping["arg2"].AsInt);
         Assert.True(Program.RunUntil(() => screen == null, 5));
+    }
+
+    // an inheritance book (ios_skill_book) is refused for the player and for a pet that knows its skill as well already
+    [Fact]
+    public void AnInheritanceBookIsRefusedForThePlayerAndForAPetKnowingItsSkill()
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"apibook-1\",\"dbase\":([\"class_id\":54507,\"pos\":\"1-0-0\",\"amount\":1,\"ios_skill_book\":1,\"skill_id\":20141,\"skill_level\":2,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        bag.GivePet("apipet-1", 6001, 193, "\"name\":\"pet\",\"skills\":([20141:3,]),");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        ui.items.First(i => i.rid == "apibook-1").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Assert.Equal(L.BaggageContainerUI_7, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+
+        MessageM.Clear();
+        MessageM.Update();
+        PlayerSelector.singleton.SelectRid("apipet-1");
+        ui.items.First(i => i.rid == "apibook-1").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        Assert.Equal(string.Format(L.BaggageContainerUI_48, "pet", "C", "血之契约"), MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_APPLY"));
     }
 
     // a book of skill 26 in the bag, the pet with those fields on the pet page, the bag open with the pet chosen

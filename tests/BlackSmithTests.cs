@@ -36,6 +36,8 @@ public class BlackSmithTests : IDisposable
         return bag.server.Received.Count(kv => kv.Key == cmd);
     }
 
+    static string Message() { return MessageM.dialog.GetComponent<MessageDialog>().contentOb.text; }
+
     // a sword with the weapon's totem at 20, its blacksmith opened from the bag
     BlackSmithUI OpenBlackSmith(string sword, string materials)
     {
@@ -109,6 +111,56 @@ public class BlackSmithTests : IDisposable
         smith.infoPanel.GetButton(1).SendMessage("OnClick");
         Program.RunUntil(() => false, 5);
         Assert.Equal(1, Count("CMD_BLACK_SMITH_ACTION"));
+
+        // ten of a material smelt into one of the next colour: 3 are too few, 10 of the 12 are smelted
+        smith.infoPanel.GetButton(2).SendMessage("OnClick");
+        Assert.Equal(string.Format(L.BlackSmith_9, 10), Message());
+        fire.SendMessage("OnClick");
+        smith.infoPanel.GetButton(2).SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(1, Count("CMD_BLACK_SMITH_ACTION"));
+        UnityEngine.Object.FindObjectOfType<BuyInputDialog>().confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => Count("CMD_BLACK_SMITH_ACTION") == 2, 100));
+        cmd = bag.server.Last("CMD_BLACK_SMITH_ACTION");
+        Assert.Equal("smelt_material", cmd.AsMapping["action"].AsString);
+        Assert.Equal(1, cmd.AsMapping["para"].AsMapping["enchant_id"].AsInt);
+        Assert.Equal(10, cmd.AsMapping["para"].AsMapping["cost_num"].AsInt);
+    }
+
+    // the weapon's totem at 20 holds two enchantments; at 30 a third may go on
+    [Fact]
+    public void AnEnchantmentPastWhatTheTotemLevelHoldsIsRefused()
+    {
+        BlackSmithUI smith = OpenBlackSmith("sword-full", "([\"blacksmith_enchant\":([1:12,]),])");
+        Update("sword-full", "([\"enchant_cost\":({({1,}),({1,}),({1,}),}),])");
+        Assert.True(Program.RunUntil(() => EquipEnchantUI.singleton.propItems[2].GetComponent<EquipEnchantItem>().propId == 1, 100));
+        EnchantUI.singleton.items.Select(i => i.GetComponent<EnchantItem>()).First(i => i != null && i.propId == 1).SendMessage("OnClick");
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.Equal(L.BlackSmith_33 + string.Format(L.BlackSmith_34, L.EquipM_1), Message());
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_BLACK_SMITH_ACTION"));
+
+        User("([\"totem\":([\"0-0-0\":30,]),])");
+        Assert.True(Program.RunUntil(() => PropertyDescM.GetTotemLevelByEquip("0-0-0") == 30, 100));
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION") != null, 100));
+        Assert.Equal("enchant", bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["action"].AsString);
+    }
+
+    // white equipment has no blacksmith
+    [Fact]
+    public void AWhiteSwordIsNotRemoulded()
+    {
+        User("([\"totem\":([\"0-0-0\":20,]),])");
+        bag.Give("sword-white", 2001, GameUtil.MakePos(1, 0), 1);
+        Update("sword-white", "([\"color\":193,])");
+        Assert.True(Program.RunUntil(() => Rid.FindObjectByRid("sword-white") != null && Rid.FindObjectByRid("sword-white").Query<int>("color") == 193
+            && PropertyDescM.GetTotemLevelByEquip("0-0-0") == 20, 100));
+        bag.OpenBag().items.First(i => i.rid == "sword-white").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btRemould"));
+        Assert.Equal(L.BaggageEquipContainer_6, Message());
+        Program.RunUntil(() => false, 5);
+        Assert.True(BlackSmithUI.singleton == null);
     }
 
     [Fact]
@@ -202,6 +254,14 @@ public class BlackSmithTests : IDisposable
         rob.items[1].SendMessage("OnClick");
         info.GetButton(2).SendMessage("OnClick");
         Assert.Equal(L.RobLineage_10, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_ROB_LINEAGE");
+
+        // from the day's fourth rob on it costs gems: too few ask for a recharge
+        bag.server.Push("msg_update_rob_lineage_targets", LPCRestoreString.RestoreFromString(Targets(1).Replace("\"rob_count\":0", "\"rob_count\":3")));
+        Assert.True(Program.RunUntil(() => LineageChipM.GetRobCount() == 3, 100));
+        rob.items[1].SendMessage("OnClick");
+        info.GetButton(2).SendMessage("OnClick");
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
         Assert.Single(bag.server.Received, c => c.Key == "CMD_ROB_LINEAGE");
 
         // the day's five robs (below VIP 7) all used: the rob button is greyed

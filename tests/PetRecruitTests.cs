@@ -50,7 +50,10 @@ public class PetRecruitTests : IDisposable
             "([\"rid\":\"recruited-1\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
         Assert.True(Program.RunUntil(() => RecruitedPetSlots.curSlot.recruited.activeSelf, 100));
 
-        // its qualities are refreshed for gems
+        // its qualities are refreshed for gems: too few ask for a recharge
+        RecruitedPetUI.instance.refreshBtn.SendMessage("OnClick");
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        Assert.Null(bag.server.Last("CMD_INIT_PET"));
         bag.SetUser("([\"gem\":" + COST.GetWhitePetRefreshCost(10) + ",])");
         Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.GetWhitePetRefreshCost(10), 100));
         RecruitedPetUI.instance.refreshBtn.SendMessage("OnClick");

@@ -29,6 +29,16 @@ public class SkillBookTests : IDisposable
         SkillBookShopItem book = SkillBookShop.singleton.GetComponentInChildren<SkillBookShopItem>();
         Assert.Equal("1800", U3DUtil.FindChildDeep(book.gameObject, "Price").GetComponent<UILabel>().text);
 
+        // no room in the bag: refused
+        bag.SetUser("([\"container_size\":([\"0\":16,\"1\":0,\"2\":5,\"143\":20,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(1) == 0, 100));
+        book.GetComponentInChildren<CButton>().SendMessage("OnClick");
+        Assert.Equal(L.SkillBookShop_1, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        MessageM.Clear();
+        MessageM.Update();
+        bag.SetUser("([\"container_size\":([\"0\":16,\"1\":40,\"2\":5,\"143\":20,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(1) == 40, 100));
+
         // too few learn points
         book.GetComponentInChildren<CButton>().SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.SkillBookShop_2, 100));
@@ -83,6 +93,14 @@ public class SkillBookTests : IDisposable
         Assert.True(bag.Press(lottery.infoPanel, "refineBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_BOOK_DECOMPOSE") != null, 100));
         Assert.Equal(1, bag.server.Last("CMD_SKILL_BOOK_DECOMPOSE").AsMapping["rid"].AsInt);
+
+        // no room in the bag: not picked up
+        bag.SetUser("([\"container_size\":([\"0\":16,\"1\":0,\"2\":5,\"143\":20,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(1) == 0, 100));
+        Assert.True(bag.Press(lottery.infoPanel, "getBtn"));
+        Assert.Equal(L.SkillBookLottery_4, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 3);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_SKILL_BOOK_PICKUP");
     }
 
     [Fact]
