@@ -64,6 +64,15 @@ public class CrossWarTests : IDisposable
         return CrossWar.singleton;
     }
 
+    // the planes page's join pressed: the message shown
+    static string Join(PlanesWar planes)
+    {
+        MessageM.Clear();
+        MessageM.Update();
+        planes.joinBtn.SendMessage("OnClick");
+        return MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+    }
+
     PlanesWar OpenPlanesWar()
     {
         // as the world map's planes page (WorldMapPlanes.OpenMap) shows it
@@ -104,6 +113,8 @@ public class CrossWarTests : IDisposable
         DateTime signUp = GameUtil.GetServerTime(now + 1800);
         Assert.Equal("[ffc75a]" + string.Format(L.CrossWarTeamViewList_13, GameUtil.GetWeekStr(now + 1800), signUp.ToString("HH：mm")), planes.startTime.text);
         Assert.False(planes.label1.gameObject.activeSelf);
+        // the join in the vote is refused with its message
+        Assert.Equal(L.PlanesWar_11, Join(planes));
 
         Stage("sign_up");
         Program.RunUntil(() => false, 2);
@@ -117,6 +128,8 @@ public class CrossWarTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.True(Program.RunUntil(() => planes.startTime.text == "[ffc75a]" + L.CrossWarTeamViewList_6 + Left(now + 90000), 60));
         Assert.True(planes.teamViewBtnPanel.activeSelf);
+        Assert.Equal(string.Format(L.PlanesWar_10, "[b6ff83]", GameUtil.GetWeekStr(now + 86400)), Join(planes));
+        Assert.Null(bag.server.Last("CMD_CROSS_OPEN_SCENE"));
 
         Stage("final_prepare");
         Program.RunUntil(() => false, 2);

@@ -169,6 +169,19 @@ public class DailyTaskTests : IDisposable
     [Fact]
     public void TheSevenDaysGoButtonsOpenTheMainLineChapterTheUsersSkillsAndTheBag()
     {
+        // on the first day and before the guide's skill step (1410): the skill task is refused as not open yet, the
+        // second day's task as not before its day
+        bag.SetStep(1300);
+        bag.SetUser("([\"seven_days_bonus_data\":([\"day\":1,\"bonus_day\":({}),]),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("seven_days_bonus_data") != null && GameObject.Find("/新界面/主界面/Panel/grid/SevenDaysTask") != null, 100));
+        foreach (var (day, task, refusal) in new[] { (1, "seven_days_task_2", L.SDTGroupItem_5), (2, "seven_days_task_3", L.SDTGroupItem_4) })
+        {
+            MessageM.Clear();
+            MessageM.Update();
+            GoTo(day, task);
+            Assert.Equal(refusal, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        }
+
         bag.SetStep(2000);
         bag.SetUser("([\"mainline_cp\":\"森林1\",\"seven_days_bonus_data\":([\"day\":2,\"bonus_day\":({}),]),])");
         Assert.True(Program.RunUntil(() => ActivityM.GetSevenDaysStatus() == 1 && InstanceM.IsInstanceFinished("森林1"), 100));

@@ -53,9 +53,24 @@ public class InstanceTests : IDisposable
 
         bag.SetUser("([\"vigor\":10,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 10, 100));
+        // the vigor there, but the bag full: refused with its message
+        bag.SetUser("([\"container_size\":([\"1\":1,\"2\":5,]),])");
+        bag.Give("gem-1", 1003, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.IsBaggageFull, 100));
+        MessageM.Clear();
+        MessageM.Update();
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.Equal(L.InstancePanel_Item_63, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Null(bag.server.Last("CMD_ENTER_INSTANCE"));
+
+        // room in the bag: entered; the guide's step 390 (enter the main line) moves on to 400
+        bag.SetUser("([\"container_size\":([\"1\":2,\"2\":5,]),])");
+        Assert.True(Program.RunUntil(() => !ME.IsBaggageFull, 100));
+        bag.SetStep(390);
         info.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
         Assert.Equal("森林2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+        Assert.True(Program.RunUntil(() => bag.LastState() == 400, 100));
     }
 
     // the elite chapter (森林精英), from the world map's elite page: an instance opens once the one before is passed
@@ -106,6 +121,15 @@ public class InstanceTests : IDisposable
         ask();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
         Assert.Equal("精英2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+
+        // the VIP 3's one fight more used too (four fought): refused, nothing offered
+        bag.SetUser("([\"elite_fight_times\":4,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("elite_fight_times") == 4, 100));
+        MessageM.Clear();
+        MessageM.Update();
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.Equal(L.InstancePanel_Item_49, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_ENTER_INSTANCE");
     }
 }
 
@@ -337,6 +361,25 @@ public class InstanceJobTests : IDisposable
         Assert.Equal(1, cmd["count"].AsInt);
         Assert.Equal(0, cmd["use_gem"].AsInt);
 
+        // four chips of the ten: the six short are bought at the row's rate (five gems each), too few gems offer the recharge
+        bag.SetUser("([\"ac_ins_chip\":4,\"gem\":29,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("ac_ins_chip") == 4 && ME.user.QueryGem() == 29, 100));
+        Action exchange = () =>
+        {
+            item.exchangeBtn.SendMessage("OnClick");
+            bag.Confirm();
+            Assert.Equal(string.Format(L.InstanceShopItem_2, 6, 30, ActivityM.GetFestChipName()), ME.dbase.Query("current_menu/parsed/tip").AsString);
+            bag.Confirm();
+        };
+        exchange();
+        Assert.True(Program.RunUntil(() => ME.dbase.Query("current_menu/parsed/tip").AsString == L.MenuFactory_1, 100));
+        MenuFactory.HideMenu();
+        bag.SetUser("([\"gem\":30,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 30, 100));
+        exchange();
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_EXECUTE_EXCHANGE") == 2, 100));
+        Assert.Equal(1, bag.server.Last("CMD_EXECUTE_EXCHANGE").AsMapping["use_gem"].AsInt);
+
         // the day's one exchanged: none left, refused
         bag.SetUser("([\"exchange_limit\":([\"\":([1:1,]),]),])");
         Assert.True(Program.RunUntil(() => item.remaindNum == 0, 100));
@@ -423,6 +466,23 @@ public class InstanceJobTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SELL_PROPERTY") != null, 400));
         Assert.Equal("won-sword", bag.server.Last("CMD_SELL_PROPERTY").AsMapping["rid"].AsString);
         Assert.Equal("5", InstanceRaffleSlot.lastSlot.count.text); // the slot now shows the money it sold for
+
+        // the bag full: no draw; both draws of the raffle made (as the server's list marks them): none more
+        bag.SetUser("([\"container_size\":([\"1\":1,\"2\":5,]),])");
+        Assert.True(Program.RunUntil(() => ContainerM.GetFreePosCount(ME.user, 1) == 0, 100));
+        MessageM.Clear();
+        MessageM.Update();
+        raffle.raffleBtn.SendMessage("OnClick");
+        Assert.Equal(L.InstanceRaffleUI_3, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        bag.SetUser("([\"container_size\":([\"1\":2,\"2\":5,]),])");
+        bag.server.Push("msg_gamble_list", LPCRestoreString.RestoreFromString(GambleList.Replace("\"amount\":30,]", "\"amount\":30,\"selected\":1,]")
+            .Replace("\"amount\":40,]", "\"amount\":40,\"selected\":1,]")));
+        Assert.True(Program.RunUntil(() => ContainerM.GetFreePosCount(ME.user, 1) == 1, 100));
+        MessageM.Clear();
+        MessageM.Update();
+        raffle.raffleBtn.SendMessage("OnClick");
+        Assert.Equal(L.InstanceRaffleUI_2, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_GAMBLE_CHOOSE"));
     }
 
     [Fact]
@@ -569,6 +629,34 @@ public class InstanceJobTests : IDisposable
         // from the city: no instance to leave first
         Assert.Null(bag.server.Last("CMD_INSTANCE_TELEPORT"));
         Assert.Null(bag.server.Last("CMD_LEAVE_INSTANCE"));
+    }
+
+    // in an instance, another one is entered (asked first) once the player has teleported out and the server has put
+    // him in town; a mop-up while the instance entered last is kept by teleport asks first too
+    [Fact]
+    public void AnotherInstanceIsEnteredOrMoppedUpOnlyAfterLeavingTheOneThePlayerIsIn()
+    {
+        bag.SetUser("([\"mainline_cp\":\"森林1\",\"ins_bonus\":({1,}),\"vigor\":10,\"money\":100,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 100, 100));
+        bag.Enter(2001, "Instance");
+        OpenForest(1).GetButton(1).SendMessage("OnClick");
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_TELEPORT") != null, 100));
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_ENTER_INSTANCE"));
+        bag.Push("msg_enter_room", "([\"rno\":1002,])");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 300));
+        Assert.Equal("森林2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+
+        // 森林2 left by teleport: mopping up 森林1 asks to give it up first
+        bag.SetUser("([\"status\":([\"INSTANCE_TELEPORT\":1,]),\"condition\":([1:([\"name\":\"森林2\",]),]),])");
+        Assert.True(Program.RunUntil(() => StatusM.QueryCondition(ME.user, "INSTANCE_TELEPORT") != null && SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 300));
+        OpenForest(0).GetButton(2).SendMessage("OnClick");
+        Assert.Equal(string.Format(L.InstancePanel_Item_39, "森林2", "[d9d9d9]"), ME.dbase.Query("current_menu/parsed/tip").AsString);
+        Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_MOP_UP") != null, 100));
+        Assert.Equal("森林1", bag.server.Last("CMD_INSTANCE_MOP_UP").AsMapping["name"].AsString);
     }
 
     [Fact]

@@ -397,6 +397,22 @@ public class MainMenuTests : IDisposable
         U3DUtil.FindChild(box.gameObject, "OneBtn").SendMessage("OnClick");
         Program.RunUntil(() => false, 5);
         Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_LOTTERY"));
+
+        // room for pets again: ten draws want ten free places in the bag, refused with nine; drawn with ten and the ten's gems
+        bag.SetUser("([\"gem\":90,\"container_size\":([\"1\":9,\"2\":20,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 90 && ContainerM.GetFreePosCount(ME.user, 1) == 9 && !GameUtil.CheckPetFull(), 100));
+        MessageM.dialog = null;
+        U3DUtil.FindChild(box.gameObject, "TenBtn").SendMessage("OnClick");
+        Assert.Equal(L.LotteryBox_4, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        bag.SetUser("([\"container_size\":([\"1\":10,\"2\":20,]),])");
+        Assert.True(Program.RunUntil(() => ContainerM.GetFreePosCount(ME.user, 1) == 10, 100));
+        U3DUtil.FindChild(box.gameObject, "TenBtn").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_LOTTERY") == 3, 100));
+        Assert.Equal("ten", bag.server.Last("CMD_LOTTERY").AsMapping["arg0"].AsString);
+        bag.Push("msg_notify_lottery_bonus", "([\"type\":\"ten\",\"all_bonus\":({([\"type\":\"blacksmith_enchant\",\"enchant_id\":1,\"amount\":1,]),}),])");
+        Assert.True(Program.RunUntil(() => AnimationRewardDialog.instance != null && !GrayCtr.IsGray(AnimationRewardDialog.instance.btnConfirm.gameObject), 300));
+        AnimationRewardDialog.instance.btnConfirm.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => box.gameObject.activeSelf, 10));
         U3DUtil.FindChild(box.gameObject, "Canel").SendMessage("OnClick");
         Assert.True(box == null);
     }

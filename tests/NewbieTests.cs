@@ -114,6 +114,17 @@ public class NewbieTests : IDisposable
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<NewbieStep1400>().GetComponent<NewbieBackTown>());
     }
 
+    // back in town with the instance step 1400 leads to already passed (NewbieStep1400_2): the step moves on to 1500 at once
+    [Fact]
+    public void AStepWhoseInstanceIsAlreadyPassedIsSkipped()
+    {
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_2\",])");
+        bag.SetStep(1400);
+        bag.Enter(2001, "Instance");
+        bag.Enter(1002, "Pathing");
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1500, 200));
+    }
+
     [Fact]
     public void ACharacterPastTheGuideSeesNoneOfIt()
     {

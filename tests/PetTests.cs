@@ -164,6 +164,21 @@ public class PetTests : IDisposable
             UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
             Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DO_EVOCATION_NEW").AsMapping["evo_type"].AsString == "bsp", 100));
 
+            // the free blue one used (bsp_free ahead): one more wants its gems, a gem short offers the recharge; ten with theirs
+            bag.SetUser("([\"bsp_free\":" + (Communicate.ServerTime + 3600) + ",\"gem\":" + (COST.NEW_VER_BLUE_SOUL_1 - 1) + ",])");
+            Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.NEW_VER_BLUE_SOUL_1 - 1, 100));
+            ui.btnBSP.SendMessage("OnClick");
+            UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
+            Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+            MenuFactory.HideMenu();
+            bag.SetUser("([\"gem\":" + COST.NEW_VER_BLUE_SOUL_10 + ",])");
+            Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.NEW_VER_BLUE_SOUL_10, 100));
+            ui.btnBSP.SendMessage("OnClick");
+            UnityEngine.Object.FindObjectOfType<OptionDialog>().btn2.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW") == 3, 100));
+            Assert.Equal("bsp", bag.server.Last("CMD_DO_EVOCATION_NEW").AsMapping["evo_type"].AsString);
+            Assert.Equal(1, bag.server.Last("CMD_DO_EVOCATION_NEW").AsMapping["batch"].AsInt);
+
             // a full pet page (one place must stay free) is refused
             bag.SetUser("([\"money\":" + 10000000 + ",])");
             for (int i = 0; i < 4; i++)
@@ -173,7 +188,7 @@ public class PetTests : IDisposable
             UnityEngine.Object.FindObjectOfType<OptionDialog>().btn2.SendMessage("OnClick");
             Assert.Equal(L.Evocation_New_00, Message());
             Program.RunUntil(() => false, 3);
-            Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW"));
+            Assert.Equal(3, bag.server.Received.Count(c => c.Key == "CMD_DO_EVOCATION_NEW"));
         }
         finally
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Logic;
 using Logic.LPC;
 using UnityEngine;
@@ -77,6 +78,13 @@ public class TaskInstanceTests : IDisposable
         Assert.Equal(610003, bag.server.Last("CMD_TASK_INSTANCE_FIGHT").AsMapping["dst_rno"].AsInt);
         Assert.Equal(new Vector3(2, 0, 0), Player);
         Assert.Equal(610003, TaskInstanceMap.GetModelRno());
+
+        // the wolf not beaten yet (a fight lost): a click elsewhere fights it again where the player stands
+        Click(610001);
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_TASK_INSTANCE_FIGHT") == 2, 100));
+        Assert.Equal(610003, bag.server.Last("CMD_TASK_INSTANCE_FIGHT").AsMapping["dst_rno"].AsInt);
+        Program.RunUntil(() => false, 10);
+        Assert.Equal(new Vector3(2, 0, 0), Player);
 
         // the server's answer: the wolf beaten, its model goes and the chest's room is open
         bag.Push("msg_taskinstance_monsters", "([610003:([\"name\":\"白狼\",\"class_id\":6001,\"fighted\":1,]),])");
