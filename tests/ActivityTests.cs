@@ -190,6 +190,15 @@ public class ActivityTests : IDisposable
         bag.server.Push("msg_notify_top_target_info", LPCRestoreString.RestoreFromString("([\"target_info\":([\"rid\":\"rid7\",\"name\":\"name7\",\"level\":33,\"formation\":({\"rid7\",}),]),])"));
         Assert.True(Program.RunUntil(() => RankAttributeUI.singleton != null && RankAttributeUI.singleton.nameLabel.text == "name7", 100));
         Assert.Equal("33", RankAttributeUI.singleton.levelLabel.text);
+
+        // the qualifying list's rows hold the player's rid third: his details are asked by it
+        ui.menus[3].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TOP").AsMapping["type"].AsString == "qualify", 100));
+        bag.server.Push("msg_top", LPCRestoreString.RestoreFromString("([\"type\":\"qualify\",\"data\":({({1,3,\"rid-q\",\"fighter\",1,30,5,}),}),])"));
+        Assert.True(Program.RunUntil(() => U3DUtil.FindChild(ui.groupItems[0], "Name").GetComponent<UILabel>().text == "[ffc75a]【fighter】", 100));
+        ui.groupItems[0].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TOP_TARGET_INFO").AsMapping["rid"].AsString == "rid-q", 100));
+        Assert.Equal("qualify", bag.server.Last("CMD_GET_TOP_TARGET_INFO").AsMapping["type"].AsString);
         FullScreenUICtr.Close();
 
         ui.menus[1].SendMessage("OnClick");
@@ -233,6 +242,17 @@ public class ActivityTests : IDisposable
         Assert.Equal(6, week.items.Count);
         Assert.Equal("2", week.menuHint.text);
         Assert.Equal(1, week.selectPacket);
+        // no free bag slot: refused (the festival's notice put away first)
+        MessageM.Clear();
+        MessageM.Update();
+        bag.SetUser("([\"container_size\":([\"1\":0,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(1) == 0, 100));
+        week.getRewardBtn.SendMessage("OnClick");
+        Assert.Equal(L.ChargeReward_1, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT"));
+        bag.SetUser("([\"container_size\":([\"1\":40,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(1) == 40, 100));
         week.getRewardBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT") != null, 100));
         Assert.Equal(1, bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT").AsMapping["select_packet"].AsInt);

@@ -114,6 +114,14 @@ public class ArenaTests : IDisposable
         record.revengeBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_REVENGE") != null, 100));
         Assert.Equal("foe3", bag.server.Last("CMD_ARENA_REVENGE").AsMapping["player_name"].AsString);
+        // in the cool down of a lost fight the revenge is asked first
+        bag.SetUser("([\"ladder\":([\"fail_time\":" + (Communicate.ServerTime + 300) + ",]),])");
+        Assert.True(Program.RunUntil(() => ArenaM.GetLadderFailTime() > Communicate.ServerTime, 100));
+        record.revengeBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_ARENA_REVENGE");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_ARENA_REVENGE") == 2, 100));
 
         Assert.True(bag.Press(arena.infoPanel, "returnBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LEAVE_ARENA") != null, 100));
@@ -210,6 +218,18 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_LADDER_BONUS") != null, 100));
         bag.SetUser("([\"ladder_bonus_time\":" + Communicate.ServerTime + ",])");
         Assert.True(Program.RunUntil(() => GrayCtr.IsGray(arena.infoPanel.GetButton(2)), 100));
+
+        // lost before, in the cool down: clearing it is asked first, and wants the gems
+        bag.SetUser("([\"gem\":" + (COST.CHANLLENGT_CLEAR_TIME_CD - 1) + ",\"ladder\":([\"fail_time\":" + (Communicate.ServerTime + 300) + ",]),])");
+        Assert.True(Program.RunUntil(() => ArenaM.GetLadderFailTime() > Communicate.ServerTime, 100));
+        Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
+        Confirm();
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        Assert.Null(bag.server.Last("CMD_LADDER_FIGHT"));
+        MenuFactory.HideMenu();
+        bag.SetUser("([\"ladder\":([\"fail_time\":0,]),])");
+        Assert.True(Program.RunUntil(() => ArenaM.GetLadderFailTime() == 0, 100));
 
         Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LADDER_FIGHT") != null, 100));
@@ -388,6 +408,14 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => duel.top.activeSelf, 100));
         Program.RunUntil(() => false, 2);
         Assert.Equal(new[] { "1", "1", "3", "" }, Enumerable.Range(0, 4).Select(i => duel.top.transform.Find("grid/item" + i + "/Rank").GetComponent<UILabel>().text));
+
+        // the last floor (MAX_STEP) reached: no more to fight
+        Duel(DuelM.MAX_STEP - 1, DuelM.MAX_STEP - 1);
+        MessageM.Clear();
+        MessageM.Update();
+        Assert.True(bag.Press(duel.infoPanel, "fightTex"));
+        Assert.Equal(L.DuelFightUI_3, Message());
+        Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_DUEL_FIGHT"));
 
         // a floor with no target left: nothing to fight
         bag.Push("msg_duel_info", "([\"step\":8,\"bonused\":8,\"win\":4,\"lose\":1,\"targets\":({}),])");

@@ -230,6 +230,16 @@ public class BagEquipTests : IDisposable
         Assert.True(weapon.remouldIcon.gameObject.activeSelf);
         Assert.Equal("2", weapon.remouldProgress.text);
 
+        // dragged back onto a bag with no free slot: refused
+        bag.SetUser("([\"container_size\":([\"0\":16,\"1\":0,\"2\":5,\"143\":20,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(1) == 0, 100));
+        ui.items[0].SendMessage("OnDrop", weapon.gameObject);
+        Assert.Equal(L.BaggageItem_6, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_UNEQUIP"));
+        bag.SetUser("([\"container_size\":([\"0\":16,\"1\":40,\"2\":5,\"143\":20,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(1) == 40, 100));
+
         // dragged back onto the bag
         ui.items[0].SendMessage("OnDrop", weapon.gameObject);
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UNEQUIP") != null, 100));

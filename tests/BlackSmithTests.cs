@@ -177,9 +177,14 @@ public class BlackSmithTests : IDisposable
         smith.infoPanel.GetButton(1).SendMessage("OnClick");
         EnchaseItem red = EnchaseUI.singleton.GetComponentsInChildren<EnchaseItem>().First(i => i.propId == 1);
         red.SendMessage("OnClick");
-        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        // its decompose button asks first, then sends the gem's id
+        Assert.True(bag.Press(smith.infoPanel, "decomposeTex"));
+        bag.Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION") != null, 100));
-        Assert.Equal(1, Count("CMD_BLACK_SMITH_ACTION"));
+        Assert.Equal("resolve_hierogram", bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["action"].AsString);
+        Assert.Equal(1, bag.server.Last("CMD_BLACK_SMITH_ACTION").AsMapping["para"].AsMapping["enchase_id"].AsInt);
+        smith.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => Count("CMD_BLACK_SMITH_ACTION") == 2, 100));
         LPCValue cmd = bag.server.Last("CMD_BLACK_SMITH_ACTION");
         Assert.Equal("enchase", cmd.AsMapping["action"].AsString);
         Assert.Equal("sword-enchase", cmd.AsMapping["para"].AsMapping["equipment_rid"].AsString);

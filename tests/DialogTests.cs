@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Threading;
 using GameServerStandIn;
 using Logic;
@@ -105,6 +106,18 @@ public class DialogTests
             Assert.Equal(7, server.Last("CMD_USER_SURE_RESULT").AsMapping["flag"].AsInt);
             Assert.Equal(1, server.Last("CMD_USER_SURE_RESULT").AsMapping["answer"].AsInt);
             Assert.Empty(Dialog.items);
+
+            // a yes/no menu: confirmed, its first item goes back; cancelled, its second
+            foreach (string button in new[] { "confirmButton", "cancelButton" })
+            {
+                ME.dbase.Set("current_menu/parsed", LPCRestoreString.RestoreFromString("([\"content\":\"sure?\",\"tip\":\"\",\"extend\":\"confirm_and_cancel\",\"items\":({([\"name\":\"yes\",]),([\"name\":\"no\",]),}),])"));
+                Assert.True(MenuFactory.ShowMenu());
+                Frames(2);
+                Click(MenuFactory.dialog, button);
+                Until(() => server.Received.Count(c => c.Key == "CMD_SELECT_MENU_ITEM") == (button == "confirmButton" ? 2 : 3));
+                Assert.Equal(button == "confirmButton" ? "yes" : "no", server.Last("CMD_SELECT_MENU_ITEM").AsMapping["curr_menu"].AsMapping["name"].AsString);
+                Assert.Null(MenuFactory.dialog);
+            }
             Communicate.Disconnect();
         }
     }

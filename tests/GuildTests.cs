@@ -76,6 +76,11 @@ public class GuildTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_TAG_CONTENT") != null, 100));
         Assert.Equal("user:bob-1", bag.server.Last("CMD_GET_TAG_CONTENT").AsMapping["url"].AsString);
 
+        // a tag the server has no card for: told so
+        bag.server.Push("msg_tag_content", Lpc("([])"));
+        Assert.True(Program.RunUntil(() => Message() == L.INFO_DIALOG_2, 100));
+        Assert.Null(InfoDialog.singleton);
+
         // one's own card: no friend request
         bag.server.Push("msg_tag_content", Lpc(Card(ME.GetRid())));
         Assert.True(Program.RunUntil(() => InfoDialog.singleton != null, 100));
@@ -119,8 +124,17 @@ public class GuildTests : IDisposable
         Assert.NotNull(MenuFactory.dialog);
         Assert.Null(bag.server.Last("CMD_CREATE_GANG"));
 
+        Assert.Equal(L.AllGroupPanel_12, Message());
+        MessageM.Clear();
+        MessageM.Update();
+
+        // with the gems, a name longer than 12 letters is refused
         Set("\"gem\":" + COST.CREATE_ALLIES + ",");
         Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.CREATE_ALLIES, 100));
+        list.createBtn.SendMessage("OnClick");
+        Type("lionsoftheeast");
+        Assert.Equal(L.AllGroupPanel_13, Message());
+        Assert.Null(bag.server.Last("CMD_CREATE_GANG"));
         list.createBtn.SendMessage("OnClick");
         Type("lions");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CREATE_GANG") != null, 100));

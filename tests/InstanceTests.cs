@@ -570,8 +570,11 @@ public class InstanceJobTests : IDisposable
         InstanceAutoCombat autoCombat = UnityEngine.Object.FindObjectOfType<InstanceAutoCombat>();
         try
         {
+            // at the guide's step 400 (its arrow on the auto button) switching it on moves the guide to 405
+            bag.SetStep(400);
             autoCombat.GetComponentInChildren<CButton>().SendMessage("OnClick");
             Assert.Equal(1, PlayerPrefs.GetInt("auto_search_" + ME.GetRid(), 0));
+            Assert.True(Program.RunUntil(() => bag.LastState() == 405, 10));
             Assert.True(Program.RunUntil(() => player.position == new Vector3(4, 0, 0), 600));
             Assert.Equal(2003, ME.dbase.Query<int>("model_rno"));
         }

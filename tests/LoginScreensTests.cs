@@ -156,6 +156,21 @@ public class BindAccountTests
             BindAccount bind = dialog.GetComponent<BindAccount>();
             Engine.Frame();
             Assert.True(bind.regBindAccountUI.activeSelf);
+            // an account that is no mail address of 6 to 23 letters, a password not of 6 to 16 or not repeated: refused
+            foreach (string[] c in new[] {
+                new[] { "", "secret1", "secret1", L.LOGIN_INPUT_ACCOUNT_ERR }, new[] { "a@b.c", "secret1", "secret1", L.LOGIN_INPUT_ACCOUNT_ERR2 },
+                new[] { "player.example.com", "secret1", "secret1", L.REGISTER_ACCOUNT_FORMAT_ERR }, new[] { "player@example.com", "", "", L.LOGIN_INPUT_PASSWORD_ERR },
+                new[] { "player@example.com", "12345", "12345", L.LOGIN_INPUT_PASSWORD_ERR3 }, new[] { "player@example.com", "secret1", "", L.LOGIN_INPUT_PASSWORD_ERR2 },
+                new[] { "player@example.com", "secret1", "secret2", L.LOGIN_INPUT_PASSWORD_SAME } })
+            {
+                bind.accountInput.text = c[0];
+                bind.passwordInput.text = c[1];
+                bind.confPasswordInput.text = c[2];
+                bind.confirmBtn.SendMessage("OnClick");
+                Program.RunUntil(() => false, 2);
+                Assert.Equal(c[3], MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+            }
+            Assert.Empty(web.Requests);
             bind.accountInput.text = "player@example.com";
             bind.passwordInput.text = "secret1";
             bind.confPasswordInput.text = "secret1";

@@ -16,12 +16,19 @@ public class LoginTests
         {
             Program.RunUntil(() => false, 2); // a scene load other tests left pending goes first
             SceneM.Instance.Load("Login", true);
-            Assert.True(Program.RunUntil(() => Object.FindObjectOfType<LoginUI>() != null, 100));
+            Assert.True(Program.RunUntil(() => !SceneM.IsLoading && Object.FindObjectOfType<LoginUI>() != null, 100));
             LoginUI ui = Object.FindObjectOfType<LoginUI>();
             ui.accountInput.text = string.Empty;
             ui.startBtn.SendMessage("OnClick");
             Engine.Frame();
             Assert.Equal(L.LOGIN_INPUT_ACCOUNT_ERR, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+            Assert.Empty(server.Received);
+            // nor is an empty password
+            ui.accountInput.text = "newcomer";
+            ui.passwordInput.text = " ";
+            ui.startBtn.SendMessage("OnClick");
+            Engine.Frame();
+            Assert.Equal(L.LOGIN_INPUT_PASSWORD_ERR, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
             Assert.Empty(server.Received);
 
             Assert.True(Program.Login("newcomer"));
@@ -69,6 +76,14 @@ public class LoginTests
                 U3DUtil.FindChild(create.objHalfIcons[2], "btn").SendMessage("OnClick");
                 Assert.Equal(L.CharCreate_6, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
                 U3DUtil.FindChild(create.objHalfIcons[3], "btn").SendMessage("OnClick");
+                // no name: refused
+                string name = create.edtName.text;
+                create.edtName.text = " ";
+                create.infoPanel.GetButton(1).SendMessage("OnClick");
+                Assert.Equal(L.CharCreate_2, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+                Program.RunUntil(() => false, 3);
+                Assert.Null(server.Last("CMD_CREATE_NEW_CHAR"));
+                create.edtName.text = name;
                 create.infoPanel.GetButton(1).SendMessage("OnClick");
                 Assert.True(Program.RunUntil(() => server.Last("CMD_CREATE_NEW_CHAR") != null, 100));
                 Assert.Equal(3, server.Last("CMD_CREATE_NEW_CHAR").AsMapping["new_channels"].AsMapping["style"].AsInt);

@@ -74,6 +74,14 @@ public class ShopTests : IDisposable
         Assert.Equal(1234, buy["refresh_time"].AsInt);
         Assert.Equal("attrib", buy["type"].AsString);
         Assert.Equal(1, buy["index"].AsInt);
+
+        // the list refreshed while the purchase is asked: refused
+        Item(shop, 1).buyBtn.SendMessage("OnClick");
+        bag.server.Push("msg_notify_shop_list", Lpc(AttribList.Replace("1234", "1235")));
+        Assert.True(Program.RunUntil(() => MysticalShopM.GetRefreshTime() == 1235, 100));
+        Confirm();
+        Assert.Equal(L.MysticalItem_9, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_BUY_ITEM");
     }
 
     // a list longer than a page: the right arrow turns to the second page, whose item is bought by its index on the whole list
