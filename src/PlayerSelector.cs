@@ -9,6 +9,7 @@ public class PlayerSelector : MonoBehaviour
 {
     public delegate void PlayerSelectedHandler(string rid);
 
+    // 随关卡销毁后仍指着它（同Unity，与null比较为真）：同一帧销毁的界面在OnDestroy里还能解除挂钩
     public static PlayerSelector singleton;
     public const int LINE_SIZE = 4; // 一行四个（BaggageUI：第5个起在第二行）
 
@@ -20,12 +21,6 @@ public class PlayerSelector : MonoBehaviour
     void Awake()
     {
         singleton = this;
-    }
-
-    void OnDestroy()
-    {
-        if (singleton == this)
-            singleton = null;
     }
 
     // 按玩家和宠物重建图标

@@ -105,6 +105,24 @@ public class LineageTests : IDisposable
         Assert.True(Program.RunUntil(() => ui == null && !PlayerSelector.singleton.gameObject.activeSelf, 100));
     }
 
+    // the server moves the player out of the city with the screen open: back in town the screen opened again lists
+    // both lineages and selects the one clicked (the first screen's OnDestroy unhooks from the selector left with the city)
+    [Fact]
+    public void OpenedAgainAfterThePlayerLeftTheCityWithItOpenTheScreenListsAndSelectsTheLineages()
+    {
+        bag.SetUser("([\"lineage\":([1:5,2:2,]),])");
+        Assert.True(Program.RunUntil(() => LineageM.GetLineageLevel(ME.GetRid(), 1) == 5, 100));
+        OpenLineage();
+        bag.Enter(2001, "Instance");
+        bag.Enter(1002, "Pathing");
+        Program.RunUntil(() => false, 3);
+        LineageUI ui = OpenLineage();
+        Assert.Equal(2, ui.sv.GetCount());
+        Item(ui, 1).SendMessage("OnClick");
+        Assert.Equal(1, ui.lineageId);
+        Assert.Equal("女武神", ui.lineageName.text);
+    }
+
     // back from an instance, where the city's steps start
     void EnterCity()
     {
