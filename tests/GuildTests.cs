@@ -322,4 +322,22 @@ public class GuildTests : IDisposable
         Assert.Contains("welcome", bag.server.Last("CMD_UPDATE_GANG_DATA").ToString());
         Assert.NotNull(bag.server.Last("CMD_GROUP_INFO"));
     }
+
+    // logged out with the guild screen open (its info unhooks from the guild info only in game), then in again: the skill
+    // panel, which also watches the guild info, still takes the guild's level from it
+    [Fact]
+    public void LoggedOutWithTheGuildOpenAndInAgainTheSkillPanelTakesTheGuildLevel()
+    {
+        OpenActivities();
+        ReconnectCtr.normalDisconnect = true; // as the system menu's logout
+        Operation.CmdLogout.Go();
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Login" && !SceneM.IsLoading, 200));
+        Operation.CmdLogin.Go("bagger", "127.0.0.1", bag.server.port);
+        Assert.True(Program.RunUntil(() => ME.isInGame && SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 200));
+        Program.RunUntil(() => false, 2);
+        GameObject.Find("/新界面/RightMenu/Panel/技能").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => SkillPanelController.singleton != null, 100));
+        bag.server.Push("msg_notify_group_info", Lpc("([\"value\":([\"name\":\"lions\",\"level\":4,\"exp\":0,]),])"));
+        Assert.True(Program.RunUntil(() => BaseSkillPanel.gangLevel == 4, 100));
+    }
 }

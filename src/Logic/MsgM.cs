@@ -83,8 +83,9 @@ namespace Logic
                 MsgHandler handler;
                 if (agents.TryGetValue(msg.Key, out handler)) handler.Go(msg.Value);
                 List<KeyValuePair<string, MsgHook>> list;
+                // 每个钩子各自出错各自报：一个坏钩子（如登出时随界面销毁、没解除的）不挡住同一消息后面的钩子
                 if (name != null && hooks.TryGetValue(name, out list))
-                    foreach (KeyValuePair<string, MsgHook> h in list.ToArray()) h.Value(name, msg.Value);
+                    foreach (KeyValuePair<string, MsgHook> h in list.ToArray()) Scheduler.Call(delegate { h.Value(name, msg.Value); });
             }
         }
 
