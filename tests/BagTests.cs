@@ -125,6 +125,16 @@ public class BagTests : IDisposable
         return false;
     }
 
+    // with the bag open, the server's update of the user's totems (whose page throws: its formulas are in no file) still
+    // sets the update's other fields
+    [Fact]
+    public void WithTheBagOpenAnUpdateOfTheTotemsStillSetsTheUsersOtherFields()
+    {
+        OpenBag();
+        SetUser("([\"totem\":([\"0-0-0\":20,]),\"money\":777,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 777, 100));
+    }
+
     [Fact]
     public void TheBagListsTheItemsByPage()
     {

@@ -148,14 +148,14 @@ namespace Logic
             triggers.RemoveAll(t => t.name == name);
         }
 
-        // 路径或它的上级字段被关注时触发
+        // 路径或它的上级字段被关注时触发；每个触发各自出错各自报，不打断设值的人（同一条更新的其余字段照设）
         void Fire(string path, LPCValue v)
         {
             foreach (Trigger t in triggers.ToArray())
                 foreach (string f in t.fields)
                     if (path == f || path.StartsWith(f + "/") || f.StartsWith(path + "/"))
                     {
-                        t.task.Go(path, v);
+                        Scheduler.Call(delegate { t.task.Go(path, v); });
                         break;
                     }
         }
