@@ -26,6 +26,15 @@ public class ActivityTests : IDisposable
         Program.RunUntil(() => false, 3);
     }
 
+    // the activity screen's invite panel, which its menu switches on
+    InviteFriend OpenInvite()
+    {
+        OpenActivityUI();
+        InviteFriend invite = ActivityUI.singleton.GetComponentsInChildren<InviteFriend>(true)[0];
+        invite.gameObject.SetActive(true);
+        return invite;
+    }
+
     // operating activities 7 and 8 open (8 started first), 9 over; each with rewards for reaching levels 1, 5 and 10
     void OpActivities(int end7)
     {
@@ -477,10 +486,8 @@ public class ActivityTests : IDisposable
     {
         bag.SetUser("([\"invitation_info\":([]),])");
         Assert.True(Program.RunUntil(() => ME.user.Query("invitation_info") != null, 100));
-        OpenActivityUI();
-        // the activity menu switches the invite panel on; its input page is chosen
-        InviteFriend invite = ActivityUI.singleton.GetComponentsInChildren<InviteFriend>(true)[0];
-        invite.gameObject.SetActive(true);
+        // its input page chosen
+        InviteFriend invite = OpenInvite();
         invite.inputBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 3);
         Assert.True(invite.input.gameObject.activeInHierarchy);
@@ -514,9 +521,7 @@ public class ActivityTests : IDisposable
     {
         bag.SetUser("([\"invitation_info\":([\"invitation_num\":12,\"invitation_bonus\":({1,}),]),])");
         Assert.True(Program.RunUntil(() => ME.user.Query("invitation_info") != null, 100));
-        OpenActivityUI();
-        InviteFriend invite = ActivityUI.singleton.GetComponentsInChildren<InviteFriend>(true)[0];
-        invite.gameObject.SetActive(true);
+        InviteFriend invite = OpenInvite();
         invite.inviteBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 3);
         Assert.Equal(6, invite.items.Count);

@@ -113,6 +113,17 @@ public class BagTests : IDisposable
         U3DUtil.FindChildDeep(dialog.gameObject, "confirmButton").SendMessage("OnClick");
     }
 
+    // the item clicked for the one chosen and its use pressed: what the bag then tells (empty if nothing)
+    internal string Use(BaggageContainerUI ui, string rid, string who)
+    {
+        MessageM.Clear();
+        MessageM.Update();
+        PlayerSelector.singleton.SelectRid(who);
+        ui.items.First(i => i.rid == rid).SendMessage("OnClick");
+        Assert.True(Press(BaggageUI.instance.info, "btUse"));
+        return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+    }
+
     // presses the info panel's button that shows that picture
     internal bool Press(ScrollInfoPanel info, string button)
     {
@@ -459,18 +470,9 @@ public class BagComposeFruitTests : IDisposable
             "([\"rid\":\"fruit-lord\",\"dbase\":([\"class_id\":9316,\"pos\":\"2-0-1\",\"level\":10,\"color\":193,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 2, 100));
         BaggageContainerUI ui = bag.OpenBag();
-        Func<string, string> use = pet =>
-        {
-            MessageM.Clear();
-            MessageM.Update();
-            PlayerSelector.singleton.SelectRid(pet);
-            ui.items.First(i => i.rid == "fruit-2").SendMessage("OnClick");
-            Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
-            return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
-        };
-        Assert.Equal(L.BaggageContainerUI_20, use(ME.GetRid()));
-        Assert.Equal(L.BaggageContainerUI_45, use("fruit-lord"));
-        Assert.Equal(string.Empty, use("fruit-pet"));
+        Assert.Equal(L.BaggageContainerUI_20, bag.Use(ui, "fruit-2", ME.GetRid()));
+        Assert.Equal(L.BaggageContainerUI_45, bag.Use(ui, "fruit-2", "fruit-lord"));
+        Assert.Equal(string.Empty, bag.Use(ui, "fruit-2", "fruit-pet"));
         Program.RunUntil(() => false, 3);
         Assert.Null(bag.server.Last("CMD_APPLY"));
         bag.Confirm();
@@ -599,25 +601,16 @@ public class BagTaskPetItemTests : IDisposable
         BaggageContainerUI ui = bag.OpenBag();
 
         // the player: not the lord pet
-        ui.items.First(i => i.rid == "lord-hind").SendMessage("OnClick");
-        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
-        Assert.Equal(L.BaggageContainerUI_44, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
-
+        Assert.Equal(L.BaggageContainerUI_44, bag.Use(ui, "lord-hind", ME.GetRid()));
         // the lord pet, before the instance 5-1 is passed
-        MessageM.Clear();
-        MessageM.Update();
-        PlayerSelector.singleton.SelectRid("lord-1");
-        ui.items.First(i => i.rid == "lord-hind").SendMessage("OnClick");
-        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
-        Assert.Equal(L.BaggageContainerUI_41, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Equal(L.BaggageContainerUI_41, bag.Use(ui, "lord-hind", "lord-1"));
         Program.RunUntil(() => false, 3);
         Assert.Null(bag.server.Last("CMD_USE_TASK_PET_ITEM"));
 
         // past it (5-1): the lord pet takes the part
         bag.SetUser("([\"mainline_cp\":\"ActivityM_7\",])");
         Assert.True(Program.RunUntil(() => ActivityM.IsLordPetInsFinish("5-1"), 100));
-        ui.items.First(i => i.rid == "lord-hind").SendMessage("OnClick");
-        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
+        bag.Use(ui, "lord-hind", "lord-1");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_USE_TASK_PET_ITEM") != null, 100));
         Assert.Equal("lord-hind", bag.server.Last("CMD_USE_TASK_PET_ITEM").AsMapping["item_rid"].AsString);
         Assert.Equal("lord-1", bag.server.Last("CMD_USE_TASK_PET_ITEM").AsMapping["selected_rid"].AsString);
@@ -747,13 +740,7 @@ public class BagExSkillBookTests : IDisposable
     public void AGoldPetIsTaughtAnExtraSkillForItsGrowthPointsButNotBesideAConflictingOne()
     {
         BaggageContainerUI ui = OpenWithBookAndPet("exbook-2", "\"growth_point\":49,");
-        Func<string> use = () =>
-        {
-            MessageM.dialog = null;
-            ui.items.First(i => i.rid == "exbook-2").SendMessage("OnClick");
-            Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
-            return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
-        };
+        Func<string> use = () => bag.Use(ui, "exbook-2", "expet-2");
         Assert.Equal(string.Format(L.BaggageContainerUI_8, "pet", 49, 50), use());
 
         Pet("\"growth_point\":50,\"ex_skills\":([27:1,]),");
@@ -802,16 +789,8 @@ public class BagExSkillBookTests : IDisposable
         bag.GivePet("apipet-1", 6001, 193, "\"name\":\"pet\",\"skills\":([20141:3,]),");
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
         BaggageContainerUI ui = bag.OpenBag();
-        ui.items.First(i => i.rid == "apibook-1").SendMessage("OnClick");
-        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
-        Assert.Equal(L.BaggageContainerUI_7, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
-
-        MessageM.Clear();
-        MessageM.Update();
-        PlayerSelector.singleton.SelectRid("apipet-1");
-        ui.items.First(i => i.rid == "apibook-1").SendMessage("OnClick");
-        Assert.True(bag.Press(BaggageUI.instance.info, "btUse"));
-        Assert.Equal(string.Format(L.BaggageContainerUI_48, "pet", "C", "血之契约"), MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Equal(L.BaggageContainerUI_7, bag.Use(ui, "apibook-1", ME.GetRid()));
+        Assert.Equal(string.Format(L.BaggageContainerUI_48, "pet", "C", "血之契约"), bag.Use(ui, "apibook-1", "apipet-1"));
         Program.RunUntil(() => false, 3);
         Assert.Null(bag.server.Last("CMD_APPLY"));
     }
