@@ -44,6 +44,7 @@ public class SceneM : MonoBehaviour
         }
         PreScene = currScene;
         currScene = name;
+        StopAllCoroutines(); // 还没进入的场景不再进入：已离开了它
         StartCoroutine(Enter(name));
     }
 

@@ -244,6 +244,26 @@ public class ArenaTests : IDisposable
         Assert.Equal(new[] { "foe4", "foe5" }, new[] { ladder.players[3].Rid, ladder.players[4].Rid });
     }
 
+    // the ladder and chop targets the server sent a player are not shown to another account's player who logs in after him
+    [Fact]
+    public void AnotherAccountLoggedInAfterALogoutSeesNoneOfTheLastPlayersLadderOrChopTargets()
+    {
+        Arena arena = EnterArena(5, 0, 0);
+        arena.buttons[0].SendMessage("OnClick");
+        bag.server.Push("msg_notify_ladder_targets", LPCRestoreString.RestoreFromString("([\"targets\":({" +
+            string.Concat(Enumerable.Range(1, 4).Select(i => Foe("foe" + i, i))) + "}),])"));
+        bag.server.Push("msg_notify_chop_result", LPCRestoreString.RestoreFromString("([\"round_result\":2,\"targets\":({\"foe0\",\"foe1\",\"foe2\",}),])"));
+        Assert.True(Program.RunUntil(() => arena.ladderPanel.players[1].playerName.text == "[b6ff83]foe1", 100));
+
+        bag.LoginAnother("other");
+        arena = EnterArena(5, 0, 0);
+        arena.buttons[0].SendMessage("OnClick");
+        Assert.Equal(ME.GetRid(), arena.ladderPanel.players[0].Rid);
+        Assert.DoesNotContain(arena.ladderPanel.players, p => p.gameObject.activeSelf && p.playerName.text.Contains("foe"));
+        arena.buttons[2].SendMessage("OnClick");
+        Assert.False(arena.chopPanel.players[0].IsKilled);
+    }
+
     [Fact]
     public void QualifyingSignInAndEnterThenFoodFightAndQuitFollowItsTimeSteps()
     {

@@ -35,6 +35,23 @@ public class BagTests : IDisposable
         server.Dispose();
     }
 
+    // the user logs out through the system menu (as MenuTests does) and another account's character logs in, in the city
+    internal void LoginAnother(string account)
+    {
+        SystemMenu menu = null;
+        ResourceCtr.DownLoad("prefabs/system/SystemMenu", prefab => menu = GameObjectLoader.Instantiate(prefab as GameObject, null).GetComponent<SystemMenu>());
+        Assert.True(Program.RunUntil(() => menu != null, 100));
+        Program.RunUntil(() => false, 2);
+        menu.logoutBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Login" && !SceneM.IsLoading && !ME.isInGame, 300));
+        server.AddChar(account, account, 1);
+        Communicate.AccountInfo.Set("account", account);
+        Operation.CmdLogin.Go(account, "127.0.0.1", server.port);
+        Assert.True(Program.RunUntil(() => ME.isInGame && SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && PlayerSelector.singleton != null, 200));
+        Assert.Equal(account + "-1", ME.GetRid());
+    }
+
     // the server updates the user's own data
     internal void SetUser(string dbase)
     {

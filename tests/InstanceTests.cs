@@ -662,6 +662,30 @@ public class InstanceJobTests : IDisposable
         Assert.Equal("森林1", bag.server.Last("CMD_INSTANCE_MOP_UP").AsMapping["name"].AsString);
     }
 
+    // a player with a demon city floor's reward waiting goes from an instance into another (out through the town, where
+    // the world map's hints are checked): back in town, the world map button hints at it; after a logout, not for another account's player
+    [Fact]
+    public void TheWorldMapHintAtADemonCityRewardIsNotShownToAnotherAccountLoggedInAfterALogout()
+    {
+        bag.SetUser("([\"mainline_cp\":\"森林1\",\"ins_bonus\":({1,1,}),\"vigor\":10,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("vigor") == 10, 100));
+        bag.Enter(2001, "Instance");
+        OpenForest(1).GetButton(1).SendMessage("OnClick");
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_TELEPORT") != null, 100));
+        bag.Enter(1002, "Pathing");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 300));
+        bag.Enter(2001, "Instance");
+        bag.Enter(1002, "Pathing");
+        Func<WorldMapHint> hint = () => UnityEngine.Object.FindObjectOfType<WorldMapHint>();
+        Assert.True(Program.RunUntil(() => hint() != null && hint().bonusHint.activeSelf, 100));
+
+        bag.LoginAnother("other");
+        Assert.True(Program.RunUntil(() => hint() != null, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.False(hint().bonusHint.activeSelf);
+    }
+
     [Fact]
     public void TheInstanceLeftByTeleportIsTeleportedBackInto()
     {

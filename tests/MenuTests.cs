@@ -60,6 +60,30 @@ public class MenuTests : IDisposable
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetCarryByPos("1-0-0") != null, 100));
     }
 
+    // the link dropped by the server (not a logout) with the logout's yes/no dialog up, while an instance room's level
+    // loads: the dialog and the menu go, the player is at the Login level alone (the instance's level not entered after
+    // it), out of the game; logging in again reaches the city
+    [Fact]
+    public void ALinkDroppedWhileALevelLoadsClosesTheDialogsAndLeavesTheLoginLevelToLogInAgain()
+    {
+        SystemMenu menu = OpenSystemMenu();
+        menu.logoutBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<BoolDialog>() != null, 100));
+        bag.Push("msg_enter_room", "([\"rno\":2001,])");
+        Assert.True(Program.RunUntil(() => SceneM.IsLoading, 100));
+        bag.server.DropClients();
+        System.Threading.Thread.Sleep(50);
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Login" && !SceneM.IsLoading, 200));
+        Program.RunUntil(() => false, 5);
+        Assert.False(ME.isInGame);
+        Assert.True(UnityEngine.Object.FindObjectOfType<BoolDialog>() == null && menu == null);
+        Assert.Equal("Login", Application.loadedLevelName);
+        Assert.True(UnityEngine.Object.FindObjectOfType<InstanceMap>() == null);
+
+        Operation.CmdLogin.Go("bagger", "127.0.0.1", bag.server.port);
+        Assert.True(Program.RunUntil(() => ME.isInGame && SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && PlayerSelector.singleton != null, 200));
+    }
+
     [Fact]
     public void TheGameStrategyListsItsDirectoriesTitlesAndPagesFromTheirTables()
     {

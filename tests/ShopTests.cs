@@ -290,6 +290,27 @@ public class ShopTests : IDisposable
         Assert.Equal("activity", shop.shopType);
     }
 
+    // a VIP3 player who has looked at the activity and VIP shops logs out: both glow again for another account's VIP3 player
+    [Fact]
+    public void TheActivityAndVipShopsGlowForAnotherAccountLoggedInAfterALogout()
+    {
+        Set("\"charge_vip\":([\"sum_score\":1000,]),");
+        MysticalShop shop = OpenShop();
+        OpenActivityShop(shop, "1:" + ActivityItem(1, "\"gem\":10,", 5) + ",");
+        shop.vipBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => shop.shopType == "vipShop", 100));
+        Assert.True(bag.Press(shop.infoPanel, "returnIcon"));
+        Assert.True(Program.RunUntil(() => shop == null, 100));
+
+        bag.LoginAnother("other");
+        Set("\"charge_vip\":([\"sum_score\":1000,]),");
+        shop = OpenShop();
+        bag.server.Push("msg_notify_activity_shop", Lpc("([\"spring\":([\"start_time\":1,\"end_time\":2000000000,]),])"));
+        Assert.True(Program.RunUntil(() => shop.activityBtn.gameObject.activeSelf, 100));
+        Assert.NotNull(shop.activityBtn.GetComponent<EffectHintTool>());
+        Assert.NotNull(shop.vipBtn.GetComponent<EffectHintTool>());
+    }
+
     static VipUI OpenVip()
     {
         // the main menu's VIP button opens it

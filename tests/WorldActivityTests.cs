@@ -130,6 +130,26 @@ public class WorldActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<WorldBossUI>() != null, 100));
     }
 
+    // a player who may finish his missed world boss fight logs out: another account's former fighter, closed, is refused
+    [Fact]
+    public void TheMissedWorldBossFightIsNotOfferedToAnotherAccountLoggedInAfterALogout()
+    {
+        int now = Communicate.ServerTime;
+        Activity("world_boss", now - 7200, now - 3600);
+        bag.server.Push("MSG_NOTIFY_CAN_FINISH_WORLD_BOSS", LPCRestoreString.RestoreFromString("([\"can_finish_world_boss\":1,])"));
+        Assert.True(Program.RunUntil(() => WorldBossManager.canSupplement, 100));
+
+        bag.LoginAnother("other");
+        bag.SetUser("([\"moor_cp\":<00>,\"world_boss_fight_time\":" + (now - 86400) + ",])");
+        Assert.True(Program.RunUntil(() => WorldBossManager.LastJoinTime() > 1, 100));
+        bag.Enter(1001, "WorldMap");
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        Click(4);
+        Assert.Equal(L.WorldBoss_3, Message());
+        Assert.Null(UnityEngine.Object.FindObjectOfType<BoolDialog>());
+    }
+
     [Fact]
     public void TheDuelEntryShowsWhileTheServersDuelTimeLastsAndItsHintWhileItRunsOrItsBonusWaits()
     {

@@ -37,6 +37,12 @@ namespace Logic
             {
                 // 重新登录：上次的对象都不要了，服务器会重新送来
                 Rid.objects.Clear();
+                // 上个玩家的天梯和斩将对手、看过的商店、世界地图的提示、世界首领能否补打也不是这个玩家的
+                ArenaM.Init();
+                MysticalShopHint.activityIsShow = false;
+                MysticalShopHint.oldVipLevel = 0;
+                HintM.hintsOnHell.Clear();
+                WorldBossManager.canSupplement = false;
                 user = new User(new Dbase(para));
                 privilege = user.Query<int>("privilege");
                 // 登录的服务器：选中的那个（服务器列表里它的段名）
