@@ -59,8 +59,7 @@ public static class ActivitySceneM
 
     public static string remaindTimeDesc()
     {
-        TimeSpan ts = GameUtil.GetTimeSpan(GetWeekendEndTime());
-        return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
+        return GameUtil.GetTimeDesc(GetWeekendEndTime() - Communicate.ServerTime);
     }
 
     static IRow Box(int id)

@@ -22,4 +22,16 @@ public class AnalyticsTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Equal("OnEvent online account=bagger,rid=" + rid + ",time=180", DataEyeSupport.calls.Last(c => c.StartsWith("OnEvent online")));
     }
+
+    // a second login within the three minutes makes the online timer again under its name: the first one's goes, one report
+    [Fact]
+    public void ASecondLoginWithinThreeMinutesReportsItsThreeMinutesOnlineOnce()
+    {
+        bag.LoginAnother("other");
+        int before = DataEyeSupport.calls.Count(c => c.StartsWith("OnEvent online"));
+        Engine.Frame(181f);
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(new[] { "OnEvent online account=other,rid=" + ME.GetRid() + ",time=180" },
+            DataEyeSupport.calls.Where(c => c.StartsWith("OnEvent online")).Skip(before));
+    }
 }

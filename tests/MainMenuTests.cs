@@ -416,4 +416,28 @@ public class MainMenuTests : IDisposable
         U3DUtil.FindChild(box.gameObject, "Canel").SendMessage("OnClick");
         Assert.True(box == null);
     }
+
+    // the lottery's countdown ends with its box open: its button goes, the box tells it is over and a draw is refused
+    [Fact]
+    public void TheLotteryEndingWithItsBoxOpenHidesItsButtonAndRefusesADraw()
+    {
+        int now = Communicate.ServerTime;
+        MainMenuItem item = Item("LotteryBox");
+        bag.SetUser("([\"gem\":10,])");
+        bag.Push("msg_notify_server_condition", "([\"type\":\"lottery\",\"extra_data\":([\"cost_map\":([\"one\":10,\"ten\":90,]),"
+            + "\"activity_time\":([\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 2) + ",]),]),])");
+        Assert.True(Program.RunUntil(() => item.gameObject.activeSelf && LotteryBoxM.remainTime > 0 && ME.user.QueryGem() == 10, 100));
+        item.SendMessage("OnClick");
+        LotteryBox box = Open<LotteryBox>();
+        Assert.StartsWith(string.Format(L.LotteryBox_2, "00", string.Empty), box.time.text);
+
+        Assert.True(Program.RunUntil(() => !item.gameObject.activeSelf, 1000));
+        Assert.Equal(L.LotteryBox_10, box.time.text);
+        MessageM.dialog = null;
+        U3DUtil.FindChild(box.gameObject, "OneBtn").SendMessage("OnClick");
+        Assert.Equal(L.LotteryBox_10, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_LOTTERY"));
+        Assert.True(box == null);
+    }
 }

@@ -165,8 +165,10 @@ public class PetTests : IDisposable
             Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DO_EVOCATION_NEW").AsMapping["evo_type"].AsString == "bsp", 100));
 
             // the free blue one used (bsp_free ahead): one more wants its gems, a gem short offers the recharge; ten with theirs
-            bag.SetUser("([\"bsp_free\":" + (Communicate.ServerTime + 3600) + ",\"gem\":" + (COST.NEW_VER_BLUE_SOUL_1 - 1) + ",])");
+            bag.SetUser("([\"bsp_free\":" + (Communicate.ServerTime + 1830) + ",\"gem\":" + (COST.NEW_VER_BLUE_SOUL_1 - 1) + ",])");
             Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.NEW_VER_BLUE_SOUL_1 - 1, 100));
+            // its countdown runs to bsp_free, where the free one is back: half an hour, not 72 more
+            Assert.StartsWith("[8e8e8e]" + string.Format(App.dynamicFont ? L.Evocation_New_19 : L.Evocation_New_191, 0, 30, string.Empty), ui.lblBGDesc.text);
             ui.btnBSP.SendMessage("OnClick");
             UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
             Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);

@@ -86,6 +86,21 @@ public class WorldActivityTests : IDisposable
         Assert.Equal("周末1", InstancePanel2.instance.itemParent.transform.FindChild("0").GetComponent<InstancePanel_Item>().data.Cn());
     }
 
+    // the weekend's countdown ends with the activity page open: its entry shows no time left, not a negative one, and is refused
+    [Fact]
+    public void TheWeekendEntrysCountdownStopsAtZeroWhenTheWeekendEndsWithThePageOpen()
+    {
+        int now = Communicate.ServerTime;
+        Activity("weekend", now - 3600, now + 2);
+        UILabel time = U3DUtil.FindChildDeep(Entry(1).gameObject, "时间").GetComponent<UILabel>();
+        Assert.StartsWith(string.Format(L.WorldMapHellItem_3, 0, string.Empty, string.Empty).TrimEnd(), time.text);
+        Assert.True(Program.RunUntil(() => Communicate.ServerTime > now + 3, 1000));
+        Program.RunUntil(() => false, 40); // a second more of the entry's updates
+        Assert.Equal("00:00:00", time.text);
+        Click(1);
+        Assert.Equal(L.WorldActivityItem_1, Message());
+    }
+
     [Fact]
     public void TheEscortEntryOpensTheEscortScreen()
     {

@@ -119,10 +119,10 @@ namespace Logic
             return next - now;
         }
 
-        // 从 since 起72小时还剩多久
-        public static TimeSpan get72HourTimeSpan(int since)
+        // 到服务器时间t（72小时一轮的下一次）还有多久
+        public static TimeSpan get72HourTimeSpan(int t)
         {
-            return GetTimeSpan(since + 72 * 3600);
+            return GetTimeSpan(t);
         }
 
         public static bool IsSameDay(int t1, int t2)
