@@ -236,6 +236,10 @@ public class BagUseTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SWITCH_PROPERTY") != null, 100));
         Assert.Equal("1-0-2", bag.server.Last("CMD_SWITCH_PROPERTY").AsMapping["pos"].AsString);
         Assert.Equal("143-0-0", bag.server.Last("CMD_SWITCH_PROPERTY").AsMapping["pos_click"].AsString);
+        // the server's answer moves it to the keeping page: it leaves the bag's view
+        bag.server.Push("msg_notify_pos_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"badge-1\",\"pos\":\"143-0-0\",])"));
+        Assert.True(Program.RunUntil(() => !ui.items.Any(i => i.rid == "badge-1"), 100));
+        Assert.Equal("badge-1", ME.user.baggage.GetCarryByPos("143-0-0").GetRid());
         Assert.Equal("gem-1", bag.server.Last("CMD_SELL_PROPERTY").AsMapping["rid"].AsString);
     }
 }
@@ -322,6 +326,27 @@ public class BagEquipTests : IDisposable
             Assert.True(Program.RunUntil(() => bag.server.Last("CMD_EQUIP") != null && bag.server.Last("CMD_EQUIP").AsMapping["rid"].AsString == equip[0], 100));
             Assert.Equal(equip[1], bag.server.Last("CMD_EQUIP").AsMapping["pos"].AsString);
         }
+    }
+
+    // a sword dropped on the weapon slot that holds another: the server's answer swaps the two (the new one's move first,
+    // onto the old one's place): the slot shows the new one, the bag the old one, each once
+    [Fact]
+    public void TwoSwordsSwappedByTheServerEachShowOnce()
+    {
+        bag.Give("old-sword", 2001, "0-0-0", 1);
+        bag.Give("new-sword", 2001, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetCarry().Count == 2, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        BaggageEquipItem weapon = BaggageUI.instance.bec.playerEquipContainer.transform.Find("weapon").GetComponent<BaggageEquipItem>();
+        Assert.True(Program.RunUntil(() => weapon.rid == "old-sword", 100));
+        weapon.SendMessage("OnDrop", ui.items.First(i => i.rid == "new-sword").gameObject);
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_EQUIP") != null, 100));
+        bag.Push("msg_notify_pos_updated", "([\"rid\":\"new-sword\",\"pos\":\"0-0-0\",])");
+        bag.Push("msg_notify_pos_updated", "([\"rid\":\"old-sword\",\"pos\":\"1-0-0\",])");
+        Assert.True(Program.RunUntil(() => weapon.rid == "new-sword" && ui.items[0].rid == "old-sword", 100));
+        Assert.Single(ui.items, i => !string.IsNullOrEmpty(i.rid));
+        Assert.Equal(new[] { "0-0-0", "1-0-0" }, ME.user.baggage.GetCarry().Keys);
+        Assert.Equal("old-sword", ME.user.baggage.GetCarryByPos("1-0-0").GetRid());
     }
 
     // a white pet has one equipment slot: a sword dropped on its second is refused, and a book on a plain slot

@@ -225,6 +225,12 @@ public class PetTests : IDisposable
         Assert.Equal("grow-8", bag.server.Last("CMD_PET_SUBLIME").AsMapping["selected_rid"].AsString);
         bag.SetUser("([\"sublimed\":1,])");
         Assert.True(Program.RunUntil(() => GrayCtr.IsGray(ui.growthBtn), 100));
+
+        // a pet gone (msg_property_vanished): the list closes up into one page
+        bag.Push("msg_property_vanished", "([\"rid\":\"grow-3\",])");
+        Assert.True(Program.RunUntil(() => ui.pageLabel.text == "1/1", 100));
+        Assert.DoesNotContain(ui.pets, p => p.rid == "grow-3");
+        Assert.Equal("grow-8", ui.pets[7].rid);
         UnityEngine.Object.Destroy(ui.gameObject);
     }
 

@@ -242,6 +242,13 @@ public class ShopTests : IDisposable
         Assert.Equal("sold-1", bag.server.Last("CMD_BUY_PROPERTY").AsMapping["rid"].AsString);
         LPCMapping into = bag.server.Last("CMD_BUY_PROPERTY").AsMapping["pos_to_amount"].AsMapping;
         Assert.Equal(2, into.Keys.Cast<object>().Sum(k => into[k].AsInt));
+        // the server moves it into the bag: it leaves the sold list
+        Assert.True(Item(shop, 0).saledIcon.activeSelf);
+        string to = into.Keys.Cast<object>().First().ToString();
+        bag.server.Push("msg_notify_pos_updated", Lpc("([\"rid\":\"sold-1\",\"pos\":\"" + to + "\",])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetCarryByPos(to) != null, 100));
+        Assert.Empty(ME.user.baggage.GetPageCarry(9));
+        Assert.False(Item(shop, 0).saledIcon.activeSelf || Item(shop, 0).itemOb.activeSelf);
     }
 
     [Fact]
