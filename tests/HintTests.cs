@@ -169,6 +169,12 @@ public class HintTests : IDisposable
         Assert.False(map.festivalHint.activeSelf || map.bonusHint.activeSelf || map.eventHint.activeSelf || map.combatHint.activeSelf);
         Assert.False(yamen.hint.activeSelf);
 
+        // one level below 20 the arena button does not hint, whatever fights are left
+        bag.SetUser("([\"level\":19,\"arena\":([\"remain_times\":18,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == 19, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.False(ArenaBtnHint.isShow);
+
         // the weekend starts; at level 20 with 18 arena fights left the arena button hints
         bag.server.Push("msg_notify_activity_time", LPCRestoreString.RestoreFromString(
             "([\"task_name\":\"weekend\",\"start_time\":0,\"end_time\":" + (Communicate.ServerTime + 3600) + ",])"));

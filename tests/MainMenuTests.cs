@@ -101,10 +101,12 @@ public class MainMenuTests : IDisposable
         Program.RunUntil(() => false, 5);
         Assert.False(talent.hint.activeSelf);
 
-        // before the talent function opens, the button is not there
+        // before the talent function opens, the button is not there; it comes at that level, without leaving the city
         OpensAt("talen", 40);
-        Level(12);
+        Level(39);
         Assert.False(talent.gameObject.activeSelf);
+        Level(40);
+        Assert.True(Program.RunUntil(() => talent.gameObject.activeSelf, 100));
     }
 
     [Fact]

@@ -295,6 +295,19 @@ public class ShopTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Equal("MenuFactory_2", Tip());
         Assert.Equal("activity", shop.shopType);
+
+        // the server raises the VIP score with the shop open: one below VIP3's 1000 the tab stays shut, at 1000 it glows and opens
+        Set("\"charge_vip\":([\"sum_score\":999,]),");
+        UnityEngine.Object.Destroy(MenuFactory.dialog);
+        Program.RunUntil(() => false, 2);
+        Assert.Null(shop.vipBtn.GetComponent<EffectHintTool>());
+        shop.vipBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("MenuFactory_2", Tip());
+        Set("\"charge_vip\":([\"sum_score\":1000,]),");
+        Assert.True(Program.RunUntil(() => shop.vipBtn.GetComponent<EffectHintTool>() != null, 100));
+        shop.vipBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => shop.shopType == "vipShop", 100));
     }
 
     // a VIP3 player who has looked at the activity and VIP shops logs out: both glow again for another account's VIP3 player

@@ -205,8 +205,13 @@ public class WorldActivityTests : IDisposable
     public void TheWorldCupEntryBeforeItsStartShowsItsMessageAndOpensTheWorldCupOnceItRuns()
     {
         int now = Communicate.ServerTime;
-        Level(30);
+        // one level below 30 the world cup's entry is not on the activity page
+        Level(29);
         Activity("world_cup", now + 600, now + 3600);
+        WorldMapControl.singleton.btnActivity.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.False(WorldMapControl.singleton.NodeActivityParent.GetComponentsInChildren<WorldActivityItem>(true).Single(i => i.index == 5).gameObject.activeSelf);
+        Level(30);
         Click(5);
         Assert.Equal(L.WorldActivityItem_2, Message());
         Assert.Null(UnityEngine.Object.FindObjectOfType<WorldCupUI>());
