@@ -11,6 +11,8 @@ public static class FullScreenUICtr
     {
         ResourceCtr.DownLoad(path, delegate(Object ob)
         {
+            // 挂载点已随离开的场景销毁、新场景还没进入：不打开（Unity 里回调碰到已销毁的挂载点即出错，界面不会留到新场景）
+            if (FullScreenHardPoint.instance == null) return;
             FullScreenHardPoint.ShowBlack(true);
             func(ob as GameObject);
         }, ResourceCtr.PRIORITY.HIGHT);

@@ -44,7 +44,9 @@ public class InstanceRoom : MonoBehaviour
     public void Init()
     {
         rno = GameUtil.atoi(gameObject.name);
-        status = InstanceM.IsArrive(rno) ? RoomStatus.ARRIVE : InstanceM.IsOpen(rno) ? RoomStatus.OPEN : RoomStatus.DISABLE;
+        // 到过的房间相邻的房间也开着（同 InstanceMap.InitRoom）：地图起来前送到的打开消息，地图不会再去打开
+        status = InstanceM.IsArrive(rno) ? RoomStatus.ARRIVE
+            : InstanceM.IsOpen(rno) || System.Array.Exists(InstanceM.OpenedList, r => InstanceM.IsAdjacent(r, rno)) ? RoomStatus.OPEN : RoomStatus.DISABLE;
         foreach (InstanceRoomAni ani in GetComponentsInChildren<InstanceRoomAni>(true))
             ani.Init();
     }

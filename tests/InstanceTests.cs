@@ -603,6 +603,19 @@ public class InstanceJobTests : IDisposable
         Assert.False(InstanceM.IsOpen(2002));
     }
 
+    // the server's move into an instance and the rooms it opens, sent together (one frame, before the instance's level
+    // and map are up, so the map's own opening of them is not called): the map comes up with them reached and the room
+    // next to the last one open, as when they open with the map up
+    [Fact]
+    public void RoomsOpenedWithTheMoveIntoAnInstanceAreOpenOnceItsMapIsUp()
+    {
+        bag.Push("msg_enter_room", "([\"rno\":2001,])");
+        bag.Push("msg_notify_room_opened", "([\"opened_rooms\":({2001,2002,}),])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && InstanceMap.bInit, 300));
+        Assert.Equal(InstanceRoom.RoomStatus.ARRIVE, InstanceMap.FindRoom(2002).status);
+        Assert.Equal(InstanceRoom.RoomStatus.OPEN, InstanceMap.FindRoom(2003).status);
+    }
+
     // the server's exit menu in an instance shows nothing: its item goes back at once with the path from the current room to the exit
     [Fact]
     public void TheServersExitMenuInAnInstanceIsAnsweredWithThePathToTheExit()

@@ -442,4 +442,37 @@ public class MainMenuTests : IDisposable
         Assert.Null(bag.server.Last("CMD_LOTTERY"));
         Assert.True(box == null);
     }
+
+    // the world map pressed in the frame that the server's move into an instance is handled, after it (NGUI hands a tap
+    // on in its Update, after the Scheduler's): its prefab comes the next frame, once the city has gone and before the
+    // instance's level is up, and is put up nowhere (in Unity the late callback's access to the destroyed hard point
+    // fails); not left at the root over the instance
+    [Fact]
+    public void TheWorldMapPressedAsTheServerMovesThePlayerIntoAnInstanceIsNotLeftOverTheInstance()
+    {
+        GameObject tap = new GameObject("UICamera");
+        tap.AddComponent<TapWhileLoading>().button = MainMenu.instance.worldMap.gameObject;
+        bag.Push("msg_enter_room", "([\"rno\":2001,])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && !SceneM.IsLoading, 300));
+        Program.RunUntil(() => false, 5);
+        Assert.True(tap.GetComponent<TapWhileLoading>().tapped);
+        UnityEngine.Object.Destroy(tap);
+        Assert.True(UnityEngine.Object.FindObjectOfType<WorldMapControl>() == null);
+    }
+}
+
+// taps a button in its Update in the first frame that a level is loading
+public class TapWhileLoading : MonoBehaviour
+{
+    public GameObject button;
+    public bool tapped;
+
+    void Update()
+    {
+        if (!tapped && button != null && SceneM.IsLoading)
+        {
+            button.SendMessage("OnClick");
+            tapped = true;
+        }
+    }
 }

@@ -44,9 +44,14 @@ public class MenuTests : IDisposable
         SystemMenu menu = OpenSystemMenu();
         Assert.False(menu.bindAccountBtn.gameObject.activeSelf);
 
+        // pressed twice before its dialog starts: one yes/no (the second in place of the first), one logout sent
         menu.logoutBtn.SendMessage("OnClick");
+        menu.logoutBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(BoolDialog)));
         Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LOGOUT") != null, 100));
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_LOGOUT");
         Assert.True(ReconnectCtr.normalDisconnect);
         Assert.True(Program.RunUntil(() => menu == null, 5));
 
