@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -15,7 +16,16 @@ public static class FullScreenUICtr
             if (FullScreenHardPoint.instance == null) return;
             FullScreenHardPoint.ShowBlack(true);
             func(ob as GameObject);
+            Coroutine.DispatchService(TakeOffBlack(FullScreenHardPoint.instance.transform), FullScreenHardPoint.instance.gameObject);
         }, ResourceCtr.PRIORITY.HIGHT);
+    }
+
+    // 只Destroy自己的界面（不经Close）关掉后，挂载点上只剩黑底时撤掉它
+    static IEnumerator TakeOffBlack(Transform point)
+    {
+        while (point.childCount > 1)
+            yield return null;
+        FullScreenHardPoint.ShowBlack(false);
     }
 
     public static void Close()

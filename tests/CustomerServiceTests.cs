@@ -145,5 +145,12 @@ public class CustomerServiceTests : IDisposable
         Assert.False(hint.hint.activeSelf);
         Assert.True(Program.RunUntil(() => CustomerServiceUI.instance != null && CustomerServiceUI.instance.panels[2].activeSelf, 100));
         Assert.True(Program.RunUntil(() => !Requesting(), 400));
+
+        // its return (Destroy alone) leaves the city as it was, the full screen's black mask taken down
+        Assert.True(FullScreenHardPoint.instance.transform.Find("Mask").gameObject.activeSelf);
+        CustomerServiceUI.instance.infoPanel.GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => CustomerServiceUI.instance == null && FullScreenHardPoint.instance.transform.childCount == 1, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.False(FullScreenHardPoint.instance.transform.Find("Mask").gameObject.activeSelf);
     }
 }
