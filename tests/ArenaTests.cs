@@ -328,6 +328,13 @@ public class ArenaTests : IDisposable
         MessageM.Update();
         bag.SetUser("([\"qualify_fight_time\":0,])");
 
+        // the server triggers the double score: its time counts down on the players' page (the fight that follows waits
+        // for the effect's own end, which no file has)
+        QualifyingPlayerPanel players = fight.panels[0].GetComponent<QualifyingPlayerPanel>();
+        bag.SetUser("([\"qualify\":([\"ver\":31,\"food\":150,\"ftimes\":1,\"extra\":" + (now + 600) + ",]),])");
+        bag.Push("MSG_QUALIFY_TRIGGER_EXTRA_BONUS", "([])");
+        Assert.True(Program.RunUntil(() => players.doubleTimeLabel.text == "[ffc75a]" + GameUtil.GetTimeDesc(now + 600 - Communicate.ServerTime), 100));
+
         // a line typed in the chat dialog goes to the world channel
         Assert.True(Program.RunUntil(() => ChatUIM.canSay == null, 400));
         Assert.True(bag.Press(info, "chatIcon"));

@@ -235,6 +235,15 @@ public class CrossWarTests : IDisposable
         Assert.Equal(new[] { "t4", "t1", "t2", "t3" }, group.items.Take(4).Select(i => i.teamRid).ToArray());
         Assert.Equal("[ffc75a]" + L.CrossWarGroup_5, U3DUtil.FindChild(group.items[2].gameObject, "MarkLabel").GetComponent<UILabel>().text);
         Assert.False(group.items[4].gameObject.activeSelf);
+        // the last war's champion (t3) and my group's last four (t4, t1), as the server tells them
+        bag.Push("msg_cross_last_champion", "([\"dist\":\"t3\",\"name\":\"team t3\",])");
+        bag.Push("msg_cross_group_champion", "([\"" + L.CrossWarM_4 + "\":([\"A\":({\"t4\",\"t1\",}),]),])");
+        Func<int, UILabel> mark = i => U3DUtil.FindChild(group.items[i].gameObject, "MarkLabel").GetComponent<UILabel>();
+        Assert.True(Program.RunUntil(() => mark(0).text == "[ffc75a]" + L.CrossWarGroup_3, 100));
+        Assert.Equal("[ffc75a]" + L.CrossWarGroup_3, mark(1).text);
+        Assert.Equal("[ffc75a]" + L.CrossWarGroup_5, mark(2).text);
+        Assert.True(U3DUtil.FindChildDeep(group.items[3].gameObject, "Champion").activeSelf);
+        Assert.False(U3DUtil.FindChildDeep(group.items[0].gameObject, "Champion").activeSelf);
 
         // look on t2's fights, then stop
         group.items[2].SendMessage("OnClick");
@@ -276,6 +285,10 @@ public class CrossWarTests : IDisposable
         Assert.True(GrayCtr.IsGray(server(0)));
         Assert.False(GrayCtr.IsGray(server(1)));
         Assert.Equal("[b6ff83]" + L.CrossWarFinalMatch_2, final.round.text);
+        Assert.True(U3DUtil.FindChildDeep(server(2), "Champion").activeSelf);
+        bag.Push("msg_cross_last_champion", "([\"dist\":\"t8\",\"name\":\"team t8\",])");
+        Assert.True(Program.RunUntil(() => U3DUtil.FindChildDeep(server(7), "Champion").activeSelf, 100));
+        Assert.False(U3DUtil.FindChildDeep(server(2), "Champion").activeSelf);
 
         // a bet on t2 without the gems asks for a recharge; with them it goes to the server
         server(1).SendMessage("OnClick");
@@ -324,6 +337,10 @@ public class CrossWarTests : IDisposable
         bag.Push("MSG_CROSS_BONUS_INFO", "([\"stage\":\"group\",\"type\":\"" + L.CrossWarM_4 + "\",\"rank\":1,\"win_count\":2,])");
         Assert.True(Program.RunUntil(() => info.GetButton(2).activeSelf, 100));
         Assert.Equal(string.Format(L.CALC_CROSSWAR_REWARD_2, 480000 + 2 * 22500, "[8e8e8e]" + L.CALC_CROSSWAR_REWARD_1), info.scrollText.GetComponentInChildren<UILabel>().text);
+        // a won bet (on the last four) adds its bonus to the reward
+        bag.Push("MSG_CROSS_BET_BONUS", "([\"bet_bonus\":({4,}),])");
+        Assert.True(Program.RunUntil(() => info.scrollText.GetComponentInChildren<UILabel>().text ==
+            string.Format(L.CALC_CROSSWAR_REWARD_2, 480000 + 2 * 22500 + 300000, "[8e8e8e]" + L.CALC_CROSSWAR_REWARD_1), 100));
 
         // fetched, the button goes; the server's answer that nothing is left keeps it away
         info.GetButton(2).SendMessage("OnClick");

@@ -162,6 +162,13 @@ public class GuildTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REMOVE_GROUP_MEMBER") != null, 100));
         Assert.Equal("amy-1", bag.server.Last("CMD_REMOVE_GROUP_MEMBER").AsMapping["rid"].AsString);
 
+        // a request to join comes while the members show: the manage button glows
+        ScrollInfoPanel info = GroupUI.singleton.infoPanel;
+        Assert.Equal("manageBtn", info.GetButtonTextureName(1));
+        Assert.Null(info.GetButton(1).GetComponent<EffectHintTool>());
+        bag.Push("msg_request_updated", "([])");
+        Assert.True(Program.RunUntil(() => info.GetButton(1).GetComponent<EffectHintTool>() != null, 100));
+
         // the requests to join: the first accepted, the next refused
         Assert.True(bag.Press(GroupUI.singleton.infoPanel, "manageBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GROUP_REQUEST") != null, 100));

@@ -390,11 +390,15 @@ public class InstanceJobTests : IDisposable
     }
 
 
-    // a pet among the goods (exchange 2 gives pet 11): the shop's info button shows the pet
+    // a pet among the goods (exchange 2 gives pet 11): the shop's info button shows the pet; the goods the server
+    // tells new (MSG_NOTIFY_NEW_EXCHANGE_ITEMS) are marked until the shop is closed
     [Fact]
     public void ThePetOfAnInstanceShopsGoodsIsShownAndTheGoodsStayForTheShopOpenedAgain()
     {
+        bag.Push("MSG_NOTIFY_NEW_EXCHANGE_ITEMS", "([\"items\":({2,}),])");
         InstanceShopItem[] items = OpenShop("1,2,");
+        Assert.True(items.Single(i => i.id == 2).newFlag.activeSelf);
+        Assert.False(items.Single(i => i.id == 1).newFlag.activeSelf);
         ScrollInfoPanel info = InstanceShop.singleton.infoPanel;
         items.Single(i => i.id == 1).SendMessage("OnClick");
         Assert.True(GrayCtr.IsGray(info.GetButton(2)));
@@ -413,6 +417,7 @@ public class InstanceJobTests : IDisposable
         InstancePanel2.instance.exchangeBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => InstanceShop.singleton != null && InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>().Length == 2, 100));
         Assert.Single(bag.server.Received, c => c.Key == "CMD_GET_EXCHANGE_LIST");
+        Assert.DoesNotContain(InstanceShop.singleton.grid.GetComponentsInChildren<InstanceShopItem>(), i => i.newFlag.activeSelf);
     }
     [Fact]
     public void TheRaffleAsksForItsListDrawsAPrizeAndSellsADrawnWhiteEquipmentAsSet()

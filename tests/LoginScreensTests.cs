@@ -115,6 +115,29 @@ public class LoginScreensTests
         }
     }
 
+    // a full server queues the login: the player is told his place in the queue
+    [Fact]
+    public void AQueuedLoginIsToldItsPlaceInTheQueue()
+    {
+        using (GameServer server = new GameServer(GameSetting.GetAAAPort()))
+        {
+            try
+            {
+                LoginUI ui = LoginLevel().GetComponent<LoginUI>();
+                ui.accountInput.text = ui.passwordInput.text = "queued";
+                ui.startBtn.SendMessage("OnClick");
+                Assert.True(Program.RunUntil(() => server.Last("CMD_LOGIN_AAA") != null, 200));
+                server.Push("msg_notify_queue_position", Logic.LPC.LPCRestoreString.RestoreFromString("([\"position\":12,])"));
+                Assert.True(Program.RunUntil(() => MessageM.dialog != null
+                    && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == string.Format(L.MsgNotifyQueuePosition_1, 12), 100));
+            }
+            finally
+            {
+                Communicate.Disconnect();
+            }
+        }
+    }
+
     [Fact]
     public void AgreementShowsItsTextsAndIsAccepted()
     {

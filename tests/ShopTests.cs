@@ -82,6 +82,11 @@ public class ShopTests : IDisposable
         Confirm();
         Assert.Equal(L.MysticalItem_9, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         Assert.Single(bag.server.Received, c => c.Key == "CMD_BUY_ITEM");
+
+        // the server's shops refreshed: both lists are asked for again
+        bag.Push("msg_notify_shop_refreshed", "([])");
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_FETCH_SHOP_LIST") == 4, 100));
+        Assert.Equal(new[] { "goods", "attrib" }, bag.server.Received.Where(c => c.Key == "CMD_FETCH_SHOP_LIST").Skip(2).Select(c => c.Value.AsMapping["shop_type"].AsString).ToArray());
     }
 
     // a list longer than a page: the right arrow turns to the second page, whose item is bought by its index on the whole list
