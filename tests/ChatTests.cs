@@ -87,4 +87,74 @@ public class ChatTests : IDisposable
             ChatUIM.chatTypes = new System.Collections.Generic.List<int> { 3, 2, 6, 9, 7 };
         }
     }
+    // lines of others and of the server come while the player is in an instance (no chat window there): back in the
+    // city the small chat shows the newest line of its channels; the expand button shows them all in order as ChatUIM
+    // writes them (a guild notice without sender, a system line that hides its label), not the other screens' channels
+    [Fact]
+    public void LinesThatCameOutOfTheCityAreShownInTheSmallAndTheExpandedChatBackInTheCity()
+    {
+        bag.Enter(2001, "Instance");
+        Assert.Null(UnityEngine.Object.FindObjectOfType<ChatUI>());
+        bag.Push("msg_chat", "([\"type\":3,\"sender_name\":\"bob\",\"message\":\"hi all\",])");
+        bag.Push("msg_chat", "([\"type\":2,\"sender_name\":\"ann\",\"message\":\"guild hi\",])");
+        bag.Push("msg_chat", "([\"type\":2,\"message\":\"ann joined\",])");
+        bag.Push("msg_chat", "([\"type\":6,\"message\":\"$HIDE_SYS_LABLEserver notice\",])");
+        bag.Push("msg_chat", "([\"type\":7,\"sender_name\":\"carl\",\"message\":\"[ff0000]red[-] words\",])");
+        bag.Push("msg_chat", "([\"type\":1,\"sender_name\":\"dan\",\"message\":\"fight screens only\",])");
+        Assert.True(Program.RunUntil(() => ChatRoomM.History.Count == 6, 200));
+        bag.Enter(1002, "Pathing");
+        ChatUI chat = null;
+        Assert.True(Program.RunUntil(() => (chat = UnityEngine.Object.FindObjectOfType<ChatUI>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        try
+        {
+            Assert.Equal(NGUIColor.DARKGOLDEN + L.ChatUIM_8 + NGUIColor.DARKGOLDEN + "carl" + L.ChatUIM_9 + NGUIColor.BLUE + "[ff0000]red[-] words",
+                chat.smallText.GetComponentInChildren<UILabel>().text);
+
+            chat.switchBtn.SendMessage("OnClick");
+            Assert.True(chat.big.activeSelf);
+            Assert.False(chat.small.activeSelf);
+            Assert.Equal(new[] {
+                NGUIColor.BLUE + L.ChatUIM_2 + NGUIColor.GREEN + "bob" + L.ChatUIM_9 + NGUIColor.WHITE + "hi all",
+                NGUIColor.VIOLET + L.ChatUIM_3 + NGUIColor.GREEN + "ann" + L.ChatUIM_9 + NGUIColor.WHITE + "guild hi",
+                NGUIColor.VIOLET + L.ChatUIM_3 + NGUIColor.END + "ann joined",
+                NGUIColor.YELLOW + NGUIColor.END + NGUIColor.WHITE + "server notice" + NGUIColor.END,
+                NGUIColor.DARKGOLDEN + L.ChatUIM_8 + NGUIColor.DARKGOLDEN + "carl" + L.ChatUIM_9 + NGUIColor.BLUE + "[ff0000]red[-] words",
+            }, chat.scrollText.GetComponentInChildren<UILabel>().text.Split('\n'));
+        }
+        finally
+        {
+            ChatUIM.isBig = false;
+        }
+    }
+
+    // with the chat expanded, many lines of others come: it shows the newest 50 (ChatUIM.bigMessage's count), the
+    // newest last; folded again, the small chat shows the newest
+    [Fact]
+    public void TheExpandedChatFollowsManyLinesShowingTheNewestFifty()
+    {
+        ChatUI chat = UnityEngine.Object.FindObjectOfType<ChatUI>();
+        Program.RunUntil(() => false, 2);
+        try
+        {
+            chat.switchBtn.SendMessage("OnClick");
+            Assert.True(chat.big.activeSelf);
+            UILabel big = chat.scrollText.GetComponentInChildren<UILabel>();
+            for (int i = 0; i < 60; i++)
+                bag.Push("msg_chat", "([\"type\":3,\"sender_name\":\"bob\",\"message\":\"line " + i + "\",])");
+            Assert.True(Program.RunUntil(() => big.text.EndsWith("line 59"), 300));
+            string[] lines = big.text.Split('\n');
+            Assert.Equal(50, lines.Length);
+            Assert.EndsWith("line 10", lines[0]);
+            Assert.EndsWith("line 58", lines[48]);
+
+            chat.switchBtn.SendMessage("OnClick");
+            Assert.True(chat.small.activeSelf);
+            Assert.EndsWith("line 59", chat.smallText.GetComponentInChildren<UILabel>().text);
+        }
+        finally
+        {
+            ChatUIM.isBig = false;
+        }
+    }
 }
