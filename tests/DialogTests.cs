@@ -121,4 +121,35 @@ public class DialogTests
             Communicate.Disconnect();
         }
     }
+
+    // the server's talk in the city: a second menu replaces the one open (its items go), a page with one "confirm" item
+    // goes on with the next-page button, which sends that item; leaving the level closes a menu and tells the server nothing
+    [Fact]
+    public void TheServersTalkIsReplacedByItsNextMenuAndPagedOnWithTheNextPageButton()
+    {
+        using (BagTests bag = new BagTests())
+        {
+            bag.Push("msg_menu_opened", "([\"content\":\"hello\",\"tip\":\"\",\"items\":({([\"name\":\"buy\",]),([\"name\":\"bye\",\"type\":\"close\",]),}),])");
+            Assert.True(Program.RunUntil(() => Dialog.items.Count == 2, 400));
+            bag.Push("msg_menu_opened", "([\"content\":\"page1\",\"tip\":\"\",\"items\":({([\"name\":\"more\",\"type\":\"confirm\",]),}),])");
+            Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.nextPageButton.gameObject.activeSelf, 400));
+            Assert.Single(Object.FindObjectsOfType(typeof(Dialog)));
+            Assert.Empty(Dialog.items);
+            DialogContent content = MenuFactory.dialog.GetComponent<Dialog>().dcOb;
+            Assert.Equal("[d9d9d9]page1", content.stOb.text);
+            content.nextPageButton.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SELECT_MENU_ITEM") != null, 100));
+            Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_SELECT_MENU_ITEM"));
+            LPCMapping item = bag.server.Last("CMD_SELECT_MENU_ITEM").AsMapping["curr_menu"].AsMapping;
+            Assert.Equal("more", item["name"].AsString);
+            Assert.Equal("confirm", item["type"].AsString);
+
+            // the next page, left unanswered for an instance
+            bag.Push("msg_menu_opened", "([\"content\":\"page2\",\"tip\":\"\",\"items\":({([\"name\":\"more\",\"type\":\"confirm\",]),}),])");
+            Assert.True(Program.RunUntil(() => MenuFactory.dialog != null && MenuFactory.dialog.GetComponent<Dialog>().dcOb.stOb.text == "[d9d9d9]page2", 400));
+            bag.Enter(2001, "Instance");
+            Assert.Null(MenuFactory.dialog);
+            Assert.Equal(1, bag.server.Received.Count(c => c.Key == "CMD_SELECT_MENU_ITEM"));
+        }
+    }
 }
