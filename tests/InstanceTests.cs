@@ -490,6 +490,36 @@ public class InstanceJobTests : IDisposable
         Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_GAMBLE_CHOOSE"));
     }
 
+    // a raffle setting confirmed (the second sell setting) is ticked when the next raffle's settings open
+    [Fact]
+    public void TheRaffleSettingsConfirmedAreTickedInTheNextRaffle()
+    {
+        Func<InstanceRaffleSetting> openSettings = () =>
+        {
+            OpenRaffle().settingBtn.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => InstanceRaffleSetting.setting != null && InstanceRaffleSetting.setting.childObjects.Count == 8, 100));
+            Program.RunUntil(() => false, 3);
+            return InstanceRaffleSetting.setting;
+        };
+        // none set yet (the raffle test above keeps its own)
+        Action clear = () => { for (int i = 0; i < 8; i++) PlayerPrefs.DeleteKey(ME.user.GetName() + "_" + i); };
+        clear();
+        try
+        {
+            InstanceRaffleSetting setting = openSettings();
+            setting.childObjects[1].box.box.SendMessage("OnClick");
+            Assert.True(bag.Press(setting.GetComponentInChildren<ScrollInfoPanel>(), setting.confirmIcon.name));
+            FullScreenUICtr.Close();
+            Assert.True(Program.RunUntil(() => InstanceRaffleUI.instance == null, 100));
+            setting = openSettings();
+            Assert.Equal(new[] { false, true, false, false, false, false, false, false }, setting.childObjects.Select(i => i.box.IsSelected).ToArray());
+        }
+        finally
+        {
+            clear();
+        }
+    }
+
     [Fact]
     public void AWeekendBoxReachedIsOpenedWithChipsOnceAndWithGemsForTheChipsMissing()
     {

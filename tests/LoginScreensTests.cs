@@ -7,7 +7,7 @@ using Xunit;
 // The other screens of the Login level and the announcement after login
 public class LoginScreensTests
 {
-    static GameObject LoginLevel()
+    internal static GameObject LoginLevel()
     {
         Assert.True(StartTests.started);
         Program.RunUntil(() => false, 2); // a scene load other tests left pending goes first
@@ -33,6 +33,10 @@ public class LoginScreensTests
             Assert.Equal(17778, GameSetting.GetAAAPort());
             try
             {
+                // the next start shows the server chosen, and logs into it
+                level = LoginLevel();
+                Assert.Equal("本机 2", level.GetComponentInChildren<PhoneRecommendServer>().label.text);
+                Assert.Equal(17778, GameSetting.GetAAAPort());
                 Assert.True(Program.Login("chooser"));
                 Assert.NotNull(second.Last("CMD_LOGIN_AAA"));
                 Assert.Null(first.Last("CMD_LOGIN_AAA"));
@@ -138,6 +142,42 @@ public class LoginScreensTests
         }
     }
 
+    // the remember boxes: an account and password logged in with both ticked fill the fields at the next start; the
+    // password box unticked, only the account; the account box unticked, neither
+    [Fact]
+    public void TheRememberedAccountAndPasswordFillTheFieldsAtTheNextStart()
+    {
+        using (GameServer server = new GameServer(GameSetting.GetAAAPort()))
+        {
+            try
+            {
+                LoginUI ui = LoginLevel().GetComponent<LoginUI>();
+                ui.accountInput.text = "keeper@example.com";
+                ui.passwordInput.text = "kept123";
+                ui.startBtn.SendMessage("OnClick");
+                Assert.True(Program.RunUntil(() => server.Last("CMD_LOGIN_AAA") != null, 200));
+                Communicate.Disconnect();
+                ui = LoginLevel().GetComponent<LoginUI>();
+                Assert.Equal("keeper@example.com", ui.accountInput.text);
+                Assert.Equal("kept123", ui.passwordInput.text);
+                ui.passwordCheckBox.SendMessage("OnClick");
+                ui = LoginLevel().GetComponent<LoginUI>();
+                Assert.Equal("keeper@example.com", ui.accountInput.text);
+                Assert.Equal(string.Empty, ui.passwordInput.text);
+                ui.accountCheckBox.SendMessage("OnClick");
+                ui = LoginLevel().GetComponent<LoginUI>();
+                Assert.Equal(string.Empty, ui.accountInput.text);
+                Assert.Equal(string.Empty, ui.passwordInput.text);
+            }
+            finally
+            {
+                PlayerPrefs.DeleteKey("account");
+                PlayerPrefs.DeleteKey("password");
+                Communicate.Disconnect();
+            }
+        }
+    }
+
     [Fact]
     public void AgreementShowsItsTextsAndIsAccepted()
     {
@@ -203,6 +243,15 @@ public class BindAccountTests
             Assert.Equal(L.BIND_SUCCEED, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
             Assert.Equal("true", Communicate.AccountInfo.Query<string>("isBind"));
             LoginUI.isQuickLogin = false;
+            // the next start fills in the account bound
+            try
+            {
+                Assert.Equal("player@example.com", LoginScreensTests.LoginLevel().GetComponent<LoginUI>().accountInput.text);
+            }
+            finally
+            {
+                PlayerPrefs.DeleteKey("account");
+            }
         }
     }
 }
