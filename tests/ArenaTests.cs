@@ -134,6 +134,8 @@ public class ArenaTests : IDisposable
         bag.server.Push("msg_notify_chop_result", LPCRestoreString.RestoreFromString("([\"round_result\":2,\"targets\":({\"foe0\",\"foe1\",\"foe2\",}),])"));
         Program.RunUntil(() => false, 2);
         arena.buttons[2].SendMessage("OnClick");
+        // no chop running (no CHOP status): its mask is not up
+        Assert.False(arena.chopPanel.mask.activeSelf);
         Assert.True(arena.chopPanel.players[1].IsKilled);
         Assert.False(arena.chopPanel.players[2].IsKilled);
         Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
@@ -332,8 +334,10 @@ public class ArenaTests : IDisposable
         // for the effect's own end, which no file has)
         QualifyingPlayerPanel players = fight.panels[0].GetComponent<QualifyingPlayerPanel>();
         bag.SetUser("([\"qualify\":([\"ver\":31,\"food\":150,\"ftimes\":1,\"extra\":" + (now + 600) + ",]),])");
+        Assert.False(players.doubleEffect.activeSelf);
         bag.Push("MSG_QUALIFY_TRIGGER_EXTRA_BONUS", "([])");
         Assert.True(Program.RunUntil(() => players.doubleTimeLabel.text == "[ffc75a]" + GameUtil.GetTimeDesc(now + 600 - Communicate.ServerTime), 100));
+        Assert.True(players.doubleEffect.activeSelf);
 
         // a line typed in the chat dialog goes to the world channel
         Assert.True(Program.RunUntil(() => ChatUIM.canSay == null, 400));

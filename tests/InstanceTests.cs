@@ -93,6 +93,9 @@ public class InstanceTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Equal(InstanceM.InstanceType.Elite, InstancePanel2.instance.instanceType);
         Assert.Equal(0, InstancePanel2.instance.Selected);
+        // neither the normal chapters' treasure option nor the festival chapters' shop button
+        Assert.False(InstancePanel2.instance.treasureOpt.gameObject.activeSelf);
+        Assert.False(InstancePanel2.instance.exchangeBtn.gameObject.activeSelf);
         Assert.False(Item(1).data.EnterEnable);
         bag.SetUser("([\"elite_chapter\":([\"森林精英\":1,]),])");
         Assert.True(Program.RunUntil(() => Item(1).data.EnterEnable, 100));
@@ -204,8 +207,11 @@ public class InstanceJobTests : IDisposable
 
         bag.SetUser("([\"container_size\":([\"1\":2,]),])");
         Assert.True(Program.RunUntil(() => !ME.IsBaggageFull, 100));
+        // the panel's mask that holds it while the mop-up runs comes up only with it
+        Assert.False(InstancePanel2.instance.forbidden_panel.activeSelf);
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INSTANCE_MOP_UP") != null, 100));
+        Assert.True(InstancePanel2.instance.forbidden_panel.activeSelf);
         Assert.Equal("森林1", bag.server.Last("CMD_INSTANCE_MOP_UP").AsMapping["name"].AsString);
 
         // the server's answer: the lottery status and the raffle list with the mop-up's bonus; the city's lottery check opens the raffle

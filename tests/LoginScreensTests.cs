@@ -178,6 +178,22 @@ public class LoginScreensTests
         }
     }
 
+    // a server whose list says it has no agreement (agreement=none): the login screen has no agreement link
+    [Fact]
+    public void AServerWithoutAnAgreementHasNoAgreementLink()
+    {
+        string list = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.streamingAssetsPath, "distlist.txt"));
+        try
+        {
+            ServerListM.Set(list.Replace("aid=1", "aid=1\nagreement=none"));
+            Assert.False(LoginLevel().GetComponent<LoginUI>().agreementBtn.gameObject.activeSelf);
+        }
+        finally
+        {
+            ServerListM.Set(list);
+        }
+    }
+
     [Fact]
     public void AgreementShowsItsTextsAndIsAccepted()
     {

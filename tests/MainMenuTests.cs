@@ -216,6 +216,9 @@ public class MainMenuTests : IDisposable
         RewardDialog.isWait = false;
         bag.Push("MSG_NOTIFY_ACTIVITE_MIRACLE", "([\"miracle_id\":1,])");
         RewardDialog reward = Open<RewardDialog>();
+        // the god shows in a pet's frame, not an item's
+        RewardItem god = reward.GetComponentsInChildren<RewardItem>().Single();
+        Assert.True(god.petFrame.activeSelf && !god.itemFrame.activeSelf);
         reward.confirmBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => MiracleUI2.instance != null && ui == null, 100));
         Assert.Equal(1, MiracleUI2.selectedRank);
@@ -323,7 +326,9 @@ public class MainMenuTests : IDisposable
         ui.onlineRewardBtn.SendMessage("OnClick");
         OnlineRewardDialog dialog = Open<OnlineRewardDialog>();
         Assert.Single(bag.server.Received, c => c.Key == "CMD_GET_ONLINE_BONUS");
-        Assert.Contains("2000", dialog.content.GetComponentsInChildren<RewardItem>().Single().info.text);
+        RewardItem money = dialog.content.GetComponentsInChildren<RewardItem>().Single();
+        Assert.Contains("2000", money.info.text);
+        Assert.True(money.itemFrame.activeSelf && !money.petFrame.activeSelf);
         Assert.Equal(L.DIALOG_5, dialog.lbConfirm.text);
         UnityEngine.Object.Destroy(dialog.gameObject);
 
