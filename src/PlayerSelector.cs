@@ -23,6 +23,29 @@ public class PlayerSelector : MonoBehaviour
         singleton = this;
     }
 
+    // 显示着时宠物页变了（招到、离开），重建；选中的宠物离开了就改选玩家（趁它还在，界面好放开它）
+    void OnEnable()
+    {
+        if (ME.user != null)
+            ME.user.baggage.eventCarryChange += PetsChanged;
+    }
+
+    void OnDisable()
+    {
+        if (ME.user != null)
+            ME.user.baggage.eventCarryChange -= PetsChanged;
+    }
+
+    void PetsChanged(string[] poses)
+    {
+        if (!System.Array.Exists(poses, pos => pos.StartsWith("2-")))
+            return;
+        string rid = selectedRid;
+        Refresh();
+        if (rid != selectedRid)
+            SelectRid(selectedRid);
+    }
+
     // 按玩家和宠物重建图标
     void Refresh()
     {
@@ -43,7 +66,7 @@ public class PlayerSelector : MonoBehaviour
             icon.rid = rid;
             playerIcons.Add(icon);
         }
-        if (string.IsNullOrEmpty(selectedRid) || Rid.FindObjectByRid(selectedRid) == null)
+        if (!rids.Contains(selectedRid))
             selectedRid = ME.user.GetRid();
     }
 

@@ -368,6 +368,29 @@ public class BagEquipTests : IDisposable
         Program.RunUntil(() => false, 3);
         Assert.Null(bag.server.Last("CMD_EQUIP"));
     }
+
+    // the pet chosen on the bar leaves the pet page with the bag open: the bar lists the player and the pet left, and the
+    // bag turns to the player (BaggageUI.player lets go of the pet it showed); a pet recruited then gets its icon to choose
+    [Fact]
+    public void APetLeavingOrJoiningWhileTheBagIsOpenIsTakenFromOrAddedToTheBar()
+    {
+        bag.GivePet("stay-pet", 6001, 193, "");
+        bag.GivePet("gone-pet", 6001, 193, "\"pos\":\"2-0-1\",");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 2, 100));
+        bag.OpenBag();
+        PlayerSelector.singleton.playerIcons.First(i => i.rid == "gone-pet").SendMessage("OnClick");
+        Assert.Equal("gone-pet", BaggageUI.player);
+
+        bag.Push("msg_property_vanished", "([\"rid\":\"gone-pet\",])");
+        Assert.True(Program.RunUntil(() => Rid.FindObjectByRid("gone-pet") == null, 100));
+        Assert.Equal(ME.GetRid(), BaggageUI.player);
+        Assert.Equal(new[] { ME.GetRid(), "stay-pet" }, PlayerSelector.singleton.playerIcons.Select(i => i.rid));
+
+        bag.GivePet("new-pet", 6001, 193, "\"pos\":\"2-0-2\",");
+        Assert.True(Program.RunUntil(() => PlayerSelector.singleton.playerIcons.Any(i => i.rid == "new-pet"), 100));
+        PlayerSelector.singleton.playerIcons.First(i => i.rid == "new-pet").SendMessage("OnClick");
+        Assert.Equal("new-pet", BaggageUI.player);
+    }
 }
 
 public class BagDecomposeTests : IDisposable

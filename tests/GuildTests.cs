@@ -141,6 +141,46 @@ public class GuildTests : IDisposable
         Assert.Equal("lions", bag.server.Last("CMD_CREATE_GANG").AsMapping["name"].AsString);
     }
 
+    // the server accepts the player's request to join while he looks at the guild list: the join and create buttons go and
+    // the list is asked for again
+    [Fact]
+    public void HisRequestAcceptedWhileTheGuildListShowsTheJoinAndCreateButtonsGo()
+    {
+        UIManager.InitGroup();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GROUP_LIST") != null, 200));
+        AllGroupPanel list = UnityEngine.Object.FindObjectOfType<AllGroupPanel>();
+        Program.RunUntil(() => false, 2);
+        ScrollInfoPanel info = GroupUI.singleton.infoPanel;
+        Assert.Equal("joinBtn", info.GetButtonTextureName(1));
+        Assert.True(info.GetButton(1).activeSelf && list.createBtn.gameObject.activeSelf);
+        Set("\"gang_relations\":([101:\"wolves\",]),\"my_group_info\":([\"station\":\"member\",]),");
+        Assert.True(Program.RunUntil(() => !info.GetButton(1).activeSelf, 100));
+        Assert.False(list.createBtn.gameObject.activeSelf);
+        Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_GET_GROUP_LIST") == 2, 100));
+    }
+
+    // the guild dismissed while its leader looks at the activities (the screen stays open): the dismiss button says leave;
+    // opened again, the screen starts at the guild list with its join button. (The relation's trigger reads the station
+    // as the update has set it so far: here the station goes first)
+    [Fact]
+    public void TheGuildDismissedWhileItsActivitiesShowTheButtonSaysLeaveAndOpenedAgainItIsTheList()
+    {
+        Set("\"my_group_info\":([\"station\":\"" + L.GroupM_5 + "\",]),");
+        GroupActivityPanel activities = OpenActivities();
+        UILabel label = U3DUtil.FindChild(activities.createBtn.gameObject, "Label").GetComponent<UILabel>();
+        Assert.Equal(L.GroupActivityPanel_1, label.text);
+        Set("\"my_group_info\":([]),\"gang_relations\":([]),");
+        bag.server.Push("msg_notify_group_info", Lpc("([])"));
+        Assert.True(Program.RunUntil(() => label.text == L.GroupActivityPanel_2, 100));
+
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "returnBtn"));
+        Assert.True(Program.RunUntil(() => GroupUI.singleton == null, 100));
+        UIManager.InitGroup();
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<AllGroupPanel>() != null, 200));
+        Program.RunUntil(() => false, 2);
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "joinBtn"));
+    }
+
     [Fact]
     public void TheLeaderSeesTheMembersRemovesOneAnswersRequestsAndDismissesAMemberLeaves()
     {
@@ -161,6 +201,12 @@ public class GuildTests : IDisposable
         Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REMOVE_GROUP_MEMBER") != null, 100));
         Assert.Equal("amy-1", bag.server.Last("CMD_REMOVE_GROUP_MEMBER").AsMapping["rid"].AsString);
+        // the next list comes without her (removed, or gone on her own): her place empties and removing again sends nothing
+        bag.server.Push("msg_notify_group_member_list", Lpc("([\"member_info\":({([\"rid\":\"" + ME.GetRid() + "\",\"name\":\"me\",\"station\":\"" + L.GroupM_5 + "\",\"level\":9,\"online\":1,\"contribution\":10,]),}),\"is_end\":1,])"));
+        Assert.True(Program.RunUntil(() => amy.rid == string.Empty, 100));
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "removeBtn"));
+        Program.RunUntil(() => false, 2);
+        Assert.True(MenuFactory.dialog == null);
 
         // a request to join comes while the members show: the manage button glows
         ScrollInfoPanel info = GroupUI.singleton.infoPanel;

@@ -148,6 +148,29 @@ public class HintTests : IDisposable
             && BaggageContainerUI.instance.selected.rid == "go-leg", 100));
     }
 
+    // the lord pet the last of five pets, the bar's sixth icon (the player's first, then the pets by place, four a line):
+    // its second part's go button brings the bag with the bar's second line shown and the lord pet chosen on it
+    [Fact]
+    public void TheLordPetsGoButtonChoosesTheLordPetOnTheBarsSecondLine()
+    {
+        bag.SetUser("([\"mainline_cp\":\"ActivityM_7\",\"task_pet\":([\"bulkathos\":([\"step\":1,\"items\":({48033,}),]),]),])");
+        bag.Give("go-hind", 48033, GameUtil.MakePos(1, 0), 1);
+        for (int i = 0; i < 4; i++)
+            bag.GivePet("pet-" + i, 6001, 193, "\"pos\":\"2-0-" + i + "\",");
+        bag.GivePet("lord-4", 9316, 193, "\"pos\":\"2-0-4\",");
+        Assert.True(Program.RunUntil(() => ActivityM.curLordPetStatus == ActivityM.LordPetStatus.S5 && ME.user.baggage.GetPageCarry(2).Count == 5, 100));
+        ActivityUI.quickSelectMenu = "LordPetReward";
+        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.gameObject.transform));
+        LordPetReward page = null;
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && (page = ActivityUI.singleton.GetComponentInChildren<LordPetReward>()) != null, 100));
+        Program.RunUntil(() => false, 3);
+        page.btnGoTo.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => BaggageContainerUI.instance != null && BaggageUI.player == "lord-4", 100));
+        Assert.Equal(new[] { ME.GetRid(), "pet-0", "pet-1", "pet-2", "pet-3", "lord-4" }, PlayerSelector.singleton.playerIcons.Select(i => i.rid));
+        Assert.Equal(new[] { "pet-3", "lord-4" }, PlayerSelector.singleton.playerIcons.Where(i => i.gameObject.activeSelf).Select(i => i.rid));
+        PlayerSelector.singleton.SelectRid(ME.GetRid());
+    }
+
     // the server moves the player to the world map and back: the city and its buttons are built again
     void ReenterCity()
     {

@@ -123,6 +123,25 @@ public class LineageTests : IDisposable
         Assert.Equal("女武神", ui.lineageName.text);
     }
 
+    // a pet chosen on the bar in the bag stays chosen when the bag's back button hides the bar: the lineage screen opened
+    // next lists the pet's lineage; the player's icon then turns it to the player's two
+    [Fact]
+    public void TheLineageScreenOpensOnThePetChosenInTheBag()
+    {
+        bag.SetUser("([\"lineage\":([1:5,2:2,]),])");
+        bag.GivePet("line-pet", 6001, 193, "\"lineage\":([2:3,]),");
+        Assert.True(Program.RunUntil(() => LineageM.GetLineageLevel(ME.GetRid(), 1) == 5 && Rid.FindObjectByRid("line-pet") != null, 100));
+        bag.OpenBag();
+        PlayerSelector.singleton.playerIcons.First(i => i.rid == "line-pet").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btBack"));
+        Assert.True(Program.RunUntil(() => !PlayerSelector.singleton.gameObject.activeSelf, 100));
+        LineageUI ui = OpenLineage();
+        Assert.Equal("line-pet", ui.selectRid);
+        Assert.Equal(1, ui.sv.GetCount());
+        PlayerSelector.singleton.playerIcons.First(i => i.rid == ME.GetRid()).SendMessage("OnClick");
+        Assert.Equal(2, ui.sv.GetCount());
+    }
+
     // back from an instance, where the city's steps start
     void EnterCity()
     {
