@@ -169,7 +169,7 @@ public class GuildTests : IDisposable
         GroupActivityPanel activities = OpenActivities();
         UILabel label = U3DUtil.FindChild(activities.createBtn.gameObject, "Label").GetComponent<UILabel>();
         Assert.Equal(L.GroupActivityPanel_1, label.text);
-        Set("\"my_group_info\":([]),\"gang_relations\":([]),");
+        Set("\"gang_relations\":([]),\"my_group_info\":([]),"); // (the relations first: their trigger reads the station of the same update)
         bag.server.Push("msg_notify_group_info", Lpc("([])"));
         Assert.True(Program.RunUntil(() => label.text == L.GroupActivityPanel_2, 100));
 

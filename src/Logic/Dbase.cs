@@ -96,6 +96,15 @@ namespace Logic
             Fire(path, v);
         }
 
+        // 一条更新的几个字段：先都设好再逐个触发（映射没有次序，触发里读到的别的字段已是这条更新的）
+        public void Absorb(LPCMapping fields, string except)
+        {
+            foreach (object k in fields.Keys)
+                if (k.ToString() != except) data[k.ToString()] = fields[k];
+            foreach (object k in fields.Keys)
+                if (k.ToString() != except) Fire(k.ToString(), fields[k]);
+        }
+
         public void Set(string path, int v) { Set(path, LPCValueFactory.Create(v)); }
 
         public void Set(string path, float v) { Set(path, LPCValueFactory.Create(v)); }

@@ -169,9 +169,7 @@ namespace Logic
                     return;
                 }
                 if (dbase != null && dbase.IsMapping)
-                    foreach (object k in dbase.AsMapping.Keys)
-                        if (k.ToString() != "pos")
-                            ob.Set(k.ToString(), dbase.AsMapping[k]);
+                    ob.dbase.Absorb(dbase.AsMapping, "pos");
             }
         }
 
