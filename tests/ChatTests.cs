@@ -18,14 +18,17 @@ public class ChatTests : IDisposable
         Assert.NotNull(chat);
         Program.RunUntil(() => false, 2);
 
-        // a fresh user (level 1) cannot speak in the world channel
-        chat.input.text = "hello";
+        // a fresh user (level 1) cannot speak in the world channel: its input tells why and takes no typing
+        Assert.Equal(L.CHAT_UI_2, chat.input.text);
+        chat.input.SendMessage("OnInput", "hello");
+        Assert.Equal(L.CHAT_UI_2, chat.input.text);
         chat.sendBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
         Assert.Null(bag.server.Last("CMD_SAY"));
 
         bag.SetUser("([\"level\":20,])");
         Assert.True(Program.RunUntil(() => ME.user.Query<int>("level") == 20, 100));
+        Assert.Equal(string.Empty, chat.input.text);
         Engine.Frame(10f); // ten seconds since anyone spoke
         // only blanks: nothing is said
         chat.input.text = "  ";
@@ -44,6 +47,12 @@ public class ChatTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Equal("hello", bag.server.Last("CMD_SAY").AsMapping["text"].AsString);
         Assert.Contains(L.ChatUIM_1, chat.smallText.GetComponentInChildren<UILabel>().text);
+        // cooled down, typed and sent with Enter: the blanks round it and a typed "\n" (a label's line break) are dropped
+        Engine.Frame(10f);
+        chat.input.SendMessage("OnInput", " see\\nyou ");
+        chat.input.Submit();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SAY").AsMapping["text"].AsString != "hello", 100));
+        Assert.Equal("seeyou", bag.server.Last("CMD_SAY").AsMapping["text"].AsString);
 
         bag.server.Push("msg_chat", LPCRestoreString.RestoreFromString("([\"type\":3,\"sender_name\":\"bob\",\"message\":\"法轮 hi\",])"));
         Assert.True(Program.RunUntil(() => chat.smallText.GetComponentInChildren<UILabel>().text.Contains("bob"), 200));

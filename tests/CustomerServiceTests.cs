@@ -81,8 +81,11 @@ public class CustomerServiceTests : IDisposable
         ask.titleInput.SendMessage("OnInput", "卡住了");
         Assert.True(GrayCtr.IsGray(CustomerServiceUI.instance.infoPanel.GetButton(1)));
         ask.descInput.SendMessage("OnInput", "进不了副本");
+        // the title typed on stops at 18 letters (its maxChars)
+        ask.titleInput.SendMessage("OnInput", "，第三章的副本从昨天起一直进不去了");
         CustomerServiceUI.instance.infoPanel.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => web.Titles(ME.user.Query<string>("account"), false).Count == 1, 200));
+        Assert.Equal("卡住了，第三章的副本从昨天起一直进不去了".Substring(0, 18), web.Titles(ME.user.Query<string>("account"), false)[0]);
         // the screen has its answer (it then forgets the open questions it had read)
         Assert.True(Program.RunUntil(() => ask.titleInput.text == string.Empty, 200));
 
@@ -99,6 +102,7 @@ public class CustomerServiceTests : IDisposable
         Assert.True(bag.Press(CustomerServiceUI.instance.infoPanel, feedback.addToIcon.name));
         ChatDialog chat = UnityEngine.Object.FindObjectOfType<ChatDialog>();
         Assert.True(GrayCtr.IsGray(chat.confirmBtn.gameObject));
+        Program.RunUntil(() => false, 2); // (its input takes typing from its second frame)
         chat.input.SendMessage("OnInput", "还是不行");
         chat.confirmBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => Info().Contains("还是不行"), 200));

@@ -156,6 +156,7 @@ public class LoginScreensTests
                 ui.passwordInput.text = "kept123";
                 ui.startBtn.SendMessage("OnClick");
                 Assert.True(Program.RunUntil(() => server.Last("CMD_LOGIN_AAA") != null, 200));
+                Assert.Equal("keeper#example.com", server.Last("CMD_LOGIN_AAA").AsMapping["account"].AsString); // '@' goes as '#'
                 Communicate.Disconnect();
                 ui = LoginLevel().GetComponent<LoginUI>();
                 Assert.Equal("keeper@example.com", ui.accountInput.text);
@@ -183,6 +184,7 @@ public class LoginScreensTests
     public void AServerWithoutAnAgreementHasNoAgreementLink()
     {
         string list = System.IO.File.ReadAllText(System.IO.Path.Combine(Application.streamingAssetsPath, "distlist.txt"));
+        LoginLevel(); // the start's own server list read first
         try
         {
             ServerListM.Set(list.Replace("aid=1", "aid=1\nagreement=none"));

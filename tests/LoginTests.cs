@@ -76,6 +76,20 @@ public class LoginTests
                 U3DUtil.FindChild(create.objHalfIcons[2], "btn").SendMessage("OnClick");
                 Assert.Equal(L.CharCreate_6, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
                 U3DUtil.FindChild(create.objHalfIcons[3], "btn").SendMessage("OnClick");
+                // a name typed on stops at 12 letters (the field's maxChars) and stays when another profession is looked at;
+                // the random button gives a random name again, which the next profession changes for its own
+                string typed = (create.edtName.text + "之刃的守护者").Substring(0, 12);
+                create.edtName.SendMessage("OnInput", "之刃的守护者");
+                Assert.Equal(typed, create.edtName.text);
+                U3DUtil.FindChild(create.objHalfIcons[0], "btn").SendMessage("OnClick");
+                U3DUtil.FindChild(create.objHalfIcons[3], "btn").SendMessage("OnClick");
+                Assert.Equal(typed, create.edtName.text);
+                create.btnRandomName.SendMessage("OnClick");
+                string random = create.edtName.text;
+                Assert.NotEqual(typed, random);
+                U3DUtil.FindChild(create.objHalfIcons[0], "btn").SendMessage("OnClick");
+                Assert.NotEqual(random, create.edtName.text);
+                U3DUtil.FindChild(create.objHalfIcons[3], "btn").SendMessage("OnClick");
                 // no name: refused
                 string name = create.edtName.text;
                 create.edtName.text = " ";

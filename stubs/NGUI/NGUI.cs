@@ -187,9 +187,10 @@ public class UIInput : MonoBehaviour
         current = null;
     }
 
-    // what typing does: the characters join the text, up to maxChars, and onChanged is told
+    // what typing does: the characters join the text, up to maxChars, and onChanged is told; a disabled input takes none
     void OnInput(string input)
     {
+        if (!enabled) return;
         if (maxChars > 0 && mText.Length + input.Length > maxChars)
             input = input.Substring(0, Mathf.Max(0, maxChars - mText.Length));
         text = mText + input;
