@@ -127,6 +127,38 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LEAVE_ARENA") != null, 100));
     }
 
+    void Status(string status)
+    {
+        bag.SetUser("([\"status\":" + status + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.status.CheckStatus("ARENA") == status.Contains("ARENA"), 100));
+    }
+
+    // the daily arena tasks' go buttons (pressed as BagTests.OpenBag does): each starts the arena, which the server's move
+    // into the arena room opens on the task's tab: the challenges (16, 17), the chop (18), the ladder (19)
+    [Fact]
+    public void TheDailyArenaGoButtonsOpenTheArenaOnTheirTab()
+    {
+        bag.SetUser("([" + ArenaData(5, 0, 0, "") + "])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("arena/remain_times") == 5, 100));
+        foreach (var (task, tab) in new[] { (18, 2), (16, 1), (19, 0), (17, 1) })
+        {
+            int sent = bag.server.Received.Count(c => c.Key == "CMD_START_ARENA");
+            DailyTaskUI.GoToTarget(task);
+            Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_START_ARENA") == sent + 1, 100));
+            Status("([\"ARENA\":1,])");
+            bag.Enter(3001, "Arena");
+            Assert.True(Program.RunUntil(() => Arena.singleton != null && Arena.singleton.infoPanel != null, 100));
+            Program.RunUntil(() => false, 3);
+            Arena arena = Arena.singleton;
+            Assert.Equal(new[] { tab }, Enumerable.Range(0, 4).Where(i => U3DUtil.FindChild(arena.buttons[i], "SelectedOb").activeSelf));
+            GameObject[] panels = { arena.ladderPanel.gameObject, arena.challengePanel.gameObject, arena.chopPanel.gameObject, arena.recordPanel.gameObject };
+            Assert.Equal(new[] { tab }, Enumerable.Range(0, 4).Where(i => panels[i].activeSelf));
+            // out of the arena, back in the city
+            Status("([])");
+            bag.Enter(1002, "Pathing");
+        }
+    }
+
     [Fact]
     public void AChopFightIsSentUntilADaysBestWaitsForItsRewardWhichTheBoxFetches()
     {

@@ -82,6 +82,82 @@ public class DailyTaskTests : IDisposable
         Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<Bank>() != null, 100));
     }
 
+    // a daily task's go button with the screen closed first. The daily screen holds only the tasks of its config rows (1
+    // and 2), so the other tasks' buttons are pressed as BagTests.OpenBag presses the bag task's
+    static void Go(int task)
+    {
+        FullScreenUICtr.Close();
+        Assert.True(Program.RunUntil(() => FullScreenHardPoint.instance.transform.childCount == 1, 100));
+        DailyTaskUI.GoToTarget(task);
+    }
+
+    // the tasks whose button opens their screen: each screen, the lineage one with the chooser bar; a guild task opens
+    // the guild screen for a user in no guild, the allies' gamble (20) for one in a guild, the human invasion (27) out of
+    // its time (in it, AlliesGamble/HumanInvade is in no file); the gem task (34) the activity screen
+    [Fact]
+    public void TheDailyGoButtonsOpenTheirTasksScreens()
+    {
+        var screens = new (int, Type)[] { (3, typeof(EvocationCtrl)), (7, typeof(SkillBookUI)), (8, typeof(SkillBookUI)), (9, typeof(TalentUI)),
+            (10, typeof(MiracleUI2)), (11, typeof(LineageUI)), (14, typeof(PetSacrificeUI)), (15, typeof(PetSacrificeUI)), (20, typeof(GroupUI)),
+            (27, typeof(GroupUI)), (32, typeof(PetEvaluation)), (33, typeof(PetEvaluation)), (34, typeof(ActivityUI)), (35, typeof(BaggageUI)) };
+        foreach (var (task, screen) in screens)
+        {
+            Go(task);
+            Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType(screen) != null, 100), "task " + task);
+            if (task == 11)
+            {
+                Assert.True(PlayerSelector.singleton.gameObject.activeSelf);
+                Assert.Same(UnityEngine.Object.FindObjectOfType<LineageUI>().gameObject, FunctionSelect.CurrPanel);
+            }
+        }
+
+        bag.SetUser("([\"gang_relations\":([101:\"lions\",]),])");
+        Assert.True(Program.RunUntil(() => GroupM.IsInGroup(), 100));
+        Go(20);
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<AlliesGambleUI>() != null, 100));
+        Go(27);
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<GroupUI>() != null, 100));
+    }
+
+    // the world map tasks: the wilderness ones (4, 5) open the map on the wilderness tab, the main line ones (29-31) on
+    // the main line tab (its tab the only one marked), the chapter task (12) the chapter of the last main line instance
+    // passed. (The talent tree task's wilderness, 6, is in no config file.)
+    [Fact]
+    public void TheDailyWorldMapGoButtonsOpenTheMapOnTheirTabOrChapter()
+    {
+        bag.SetUser("([\"level\":40,\"mainline_cp\":\"森林1\",])");
+        Assert.True(Program.RunUntil(() => InstanceM.IsInstanceFinished("森林1"), 100));
+        foreach (int task in new[] { 4, 29, 5, 30, 31 })
+        {
+            Go(task);
+            Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+            Program.RunUntil(() => false, 3);
+            WorldMapControl map = WorldMapControl.singleton;
+            CButton tab = task < 29 ? map.btnMoor : map.btnMain;
+            Assert.Equal(new[] { tab }, new[] { map.btnHell, map.btnMain, map.btnMoor, map.btnPlanes, map.btnActivity, map.btnEtile }
+                .Where(b => b.transform.FindChild("Mask").gameObject.activeSelf));
+            Assert.Equal(task < 29 ? typeof(WorldMapMoor) : typeof(WorldMapMainLine), WorldMapControl.lastMap.GetType());
+        }
+
+        Go(12);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.instanceName == "Forest" && WorldMapControl.singleton != null, 100));
+        Assert.Equal(InstanceM.InstanceType.NORMAL, InstancePanel2.instance.instanceType);
+    }
+
+    // the task instance tasks: angel's blessing (23, 25) and war soul (24, 26) enter their task instance from the city
+    [Fact]
+    public void TheDailyTaskInstanceGoButtonsEnterTheirTaskInstance()
+    {
+        foreach (var (task, type) in new[] { (23, "miracle"), (24, "lineage"), (25, "miracle"), (26, "lineage") })
+        {
+            int sent = Sent("CMD_ENTER_TASK_INSTANCE");
+            DailyTaskUI.GoToTarget(task);
+            Assert.Equal(sent + 1, Sent("CMD_ENTER_TASK_INSTANCE"));
+            Assert.Equal(type, bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["type"].AsString);
+            Assert.Equal(0, bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["step"].AsInt);
+        }
+    }
+
     [Fact]
     public void AnActivityBoxIsFetchedOnceReachedAndOnlyOnce()
     {
