@@ -434,6 +434,10 @@ public class InstanceJobTests : IDisposable
         InstanceRaffleUI raffle = InstanceRaffleUI.instance;
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUERY_GAMBLE_INFO") != null, 100));
         Assert.True(raffle.waiting.activeSelf);
+        // an empty list: the raffle waits on
+        bag.server.Push("msg_gamble_list", LPCRestoreString.RestoreFromString("([])"));
+        Program.RunUntil(() => false, 3);
+        Assert.True(raffle.waiting.activeSelf);
         bag.server.Push("msg_gamble_list", LPCRestoreString.RestoreFromString(GambleList));
         Assert.True(Program.RunUntil(() => !raffle.waiting.activeSelf, 100));
         Assert.Equal("30", raffle.loopCirle.children[2].count.text);

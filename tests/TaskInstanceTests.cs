@@ -95,6 +95,23 @@ public class TaskInstanceTests : IDisposable
         Assert.Equal(610004, ME.dbase.Query<int>("model_rno"));
     }
 
+    // the monsters seen go with the visit: the layer entered again with none from the server shows none
+    [Fact]
+    public void ALayerEnteredAgainShowsNoneOfTheLastVisitsMonsters()
+    {
+        SetStep(2001);
+        Enter();
+        bag.Push("msg_taskinstance_monsters", "([610003:([\"name\":\"白狼\",\"class_id\":6001,\"fighted\":0,]),])");
+        Assert.True(Program.RunUntil(() => GameObject.Find("/模型/怪物模型/白狼") != null, 100));
+        bag.Push("msg_enter_room", "([\"rno\":1002,])");
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading, 300));
+
+        Enter();
+        bag.Push("msg_taskinstance_monsters", "([])");
+        Program.RunUntil(() => false, 20);
+        Assert.Null(GameObject.Find("/模型/怪物模型/白狼"));
+    }
+
     [Fact]
     public void WalkingBackToTheExitRoomLeavesTheInstanceForTown()
     {

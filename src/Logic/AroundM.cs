@@ -19,6 +19,9 @@ namespace Logic
             public void Go(LPCValue para)
             {
                 dbase.Set("current_room", para);
+                // 出了任务副本：这次看到的怪物随之作废，下次进来以服务器的为准
+                if (!TaskInstanceM.IsInTaskInstance())
+                    TaskInstanceM.Clear();
             }
         }
 

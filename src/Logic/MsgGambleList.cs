@@ -15,7 +15,8 @@ namespace Logic
 			InstanceM.SetGambleList(para);
 			InstanceM.SetGambleCost(para);
 			InstanceRaffleUI ui = InstanceRaffleUI.instance;
-			if (ui == null)
+			// 空的列表：还没有，界面接着等（InstanceRaffleUI 打开时也这样看）
+			if (ui == null || InstanceM.GetGambleList().AsMapping.Count == 0)
 				return;
 			ui.SetWaiting(false);
 			if (ui.IsWaitUpdata)

@@ -35,6 +35,8 @@ namespace Logic
             get { return AroundM.dbase.Query<string>("current_room/task_instance", string.Empty); }
         }
 
+        public static void Clear() { visible.Clear(); }
+
         public static bool IsInTaskInstance() { return Kind != string.Empty; }
 
         public static bool IsInEscortInstance() { return Kind == "escort"; }
