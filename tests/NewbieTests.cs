@@ -123,6 +123,81 @@ public class NewbieTests : IDisposable
         bag.Enter(2001, "Instance");
         bag.Enter(1002, "Pathing");
         Assert.True(Program.RunUntil(() => bag.LastState() == 1500, 200));
+        // so is step 1500's (NewbieStep1500_2 passed): on to 1600
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1500_2\",])");
+        bag.SetStep(1500);
+        bag.Enter(2001, "Instance");
+        bag.Enter(1002, "Pathing");
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1600, 200));
+    }
+
+    // back in town at 1410 without a skill point: no skill to learn, the guide talks and points at the world map
+    [Fact]
+    public void AtTheSkillStepWithoutASkillPointTheGuideGoesOnToTheWorldMap()
+    {
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":0,])");
+        bag.SetStep(1410);
+        bag.Enter(2001, "Instance");
+        bag.Enter(1002, "Pathing");
+        Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1400_17, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), bag.NextPage());
+        bag.Pointed("/新界面/主界面/Panel/WorldMap/世界地图");
+        Assert.Null(GameObject.Find("/新界面/RightMenu/Panel/技能").GetComponentInChildren<GuideUI>());
+        Assert.Equal(0, bag.LastState());
+    }
+
+    // back in town at 1510 (its talk heard before): the guide points at the reputation button; pressed, it opens the
+    // reputation screen, where the guide points at the upgrade button, which moves the step on to 1520
+    [Fact]
+    public void AtTheReputationStepThePointedButtonOpensTheScreenAndItsUpgradeButtonMovesOn()
+    {
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1500_1\",])");
+        bag.SetStep(1510);
+        bag.Enter(2001, "Instance");
+        bag.Enter(1002, "Pathing");
+        bag.Pointed("/新界面/主界面/Panel/DownButtons/声望");
+        GameObject.Find("/新界面/主界面/Panel/DownButtons/声望/声望按钮").SendMessage("OnClick");
+        GameObject upgrade = bag.Pointed("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+        Assert.Equal(1511, bag.LastState());
+        upgrade.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1520, 100));
+    }
+
+    // logged in again at a step from 410 to 440 (the user logs out through the system menu): the client sends the
+    // guide's end (MaxStep) to the server
+    [Fact]
+    public void ALoginAgainAtAStepFrom410To440SendsTheGuidesEnd()
+    {
+        bag.SetStep(420);
+        SystemMenu menu = null;
+        ResourceCtr.DownLoad("prefabs/system/SystemMenu", prefab => menu = GameObjectLoader.Instantiate(prefab as GameObject, null).GetComponent<SystemMenu>());
+        Assert.True(Program.RunUntil(() => menu != null, 100));
+        Program.RunUntil(() => false, 2);
+        menu.logoutBtn.SendMessage("OnClick");
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Login" && !SceneM.IsLoading && !ME.isInGame, 300));
+        Assert.Equal(0, bag.LastState());
+        Operation.CmdLogin.Go("bagger", "127.0.0.1", bag.server.port);
+        Assert.True(Program.RunUntil(() => bag.LastState() == NewBie.MaxStep, 200));
+    }
+
+    // the world map opened at step 390 (enter the main line) shows the main line, whatever page was open before
+    [Fact]
+    public void AtTheMainLineStepTheWorldMapOpensOnTheMainLine()
+    {
+        GameObject button = GameObject.Find("/新界面/主界面/Panel/WorldMap/世界地图");
+        Program.RunUntil(() => false, 3);
+        button.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        WorldMapControl.singleton.btnMoor.SendMessage("OnClick");
+        FullScreenUICtr.Close();
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton == null, 100));
+        bag.SetStep(390);
+        button.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.True(WorldMapControl.singleton.btnMain.transform.FindChild("Mask").gameObject.activeSelf);
+        Assert.False(WorldMapControl.singleton.btnMoor.transform.FindChild("Mask").gameObject.activeSelf);
     }
 
     [Fact]
