@@ -112,6 +112,7 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => ReputationM.GetReputationLevel() == 5, 100));
         ReputationUI ui = OpenReputation();
         Assert.Equal("蘋5", ui.levelLabel.text);
+        Assert.Equal(new[] { ui.items[4] }, BagTests.Marked(ui.gameObject, "Selected")); // the user's level only is marked
         Assert.Equal(string.Format(L.ReputationUI_3, 250, 100), ui.expLabel.text);
         Assert.Equal("[ffc75a]$50", ui.salaryLabel.text);
         Assert.True(ui.salaryBtn.activeSelf);
@@ -151,6 +152,9 @@ public class ActivityTests : IDisposable
         // the server grants the second bonus: that one only is fetched
         bag.SetUser("([\"level_rank_bonus\":2,])");
         Assert.True(Program.RunUntil(() => rank.selectedItem == rank.items[1], 100));
+        // each panel of the screen marks its chosen reward only
+        foreach (ActivityPanel panel in ActivityUI.singleton.GetComponentsInChildren<ActivityPanel>())
+            Assert.DoesNotContain(panel.items, i => i.selectedOb.activeSelf && i != panel.selectedItem);
         rank.items[0].SendMessage("OnClick");
         rank.getRewardBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 3);
@@ -321,9 +325,14 @@ public class ActivityTests : IDisposable
     {
         GodKingdomUI ui = OpenGodKingdom("god1");
         Assert.Equal(string.Format(L.GodKingdomUI_5, "[d9d9d9]", "king", "Bel"), ui.godName.text);
+        // the kingdom's tab and panel only, not the log's; no option marked before one is clicked
+        Assert.Equal(new[] { ui.godBtn.gameObject }, BagTests.Marked(ui.gameObject, "Select"));
+        Assert.False(ui.noteRecordPanel.gameObject.activeSelf);
+        Assert.Empty(BagTests.Marked(ui.gameObject, "selectedOb"));
 
         // the first challenge of the day is free
         ui.items[1].SendMessage("OnClick");
+        Assert.Equal(new[] { ui.items[1] }, BagTests.Marked(ui.gameObject, "selectedOb"));
         Assert.True(bag.Press(ui.infoPanel, ui.challengeIcon.name));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_START_GOD_COMBAT") != null, 100));
 
@@ -344,8 +353,10 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<GodRankDialog>()) != null, 100));
         Program.RunUntil(() => false, 2);
         Assert.Equal(L.GodKingdomM_28, dialog.names[0].text);
+        Assert.Equal(new[] { U3DUtil.FindChild(dialog.gameObject, "firstSelect") }, BagTests.Marked(dialog.gameObject, "selectedOb"));
         // the third chosen in place of the first
         U3DUtil.FindChild(dialog.gameObject, "select2").SendMessage("OnClick");
+        Assert.Equal(new[] { U3DUtil.FindChild(dialog.gameObject, "select2") }, BagTests.Marked(dialog.gameObject, "selectedOb"));
         dialog.confirmButton.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CHOICE_GOD_RANK") != null, 100));
         Assert.NotEqual(L.GodKingdomM_28, dialog.names[2].text);
@@ -468,10 +479,12 @@ public class ActivityTests : IDisposable
         Assert.Equal(new[] { 902, 901 }, suits.Select(i => i.suitId));
 
         // nothing chosen yet
+        Assert.Empty(BagTests.Marked(dialog.gameObject, "selectOb"));
         dialog.confirmBtn.SendMessage("OnClick");
         Assert.Equal(L.JigsawActivityDialog_4, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
 
         suits[1].SendMessage("OnClick");
+        Assert.Equal(new[] { suits[1].gameObject }, BagTests.Marked(dialog.gameObject, "selectOb"));
         Assert.Equal("[ffc75a]crossA", dialog.selectName.text);
         dialog.confirmBtn.SendMessage("OnClick");
         JigsawUI jigsaw = null;

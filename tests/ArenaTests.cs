@@ -75,7 +75,9 @@ public class ArenaTests : IDisposable
         Assert.Equal("foe5", arena.challengePanel.playerList[1].players[0].rid);
         Assert.Equal("foe14", arena.challengePanel.playerList[2].players[4].rid);
 
+        Assert.DoesNotContain(arena.challengePanel.playerList.SelectMany(r => r.players), p => p.selectedOb.activeSelf);
         row.players[2].SendMessage("OnClick");
+        Assert.Equal(new[] { row.players[2] }, arena.challengePanel.playerList.SelectMany(r => r.players).Where(p => p.selectedOb.activeSelf));
         Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_CHALLENGE") != null, 100));
         Assert.Equal("foe2", bag.server.Last("CMD_ARENA_CHALLENGE").AsMapping["rid"].AsString);
@@ -170,6 +172,7 @@ public class ArenaTests : IDisposable
         Assert.False(arena.chopPanel.mask.activeSelf);
         Assert.True(arena.chopPanel.players[1].IsKilled);
         Assert.False(arena.chopPanel.players[2].IsKilled);
+        Assert.DoesNotContain(arena.chopPanel.players, p => p.selectedOb.activeSelf); // its targets are not chosen ones
         Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_CHOP") != null, 100));
         Assert.True(bag.Press(arena.infoPanel, "refreshBtn"));
@@ -245,7 +248,9 @@ public class ArenaTests : IDisposable
         Assert.Equal(ME.GetRid(), ladder.players[4].Rid);
 
         // the last ranking's reward first
+        Assert.DoesNotContain(ladder.players, p => p.selectOb.activeSelf);
         ladder.players[1].SendMessage("OnClick");
+        Assert.Equal(new[] { ladder.players[1] }, ladder.players.Where(p => p.selectOb.activeSelf));
         Assert.True(bag.Press(arena.infoPanel, "fightBtn"));
         Assert.Equal(L.ArenaLadderPanel_13, Message());
         Assert.True(bag.Press(arena.infoPanel, "rewardBtn"));

@@ -141,6 +141,12 @@ public class BagTests : IDisposable
         return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
     }
 
+    // the objects under root whose selection mark (a child of that name) shows
+    internal static GameObject[] Marked(GameObject root, string mark)
+    {
+        return root.GetComponentsInChildren<Transform>().Where(t => t.name == mark).Select(t => t.parent.gameObject).ToArray();
+    }
+
     // presses the info panel's button that shows that picture
     internal bool Press(ScrollInfoPanel info, string button)
     {

@@ -92,8 +92,12 @@ public class BlackSmithTests : IDisposable
     public void EnchantingTakesEnoughMaterialAndTheSlotFollowsTheServer()
     {
         BlackSmithUI smith = OpenBlackSmith("sword-enchant", "([\"blacksmith_enchant\":([1:12,2:3,]),])");
+        // a fresh screen marks its first tab and the equipment only, not the materials, slots or gem; a material clicked, that one
+        Assert.Equal(new[] { smith.menuBtns[0] }, BagTests.Marked(smith.menuOb, "SelectOb"));
+        Assert.Equal(new[] { EquipEnchantUI.singleton.equipItem }, BagTests.Marked(EquipEnchantUI.singleton.gameObject, "SelectOb"));
         EnchantItem fire = EnchantUI.singleton.items.Select(i => i.GetComponent<EnchantItem>()).First(i => i != null && i.propId == 1);
         fire.SendMessage("OnClick");
+        Assert.Equal(new[] { fire.gameObject }, BagTests.Marked(EquipEnchantUI.singleton.gameObject, "SelectOb"));
         smith.infoPanel.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BLACK_SMITH_ACTION") != null, 100));
         LPCValue cmd = bag.server.Last("CMD_BLACK_SMITH_ACTION");
@@ -170,6 +174,8 @@ public class BlackSmithTests : IDisposable
         smith.menuBtns[1].SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => EquipEnchaseUI.singleton != null && EnchaseUI.singleton != null, 100));
         Program.RunUntil(() => false, 3);
+        Assert.Equal(new[] { smith.menuBtns[1] }, BagTests.Marked(smith.menuOb, "SelectOb"));
+        Assert.Equal(new[] { EquipEnchaseUI.singleton.equipItem }, BagTests.Marked(EquipEnchaseUI.singleton.gameObject, "SelectOb"));
 
         // the blue gem fits only the head: refused on the sword
         EnchaseItem blue = EnchaseUI.singleton.GetComponentsInChildren<EnchaseItem>().First(i => i.propId == 2);
@@ -244,8 +250,11 @@ public class BlackSmithTests : IDisposable
         Program.RunUntil(() => false, 3);
         RobLineage rob = DevilBlood.singleton.robPanel.GetComponent<RobLineage>();
         ScrollInfoPanel info = DevilBlood.singleton.infoPanel;
+        // no target marked until one is clicked
+        Assert.Empty(BagTests.Marked(rob.gameObject, "Clicked"));
 
         rob.items[0].SendMessage("OnClick");
+        Assert.Equal(new[] { rob.items[0] }, BagTests.Marked(rob.gameObject, "Clicked"));
         info.GetButton(2).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ROB_LINEAGE") != null, 100));
         Assert.Equal("enemy-0", bag.server.Last("CMD_ROB_LINEAGE").AsMapping["rid"].AsString);
@@ -332,6 +341,7 @@ public class BlackSmithTests : IDisposable
         Program.RunUntil(() => false, 2);
         GameObject parts = U3DUtil.FindChild(DevilEquip.singleton.gameObject, "equip6");
         Assert.Equal(1, U3DUtil.FindChild(parts, "Part6").GetComponent<DevilEquipItem>().level); // six parts, each with its level
+        Assert.Empty(BagTests.Marked(DevilEquip.singleton.gameObject, "Selected")); // none marked before one is clicked
 
         // a part as high as the main part is refused
         U3DUtil.FindChild(parts, "Part2").SendMessage("OnClick");
@@ -341,6 +351,7 @@ public class BlackSmithTests : IDisposable
 
         // a lower part, its cost from COST's price table
         U3DUtil.FindChild(parts, "Part1").SendMessage("OnClick");
+        Assert.Equal(new[] { U3DUtil.FindChild(parts, "Part1") }, BagTests.Marked(DevilEquip.singleton.gameObject, "Selected"));
         Assert.Equal(COST.UPGRADE_DEVIL_LEVEL_1_TO_5.ToString(), DevilEquip.singleton.infoPanel.GetButton(1).GetComponentInChildren<UILabel>().text);
         // one devil metal short: refused
         DevilEquip.singleton.infoPanel.GetButton(1).SendMessage("OnClick");

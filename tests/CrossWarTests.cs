@@ -146,6 +146,7 @@ public class CrossWarTests : IDisposable
 
         bag.Push("MSG_CROSS_BONUS_INFO", "([\"stage\":\"none\",\"type\":\"\",])");
         Assert.True(Program.RunUntil(() => rules.items.Count == 2, 100));
+        Assert.Equal(new[] { rules.items[0] }, rules.items.Where(i => i.selectedOb.activeSelf));
         string text = rules.GetComponentInChildren<ScrollInfoPanel>().scrollText.GetComponentInChildren<UILabel>().text;
         Assert.Contains(string.Format(L.CALC_CROSSWAR_DESC_2, 2000000, 1430, 14), text);
     }
@@ -181,6 +182,7 @@ public class CrossWarTests : IDisposable
         Assert.True(Program.RunUntil(() => CrossWarTeamViewItem.selectedItem != null, 100));
         Assert.Equal("[e4751b]team one", CrossWarTeamViewItem.selectedItem.nameLabel.text);
         Assert.Equal(2, CrossWarTeamViewList.singleton.teamListGrid.transform.childCount);
+        Assert.Equal(new[] { CrossWarTeamViewItem.selectedItem.gameObject }, BagTests.Marked(CrossWarTeamViewList.singleton.teamListGrid.gameObject, "selectedOb"));
         Assert.Equal("[b6ff83]p2", U3DUtil.FindChild(CrossWarTeamViewList.singleton.teamMemberInfos[1], "Name").GetComponent<UILabel>().text);
         Assert.Equal("[b6ff83]" + string.Format(L.CrossWarTeamViewList_10, L.CrossWarM_4), CrossWarTeamViewList.singleton.CrossLvlResumeLabel.text);
 
@@ -235,6 +237,7 @@ public class CrossWarTests : IDisposable
         Assert.Equal(new[] { "t4", "t1", "t2", "t3" }, group.items.Take(4).Select(i => i.teamRid).ToArray());
         Assert.Equal("[ffc75a]" + L.CrossWarGroup_5, U3DUtil.FindChild(group.items[2].gameObject, "MarkLabel").GetComponent<UILabel>().text);
         Assert.False(group.items[4].gameObject.activeSelf);
+        Assert.Empty(BagTests.Marked(group.grid, "Selected")); // no team marked before one is clicked
         // the last war's champion (t3) and my group's last four (t4, t1), as the server tells them
         bag.Push("msg_cross_last_champion", "([\"dist\":\"t3\",\"name\":\"team t3\",])");
         bag.Push("msg_cross_group_champion", "([\"" + L.CrossWarM_4 + "\":([\"A\":({\"t4\",\"t1\",}),]),])");
@@ -247,6 +250,7 @@ public class CrossWarTests : IDisposable
 
         // look on t2's fights, then stop
         group.items[2].SendMessage("OnClick");
+        Assert.Equal(new[] { group.items[2].gameObject }, BagTests.Marked(group.grid, "Selected"));
         war.InfoPanel.GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CROSS_MARK_LOOK_ON_DIST") != null, 100));
         Assert.Equal("t2", bag.server.Last("CMD_CROSS_MARK_LOOK_ON_DIST").AsMapping["team_rid"].AsString);

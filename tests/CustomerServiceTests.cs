@@ -57,7 +57,11 @@ public class CustomerServiceTests : IDisposable
         // the answers of the first kind
         CS_QuestionAnswerUI qa = CustomerServiceUI.instance.panels[0].GetComponent<CS_QuestionAnswerUI>();
         AnswersItem answer = qa.grid.GetComponentsInChildren<AnswersItem>().Single();
+        // only the chosen menu and kind are marked, no answer before one is clicked
+        Assert.Equal(new[] { CustomerServiceUI.instance.menus[0] }, CustomerServiceUI.instance.menus.Where(m => U3DUtil.FindChild(m, "Mask").activeSelf));
+        Assert.Equal(new[] { qa.options[0], qa.options[0] }, BagTests.Marked(qa.gameObject, "Mask").Concat(BagTests.Marked(qa.gameObject, "Selected")));
         answer.SendMessage("OnClick");
+        Assert.Equal(new[] { answer.gameObject }, BagTests.Marked(qa.grid.gameObject, "Selected"));
         Assert.Contains("在登录界面找回密码", Info());
 
         // searching the answers: under two letters the query button stays grey; the answers whose title holds the text
@@ -77,6 +81,7 @@ public class CustomerServiceTests : IDisposable
         // asking: nothing is sent without a title and a text
         Menu(1);
         CS_AskUI ask = CustomerServiceUI.instance.panels[1].GetComponent<CS_AskUI>();
+        Assert.Equal(new[] { ask.options[0], ask.options[0] }, BagTests.Marked(ask.gameObject, "Mask").Concat(BagTests.Marked(ask.gameObject, "Selected")));
         Assert.True(GrayCtr.IsGray(CustomerServiceUI.instance.infoPanel.GetButton(1)));
         ask.titleInput.SendMessage("OnInput", "卡住了");
         Assert.True(GrayCtr.IsGray(CustomerServiceUI.instance.infoPanel.GetButton(1)));
@@ -94,7 +99,9 @@ public class CustomerServiceTests : IDisposable
         Menu(2);
         CS_FeedbackUI feedback = CustomerServiceUI.instance.panels[2].GetComponent<CS_FeedbackUI>();
         Assert.True(Program.RunUntil(() => feedback.items[0].activeSelf && !Requesting(), 200));
+        Assert.Empty(BagTests.Marked(feedback.gameObject, "Selected"));
         feedback.items[0].SendMessage("OnClick");
+        Assert.Equal(new[] { feedback.items[0] }, BagTests.Marked(feedback.gameObject, "Selected"));
         Assert.True(Program.RunUntil(() => Info().Contains("请重新登录"), 200));
         Assert.Contains("进不了副本", Info());
 
@@ -115,6 +122,7 @@ public class CustomerServiceTests : IDisposable
         Menu(3);
         CS_HistoryUI history = CustomerServiceUI.instance.panels[3].GetComponent<CS_HistoryUI>();
         Assert.True(Program.RunUntil(() => history.items[0].activeSelf && !Requesting(), 200));
+        Assert.Empty(BagTests.Marked(history.gameObject, "Selected"));
         Assert.Contains("卡住了", U3DUtil.FindChild(history.items[0], "Desc").GetComponent<UILabel>().text);
 
         // a closed question is read with its answer, then removed once asked

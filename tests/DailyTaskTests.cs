@@ -216,6 +216,9 @@ public class DailyTaskTests : IDisposable
         Assert.All(tasks, t => Assert.Equal("[b6ff83]" + L.SDTGroupItem_1, t.btnName.text));
         ActivityItem[] rewards = ui.rewardGrid.GetComponentsInChildren<ActivityItem>();
         Assert.Equal(4, rewards.Length);
+        // the day's first task only is marked, no reward before one is clicked
+        Assert.Equal(new[] { tasks[0] }, tasks.Where(t => t.selectedOb.activeSelf));
+        Assert.DoesNotContain(rewards, r => r.selectedOb.activeSelf);
         Assert.Equal(L.CALC_SEVENDAYSTASK_REWARD_1, info.text);
         Assert.False(GrayCtr.IsGray(reward));
         reward.SendMessage("OnClick");
@@ -227,6 +230,9 @@ public class DailyTaskTests : IDisposable
         Assert.True(Program.RunUntil(() => rewards.All(r => r.completedOb.activeSelf) && GrayCtr.IsGray(reward), 100));
         reward.SendMessage("OnClick");
         Assert.Equal(1, Sent("CMD_GET_SEVEN_DAYS_TASK_BONUS"));
+        // a reward clicked is the one marked
+        rewards[1].SendMessage("OnClick");
+        Assert.Equal(new[] { rewards[1] }, rewards.Where(r => r.selectedOb.activeSelf));
     }
     // a seven-day task's go button, pressed on the screen the main menu opens (on the given day's page)
     void GoTo(int day, string task)

@@ -240,6 +240,7 @@ public class MainMenuTests : IDisposable
         bag.Push("MSG_NOTIFY_ESCORT_INFO", "([\"top_info\":({([\"score\":30,\"user_name\":\"先锋\",]),}),\"num\":2,])");
         Assert.True(Program.RunUntil(() => ui.items.Count == 5, 100));
         Assert.Contains("先锋", ui.items[2].data.AsMapping["desc"].AsString);
+        Assert.Equal(new[] { ui.items[0] }, ui.items.Where(i => i.selectedOb.activeSelf)); // its first reward only is marked
         Assert.Equal(ui.items[0].data.AsMapping["desc"].AsString, ui.GetComponentInChildren<ScrollInfoPanel>().scrollText.GetComponentInChildren<UILabel>().text);
 
         // the fee is 500 a level: 100 money is not enough

@@ -97,11 +97,14 @@ public class MenuTests : IDisposable
         GameStrategy strategy = GameStrategy.singleton;
         Assert.Equal(new[] { "[ffc75a]strategy_list_1" }, Texts(strategy.directoryGrid));
         Assert.Equal(new[] { "[b6ff83]strategy_title_11", "[b6ff83]strategy_title_12" }, Texts(strategy.titleGrid));
+        StrategyTitleItem[] titles = strategy.titleGrid.GetComponentsInChildren<StrategyTitleItem>();
+        Assert.Equal(new[] { titles[0].gameObject }, BagTests.Marked(strategy.titleGrid.gameObject, "Select")); // the first title only is marked
         Assert.Equal("strategy_title_11", strategy.rightTitle.text);
         Assert.Equal(new[] { "\n[b6ff83]1.guild_1", "guild_desc_1" }, Texts(strategy.labels.transform));
 
-        strategy.titleGrid.GetComponentsInChildren<StrategyTitleItem>()[1].SendMessage("OnClick");
+        titles[1].SendMessage("OnClick");
         Engine.Frame();
+        Assert.Equal(new[] { titles[1].gameObject }, BagTests.Marked(strategy.titleGrid.gameObject, "Select"));
         Assert.Equal("strategy_title_12", strategy.rightTitle.text);
         Assert.Equal(new[] { "\n[b6ff83]1.guild_2", "guild_desc_2" }, Texts(strategy.labels.transform));
         strategy.closeBtn.SendMessage("OnClick");

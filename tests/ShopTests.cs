@@ -220,6 +220,7 @@ public class ShopTests : IDisposable
         PetActivityItem items = PetActivityGiftUI.instance.panels[1].GetComponent<PetActivityItem>();
         Assert.True(Program.RunUntil(() => items.items.Count > 0, 100));
         Assert.Equal(ScriptM.Formula<LPCValue>("CALC_LORD_PET_REWARD").AsArray.Count, items.items.Count);
+        Assert.Equal(new[] { items.items[0] }, items.items.Where(i => i.selectedOb.activeSelf)); // the first gift only is marked
         Assert.Equal("[df624d]狼主礼包", items.giftName.text);
         UnityEngine.Object.Destroy(PetActivityGiftUI.instance.gameObject);
     }
@@ -367,11 +368,14 @@ public class ShopTests : IDisposable
         Assert.Equal("VIP3特权", Info(info));
         Assert.Equal("宝石", vip.giftItems[0].nameLabel.text);
         Assert.False(vip.giftItems[1].gameObject.activeSelf);
-        // a gift chosen is shown in the info, until a level is chosen again
+        // a gift chosen is shown in the info (and marked), until a level is chosen again
+        Assert.False(vip.giftItems[0].selectOb.activeSelf);
         vip.giftItems[0].SendMessage("OnClick");
         Assert.Equal("宝石", Info(info));
+        Assert.True(vip.giftItems[0].selectOb.activeSelf);
         rows[2].SendMessage("OnClick");
         Assert.Equal("VIP3特权", Info(info));
+        Assert.False(vip.giftItems[0].selectOb.activeSelf);
 
         // the second level's gift not yet taken; 10% of the 600 charged comes back, less the 20 returned before
         info.GetButton(2).SendMessage("OnClick");

@@ -28,12 +28,14 @@ public class SkillBookTests : IDisposable
         Program.RunUntil(() => false, 2);
         SkillBookShopItem book = SkillBookShop.singleton.GetComponentInChildren<SkillBookShopItem>();
         Assert.Equal("1800", U3DUtil.FindChildDeep(book.gameObject, "Price").GetComponent<UILabel>().text);
+        Assert.Empty(BagTests.Marked(SkillBookShop.singleton.gameObject, "Selected")); // no book marked before one is clicked
 
         // no room in the bag: refused
         bag.SetUser("([\"container_size\":([\"0\":16,\"1\":0,\"2\":5,\"143\":20,]),])");
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(1) == 0, 100));
         book.GetComponentInChildren<CButton>().SendMessage("OnClick");
         Assert.Equal(L.SkillBookShop_1, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.Equal(new[] { book.gameObject }, BagTests.Marked(SkillBookShop.singleton.gameObject, "Selected"));
         MessageM.Clear();
         MessageM.Update();
         bag.SetUser("([\"container_size\":([\"0\":16,\"1\":40,\"2\":5,\"143\":20,]),])");
@@ -60,6 +62,7 @@ public class SkillBookTests : IDisposable
         SkillBookLottery lottery = SkillBookLottery.singleton;
         Assert.Equal("SkillBookLottery_3", lottery.button0.GetComponentInChildren<UILabel>().text);
         Assert.Equal("68", lottery.button1.GetComponentInChildren<UILabel>().text);
+        Assert.Empty(BagTests.Marked(lottery.gameObject, "Selected")); // no slot marked while none holds a book
 
         // nothing drawn yet: nothing to pick up
         lottery.getAllBook.SendMessage("OnClick");
@@ -84,6 +87,7 @@ public class SkillBookTests : IDisposable
         bag.SetUser("([\"book_store\":({20141,3,0,0,}),])");
         SkillBookLotteryItem first = lottery.books[0].GetComponent<SkillBookLotteryItem>();
         Assert.True(Program.RunUntil(() => SkillBookLotteryItem.selectedItem == first, 100));
+        Assert.Equal(new[] { lottery.books[0] }, BagTests.Marked(lottery.gameObject, "Selected"));
         Assert.Equal("[46bfb8]III", first.transform.FindChild("Level").GetComponent<UILabel>().text);
 
         Assert.True(bag.Press(lottery.infoPanel, "getBtn"));
@@ -114,6 +118,8 @@ public class SkillBookTests : IDisposable
         ScrollInfoPanel info = SkillBookExpand.singleton.infoPanel;
         // the first floor to extend is the library's second layer
         Assert.Equal(0, SkillBookFloorItem.selectedItem.index);
+        // no other floor or book is marked (the chosen one's own mark comes after CALC_LIBRARY_LAYER_DESC, which no file defines)
+        Assert.DoesNotContain(BagTests.Marked(SkillBookExpand.singleton.gameObject, "Selected"), g => g != SkillBookFloorItem.selectedItem.gameObject);
         Assert.Equal("1888", info.GetButton(1).GetComponentInChildren<UILabel>().text);
         Assert.Equal("10000", info.GetButton(2).GetComponentInChildren<UILabel>().text);
 

@@ -26,6 +26,9 @@ public class SkillTests : IDisposable
     {
         SkillPanelController panel = OpenSkillPanel();
         Assert.Equal(20141, panel.selectSkillId);
+        // only the chosen skill type is marked, and no tactics slot before one is clicked
+        Assert.Equal(new[] { panel.skillTypeSelector.baseBtn.gameObject }, BagTests.Marked(panel.skillTypeSelector.gameObject, "Select"));
+        Assert.DoesNotContain(panel.skillConfig.skillIcons, i => i.selectOb.activeSelf);
         ScrollInfoPanel info = panel.infoPanel;
 
         // no skill point: refused
@@ -96,14 +99,18 @@ public class SkillTests : IDisposable
         TalentUI ui = TalentUI.singleton;
         Assert.Equal("20%", ui.types[0].progress.text);
         Assert.False(ui.types[2].gameObject.activeSelf);
+        Assert.DoesNotContain(ui.types, t => t.selectedOb.activeSelf);
 
         ui.types[0].SendMessage("OnClick");
+        Assert.Equal(new[] { ui.types[0] }, ui.types.Where(t => t.selectedOb.activeSelf));
+        Assert.DoesNotContain(ui.detail.talents, t => t.selectedOb.activeSelf);
         Assert.Equal("2", ui.detail.talents[0].levelLabel.text);
         Assert.Equal(string.Empty, ui.detail.talents[1].levelLabel.text);
         Assert.True(GrayCtr.IsGray(ui.detail.talents[1].gameObject));
         Assert.False(ui.detail.talents[2].gameObject.activeSelf);
 
         ui.detail.talents[0].SendMessage("OnClick");
+        Assert.Equal(new[] { ui.detail.talents[0] }, ui.detail.talents.Where(t => t.selectedOb.activeSelf));
         Assert.StartsWith("利爪 Lv.2/5", ui.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
 
         // a level won: the talent, its type and its detail follow
