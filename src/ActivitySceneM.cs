@@ -28,9 +28,10 @@ public static class ActivitySceneM
         get { return weekendData != null && GetWeekendEndTime() > Communicate.ServerTime; }
     }
 
+    // 世界地图的活动页总有可进的：周末副本的入口（不在周末时点了说未开，WorldActivityItem）和千里护送的一直列着
     public static bool ActivitySceneEnable
     {
-        get { return weekendEnable; }
+        get { return true; }
     }
 
     public static int GetWeekendEndTime()

@@ -155,6 +155,9 @@ public class ActivityTests : IDisposable
         // each panel of the screen marks its chosen reward only
         foreach (ActivityPanel panel in ActivityUI.singleton.GetComponentsInChildren<ActivityPanel>())
             Assert.DoesNotContain(panel.items, i => i.selectedOb.activeSelf && i != panel.selectedItem);
+        // nor a boss killed (no panel here marks one) nor a ranking reward done (the ranking marks none)
+        Assert.DoesNotContain(ActivityUI.singleton.GetComponentsInChildren<ActivityItem>(), i => i.killedOb.activeSelf);
+        Assert.DoesNotContain(rank.items, i => i.completedOb.activeSelf);
         rank.items[0].SendMessage("OnClick");
         rank.getRewardBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 3);
@@ -183,6 +186,8 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => RankUI.singleton != null && bag.server.Last("CMD_GET_TOP") != null, 100));
         RankUI ui = RankUI.singleton;
         Assert.Equal("ladder", bag.server.Last("CMD_GET_TOP").AsMapping["type"].AsString);
+        // while the list is on its way only the ladder tab is marked, no row
+        Assert.Equal(new[] { ui.menus[0] }, BagTests.Marked(ui.gameObject, "SelectOb"));
         bag.server.Push("msg_top", LPCRestoreString.RestoreFromString("([\"type\":\"ladder\",\"data\":({" + string.Concat(Enumerable.Range(1, 7).Select(Ranked)) + "}),])"));
         Assert.True(Program.RunUntil(() => ui.pageLabel.text == string.Format(L.GroupRecordPanel_3, 1, 2), 100));
         Assert.Equal(string.Format(L.PropertyDescM_78, "[ffc75a]", "name1"), U3DUtil.FindChild(ui.groupItems[0], "Name").GetComponent<UILabel>().text);

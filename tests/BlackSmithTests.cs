@@ -95,6 +95,7 @@ public class BlackSmithTests : IDisposable
         // a fresh screen marks its first tab and the equipment only, not the materials, slots or gem; a material clicked, that one
         Assert.Equal(new[] { smith.menuBtns[0] }, BagTests.Marked(smith.menuOb, "SelectOb"));
         Assert.Equal(new[] { EquipEnchantUI.singleton.equipItem }, BagTests.Marked(EquipEnchantUI.singleton.gameObject, "SelectOb"));
+        Assert.False(EnchantUI.singleton.Item.activeInHierarchy); // the row the page clones into its grid is not shown itself
         EnchantItem fire = EnchantUI.singleton.items.Select(i => i.GetComponent<EnchantItem>()).First(i => i != null && i.propId == 1);
         fire.SendMessage("OnClick");
         Assert.Equal(new[] { fire.gameObject }, BagTests.Marked(EquipEnchantUI.singleton.gameObject, "SelectOb"));
@@ -176,6 +177,7 @@ public class BlackSmithTests : IDisposable
         Program.RunUntil(() => false, 3);
         Assert.Equal(new[] { smith.menuBtns[1] }, BagTests.Marked(smith.menuOb, "SelectOb"));
         Assert.Equal(new[] { EquipEnchaseUI.singleton.equipItem }, BagTests.Marked(EquipEnchaseUI.singleton.gameObject, "SelectOb"));
+        Assert.False(EnchaseUI.singleton.Item.activeInHierarchy);
 
         // the blue gem fits only the head: refused on the sword
         EnchaseItem blue = EnchaseUI.singleton.GetComponentsInChildren<EnchaseItem>().First(i => i.propId == 2);

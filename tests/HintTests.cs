@@ -111,6 +111,7 @@ public class HintTests : IDisposable
         Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && (page = ActivityUI.singleton.GetComponentInChildren<LordPetReward>()) != null, 100));
         Program.RunUntil(() => false, 3);
         Assert.Equal(ScriptM.Formula<LPCValue>("CALC_LORD_PET_REWARD").AsArray.Count, page.items.Count(i => i.gameObject.activeSelf));
+        Assert.DoesNotContain(page.items, i => i.completedOb.activeSelf); // no step done yet
 
         page.getRewardBtn.SendMessage("OnClick");
         Assert.Equal(L.LordPetReward_3, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);

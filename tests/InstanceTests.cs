@@ -441,6 +441,8 @@ public class InstanceJobTests : IDisposable
         bag.server.Push("msg_gamble_list", LPCRestoreString.RestoreFromString(GambleList));
         Assert.True(Program.RunUntil(() => !raffle.waiting.activeSelf, 100));
         Assert.Equal("30", raffle.loopCirle.children[2].count.text);
+        // its draw button shows now: opened before the list, the screen had hidden it (a hidden button takes no tap)
+        Assert.True(raffle.raffleBtn.gameObject.activeInHierarchy);
 
         // the first draw is free; the server's result stops the lamp on the third prize, which goes to the first slot
         raffle.raffleBtn.SendMessage("OnClick");

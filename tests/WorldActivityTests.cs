@@ -49,9 +49,11 @@ public class WorldActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == level, 100));
     }
 
-    // the activity page's entry of that index, as the page button shows it
+    // the activity page's entry of that index, as the page button shows it (shown with no weekend running too: the page
+    // lists the weekend's entry, refused outside its time, and the escort's always)
     WorldActivityItem Entry(int index)
     {
+        Assert.True(WorldMapControl.singleton.btnActivity.gameObject.activeInHierarchy);
         WorldMapControl.singleton.btnActivity.SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
         WorldActivityItem item = WorldMapControl.singleton.NodeActivityParent.GetComponentsInChildren<WorldActivityItem>(true).Single(i => i.index == index);

@@ -18,8 +18,10 @@ namespace Logic
 			// 空的列表：还没有，界面接着等（InstanceRaffleUI 打开时也这样看）
 			if (ui == null || InstanceM.GetGambleList().AsMapping.Count == 0)
 				return;
+			// 打开时在等列表：界面像打开时有了列表那样刷新（抽奖按钮、花费），它那时藏起了抽奖按钮
+			bool waited = ui.waiting.activeSelf;
 			ui.SetWaiting(false);
-			if (ui.IsWaitUpdata)
+			if (ui.IsWaitUpdata || waited)
 				ui.UpdataShow();
 			else
 				ui.loopCirle.ResetGambleList();
