@@ -92,10 +92,8 @@ public class LineageTests : IDisposable
         Assert.False(info.GetButton(1).transform.Find("cost").gameObject.activeSelf);
         info.GetButton(1).SendMessage("OnClick");
 
-        // neither can be extracted: no extract button, and pressing it only says so
+        // neither can be extracted: no extract button
         Assert.False(info.GetButton(2).activeSelf);
-        info.GetButton(2).SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => MessageM.dialog != null && MessageM.dialog.GetComponent<MessageDialog>().contentOb.text == L.LineageUI_1, 100));
         Program.RunUntil(() => false, 5);
         Assert.Null(bag.server.Last("CMD_UPGRADE_LINEAGE"));
         Assert.Null(bag.server.Last("CMD_CHAR_LINEAGE_EXTRACT"));

@@ -202,6 +202,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
+            if (!activeInHierarchy) return; // as in Unity, an inactive object gets no message
             bool received = false;
             foreach (Component c in components.ToArray())
             {
