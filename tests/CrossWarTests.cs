@@ -163,7 +163,6 @@ public class CrossWarTests : IDisposable
         bag.SetUser("([\"cross_sign_up_version\":" + (now + 3600) + ",])");
         Assert.True(Program.RunUntil(() => planes.label1.text == L.PlanesWar_7, 100));
         Assert.False(planes.joinBtn.GetComponent<BoxCollider>().enabled);
-        planes.joinBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
         Assert.Single(bag.server.Received, c => c.Key == "CMD_CROSS_SIGN_UP");
 

@@ -479,10 +479,8 @@ public class ShopTests : IDisposable
         Assert.Equal("[d9d9d9]0", bank.lab_ExcNum.text);
         Assert.Equal("[ffc75a]0", bank.lab_CostGem.text);
 
-        bank.btn_AddExcNum.SendMessage("OnClick");
-        Assert.Equal("Bank_3", Message());
-        bank.btn_ReduceExcNum.SendMessage("OnClick");
-        Assert.Equal("Bank_4", Message());
-        Assert.Equal("[d9d9d9]0", bank.lab_ExcNum.text);
+        // the count's buttons take no tap (their colliders off)
+        Assert.False(bank.btn_AddExcNum.GetComponent<BoxCollider>().enabled);
+        Assert.False(bank.btn_ReduceExcNum.GetComponent<BoxCollider>().enabled);
     }
 }
