@@ -396,6 +396,14 @@ public class BagEquipTests : IDisposable
         Assert.True(Program.RunUntil(() => PlayerSelector.singleton.playerIcons.Any(i => i.rid == "new-pet"), 100));
         PlayerSelector.singleton.playerIcons.First(i => i.rid == "new-pet").SendMessage("OnClick");
         Assert.Equal("new-pet", BaggageUI.player);
+
+        // the bag closed (the bar hidden) and opened again: the bar, shown again, still follows the pet page
+        Assert.True(bag.Press(BaggageUI.instance.info, "btBack"));
+        Assert.True(Program.RunUntil(() => !PlayerSelector.singleton.gameObject.activeSelf, 100));
+        bag.OpenBag();
+        Assert.True(PlayerSelector.singleton.gameObject.activeSelf);
+        bag.GivePet("later-pet", 6001, 193, "\"pos\":\"2-0-3\",");
+        Assert.True(Program.RunUntil(() => PlayerSelector.singleton.playerIcons.Any(i => i.rid == "later-pet"), 100));
     }
 }
 

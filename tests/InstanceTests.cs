@@ -758,4 +758,38 @@ public class InstanceJobTests : IDisposable
         Assert.Null(bag.server.Last("CMD_ENTER_INSTANCE"));
         Assert.True(Program.RunUntil(() => InstancePanel2.instance == null, 10));
     }
+    // the instance panel's back button (btBack) closes the panel and shows the world map it was opened from, still on
+    // its elite page, whose entry opens the panel again
+    [Fact]
+    public void TheInstancePanelsBackButtonClosesItAndShowsTheWorldMapOnItsPageAgain()
+    {
+        bag.SetUser("([\"elite_chapter\":([\"森林精英\":0,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("elite_chapter") != null, 100));
+        if (WorldMapControl.singleton == null)
+            WorldMapControl.Show();
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        WorldMapControl map = WorldMapControl.singleton;
+        map.btnEtile.SendMessage("OnClick");
+        WorldMapItem entry = map.NodeEliteParent.GetComponentsInChildren<WorldMapItem>(true).Single(i => i.instanceName == "ForestElite");
+        Assert.True(Program.RunUntil(() => entry.gameObject.activeInHierarchy, 100));
+        entry.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("ForestElite", WorldMapControl.lastInstance);
+
+        Assert.True(bag.Press(InstancePanel2.instance.info, "btBack"));
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance == null, 10));
+        Program.RunUntil(() => false, 2);
+        Assert.Same(map, WorldMapControl.singleton);
+        Assert.True(map.gameObject.activeInHierarchy);
+        Assert.Equal(string.Empty, WorldMapControl.lastInstance);
+        Assert.True(map.NodeEliteParent.activeInHierarchy);
+        Assert.False(map.NodeMainLineParent.activeInHierarchy);
+        Assert.True(map.btnEtile.transform.FindChild("Mask").gameObject.activeSelf);
+        Assert.True(entry.gameObject.activeInHierarchy);
+
+        entry.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.instanceName == "ForestElite", 100));
+    }
 }
