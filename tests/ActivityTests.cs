@@ -362,10 +362,12 @@ public class ActivityTests : IDisposable
         // the third chosen in place of the first
         U3DUtil.FindChild(dialog.gameObject, "select2").SendMessage("OnClick");
         Assert.Equal(new[] { U3DUtil.FindChild(dialog.gameObject, "select2") }, BagTests.Marked(dialog.gameObject, "selectedOb"));
+        Assert.True(dialog.names[2].gameObject.activeInHierarchy);
+        string third = dialog.names[2].text;
+        Assert.NotEqual(L.GodKingdomM_28, third);
         dialog.confirmButton.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_CHOICE_GOD_RANK") != null, 100));
-        Assert.NotEqual(L.GodKingdomM_28, dialog.names[2].text);
-        Assert.Equal(dialog.names[2].text, bag.server.Last("CMD_CHOICE_GOD_RANK").AsMapping["god_rank"].AsString);
+        Assert.Equal(third, bag.server.Last("CMD_CHOICE_GOD_RANK").AsMapping["god_rank"].AsString);
     }
 
     [Fact]

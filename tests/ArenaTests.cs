@@ -244,7 +244,7 @@ public class ArenaTests : IDisposable
         bag.server.Push("msg_notify_ladder_targets", LPCRestoreString.RestoreFromString("([\"targets\":({" +
             string.Concat(Enumerable.Range(1, 4).Select(i => Foe("foe" + i, i))) + "}),])"));
         ArenaLadderPanel ladder = arena.ladderPanel;
-        Assert.True(Program.RunUntil(() => ladder.players[1].playerName.text == "[b6ff83]foe2", 100));
+        Assert.True(Program.RunUntil(() => ladder.players[1].playerName.gameObject.activeInHierarchy && ladder.players[1].playerName.text == "[b6ff83]foe2", 100));
         Assert.Equal(ME.GetRid(), ladder.players[4].Rid);
 
         // the last ranking's reward first
@@ -292,7 +292,7 @@ public class ArenaTests : IDisposable
         bag.server.Push("msg_notify_ladder_targets", LPCRestoreString.RestoreFromString("([\"targets\":({" +
             string.Concat(Enumerable.Range(1, 4).Select(i => Foe("foe" + i, i))) + "}),])"));
         bag.server.Push("msg_notify_chop_result", LPCRestoreString.RestoreFromString("([\"round_result\":2,\"targets\":({\"foe0\",\"foe1\",\"foe2\",}),])"));
-        Assert.True(Program.RunUntil(() => arena.ladderPanel.players[1].playerName.text == "[b6ff83]foe1", 100));
+        Assert.True(Program.RunUntil(() => arena.ladderPanel.players[1].playerName.gameObject.activeInHierarchy && arena.ladderPanel.players[1].playerName.text == "[b6ff83]foe1", 100));
 
         bag.LoginAnother("other");
         arena = EnterArena(5, 0, 0);

@@ -203,7 +203,7 @@ public class CrossWarTests : IDisposable
         // with p2 ahead of me in the team, p2 leads and my drag is refused
         bag.Push("msg_cross_notify_my_teams", MyTeams("p2", me, "p3"));
         bag.Push("msg_cross_my_team_info", "([\"team_info\":({" + Member("p2", 1) + Member(me, 1) + Member("p3", 0) + "}),])");
-        Assert.True(Program.RunUntil(() => U3DUtil.FindChild(team.players[0], "Tag").GetComponent<UISprite>().spriteName == "队长", 100));
+        Assert.True(Program.RunUntil(() => U3DUtil.FindChild(team.players[0], "Tag").activeInHierarchy && U3DUtil.FindChild(team.players[0], "Tag").GetComponent<UISprite>().spriteName == "队长", 100));
         team.players[2].SendMessage("OnDragEnd");
         Program.RunUntil(() => false, 2);
         Assert.Equal(L.CrossWarTeam_6, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);

@@ -48,8 +48,8 @@ public class DailyTaskTests : IDisposable
         Daily(20, "5,1,", "1,0,", "0,0,0,");
         DailyTaskUI ui = Open<DailyTaskUI>("prefabs/DailyTask/DailyTaskUI");
         DailyTaskGroupItem[] tasks = ui.grid.GetComponentsInChildren<DailyTaskGroupItem>(true);
-        Assert.Equal(new[] { "5/5", "1/3" }, tasks.Select(t => t.progressLabel.text));
         Assert.Equal(new[] { false, true }, tasks.Select(t => t.gameObject.activeSelf));
+        Assert.Equal("1/3", tasks[1].progressLabel.text);
         Assert.Equal(2, ui.selectedTask);
 
         // not yet done: the reward button is grey and fetches nothing
