@@ -195,6 +195,11 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => arena.chopPanel.box.spriteName == "OpenBox0", 100));
         bag.SetUser("([\"chop\":([\"best_backup\":3,\"reward_time\":" + (five - 60) + ",]),])");
         Assert.True(Program.RunUntil(() => arena.chopPanel.box.spriteName == "Box0", 100));
+
+        // tapping a chop target marks that icon, none of the challenge rows' icons
+        arena.chopPanel.players[1].SendMessage("OnClick");
+        Assert.True(arena.chopPanel.players[1].selectedOb.activeSelf);
+        Assert.DoesNotContain(arena.challengePanel.playerList.SelectMany(r => r.players), p => p.selectedOb.activeSelf);
     }
 
     [Fact]
