@@ -9,19 +9,20 @@ public class EffectHintTool : MonoBehaviour
 
     public GameObject effectOb;
     string path;
+    int loads;  // 挂上或去掉一次加一：再挂或去掉时，前一次还没载入完的光效不再挂上
 
     public static EffectHintTool Get(GameObject go)
     {
         return U3DUtil.Get<EffectHintTool>(go);
     }
 
-    // 去掉按钮上的提示光效（连同这个组件）
+    // 去掉按钮上的提示光效（连同这个组件，立即去掉：同一帧里再挂的光效挂在新组件上，不留在要销毁的组件下没人能去掉）
     public static void Destroy(GameObject go)
     {
         EffectHintTool tool = go == null ? null : go.GetComponent<EffectHintTool>();
         if (tool == null) return;
         tool.DetachEffect();
-        Object.Destroy(tool);
+        Object.DestroyImmediate(tool);
     }
 
     public void AttachEffect(string path, Transform parent)
@@ -44,9 +45,10 @@ public class EffectHintTool : MonoBehaviour
         if (effectOb != null && this.path == path) return;
         DetachEffect();
         this.path = path;
+        int load = loads;
         ResourceCtr.DownLoad(path, delegate(Object ob)
         {
-            if (this == null || this.path != path || ob == null) return;
+            if (this == null || loads != load || ob == null) return;
             effectOb = GameObjectLoader.InstantiateLayer(ob as GameObject, parent);
             effectOb.transform.localPosition = localPosition;
             effectOb.transform.localScale = localScale;
@@ -87,6 +89,7 @@ public class EffectHintTool : MonoBehaviour
 
     public void DetachEffect()
     {
+        loads++;
         path = null;
         if (effectOb != null) Object.Destroy(effectOb);
         effectOb = null;

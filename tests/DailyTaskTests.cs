@@ -71,6 +71,24 @@ public class DailyTaskTests : IDisposable
         Assert.True(Program.RunUntil(() => !tasks[1].gameObject.activeSelf, 100));
     }
 
+    // the reward button, lit when the selected task is done (its two fields in two updates: greyed, then lit, in one
+    // frame), loses its glow when the server's next day starts the task again
+    [Fact]
+    public void ADoneTasksRewardGlowGoesWhenTheTaskIsUndone()
+    {
+        Daily(20, "5,1,", "1,0,", "0,0,0,");
+        DailyTaskUI ui = Open<DailyTaskUI>("prefabs/DailyTask/DailyTaskUI");
+        GameObject reward = ui.infoPanel.GetButton(1);
+        Func<int> glows = () => reward.GetComponentsInChildren<Transform>(true).Count(t => t.name == "ef_ui_008_1(Clone)");
+        Daily(20, "5,3,", "1,0,", "0,0,0,");
+        Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(reward) && glows() == 1, 100));
+
+        Daily(20, "5,1,", "1,0,", "0,0,0,");
+        Assert.True(Program.RunUntil(() => GrayCtr.IsGray(reward), 100));
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(0, glows());
+    }
+
     [Fact]
     public void ASelectedTasksGoButtonOpensItsScreen()
     {

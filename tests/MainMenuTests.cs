@@ -130,6 +130,24 @@ public class MainMenuTests : IDisposable
         Assert.False(skill.hint.activeSelf);
     }
 
+    // at level 15 the skill button glows (the skills it opens); the city built again puts its glow up once, and a click takes it off
+    [Fact]
+    public void TheSkillButtonsLevel15GlowGoesWhenClickedInTheCityBuiltAgain()
+    {
+        bag.SetStep(2000);
+        Level(15);
+        Assert.True(SkillBtnHint.isShow);
+        bag.Enter(1001, "WorldMap");
+        bag.Enter(1002, "Pathing");
+        Program.RunUntil(() => false, 5);
+        GameObject panel = GameObject.Find("/新界面/RightMenu/Panel");
+        Func<int> glows = () => panel.GetComponentsInChildren<Transform>(true).Count(t => t.name == "ef_ui_008_1(Clone)");
+        Assert.Equal(1, glows());
+        panel.transform.Find("技能").SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(0, glows());
+    }
+
     [Fact]
     public void Step1500TalksThenRevealsTheReputationButtonAndPointsAtIt()
     {

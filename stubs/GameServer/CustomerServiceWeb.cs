@@ -28,6 +28,7 @@ namespace GameServerStandIn
 
         readonly HttpListener listener = new HttpListener();
         readonly List<Question> questions = new List<Question>();
+        int lastPid; // a removed question's pid is not given again
 
         public CustomerServiceWeb(int port)
         {
@@ -85,7 +86,7 @@ namespace GameServerStandIn
                         q = questions.First(x => x.pid.ToString() == form["pid"]);
                     else
                     {
-                        q = new Question { pid = questions.Count + 1, account = form["account"], title = form["title"], type = int.Parse(form["type"]) };
+                        q = new Question { pid = ++lastPid, account = form["account"], title = form["title"], type = int.Parse(form["type"]) };
                         questions.Add(q);
                     }
                     Add(q, form["desc"], 0);
