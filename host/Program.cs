@@ -1,7 +1,8 @@
 // The program's start: does Unity's part and no more. It loads the first level (Splash) and puts up its objects
 // as Unity would (the Scheduler heart with SceneM and App, the UI root "Model", Pool, the full-screen loading
 // UI, GameInitCtr and the GM window), runs frames until the game is initialised, starts the game server stand-in on the port
-// of the server list that the game read, and goes to the Login level as the Splash level does.
+// of the server list that the game read (and the account and customer-service webs on the ports of their settings), and goes
+// to the Login level as the Splash level does.
 // With `-- --account NAME` it then plays the player's part: logs in with NAME (password NAME), creates a
 // character when the account has none, and runs until the character is in its first room.
 using System;
@@ -66,6 +67,8 @@ public static class Program
             return 1;
         }
         using (var server = new GameServerStandIn.GameServer(Logic.GameSetting.GetAAAPort()))
+        using (new GameServerStandIn.AccountWeb(new Uri(Logic.LocalConfigM.GetConfigValue("BindAccountURL")).Port))
+        using (new GameServerStandIn.CustomerServiceWeb(new Uri(Logic.CustomerServiceM.webgm).Port))
         {
             Console.WriteLine("host: game initialised in " + Time.frameCount + " frames, scene " + SceneM.CurrScene
                 + ", game server stand-in on 127.0.0.1:" + server.port);

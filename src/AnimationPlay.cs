@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 模型的动作：按名字播放模型上 Animation 里的动作，fade 是过渡时间，speed 是播放速度
+/// 模型的动作：按名字播放模型上 Animation 里的动作，fade 是过渡时间
 /// </summary>
 public class AnimationPlay : MonoBehaviour
 {
@@ -49,7 +49,6 @@ public class AnimationPlay : MonoBehaviour
     {
         if (!Exist(name))
             return false;
-        Anim[name].speed = speed;
         Anim.CrossFade(name, fade);
         return true;
     }

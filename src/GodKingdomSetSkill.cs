@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 设定魔神技能的对话框：三层技能格（items），记下选中的三层（GodSetSkillItem 的 index）；已设定的技能显示它的名字
+/// 设定魔神技能的对话框：三层技能格（items）；已设定的技能显示它的名字
 /// </summary>
 public class GodKingdomSetSkill : MonoBehaviour
 {
@@ -11,7 +11,6 @@ public class GodKingdomSetSkill : MonoBehaviour
     public List<GameObject> items = new List<GameObject>();
     public ScrollInfoPanel infoPanel;
     public UISprite icon;
-    int[] selected = new int[3];
     int skillId;
 
     void Awake()
@@ -38,7 +37,6 @@ public class GodKingdomSetSkill : MonoBehaviour
 
     public void ShowDesc(int index1, int index2, int index3)
     {
-        selected = new int[] { index1, index2, index3 };
         UpDateDesc();
     }
 

@@ -14,7 +14,6 @@ public class InstanceMapRound
 
     public int index;
     public int step = -1;
-    public bool isActivity;
     public virtual string Title { get; set; } = string.Empty;
     public virtual int Level { get; set; }
     public virtual int Icon { get; set; }

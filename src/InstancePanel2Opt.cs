@@ -7,11 +7,9 @@ public class InstancePanel2Opt : MonoBehaviour
 {
     public UISprite mask;
     public UILabel title;
-    public int[] rounds = new int[0];
 
     public void Init(string chapterCn, int[] roundIndexes)
     {
-        rounds = roundIndexes;
         if (title != null)
             title.text = chapterCn;
         if (mask != null)

@@ -8,12 +8,10 @@ public class JigsawUI : MonoBehaviour
 {
     public UILabel nameLabel;
     public UILabel progressLabel;
-    public int suitID;
     public JigsawActivityType activityType;
 
     public void InitGrid(int suitID)
     {
-        this.suitID = suitID;
         if (nameLabel != null)
             nameLabel.text = JigsawM.GetJigsawName(suitID);
         if (progressLabel != null)

@@ -9,7 +9,6 @@ public class RankAttributeUI : MonoBehaviour
     public static RankAttributeUI singleton;
     public UILabel nameLabel;
     public UILabel levelLabel;
-    public LPCValue data;
 
     void Awake()
     {
@@ -24,7 +23,6 @@ public class RankAttributeUI : MonoBehaviour
 
     public void Init(LPCValue data)
     {
-        this.data = data;
         nameLabel.text = Logic.Dbase.ExpressQuery("target_info/name", data.AsMapping, string.Empty);
         levelLabel.text = Logic.Dbase.ExpressQuery("target_info/level", data.AsMapping, 0).ToString();
     }

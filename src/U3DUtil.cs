@@ -56,10 +56,4 @@ public static class U3DUtil
     {
         return Vector3.Distance(a, b) < 0.01f;
     }
-
-    // 在场景里显示着
-    public static bool IsVisible(GameObject go)
-    {
-        return go != null && go.activeInHierarchy;
-    }
 }

@@ -10,11 +10,9 @@ public class VipGiftItem : MonoBehaviour
 
     public UILabel nameLabel;
     public GameObject selectOb;
-    LPCValue data;
 
     public void SetData(LPCValue data)
     {
-        this.data = data;
         gameObject.SetActive(data != null);
         if (data != null && data.IsMapping && data.AsMapping.ContainsKey("name"))
             nameLabel.text = data.AsMapping["name"].AsString;

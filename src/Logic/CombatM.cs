@@ -1,7 +1,7 @@
 namespace Logic
 {
     /// <summary>
-    /// 战斗：当前战斗的数据在 dbase（stage 战斗类型、input_for 轮到谁操作、no_flee 不能逃跑），
+    /// 战斗：当前战斗的数据在 dbase（stage 战斗类型），
     /// 战斗者的阵营在各自的 combat_side；战斗中的动作通知 eventAction
     /// </summary>
     public static class CombatM
@@ -17,24 +17,9 @@ namespace Logic
             get { return dbase.Query<string>("stage", string.Empty); }
         }
 
-        public static Property GetFighter(string rid)
-        {
-            return Rid.FindObjectByRid(rid);
-        }
-
-        public static Property GetInputFor()
-        {
-            return Rid.FindObjectByRid(dbase.Query<string>("input_for"));
-        }
-
         public static bool IsAlly(Property a, Property b)
         {
             return a.Query<int>("combat_side") == b.Query<int>("combat_side");
-        }
-
-        public static bool IsFleeEnable()
-        {
-            return dbase.Query<int>("no_flee") == 0;
         }
     }
 }

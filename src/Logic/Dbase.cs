@@ -107,8 +107,6 @@ namespace Logic
 
         public void Set(string path, int v) { Set(path, LPCValueFactory.Create(v)); }
 
-        public void Set(string path, float v) { Set(path, LPCValueFactory.Create(v)); }
-
         public void Set(string path, string v) { Set(path, LPCValueFactory.Create(v)); }
 
         public void Delete(string path)

@@ -11,7 +11,6 @@ namespace Logic
         // 消息参数的封装方式
         public enum EncapType
         {
-            ET_ARRAY,
             ET_MAPPING,
         }
 

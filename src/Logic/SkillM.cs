@@ -146,16 +146,6 @@ namespace Logic
             return ret.ToArray();
         }
 
-        // 战斗中可以使用的技能：主动技能
-        public static List<int> GetActivateSkills(Property who)
-        {
-            List<int> ret = new List<int>();
-            foreach (var skill in who.skill.GetAllSkills().Keys)
-                if (IsActiveSkill(skill))
-                    ret.Add(skill);
-            return ret;
-        }
-
         #region 附加技能
         static IRow ExSkill(int id)
         {

@@ -28,8 +28,6 @@ namespace LitJson
             JsonTextReader r = new JsonTextReader(new System.IO.StringReader(reader.json)) { DateParseHandling = DateParseHandling.None };
             return JsonData.From(JToken.ReadFrom(r));
         }
-
-        public static string ToJson(object obj) { return obj is JsonData ? ((JsonData)obj).ToJson() : JsonConvert.SerializeObject(obj); }
     }
 
     public class JsonData : IDictionary, IList, IEquatable<JsonData>
@@ -41,10 +39,6 @@ namespace LitJson
 
         public JsonData() { }
 
-        public JsonData(bool b) { type = JsonType.Boolean; value = b; }
-        public JsonData(int i) { type = JsonType.Int; value = i; }
-        public JsonData(long l) { type = JsonType.Long; value = l; }
-        public JsonData(double d) { type = JsonType.Double; value = d; }
         public JsonData(string s) { type = JsonType.String; value = s; }
 
         public JsonData(object o)
@@ -57,8 +51,6 @@ namespace LitJson
         }
 
         public static implicit operator JsonData(string s) { return new JsonData(s); }
-        public static implicit operator JsonData(int i) { return new JsonData(i); }
-        public static implicit operator JsonData(bool b) { return new JsonData(b); }
 
         internal static JsonData From(JToken t)
         {
@@ -87,9 +79,6 @@ namespace LitJson
         }
 
         public bool IsObject { get { return type == JsonType.Object; } }
-        public bool IsArray { get { return type == JsonType.Array; } }
-        public bool IsString { get { return type == JsonType.String; } }
-        public bool IsInt { get { return type == JsonType.Int; } }
 
         public void SetJsonType(JsonType t)
         {
@@ -125,8 +114,6 @@ namespace LitJson
         public JsonData this[int index] { get { return type == JsonType.Object ? obj[index].Value : Arr[index]; } set { Arr[index] = value; } }
 
         public bool Contains(object key) { return Obj.Any(p => p.Key == (string)key); }
-
-        public bool ContainsKey(string key) { return Contains(key); }
 
         public int Add(object value) { Arr.Add(value as JsonData ?? new JsonData(value)); return array.Count - 1; }
 

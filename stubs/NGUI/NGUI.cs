@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-    public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+    public enum Pivot { Center, Right, BottomLeft }
 
     [SerializeField] Color mColor = Color.white;
     [SerializeField] Pivot mPivot = Pivot.Center;
@@ -35,7 +35,7 @@ public class UIWidget : MonoBehaviour
 
 public class UIFont : MonoBehaviour
 {
-    public enum SymbolStyle { None, Uncolored, Colored }
+    public enum SymbolStyle { None, Colored }
 
     public Font dynamicFont;
     public int dynamicFontSize = 16;
@@ -117,9 +117,6 @@ public class UIPanel : MonoBehaviour
 
 public class UIGrid : MonoBehaviour
 {
-    public enum Arrangement { Horizontal, Vertical }
-
-    public Arrangement arrangement = Arrangement.Horizontal;
     public int maxPerLine;
     public float cellWidth = 200f, cellHeight = 200f;
     public bool repositionNow, sorted, hideInactive = true;
@@ -133,7 +130,7 @@ public class UIGrid : MonoBehaviour
         Reposition();
     }
 
-    /// <summary>Lays the children out in cells, row by row (column by column when vertical).</summary>
+    /// <summary>Lays the children out in cells, row by row.</summary>
     public void Reposition()
     {
         int x = 0, y = 0;
@@ -142,9 +139,7 @@ public class UIGrid : MonoBehaviour
         foreach (Transform t in children.ToList())
         {
             float z = t.localPosition.z;
-            t.localPosition = arrangement == Arrangement.Horizontal
-                ? new Vector3(cellWidth * x, -cellHeight * y, z)
-                : new Vector3(cellWidth * y, -cellHeight * x, z);
+            t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
             if (++x >= maxPerLine && maxPerLine > 0)
             {
                 x = 0;
@@ -156,11 +151,10 @@ public class UIGrid : MonoBehaviour
 
 public class UIInput : MonoBehaviour
 {
-    public enum KeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+    public enum KeyboardType { Default }
 
     public delegate void OnSubmit(string inputString);
 
-    public static UIInput current;
     public UILabel label;
     public int maxChars;
     public bool selected;
@@ -182,9 +176,7 @@ public class UIInput : MonoBehaviour
     /// <summary>What the Enter key does: hands the text to onSubmit.</summary>
     public void Submit()
     {
-        current = this;
         if (onSubmit != null) onSubmit(mText);
-        current = null;
     }
 
     // what typing does: the characters join the text, up to maxChars, and onChanged is told; a disabled input takes none
@@ -194,9 +186,7 @@ public class UIInput : MonoBehaviour
         if (maxChars > 0 && mText.Length + input.Length > maxChars)
             input = input.Substring(0, Mathf.Max(0, maxChars - mText.Length));
         text = mText + input;
-        current = this;
         if (onChanged != null) onChanged(mText);
-        current = null;
     }
 }
 
@@ -204,7 +194,6 @@ public class UICheckbox : MonoBehaviour
 {
     public delegate void OnStateChange(bool state);
 
-    public static UICheckbox current;
     public OnStateChange onStateChange;
     // the object that the prefab has told of each change, by the name of its method
     public GameObject eventReceiver;
@@ -218,11 +207,9 @@ public class UICheckbox : MonoBehaviour
         {
             if (mChecked == value) return;
             mChecked = value;
-            current = this;
             if (onStateChange != null) onStateChange(value);
             if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
                 eventReceiver.SendMessage(functionName, value, SendMessageOptions.DontRequireReceiver);
-            current = null;
         }
     }
 
@@ -265,13 +252,11 @@ public class UIEventListener : MonoBehaviour
     public delegate void BoolDelegate(GameObject go, bool state);
 
     public VoidDelegate onClick;
-    public BoolDelegate onSelect, onPress;
+    public BoolDelegate onSelect;
 
     void OnClick() { if (onClick != null) onClick(gameObject); }
 
     void OnSelect(bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
-
-    void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 
     public static UIEventListener Get(GameObject go)
     {
@@ -284,8 +269,7 @@ public class UICamera : MonoBehaviour
 {
     public class MouseOrTouch
     {
-        public Vector2 pos, delta;
-        public GameObject current, pressed;
+        public GameObject current;
     }
 
     public static MouseOrTouch currentTouch;
@@ -318,13 +302,6 @@ public static class NGUITools
         return null;
     }
 
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject();
-        Attach(parent, go);
-        return go;
-    }
-
     public static GameObject AddChild(GameObject parent, GameObject prefab)
     {
         GameObject go = UnityEngine.Object.Instantiate(prefab);
@@ -344,6 +321,4 @@ public static class NGUITools
     }
 
     public static bool GetActive(GameObject go) { return go != null && go.activeInHierarchy; }
-
-    public static void SetActive(GameObject go, bool state) { if (go != null) go.SetActive(state); }
 }

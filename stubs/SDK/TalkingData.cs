@@ -12,11 +12,9 @@ public static class TalkingDataGA
 
 public class TDGAAccount
 {
-    public string accountId;
-
     public static TDGAAccount SetAccount(string accountId)
     {
         TalkingDataGA.calls.Add("SetAccount " + accountId);
-        return new TDGAAccount { accountId = accountId };
+        return new TDGAAccount();
     }
 }

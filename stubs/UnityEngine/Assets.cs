@@ -42,26 +42,15 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
 
         public void Apply() { }
-
-        public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-    }
+    public class Shader : Object { }
 
     public class Material : Object
     {
         public Texture mainTexture = new Texture2D();
         public Color color = Color.white;
         public Shader shader;
-
-        public Material() { }
-
-        public Material(Shader shader) { this.shader = shader; }
-
-        public Material(Material source) { mainTexture = source.mainTexture; color = source.color; shader = source.shader; }
 
         public bool HasProperty(string propertyName) { return propertyName == "_Color" || propertyName == "_MainTex"; }
 
@@ -73,11 +62,7 @@ namespace UnityEngine
         public Material material = new Material();
 
         public void RequestCharactersInTexture(string characters) { }
-
-        public void RequestCharactersInTexture(string characters, int size) { }
     }
-
-    public class AudioClip : Object { }
 
     public static class Resources
     {
@@ -87,8 +72,6 @@ namespace UnityEngine
         public static string root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
         public static Object Load(string path, Type type)
         {

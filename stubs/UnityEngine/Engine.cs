@@ -15,18 +15,14 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-            public string methodName;
             public Coroutine handle = new Coroutine();
             public Func<bool> ready;
-
-            public bool Runs(IEnumerator e) { return stack.Contains(e); }
         }
 
         sealed class Timer
         {
             public MonoBehaviour owner;
             public string method;
-            public Action action;
             public float at, repeat;
         }
 
@@ -45,7 +41,6 @@ namespace UnityEngine
         public static void Frame(float dt)
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = dt;
             Time.realtimeSinceStartup += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
@@ -57,8 +52,7 @@ namespace UnityEngine
             {
                 if (!timers.Contains(t) || t.at > Time.time) continue;
                 if (t.repeat > 0) t.at += t.repeat; else timers.Remove(t);
-                if (t.action != null) t.action();
-                else if (t.owner) Invoke(t.owner, t.method, null);
+                if (t.owner) Invoke(t.owner, t.method, null);
                 else timers.Remove(t);
             }
             foreach (MonoBehaviour mb in Behaviours()) if (Live(mb) && mb.started) Call(mb, "LateUpdate", null);
@@ -94,8 +88,6 @@ namespace UnityEngine
         internal static void Register(GameObject g) { objects.Add(g); }
 
         internal static IEnumerable<GameObject> LiveObjects() { return objects.ToArray().Where(g => !g.destroyed); }
-
-        internal static void After(float t, Action a) { timers.Add(new Timer { action = a, at = Time.time + t }); }
 
         static void RunStarts()
         {
@@ -238,7 +230,7 @@ namespace UnityEngine
             MethodInfo m = Method(c.GetType(), name, arg != null);
             if (m == null) return false;
             object r = Run(c, m, arg);
-            if (r is IEnumerator && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, (IEnumerator)r, null);
+            if (r is IEnumerator && c is MonoBehaviour) StartCoroutine((MonoBehaviour)c, (IEnumerator)r);
             return true;
         }
 
@@ -270,7 +262,7 @@ namespace UnityEngine
 
         // ---- coroutines and Invoke ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator e, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator e)
         {
             if (e == null) return null;
             if (!owner.gameObject.activeInHierarchy)
@@ -278,7 +270,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Routine r = new Routine { owner = owner, methodName = methodName };
+            Routine r = new Routine { owner = owner };
             r.stack.Push(e);
             routines.Add(r);
             Step(r);

@@ -9,21 +9,7 @@ namespace UnityEngine
     {
         internal bool awoken, started;
 
-        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-
-        public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            object r = Engine.Invoke(this, methodName, value);
-            return r is IEnumerator ? Engine.StartCoroutine(this, (IEnumerator)r, methodName) : null;
-        }
-
-        public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, r => r.methodName == methodName); }
-
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, r => r.Runs(routine)); }
-
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, r => r.handle == routine); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 
         public void StopAllCoroutines() { Engine.StopCoroutines(this, r => true); }
 
@@ -31,11 +17,7 @@ namespace UnityEngine
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
 
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-
         public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-
-        public bool IsInvoking() { return Engine.IsInvoking(this, null); }
 
         public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 
@@ -56,10 +38,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     public sealed class SerializeField : Attribute { }
 
     public sealed class HideInInspector : Attribute { }
@@ -71,13 +49,5 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public RequireComponent(Type type) { }
-
-        public RequireComponent(Type type, Type type2) { }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName) { }
     }
 }

@@ -46,11 +46,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Engine.Destroy(obj, false); }
 
-        public static void Destroy(Object obj, float t) { Engine.After(t, () => Engine.Destroy(obj, false)); }
-
         public static void DestroyObject(Object obj) { Destroy(obj); }
-
-        public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
         public static void DestroyImmediate(Object obj) { Engine.Destroy(obj, true); }
 
@@ -129,8 +125,6 @@ namespace UnityEngine
             }
         }
 
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-
         public void SetActive(bool value)
         {
             if (_active == value) return;
@@ -138,8 +132,6 @@ namespace UnityEngine
             _active = value;
             Engine.ActiveChanged(this, was);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
@@ -168,8 +160,6 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 
-        public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
-
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
 
         public Component GetComponentInChildren(Type type)
@@ -186,19 +176,9 @@ namespace UnityEngine
                 .SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
         }
 
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            return transform.SelfAndDescendants().Where(t => includeInactive || t.gameObject.activeInHierarchy)
-                .SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
-        }
-
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -211,12 +191,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, object value) { BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
         {
@@ -243,11 +217,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        }
     }
 
     public class Component : Object
@@ -266,47 +235,19 @@ namespace UnityEngine
 
         public Collider collider { get { return GetComponent<Collider>(); } }
 
-        public Animation animation { get { return GetComponent<Animation>(); } }
-
         public Camera camera { get { return GetComponent<Camera>(); } }
-
-        public bool CompareTag(string t) { return go.tag == t; }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
-
-        public Component GetComponent(string type) { return go.GetComponent(type); }
-
-        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-
-        public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-
-        public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
 
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
 
-        public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type, false); }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return go.GetComponentsInChildren(type, includeInactive); }
-
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
 
         public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
-
-        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-
-        public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
-
-        public void BroadcastMessage(string methodName, object value) { go.BroadcastMessage(methodName, value); }
-
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { go.BroadcastMessage(methodName, options); }
 
         public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { go.BroadcastMessage(methodName, value, options); }
     }
@@ -405,12 +346,6 @@ namespace UnityEngine
 
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
-
-        public Vector3 up { get { return rotation * Vector3.up; } }
-
-        public Vector3 right { get { return rotation * Vector3.right; } }
-
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -419,28 +354,14 @@ namespace UnityEngine
             return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
         }
 
-        public void Translate(Vector3 v) { localPosition += v; }
-
-        public void Translate(Vector3 v, Space space) { if (space == Space.World) position += v; else localPosition += localRotation * v; }
-
-        public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-
-        public void Rotate(Vector3 euler, Space space)
-        {
-            Quaternion q = Quaternion.Euler(euler);
-            if (space == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
-        }
+        public void Rotate(Vector3 euler, Space space) { localRotation = localRotation * Quaternion.Euler(euler); }
 
         public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
 
-        public void Rotate(float x, float y, float z, Space space) { Rotate(new Vector3(x, y, z), space); }
-
-        public void LookAt(Transform target) { LookAt(target.position); }
-
         public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
     }
 
-    public enum Space { World, Self }
+    public enum Space { Self }
 }

@@ -8,12 +8,12 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float time, deltaTime, unscaledDeltaTime, realtimeSinceStartup;
+        public static float time, deltaTime, realtimeSinceStartup;
         public static float timeScale = 1;
         public static int frameCount;
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor, WebGLPlayer }
+    public enum RuntimePlatform { IPhonePlayer, Android, LinuxPlayer }
 
     public static class Application
     {
@@ -41,8 +41,6 @@ namespace UnityEngine
         public static void ExternalCall(string functionName, params object[] args) { calls.Add("ExternalCall " + functionName); }
 
         public static void LoadLevel(string name) { loadedLevelName = name; }
-
-        public static void LoadLevel(int index) { loadedLevelName = index.ToString(); }
     }
 
     public static class Screen
@@ -59,7 +57,7 @@ namespace UnityEngine
         public const int NeverSleep = -1;
     }
 
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, KeypadEnter = 271 }
+    public enum KeyCode { Tab = 9, Return = 13, Escape = 27, KeypadEnter = 271 }
 
     public static class Input
     {
@@ -74,7 +72,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); }
-        public static void Save() { }
         public static void SetInt(string key, int value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value; }
         public static int GetInt(string key) { return GetInt(key, 0); }
@@ -97,14 +94,11 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write(string.Empty, message); }
-        public static void Log(object message, Object context) { Write(string.Empty, message); }
         public static void LogWarning(object message) { Write("Warning: ", message); }
         public static void LogWarning(object message, Object context) { Write("Warning: ", message); }
         public static void LogError(object message) { Write("Error: ", message); }
-        public static void LogError(object message, Object context) { Write("Error: ", message); }
         public static void LogException(Exception e) { Write("Exception: ", e); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
     }
 
     public static class SystemInfo
@@ -120,7 +114,6 @@ namespace UnityEngine
 
         // nothing is drawn: the quality chosen changes nothing
         public static void SetQualityLevel(int index) { }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
     }
 
     public struct LayerMask

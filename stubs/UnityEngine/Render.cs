@@ -9,8 +9,7 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float orthographicSize = 1, fieldOfView = 60, depth, nearClipPlane = 0.3f, farClipPlane = 1000;
-        public Color backgroundColor;
+        public float orthographicSize = 1;
         public Matrix4x4 projectionMatrix = Matrix4x4.identity;
 
         public float aspect { get { return (float)Screen.width / Screen.height; } }
@@ -33,13 +32,11 @@ namespace UnityEngine
     {
         public Vector3 point;
         public Collider collider;
-
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public class Collider : Component
     {
-        public bool enabled = true, isTrigger;
+        public bool enabled = true;
         public Bounds bounds;
     }
 
@@ -60,28 +57,24 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer { }
 
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+    public enum WrapMode { Once = 1, Loop = 2 }
 
     public class AnimationClip : Object
     {
         public float length;
-        public WrapMode wrapMode;
     }
 
     public class AnimationState
     {
         public string name;
         public AnimationClip clip;
-        public float speed = 1, time, length, weight;
         public WrapMode wrapMode;
-        public bool enabled;
     }
 
     public class Animation : Behaviour, IEnumerable
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         public AnimationClip clip;
-        public WrapMode wrapMode;
         string playing;
 
         public AnimationState this[string name]
@@ -108,8 +101,6 @@ namespace UnityEngine
 
         public void Stop() { playing = null; }
 
-        public void Stop(string name) { if (playing == name) playing = null; }
-
         public AnimationClip GetClip(string name) { return this[name].clip; }
 
         public IEnumerator GetEnumerator() { return states.Values.GetEnumerator(); }
@@ -128,17 +119,11 @@ namespace UnityEngine
 
         public static bool Button(Rect position, string text) { return text == pressed; }
 
-        public static bool Button(Rect position, Texture image) { return false; }
-
         public static void Label(Rect position, string text) { }
-
-        public static void Label(Rect position, Texture image) { }
 
         public static void Box(Rect position, string text) { }
 
         public static string TextField(Rect position, string text) { return text; }
-
-        public static string TextField(Rect position, string text, int maxLength) { return text; }
 
         public static string TextArea(Rect position, string text) { return text; }
 
@@ -153,8 +138,6 @@ namespace UnityEngine
         }
 
         public static void DragWindow() { }
-
-        public static void DragWindow(Rect position) { }
     }
 
     public static class GUIUtility
@@ -184,15 +167,7 @@ namespace UnityEngine
             lock (calls) calls.Add(className + "." + methodName + "(" + string.Join(", ", args) + ")");
         }
 
-        public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-
-        public T Get<T>(string fieldName) { return default(T); }
-
         public T GetStatic<T>(string fieldName) { return default(T); }
-
-        public void Set<T>(string fieldName, T value) { }
-
-        public void SetStatic<T>(string fieldName, T value) { }
 
         public void Dispose() { }
     }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty)); }
 
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-
         public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => EscapeField(f.Key) + "=" + EscapeField(f.Value)))); } }
 
         static string EscapeField(string s) { return Uri.EscapeDataString(s); }
@@ -30,15 +28,12 @@ namespace UnityEngine
         string _error;
         byte[] _bytes;
 
-        public readonly string url;
-
         public WWW(string url) : this(url, (byte[])null) { }
 
         public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data) { }
 
         public WWW(string url, byte[] postData)
         {
-            this.url = url;
             Uri uri;
             string path = url.Split('?')[0];
             if (url.StartsWith("file://")) path = path.Substring("file://".Length);
@@ -69,8 +64,6 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return task == null || task.IsCompleted; } }
-
-        public float progress { get { return isDone ? 1 : 0; } }
 
         public string error
         {

@@ -49,8 +49,6 @@ public class iTween : MonoBehaviour
         foreach (iTween t in target.GetComponents<iTween>()) Destroy(t);
     }
 
-    public static void DrawPath(Vector3[] path) { }
-
     public static void DrawPath(Transform[] path) { }
 
     static Hashtable Lower(Hashtable args)

@@ -14,8 +14,6 @@ namespace Logic.LPC
         float floatValue;
         object refValue;
 
-        public ValueType Type { get { return type; } }
-
         public bool IsUndefined { get { return type == ValueType.UNDEFINED; } }
         public bool IsInt { get { return type == ValueType.INT; } }
         public bool IsFloat { get { return type == ValueType.FLOAT; } }
