@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,10 +9,17 @@ public static class FullScreenUICtr
 {
     public delegate void OpenFunc(GameObject prefab);
 
+    static Dictionary<string, int> asks = new Dictionary<string, int>();  // 每个界面要求打开的次数
+
     public static void Open(string path, OpenFunc func)
     {
+        int ask;
+        asks.TryGetValue(path, out ask);
+        asks[path] = ++ask;
         ResourceCtr.DownLoad(path, delegate(Object ob)
         {
+            // 载入前又要求打开同一个界面：只由最后一次打开（界面自己查的 instance 那时还是空的，不然会打开两个）
+            if (asks[path] != ask) return;
             // 挂载点已随离开的场景销毁、新场景还没进入：不打开（Unity 里回调碰到已销毁的挂载点即出错，界面不会留到新场景）
             if (FullScreenHardPoint.instance == null) return;
             FullScreenHardPoint.ShowBlack(true);

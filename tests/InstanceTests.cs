@@ -792,4 +792,23 @@ public class InstanceJobTests : IDisposable
         entry.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.instanceName == "ForestElite", 100));
     }
+
+    // the chapter opened before an instance is opened again, once, on the world map the player comes back to (its
+    // Show opens the chapter, then again once the map is up): its back button leaves the world map with no panel
+    [Fact]
+    public void TheChapterLeftForAnInstanceIsShownOnceOnTheWorldMapComeBackTo()
+    {
+        InstanceTests.ChooseOnTheWorldMap("Forest");
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null, 100));
+        bag.Enter(2001, "Instance");
+        bag.Enter(1001, "WorldMap");
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Program.RunUntil(() => false, 5);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(InstancePanel2)));
+
+        Assert.True(bag.Press(InstancePanel2.instance.info, "btBack"));
+        Program.RunUntil(() => false, 3);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType(typeof(InstancePanel2)));
+        Assert.True(WorldMapControl.singleton.gameObject.activeInHierarchy);
+    }
 }
