@@ -21,6 +21,7 @@ public class InstancePanel_Data
 
     public void UpdateRounds()
     {
+        List<InstanceMapRound> held = new List<InstanceMapRound>(rounds);
         rounds.Clear();
         if (type == InstanceM.InstanceType.DEMONCITY || type == InstanceM.InstanceType.ABYSS)
         {
@@ -29,10 +30,16 @@ public class InstancePanel_Data
                 foreach (IRow row in table.Values)
                     if (row.Query<string>("belong") == EnName || row.Query<string>("belong") == CnName)
                         rounds.Add(new InstanceMapRound(type == InstanceM.InstanceType.ABYSS, rounds.Count, row.Query<int>("step")));
-            return;
         }
-        foreach (string cn in InstanceM.GetInstanceNameListByChapter(EnName))
-            rounds.Add(type == InstanceM.InstanceType.WEEKEND ? new InstanceWeekendDay(cn, rounds.Count, EnName) : new InstanceMapRound(cn, rounds.Count));
+        else
+            foreach (string cn in InstanceM.GetInstanceNameListByChapter(EnName))
+                rounds.Add(type == InstanceM.InstanceType.WEEKEND ? new InstanceWeekendDay(cn, rounds.Count, EnName) : new InstanceMapRound(cn, rounds.Count));
+        // 面板上的各关拿着原来的关卡（刷新后查它们的奖励）：原来的关卡换上重读的进度
+        for (int i = 0; i < held.Count && i < rounds.Count; i++)
+        {
+            held[i].RoundBonusID = rounds[i].RoundBonusID;
+            rounds[i] = held[i];
+        }
     }
 
     public int RoundCount

@@ -23,6 +23,7 @@ public class TalentIcon : MonoBehaviour
 			level = 0;
 			return;
 		}
+		gameObject.SetActive (true);
 		int temp = row.Query<int> ("id");
 		this.id = temp;
 		ResourceCtr.DownLoad ("Textures/skillIcon/skillicon_" + row.Query<int> ("icon").ToString (), (ob) => {

@@ -161,7 +161,7 @@ public class InstanceJobTests : IDisposable
     }
 
     [Fact]
-    public void APassedInstancesBonusIsFetchedByItsButton()
+    public void APassedInstancesBonusIsFetchedByItsButtonWhichGoesOnceTaken()
     {
         // 森林1 passed, its bonus not yet taken (ins_bonus bit 1 without bit 2)
         bag.SetUser("([\"mainline_cp\":\"森林1\",\"ins_bonus\":({1,}),])");
@@ -170,6 +170,15 @@ public class InstanceJobTests : IDisposable
         Assert.True(bag.Press(info, "bonus1"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_INSTANCE_BONUS") != null, 100));
         Assert.Equal(1, bag.server.Last("CMD_FETCH_INSTANCE_BONUS").AsMapping["id"].AsInt);
+
+        // the server marks it taken (bit 2): the panel offers it no more, nor after the instance is chosen again
+        bag.SetUser("([\"ins_bonus\":({3,}),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<LPCValue>("ins_bonus").AsArray[0].AsInt == 3, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.False(bag.Press(info, "bonus1"));
+        InstancePanel2.instance.itemParent.transform.FindChild("0").GetComponent<InstancePanel_Item>().background.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.False(bag.Press(info, "bonus1"));
     }
 
     [Fact]

@@ -119,4 +119,20 @@ public class SkillTests : IDisposable
         Assert.Equal("30%", ui.types[0].progress.text);
         Assert.StartsWith("利爪 Lv.3/5", ui.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
     }
+
+    // the beasts' two talents, the undead's one, and the beasts again: both of theirs are shown again
+    [Fact]
+    public void ATalentTypeChosenAgainAfterOneWithFewerTalentsShowsAllItsTalents()
+    {
+        PetSkillPanel.OpenPanel("prefabs/Talent/TalentUI");
+        Assert.True(Program.RunUntil(() => TalentUI.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        TalentUI ui = TalentUI.singleton;
+        ui.types[0].SendMessage("OnClick");
+        Assert.Equal(2, ui.detail.talents.Count(t => t.gameObject.activeSelf));
+        ui.types[1].SendMessage("OnClick");
+        Assert.Equal(1, ui.detail.talents.Count(t => t.gameObject.activeSelf));
+        ui.types[0].SendMessage("OnClick");
+        Assert.Equal(new[] { 101, 102 }, ui.detail.talents.Where(t => t.gameObject.activeSelf).Select(t => t.id));
+    }
 }

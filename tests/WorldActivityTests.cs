@@ -73,6 +73,20 @@ public class WorldActivityTests : IDisposable
         return MessageM.dialog == null ? null : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
     }
 
+    // the map opens on one page, its entries alone; the activity page chosen and then the main line again, the main
+    // line shows alone as it did at first
+    [Fact]
+    public void TheWorldMapShowsOnePageAtATimeBeforeAndAfterAnotherIsChosen()
+    {
+        WorldMapControl map = WorldMapControl.singleton;
+        GameObject[] pages = { map.NodeHellParent, map.NodeMainLineParent, map.NodeMoorParent, map.NodePlanesParent, map.NodeActivityParent, map.NodeEliteParent };
+        Assert.Single(pages, p => p.activeSelf);
+        map.btnActivity.SendMessage("OnClick");
+        Assert.Equal(new[] { map.NodeActivityParent }, pages.Where(p => p.activeSelf));
+        map.btnMain.SendMessage("OnClick");
+        Assert.Equal(new[] { map.NodeMainLineParent }, pages.Where(p => p.activeSelf));
+    }
+
     [Fact]
     public void TheWeekendEntryIsRefusedOutsideTheWeekendAndOpensTheWeekendDayDuringIt()
     {
