@@ -492,6 +492,7 @@ public class BagComposeTests : IDisposable
         count.rightBtn.SendMessage("OnClick");
         count.rightBtn.SendMessage("OnClick");
         Assert.Equal("3", count.lbCount.text);
+        Assert.Equal("StoneDialog_3 15", count.lbContent2.text); // what the three give: 5 gold souls each (decompose_gsp)
         count.confirmBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DECOMPOSE_SOUL_STONE") != null, 100));
         Assert.Equal("stone-many", bag.server.Last("CMD_DECOMPOSE_SOUL_STONE").AsMapping["rid"].AsString);
@@ -526,6 +527,7 @@ public class BagComposeTests : IDisposable
 
         Assert.True(bag.Press(info, "btRefine"));
         Program.RunUntil(() => false, 2);
+        Assert.Equal("EquipChipDialog_3 2", UnityEngine.Object.FindObjectOfType<BuyInputDialog>().lbContent2.text); // the chip's decompose_amount
         UnityEngine.Object.FindObjectOfType<BuyInputDialog>().confirmBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DECOMPOSE_EQUIPMENT") != null, 100));
         Assert.Equal(1, bag.server.Last("CMD_DECOMPOSE_EQUIPMENT").AsMapping["amount"].AsInt);

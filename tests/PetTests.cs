@@ -145,7 +145,7 @@ public class PetTests : IDisposable
 
             // the server's result is shown
             bag.server.Push("msg_evocation_info_new", LPCRestoreString.RestoreFromString(
-                "([\"attrib\":\"sp\",\"fast_mode\":0,\"evocation_info\":({([\"sp\":10,]),}),])"));
+                "([\"attrib\":\"sp\",\"fast_mode\":0,\"evocation_info\":({([\"type\":\"sp\",\"amount\":10,]),}),])"));
             Assert.True(Program.RunUntil(() => AnimationRewardDialog.instance != null && AnimationRewardDialog.instance.lbCenter.text == L.AnimationRewardDialog_3, 100));
 
             // the free one of the day used: without the money it is refused

@@ -193,6 +193,7 @@ public class ShopTests : IDisposable
         Assert.True(Program.RunUntil(() => (input = UnityEngine.Object.FindObjectOfType<BuyInputDialog>()) != null, 50));
         Program.RunUntil(() => false, 2);
         input.rightBtn.SendMessage("OnClick");
+        Assert.Equal("MysticalItem_23 20", input.lbContent2.text); // what the two cost: twice the 10 gems shown
         input.confirmBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BUY_ACTIVITY_SHOP_ITEM") != null, 100));
         LPCMapping buy = bag.server.Last("CMD_BUY_ACTIVITY_SHOP_ITEM").AsMapping;
