@@ -95,6 +95,23 @@ public class ActivityTests : IDisposable
         Assert.Null(bag.server.Last("CMD_OP_ACTIVITY_FETCH_BONUS"));
     }
 
+    // a bonus's condition shows the player's progress and its target, its reward the amount (ActivityM.type2Desc, type2Reward)
+    [Fact]
+    public void AnOperatingBonusShowsItsProgressTargetAndRewardAmount()
+    {
+        int now = Communicate.ServerTime;
+        bag.server.Push("msg_op_activity_time", LPCRestoreString.RestoreFromString(string.Format(
+            "([\"time\":([7:({{{0},{1},}}),]),\"menu\":([7:\"a7\",]),\"panel\":([7:({{({{([\"desc\":\"g\",\"icon\":\"\",\"cond\":({{([\"type\":\"gem\",\"p1\":100,]),}}),\"bonus\":([\"gem\":50,]),]),}}),\"t7\",\"d7\",\"\",}}),]),])",
+            now - 100, now + 3600)));
+        bag.SetUser("([\"op_activity\":([\"7\":([\"progress\":({({30,}),}),\"bonus\":({0,}),]),]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.InOpActivity(7) && ME.user.Query("op_activity/7") != null, 100));
+        OpenActivityUI();
+        ActivityUI.singleton.opPanels[0].items[0].SendMessage("OnClick");
+        string[] lines = ActivityUI.singleton.infoPanel.scrollText.GetComponentInChildren<UILabel>().text.Split('\n');
+        Assert.Contains(" 30 100", lines[1]);
+        Assert.EndsWith(" 50", lines[2]);
+    }
+
     // the reputation screen as the newbie guide finds it (Reputation(Clone) under the full-screen mount; the path DailyTaskUI opens)
     ReputationUI OpenReputation()
     {

@@ -89,6 +89,18 @@ public class ShopTests : IDisposable
         Assert.Equal(new[] { "goods", "attrib" }, bag.server.Received.Where(c => c.Key == "CMD_FETCH_SHOP_LIST").Skip(2).Select(c => c.Value.AsMapping["shop_type"].AsString).ToArray());
     }
 
+    // the title counts down to the next refresh, an hour after the list's refresh_time
+    [Fact]
+    public void TheShopsTitleShowsTheTimeToItsNextRefresh()
+    {
+        MysticalShop shop = OpenShop();
+        int refreshed = Communicate.ServerTime - 600;
+        bag.server.Push("msg_notify_shop_list", Lpc(AttribList.Replace("1234", refreshed.ToString())));
+        Assert.True(Program.RunUntil(() => MysticalShopM.GetRefreshTime() == refreshed, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.Matches(" 00 (50 00|49 5[0-9])$", shop.GetComponentInChildren<MysticalTitle>().freshTime.text);
+    }
+
     // a list longer than a page: the right arrow turns to the second page, whose item is bought by its index on the whole list
     [Fact]
     public void AnItemOnTheSecondPageIsBoughtByItsIndexOnTheList()
