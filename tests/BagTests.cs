@@ -130,12 +130,12 @@ public class BagTests : IDisposable
         U3DUtil.FindChildDeep(dialog.gameObject, "confirmButton").SendMessage("OnClick");
     }
 
-    // the item clicked for the one chosen and its use pressed: what the bag then tells (empty if nothing)
+    // the one chosen by its icon, the item clicked and its use pressed: what the bag then tells (empty if nothing)
     internal string Use(BaggageContainerUI ui, string rid, string who)
     {
         MessageM.Clear();
         MessageM.Update();
-        PlayerSelector.singleton.SelectRid(who);
+        PlayerSelector.singleton.playerIcons.First(i => i.rid == who).SendMessage("OnClick");
         ui.items.First(i => i.rid == rid).SendMessage("OnClick");
         Assert.True(Press(BaggageUI.instance.info, "btUse"));
         return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
@@ -159,8 +159,8 @@ public class BagTests : IDisposable
         return false;
     }
 
-    // with the bag open, the server's update of the user's totems (whose page throws: its formulas are in no file) still
-    // sets the update's other fields
+    // with the bag open, the server's update of the user's totems (whose page's trigger throws: it reads the totem chosen
+    // on the page, and none is) still sets the update's other fields
     [Fact]
     public void WithTheBagOpenAnUpdateOfTheTotemsStillSetsTheUsersOtherFields()
     {
@@ -792,7 +792,7 @@ public class BagExSkillBookTests : IDisposable
     readonly BagTests bag = new BagTests();
 
     // the player chosen again, as the next test (a new login) expects
-    public void Dispose() { PlayerSelector.singleton.SelectRid(ME.GetRid()); bag.Dispose(); }
+    public void Dispose() { PlayerSelector.singleton.playerIcons.First(i => i.rid == ME.GetRid()).SendMessage("OnClick"); bag.Dispose(); }
 
     [Fact]
     public void AnExtraSkillBookIsRefusedForThePlayerAndForAWhitePet()

@@ -47,9 +47,11 @@ public class StartTests
         Assert.All(handlers, name => Assert.NotEqual(0, MsgM.MsgID(name)));
         Assert.DoesNotContain(Debug.lines, l => l.Contains("没有定义相关的消息"));
 
-        // a server menu reaches MenuM through its registered handler
+        // a server menu (content, tip and items, as the talk dialog reads them) reaches MenuM through its registered handler
         LPCValue menu = LPCValueFactory.CreateMapping();
         menu.AsMapping["content"] = LPCValueFactory.Create("hello");
+        menu.AsMapping["tip"] = LPCValueFactory.Create(string.Empty);
+        menu.AsMapping["items"] = LPCValueFactory.CreateArray();
         MsgM.Receive(MsgM.MsgID("MSG_MENU_OPENED"), menu);
         MsgM.Update();
         Assert.Equal("hello", MenuM.CurrMenu.AsMapping["content"].AsString);
@@ -88,6 +90,8 @@ public class EnterRoomTests
         Assert.True(StartTests.started);
         Dbase d = new Dbase();
         d.Set("rid", "enter-room-user");
+        d.Set("account", "enter-room-user"); // what every login's user has and the city reads: its account, no moor explored
+        d.Set("moor_cp", LPCValueFactory.Create(new byte[0]));
         ME.user = new User(d);
         ME.isInGame = true;
         try
