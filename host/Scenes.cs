@@ -7,6 +7,7 @@ public static class Scenes
 {
     static readonly List<GameObject> current = new List<GameObject>();
     static bool hooked;
+    static HashSet<GameObject> roots; // the root objects once the level came up
 
     public static void Hook()
     {
@@ -16,6 +17,11 @@ public static class Scenes
         {
             foreach (GameObject go in current) Object.Destroy(go);
             current.Clear();
+            // what the level's scripts put at the root (an instance's map) goes with it too, as Unity's level change takes it
+            if (roots != null)
+                foreach (GameObject go in Object.FindObjectsOfType(typeof(GameObject)))
+                    if (go.transform.parent == null && !roots.Contains(go) && !Object.keptOnLoad.Contains(go)) Object.Destroy(go);
+            roots = null;
         };
         SceneM.eventLoaded += delegate(string scene)
         {
@@ -31,6 +37,8 @@ public static class Scenes
                 t.parent = null;
                 current.Add(t.gameObject);
             }
+            roots = new HashSet<GameObject>();
+            foreach (GameObject root in Object.FindObjectsOfType(typeof(GameObject))) if (root.transform.parent == null) roots.Add(root);
         };
     }
 }

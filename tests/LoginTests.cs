@@ -55,6 +55,35 @@ public class LoginTests
         }
     }
 
+    // a character the server keeps in an instance room logs in there: the Instance level with the instance's map. The link
+    // dropped, the map goes with the level (the login screen shows none); logged in again, the instance has one map
+    [Fact]
+    public void ACharacterInAnInstanceLogsInToItsMapWhichGoesWithTheLevelWhenTheLinkDrops()
+    {
+        Assert.True(StartTests.started);
+        using (GameServer server = new GameServer(GameSetting.GetAAAPort()))
+        {
+            server.FirstRoom = 2001;
+            server.AddChar("wanderer", "wanderer", 1);
+            LoginScreensTests.LoginLevel();
+            System.Func<int> maps = () => Object.FindObjectsOfType(typeof(InstanceStyle)).Length;
+            int before = maps(); // (a map an earlier test left while its level still loaded)
+            Assert.True(Program.Login("wanderer"));
+            Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && InstanceMap.bInit, 300));
+            Assert.Equal(before + 1, maps());
+
+            server.DropClients();
+            Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Login" && !SceneM.IsLoading, 200));
+            Program.RunUntil(() => false, 3);
+            Assert.Equal(before, maps());
+
+            Assert.True(Program.Login("wanderer"));
+            Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && InstanceMap.bInit, 300));
+            Assert.Equal(before + 1, maps());
+            Communicate.Disconnect();
+        }
+    }
+
     [Fact]
     public void AChosenProfessionCreatesItsStyleAndALockedOneOnlyTellsWhy()
     {

@@ -474,13 +474,12 @@ public class MainMenuTests : IDisposable
     [Fact]
     public void TheWorldMapPressedAsTheServerMovesThePlayerIntoAnInstanceIsNotLeftOverTheInstance()
     {
-        GameObject tap = new GameObject("UICamera");
-        tap.AddComponent<TapWhileLoading>().button = MainMenu.instance.worldMap.gameObject;
+        TapWhileLoading tap = new GameObject("UICamera").AddComponent<TapWhileLoading>(); // the city's, which goes with it
+        tap.button = MainMenu.instance.worldMap.gameObject;
         bag.Push("msg_enter_room", "([\"rno\":2001,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && !SceneM.IsLoading, 300));
         Program.RunUntil(() => false, 5);
-        Assert.True(tap.GetComponent<TapWhileLoading>().tapped);
-        UnityEngine.Object.Destroy(tap);
+        Assert.True(tap.tapped);
         Assert.True(UnityEngine.Object.FindObjectOfType<WorldMapControl>() == null);
     }
 }

@@ -99,8 +99,8 @@ public class NewbieTests : IDisposable
     {
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",])");
         bag.SetStep(1300);
-        GameObject boss = Monster(L.NewbieBoss_2);
         bag.Enter(2001, "Instance");
+        GameObject boss = Monster(L.NewbieBoss_2);
         Assert.True(Program.RunUntil(() => boss.GetComponentInChildren<GuideUI>() != null, 400));
         Assert.Equal(GuideUI.DIRS.RightDown, boss.GetComponentInChildren<GuideUI>().Dir);
         bag.SetUser("([\"status\":([\"COMBAT\":1,]),])");
@@ -206,8 +206,8 @@ public class NewbieTests : IDisposable
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":1,])");
         bag.SetStep(2001);
         Assert.False(NewBie.InNewbie);
-        GameObject boss = Monster(L.NewbieBoss_2);
         bag.Enter(2001, "Instance");
+        GameObject boss = Monster(L.NewbieBoss_2);
         Program.RunUntil(() => false, 150);
         Assert.Null(boss.GetComponentInChildren<GuideUI>());
 

@@ -52,7 +52,10 @@ namespace UnityEngine
 
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.Destroy(obj, true); }
 
-        public static void DontDestroyOnLoad(Object obj) { }
+        /// <summary>The objects DontDestroyOnLoad keeps through a level change (the host's level change leaves them).</summary>
+        public static readonly HashSet<Object> keptOnLoad = new HashSet<Object>();
+
+        public static void DontDestroyOnLoad(Object obj) { keptOnLoad.Add(obj is Component ? ((Component)obj).gameObject : obj); }
 
         public static Object Instantiate(Object original) { return Engine.Clone(original); }
 
