@@ -7,8 +7,8 @@ public class ConfigTests
     [Fact]
     public void TableLoadedFromItsFileAnswersLookups()
     {
-        // GameInitCtr instantiates the etc/GameConfig prefab that holds every table
-        Object.Instantiate(Resources.Load("etc/GameConfig"));
+        // the start (GameInitCtr) instantiated the etc/GameConfig prefab that holds every table
+        Assert.True(StartTests.started);
 
         IRow row = GameConfig_item.FindByClassId(1002);
         Assert.Equal("魔法药水", row.Query<string>("name"));

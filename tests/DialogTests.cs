@@ -11,7 +11,7 @@ public class DialogTests
 {
     static DialogTests()
     {
-        Object.Instantiate(Resources.Load("etc/GameConfig"));
+        Assert.True(StartTests.started); // its GameConfig holds the tables
         if (GameObject.Find("Model") == null)
             new GameObject("Model");
     }

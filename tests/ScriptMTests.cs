@@ -28,7 +28,7 @@ public class DescriptionTests
     [Fact]
     public void ItemDescriptionComesFromItsRowAndDbase()
     {
-        UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("etc/GameConfig"));
+        Assert.True(StartTests.started); // its GameConfig holds the tables
         Logic.Dbase d = new Logic.Dbase();
         d.Set("rid", "item-desc-1");
         d.Set("class_id", 1001);
