@@ -94,6 +94,10 @@ public class ArenaTests : IDisposable
         Confirm();
         Program.RunUntil(() => false, 2);
         Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        // whose confirm opens the store over the arena level
+        Confirm();
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<AppstoreUI>() != null, 100));
+        FullScreenUICtr.Close();
         Assert.Null(bag.server.Last("CMD_ARENA_REFRESH_TARGET"));
         bag.SetUser("([\"gem\":" + COST.CHEST_REFRESH + ",])");
         Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.CHEST_REFRESH, 100));

@@ -299,6 +299,10 @@ public class CrossWarTests : IDisposable
         Program.RunUntil(() => false, 2);
         U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
+        // the recharge's confirm opens the store over the cross war's level
+        U3DUtil.FindChildDeep(MenuFactory.dialog, "confirmButton").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<AppstoreUI>() != null, 100));
+        FullScreenUICtr.Close();
         Assert.Null(bag.server.Last("CMD_CROSS_BET_ON"));
         bag.SetUser("([\"gem\":" + COST.MATCH_BET_4_TO_2 + ",])");
         Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.MATCH_BET_4_TO_2, 100));
