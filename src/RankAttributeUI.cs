@@ -9,10 +9,13 @@ public class RankAttributeUI : MonoBehaviour
     public static RankAttributeUI singleton;
     public UILabel nameLabel;
     public UILabel levelLabel;
+    public GameObject closeBtn;
 
     void Awake()
     {
         singleton = this;
+        // 关掉回到下面的排行榜
+        closeBtn.GetComponent<CButton>().ClickHandler += delegate { Destroy(gameObject); };
     }
 
     void OnDestroy()

@@ -225,6 +225,10 @@ public class ActivityTests : IDisposable
         bag.server.Push("msg_notify_top_target_info", LPCRestoreString.RestoreFromString("([\"target_info\":([\"rid\":\"rid7\",\"name\":\"name7\",\"level\":33,\"formation\":({\"rid7\",}),]),])"));
         Assert.True(Program.RunUntil(() => RankAttributeUI.singleton != null && RankAttributeUI.singleton.nameLabel.text == "name7", 100));
         Assert.Equal("33", RankAttributeUI.singleton.levelLabel.text);
+        // its close goes back to the list
+        RankAttributeUI.singleton.closeBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => RankAttributeUI.singleton == null, 100));
+        Assert.NotNull(RankUI.singleton);
 
         // the qualifying list's rows hold the player's rid third: his details are asked by it
         ui.menus[3].SendMessage("OnClick");
