@@ -90,14 +90,20 @@ public class MainMenuTests : IDisposable
     public void TheTalentHintLightsWhileTheTalentPointsPayForTheNextTalent()
     {
         TalentBtnHint talent = GameObject.Find("/新界面/主界面/Panel/DownButtons/天赋").GetComponent<TalentBtnHint>();
-        bag.SetUser("([\"talent_cost\":100,])");
-        bag.SetUser("([\"talent\":50,])");
+        // a normal upgrade costs COST's 500 talent points
+        bag.SetUser("([\"talent\":450,])");
         Assert.True(Program.RunUntil(() => !talent.hint.activeSelf, 100));
-        bag.SetUser("([\"talent\":150,])");
+        bag.SetUser("([\"talent\":500,])");
         Assert.True(Program.RunUntil(() => talent.hint.activeSelf, 100));
+        // a VIP above rank 4 has his first fast upgrade free
+        bag.SetUser("([\"talent\":0,\"charge_vip\":([\"sum_score\":9000,]),])");
+        Program.RunUntil(() => false, 5);
+        Assert.True(talent.hint.activeSelf);
+        bag.SetUser("([\"talent_fast_times\":1,])");
+        Assert.True(Program.RunUntil(() => !talent.hint.activeSelf, 100));
         // every talent learnt: nothing left to spend on
         bag.SetUser("([\"talent_skill_point\":120,])");
-        bag.SetUser("([\"talent\":160,])");
+        bag.SetUser("([\"talent\":600,])");
         Program.RunUntil(() => false, 5);
         Assert.False(talent.hint.activeSelf);
 

@@ -4,7 +4,7 @@ namespace Logic
 {
     /// <summary>
     /// 天赋：talent 表一行一个天赋（step 是所属的天赋类型），talent_desc 表是种族的天赋组；
-    /// 玩家的天赋等级和经验在 talents/编号 下，升级的花费在 talent_cost、talent_gem_cost
+    /// 玩家的天赋等级和经验在 talents/编号 下，升级的花费是 COST 的
     /// </summary>
     public static class TalentM
     {
@@ -108,14 +108,16 @@ namespace Logic
             return max == 0 ? 0 : have * 100 / max;
         }
 
+        // 普通升级的天赋点（COST，不分天赋类型）
         public static int GetTalentCost()
         {
-            return ME.user.Query<int>("talent_cost");
+            return COST.GetNormalUpgradeTalentCost(0);
         }
 
+        // 快速升级的钻石（COST）：按快速升级过的次数 talent_fast_times 和 VIP
         public static int GetTalentGemCost()
         {
-            return ME.user.Query<int>("talent_gem_cost");
+            return COST.GetFastUpgradeTalentCost(ME.user.Query<int>("talent_fast_times"), VipM.GetUserVipRankLevel());
         }
     }
 }
