@@ -63,19 +63,24 @@ public class StartTests
         Assert.True(started);
         string config = Path.Combine(Application.streamingAssetsPath, "config.txt");
         string keep = File.ReadAllText(config);
+        GameObject ctr = null;
         try
         {
             File.WriteAllText(config, "serverlist=StreamingAssets/no-such-list.txt\n");
-            new GameObject("GameInitCtr").AddComponent<GameInitCtr>();
+            ctr = new GameObject("GameInitCtr");
+            ctr.AddComponent<GameInitCtr>();
             Engine.Frame();
             Assert.Equal(L.GameInitCtr_2, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
             Assert.False(Application.quit);
-            for (int i = 0; i < 6 && !Application.quit; i++)
-                Engine.Frame(1f);
+            // five seconds later (in two frames: its start, meanwhile, does not get to make a second GameConfig, which the
+            // next level change would take with the tables that every later test reads)
+            Engine.Frame(5f);
+            Engine.Frame();
             Assert.True(Application.quit);
         }
         finally
         {
+            UnityEngine.Object.DestroyImmediate(ctr); // the process is gone: its start goes no further
             File.WriteAllText(config, keep);
             Application.quit = false;
         }
