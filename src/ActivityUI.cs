@@ -13,10 +13,12 @@ public class ActivityUI : MonoBehaviour
     public ScrollInfoPanel infoPanel;
     public GameObject opActivityPanel;
     public List<OpActivityPanel> opPanels = new List<OpActivityPanel>();
+    public GameObject returnBtn;
 
     void Awake()
     {
         singleton = this;
+        returnBtn.GetComponent<CButton>().ClickHandler += delegate { ReturnBtnClick(); };
     }
 
     // 开着的运营活动按开始时间各开一个面板

@@ -10,6 +10,7 @@ public class AppstoreUI : MonoBehaviour
 {
     public UIGrid grid;
     public GameObject itemPrefab;
+    public GameObject closeBtn;
 
     public static void Open()
     {
@@ -32,6 +33,8 @@ public class AppstoreUI : MonoBehaviour
             go.GetComponent<CButton>().ClickHandler += delegate(GameObject sender) { Buy(one); };
         }
         grid.Reposition();
+        // 关掉回到打开它的界面
+        closeBtn.GetComponent<CButton>().ClickHandler += delegate { Destroy(gameObject); };
     }
 
     void Buy(PurchaseItem item)

@@ -13,10 +13,13 @@ public class Evocation : MonoBehaviour
     public UILabel spLabel;
     public UILabel bspLabel;
     public UILabel gspLabel;
+    public GameObject returnBtn;
 
     void Awake()
     {
         instance = this;
+        // 返回：关掉招魂界面（同新招魂界面的返回）
+        returnBtn.GetComponent<CButton>().ClickHandler += delegate { FullScreenUICtr.Close(); };
     }
 
     void OnDestroy()

@@ -9,6 +9,13 @@ public class JigsawUI : MonoBehaviour
     public UILabel nameLabel;
     public UILabel progressLabel;
     public JigsawActivityType activityType;
+    public GameObject closeBtn;
+
+    void Awake()
+    {
+        // 关掉回到打开它的界面
+        closeBtn.GetComponent<CButton>().ClickHandler += delegate { Destroy(gameObject); };
+    }
 
     public void InitGrid(int suitID)
     {

@@ -16,6 +16,7 @@ public class TalentUI : MonoBehaviour
     public GameObject exp;
     public GameObject LevelUp;
     public bool isUpgrading;
+    public Texture returnBtn;
 
     void Awake()
     {
@@ -24,6 +25,13 @@ public class TalentUI : MonoBehaviour
 
     void Start()
     {
+        // 返回：从技能面板来的回到技能面板（同宠物评价、技能书的返回），否则关掉
+        infoPanel.AddButton(returnBtn, delegate(int index)
+        {
+            if (PetSkillPanel.fromSkillPanelGoTo)
+                PetSkillPanel.ShowSkillPanel();
+            Destroy(gameObject);
+        });
         List<IRow> rows = GameConfig_talent_desc.instance.Values;
         for (int i = 0; i < types.Count; i++)
         {

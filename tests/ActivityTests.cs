@@ -49,6 +49,19 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => ActivityM.IsBonusItem(7, 0), 100));
     }
 
+    // the daily gem task's go button opens it; its return leaves it, and the black mask behind it goes
+    [Fact]
+    public void TheActivityScreensReturnLeavesIt()
+    {
+        DailyTaskUI.GoToTarget(34);
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        ActivityUI.singleton.returnBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton == null && FullScreenHardPoint.instance.transform.childCount == 1, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.False(FullScreenHardPoint.instance.transform.Find("Mask").gameObject.activeSelf);
+    }
+
     [Fact]
     public void OpenOperatingActivitiesAreListedByTimeAndAReachedBonusIsFetched()
     {
@@ -520,6 +533,12 @@ public class ActivityTests : IDisposable
         Assert.Equal(JigsawActivityType.Qualify, jigsaw.activityType);
         Assert.Equal("crossA", jigsaw.nameLabel.text);
         Assert.Equal("0/4", jigsaw.progressLabel.text);
+
+        // its close leaves it, and the black mask behind it goes
+        jigsaw.closeBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => jigsaw == null && FullScreenHardPoint.instance.transform.childCount == 1, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.False(FullScreenHardPoint.instance.transform.Find("Mask").gameObject.activeSelf);
     }
 
     [Fact]

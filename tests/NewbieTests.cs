@@ -243,4 +243,17 @@ public class NewbieTests : IDisposable
         bag.SetStep(190);
         Assert.True(Program.RunUntil(() => !advance.gameObject.activeSelf, 50));
     }
+
+    // a newbie fight's lottery: the raffle comes up over the Newbie level, with its one draw of a newbie
+    [Fact]
+    public void TheRaffleOfANewbieFightShowsInTheNewbieLevel()
+    {
+        bag.SetStep(100);
+        bag.Enter(710000, "Newbie");
+        bag.SetUser("([\"status\":([\"LOTTERY\":1,]),])");
+        bag.Push("msg_gamble_list", InstanceJobTests.GambleList);
+        Assert.True(Program.RunUntil(() => InstanceRaffleUI.instance != null, 1500));
+        Assert.True(Program.RunUntil(() => !InstanceRaffleUI.instance.waiting.activeSelf, 100));
+        Assert.Equal(string.Format(L.InstanceRaffleUI_10, 1), InstanceRaffleUI.instance.raffleTimes.text);
+    }
 }

@@ -122,11 +122,12 @@ public class PetTests : IDisposable
     [Fact]
     public void TheSummonScreenSummonsWhiteSoulsFreeOnceADayThenForMoneyAndBlueSoulsForAVip()
     {
-        // as the NPC menu opens it: the old screen asks the server for its summons
+        // as the NPC menu opens it: the old screen asks the server for its summons; its return closes it, the black mask with it
         UIManager.InitEvocation();
-        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REQUEST_EVOCATION_INFO") != null, 100));
-        FullScreenUICtr.Close();
-        Program.RunUntil(() => false, 2);
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REQUEST_EVOCATION_INFO") != null && Evocation.instance != null, 100));
+        Evocation.instance.returnBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => Evocation.instance == null, 100));
+        Assert.False(FullScreenHardPoint.instance.transform.Find("Mask").gameObject.activeSelf);
 
         // the new screen: no message in any file sets its mode (as msg_notify_gapp sets gappMode), so the test does
         OptionM.evocationMode = 1;

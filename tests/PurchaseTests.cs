@@ -30,5 +30,11 @@ public class PurchaseTests : IDisposable
         Assert.Contains("\"purchaseID\":\"gem300\"", call);
         Assert.Contains("\"account\":\"bagger\"", call);
         Assert.Equal(gem, ME.user.QueryGem());
+
+        // its close leaves it, and the black mask behind it goes
+        store.closeBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => store == null && FullScreenHardPoint.instance.transform.childCount == 1, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.False(FullScreenHardPoint.instance.transform.Find("Mask").gameObject.activeSelf);
     }
 }

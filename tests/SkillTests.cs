@@ -120,6 +120,23 @@ public class SkillTests : IDisposable
         Assert.StartsWith("利爪 Lv.3/5", ui.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
     }
 
+    // the talent screen opened from the skill panel hides its player selector; its return goes back to the skill panel with it
+    [Fact]
+    public void TheTalentScreensReturnGoesBackToTheSkillPanelWithItsSelector()
+    {
+        OpenSkillPanel();
+        Assert.True(PlayerSelector.singleton.gameObject.activeSelf);
+        // as a pet talent's button opens it (the pet page stops before at the moor table, which is not shipped)
+        PetSkillPanel.fromSkillPanelGoTo = true;
+        PetSkillPanel.OpenPanel("prefabs/Talent/TalentUI");
+        Assert.True(Program.RunUntil(() => TalentUI.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.False(PlayerSelector.singleton.gameObject.activeSelf);
+
+        Assert.True(bag.Press(TalentUI.singleton.infoPanel, "returnBtn"));
+        Assert.True(Program.RunUntil(() => TalentUI.singleton == null && SkillPanelController.singleton != null && PlayerSelector.singleton.gameObject.activeSelf, 100));
+    }
+
     // the beasts' two talents, the undead's one, and the beasts again: both of theirs are shown again
     [Fact]
     public void ATalentTypeChosenAgainAfterOneWithFewerTalentsShowsAllItsTalents()
