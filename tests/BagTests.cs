@@ -295,6 +295,19 @@ public class BagEquipTests : IDisposable
         Assert.Equal("1-0-0", bag.server.Last("CMD_UNEQUIP").AsMapping["pos"].AsString);
     }
 
+    // daily task 35's go button opens the bag without showing the selector bar: the bag is the player's, his weapon worn
+    [Fact]
+    public void DailyTask35OpensThePlayersBagBeforeTheSelectorWasShown()
+    {
+        bag.Give("sword-3", 2001, "0-0-0", 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetCarryByPos("0-0-0") != null, 100));
+        DailyTaskUI.GoToTarget(35);
+        Assert.True(Program.RunUntil(() => BaggageUI.instance != null, 100));
+        BaggageEquipItem weapon = BaggageUI.instance.bec.playerEquipContainer.transform.Find("weapon").GetComponent<BaggageEquipItem>();
+        Assert.True(Program.RunUntil(() => weapon.rid == "sword-3", 100));
+        Assert.Equal(ME.GetRid(), BaggageUI.player);
+    }
+
     // a bag item dragged onto another equipment's slot is refused, onto its own slot it is equipped
     [Fact]
     public void ASwordDraggedOntoTheHeadSlotIsRefusedAndOntoTheWeaponSlotEquipped()
