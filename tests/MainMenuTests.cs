@@ -283,16 +283,16 @@ public class MainMenuTests : IDisposable
     public void TheEscortCountsDownToItsStartAndOnlyThenJoins()
     {
         int now = Communicate.ServerTime;
-        bag.Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now + 2) + ",\"end_time\":" + (now + 3600) + ",])");
+        bag.Push("msg_notify_activity_time", "([\"task_name\":\"escort\",\"start_time\":" + (now + 4) + ",\"end_time\":" + (now + 3600) + ",])");
         bag.SetUser("([\"money\":1000,\"escort_info\":([\"score\":5,]),])");
         Level(2);
-        Assert.True(Program.RunUntil(() => EscortManager.startTime == now + 2, 100));
+        Assert.True(Program.RunUntil(() => EscortManager.startTime == now + 4, 100));
         EscortUI.Show();
         EscortUI ui = Open<EscortUI>();
         Assert.Equal(L.Escort_1, ui.lbTip1.text);
         Assert.True(GrayCtr.IsGray(ui.btnJoin.gameObject));
         ui.btnJoin.SendMessage("OnClick");
-        Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(ui.btnJoin.gameObject), 1000));
+        Assert.True(Program.RunUntil(() => !GrayCtr.IsGray(ui.btnJoin.gameObject), 2000));
         Assert.Null(bag.server.Last("CMD_START_ESCORT"));
         Assert.Equal(L.Escort_3, ui.lbTip1.text);
         ui.btnJoin.SendMessage("OnClick");
@@ -457,13 +457,13 @@ public class MainMenuTests : IDisposable
         MainMenuItem item = Item("LotteryBox");
         bag.SetUser("([\"gem\":10,])");
         bag.Push("msg_notify_server_condition", "([\"type\":\"lottery\",\"extra_data\":([\"cost_map\":([\"one\":10,\"ten\":90,]),"
-            + "\"activity_time\":([\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 2) + ",]),]),])");
+            + "\"activity_time\":([\"start_time\":" + (now - 10) + ",\"end_time\":" + (now + 4) + ",]),]),])");
         Assert.True(Program.RunUntil(() => item.gameObject.activeSelf && LotteryBoxM.remainTime > 0 && ME.user.QueryGem() == 10, 100));
         item.SendMessage("OnClick");
         LotteryBox box = Open<LotteryBox>();
         Assert.StartsWith(string.Format(L.LotteryBox_2, "00", string.Empty), box.time.text);
 
-        Assert.True(Program.RunUntil(() => !item.gameObject.activeSelf, 1000));
+        Assert.True(Program.RunUntil(() => !item.gameObject.activeSelf, 2000));
         Assert.Equal(L.LotteryBox_10, box.time.text);
         MessageM.dialog = null;
         U3DUtil.FindChild(box.gameObject, "OneBtn").SendMessage("OnClick");

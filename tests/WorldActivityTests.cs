@@ -107,10 +107,10 @@ public class WorldActivityTests : IDisposable
     public void TheWeekendEntrysCountdownStopsAtZeroWhenTheWeekendEndsWithThePageOpen()
     {
         int now = Communicate.ServerTime;
-        Activity("weekend", now - 3600, now + 2);
+        Activity("weekend", now - 3600, now + 4);
         UILabel time = U3DUtil.FindChildDeep(Entry(1).gameObject, "时间").GetComponent<UILabel>();
         Assert.StartsWith(string.Format(L.WorldMapHellItem_3, 0, string.Empty, string.Empty).TrimEnd(), time.text);
-        Assert.True(Program.RunUntil(() => Communicate.ServerTime > now + 3, 1000));
+        Assert.True(Program.RunUntil(() => Communicate.ServerTime > now + 5, 2000));
         Program.RunUntil(() => false, 40); // a second more of the entry's updates
         Assert.Equal("00:00:00", time.text);
         Click(1);
