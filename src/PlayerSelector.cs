@@ -22,16 +22,13 @@ public class PlayerSelector : MonoBehaviour
     {
         singleton = this;
         selectedRid = ME.GetRid(); // 还没显示过也是选着玩家（每日任务打开背包时不显示选人条就读它）
-    }
-
-    // 显示着时宠物页变了（招到、离开），重建；选中的宠物离开了就改选玩家（趁它还在，界面好放开它）
-    void OnEnable()
-    {
+        // 宠物页变了（招到、离开），重建；选中的宠物离开了就改选玩家（趁它还在，界面好放开它）；
+        // 藏着时也跟着：每日任务35不显示选人条就读它
         if (ME.user != null)
             ME.user.baggage.eventCarryChange += PetsChanged;
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         if (ME.user != null)
             ME.user.baggage.eventCarryChange -= PetsChanged;

@@ -418,6 +418,28 @@ public class BagEquipTests : IDisposable
         bag.GivePet("later-pet", 6001, 193, "\"pos\":\"2-0-3\",");
         Assert.True(Program.RunUntil(() => PlayerSelector.singleton.playerIcons.Any(i => i.rid == "later-pet"), 100));
     }
+
+    // the pet chosen in the bag leaves after the bag (and the bar) closed: daily task 35's bag, which does not show the
+    // bar, is the player's, his weapon worn
+    [Fact]
+    public void APetChosenThatLeavesWithTheBarHiddenIsNotTheBagOfDailyTask35()
+    {
+        bag.Give("sword-4", 2001, "0-0-0", 1);
+        bag.GivePet("left-pet", 6001, 193, "");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1 && ME.user.baggage.GetCarryByPos("0-0-0") != null, 100));
+        bag.OpenBag();
+        PlayerSelector.singleton.playerIcons.First(i => i.rid == "left-pet").SendMessage("OnClick");
+        Assert.True(bag.Press(BaggageUI.instance.info, "btBack"));
+        Assert.True(Program.RunUntil(() => BaggageUI.instance == null, 100));
+        bag.Push("msg_property_vanished", "([\"rid\":\"left-pet\",])");
+        Assert.True(Program.RunUntil(() => Rid.FindObjectByRid("left-pet") == null, 100));
+
+        DailyTaskUI.GoToTarget(35);
+        Assert.True(Program.RunUntil(() => BaggageUI.instance != null, 100));
+        BaggageEquipItem weapon = BaggageUI.instance.bec.playerEquipContainer.transform.Find("weapon").GetComponent<BaggageEquipItem>();
+        Assert.True(Program.RunUntil(() => weapon.rid == "sword-4", 100));
+        Assert.Equal(ME.GetRid(), BaggageUI.player);
+    }
 }
 
 public class BagDecomposeTests : IDisposable
