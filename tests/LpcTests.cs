@@ -18,8 +18,10 @@ public class LpcTests
         arr.AsArray.Add(LPCValueFactory.Create(new byte[] { 1, 255 }));
         v.AsMapping.Add("list", arr);
 
-        // a string column keeps an LPC value in its text form, as IRow.Set does
-        IRow row = new IRow(new UnityEngine.GameObject().AddComponent<GameConfig_item>());
+        // a string column keeps an LPC value in its text form, as IRow.Set does (a new row of the start's item table: a
+        // second table would make itself the instance, and the next level change would take it with every item row)
+        Assert.True(StartTests.started);
+        IRow row = new IRow(GameConfig_item.instance);
         row.Set(15, v);
         LPCValue back = LPCRestoreString.RestoreFromString(row.Query<string>("dbase"));
 
