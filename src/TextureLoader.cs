@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Logic;
 
 /// <summary>
-/// 各种图标的资源路径
+/// 各种图标的资源路径（道具、怪物、技能的图标与直接写路径的脚本同名：itemIcon/itemicon_、monsterIcon/monstericon_、skillIcon/skillicon_）
 /// </summary>
 public static class TextureLoader
 {
@@ -11,7 +11,7 @@ public static class TextureLoader
 
     public static string GetItemIconTexture(string icon)
     {
-        return "Textures/ItemIcon/" + icon;
+        return "Textures/itemIcon/itemicon_" + icon;
     }
 
     // 道具的图标取自item表
@@ -53,7 +53,7 @@ public static class TextureLoader
 
     public static string GetMonsterIcon(string icon)
     {
-        return "Textures/MonsterIcon/" + icon;
+        return "Textures/monsterIcon/monstericon_" + icon;
     }
 
     public static string GetMonsterIconbyClassId(int classId)
@@ -68,12 +68,13 @@ public static class TextureLoader
 
     public static string GetSkillIconTexture(int skillId)
     {
-        return "Textures/SkillIcon/" + skillId;
+        return "Textures/skillIcon/skillicon_" + skillId;
     }
 
+    // 关卡图标：接在 Textures/monsterIcon/monstericon_ 之后
     public static string GetGappIcon(int icon)
     {
-        return "Textures/GappIcon/" + icon;
+        return icon.ToString();
     }
 
     public static string GetMiracleChipTexture(string id)

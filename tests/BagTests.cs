@@ -196,6 +196,7 @@ public class BagTests : IDisposable
         // the server's count shows on the item; at 0 the item leaves the bag
         BaggageItem last = bag.items.First(i => i.rid == "potion-9");
         Assert.Equal("*10", last.amountOb.text);
+        Assert.Equal("itemicon_0", last.iconOb.mainTexture.name); // its row's icon (none: 0), where the scripts that name the path look
         Push("msg_object_updated", "([\"rid\":\"potion-9\",\"dbase\":([\"amount\":2,]),])");
         Assert.True(Program.RunUntil(() => last.amountOb.text == "*2", 100));
         Push("msg_object_updated", "([\"rid\":\"potion-9\",\"dbase\":([\"amount\":0,]),])");

@@ -41,6 +41,7 @@ public class InstanceTests : IDisposable
         Program.RunUntil(() => false, 2);
         Assert.Equal(1, InstancePanel2.instance.Selected);
         Assert.False(Item(2).data.EnterEnable);
+        Assert.Equal("monstericon_2", Item(1).icon.mainTexture.name); // the instance's icon, as its row gives it
 
         // the locked one is not selected: the last open one stays
         Item(2).background.SendMessage("OnClick");
