@@ -168,7 +168,10 @@ public class ReachTests : IDisposable
         ResolutionSettings settings = null;
         Assert.True(Program.RunUntil(() => (settings = UnityEngine.Object.FindObjectOfType<ResolutionSettings>()) != null, 100));
         Program.RunUntil(() => false, 2);
+        Func<CButton, bool> marked = b => b.transform.Find("SelectPoint").gameObject.activeSelf;
+        Assert.True(marked(settings.DPI_960)); // the size now in use is marked, then the one chosen instead
         settings.DPI_1440.SendMessage("OnClick");
+        Assert.True(marked(settings.DPI_1440) && !marked(settings.DPI_960));
         settings.confirmBtn.SendMessage("OnClick");
         Assert.Equal(new[] { 1440, 960 }, new[] { Screen.width, Screen.height });
         Assert.False(Screen.fullScreen);
