@@ -113,6 +113,8 @@ public class LoginScreensTests
             finally
             {
                 Application.quit = false;
+                MessageM.Clear(); // (the game quit: no message of it is left up)
+                MessageM.Update();
                 ServerListM.Set(list);
                 Communicate.Disconnect();
             }
