@@ -16,6 +16,7 @@ public class ArenaTests : IDisposable
         QualifyingM.fightersTarget = null;
         QualifyingM.FightTimes = 0;
         QualifyingM.bonusInfo = null;
+        Arena.selectedIndex = 0; // (the tab the arena opens on, as a new process has it)
         bag.Dispose();
     }
 
