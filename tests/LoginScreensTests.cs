@@ -11,6 +11,8 @@ public class LoginScreensTests
     {
         Assert.True(StartTests.started);
         Program.RunUntil(() => false, 2); // a scene load other tests left pending goes first
+        MessageM.Clear(); // and a message they left up, as a new process has none
+        MessageM.Update();
         SceneM.Instance.Load("Login", true);
         Assert.True(Program.RunUntil(() => !SceneM.IsLoading && Object.FindObjectOfType<LoginUI>() != null, 100));
         return Object.FindObjectOfType<LoginUI>().gameObject;
@@ -113,8 +115,6 @@ public class LoginScreensTests
             finally
             {
                 Application.quit = false;
-                MessageM.Clear(); // (the game quit: no message of it is left up)
-                MessageM.Update();
                 ServerListM.Set(list);
                 Communicate.Disconnect();
             }
