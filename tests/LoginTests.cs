@@ -14,10 +14,7 @@ public class LoginTests
         Assert.True(StartTests.started);
         using (GameServer server = new GameServer(GameSetting.GetAAAPort()))
         {
-            Program.RunUntil(() => false, 2); // a scene load other tests left pending goes first
-            SceneM.Instance.Load("Login", true);
-            Assert.True(Program.RunUntil(() => !SceneM.IsLoading && Object.FindObjectOfType<LoginUI>() != null, 100));
-            LoginUI ui = Object.FindObjectOfType<LoginUI>();
+            LoginUI ui = LoginScreensTests.LoginLevel().GetComponent<LoginUI>();
             ui.accountInput.text = string.Empty;
             ui.startBtn.SendMessage("OnClick");
             Engine.Frame();
@@ -89,10 +86,7 @@ public class LoginTests
     {
         using (GameServer server = new GameServer(GameSetting.GetAAAPort()))
         {
-            Program.RunUntil(() => false, 2);
-            SceneM.Instance.Load("Login", true);
-            Assert.True(Program.RunUntil(() => Object.FindObjectOfType<LoginUI>() != null, 100));
-            LoginUI ui = Object.FindObjectOfType<LoginUI>();
+            LoginUI ui = LoginScreensTests.LoginLevel().GetComponent<LoginUI>();
             ui.accountInput.text = ui.passwordInput.text = "professional";
             ui.startBtn.SendMessage("OnClick");
             CharCreate create = null;
