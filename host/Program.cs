@@ -1,6 +1,6 @@
 // The program's start: does Unity's part and no more. It loads the first level (Splash) and puts up its objects
 // as Unity would (the Scheduler heart with SceneM and App, the UI root "Model", Pool, the full-screen loading
-// UI, GameInitCtr and the GM window), runs frames until the game is initialised, starts the game server stand-in on the port
+// UI, GameInitCtr, the GM window and LotteryCheck), runs frames until the game is initialised, starts the game server stand-in on the port
 // of the server list that the game read (and the account and customer-service webs on the ports of their settings), and goes
 // to the Login level as the Splash level does.
 // With `-- --account NAME` it then plays the player's part: logs in with NAME (password NAME), creates a
@@ -27,6 +27,7 @@ public static class Program
         GameObject gm = new GameObject("GM");
         gm.AddComponent<BoxCollider>();
         gm.AddComponent<GM>();
+        new GameObject("LotteryCheck").AddComponent<LotteryCheck>();
         return Engine.RunUntil(() => (GameInitCtr.init && App.IsInit) || Application.quit, 2000) && !Application.quit;
     }
 

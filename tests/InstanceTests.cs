@@ -224,7 +224,7 @@ public class InstanceJobTests : IDisposable
         Assert.True(InstancePanel2.instance.forbidden_panel.activeSelf);
         Assert.Equal("森林1", bag.server.Last("CMD_INSTANCE_MOP_UP").AsMapping["name"].AsString);
 
-        // the server's answer: the lottery status and the raffle list with the mop-up's bonus; the city's lottery check opens the raffle
+        // the server's answer: the lottery status and the raffle list with the mop-up's bonus; the lottery check opens the raffle
         InstanceRaffleUI raffle = OpenRaffle();
         Assert.True(raffle.mopReward.activeSelf);
         Assert.Equal(new[] { "[ffc75a]1200", "[ffc75a]300" }, raffle.bonus.grid.GetComponentsInChildren<InstanceMopBonusContent>().Select(c => c.label.text).ToArray());
