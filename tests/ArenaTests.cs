@@ -205,6 +205,10 @@ public class ArenaTests : IDisposable
         arena.chopPanel.players[1].SendMessage("OnClick");
         Assert.True(arena.chopPanel.players[1].selectedOb.activeSelf);
         Assert.DoesNotContain(arena.challengePanel.playerList.SelectMany(r => r.players), p => p.selectedOb.activeSelf);
+        Assert.False(GrayCtr.IsGray(arena.infoPanel.GetButton(2)));
+        // a slot the server gave no target (three targets, ten slots) grays the fight button
+        arena.chopPanel.players[5].SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(arena.infoPanel.GetButton(2)));
     }
 
     [Fact]

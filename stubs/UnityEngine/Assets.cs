@@ -220,6 +220,8 @@ namespace UnityEngine
                     HashSet<string> left;
                     if (empty.TryGetValue(c, out left) && left.Contains(f.Name)) continue;
                     Type ft = f.FieldType;
+                    // a string field the prefab saves without a value holds "", as Unity saves it (never null)
+                    if (ft == typeof(string)) { if (f.GetValue(c) == null) f.SetValue(c, string.Empty); continue; }
                     // an array or list field takes the children named field[0], field[1] ... (a list is never null, as Unity saves it)
                     Type et = ft.IsArray ? ft.GetElementType() : ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) ? ft.GetGenericArguments()[0] : null;
                     if (et != null && typeof(Object).IsAssignableFrom(et))
