@@ -159,6 +159,7 @@ public class LoginScreensTests
                 ui.startBtn.SendMessage("OnClick");
                 Assert.True(Program.RunUntil(() => server.Last("CMD_LOGIN_AAA") != null, 200));
                 Assert.Equal("keeper#example.com", server.Last("CMD_LOGIN_AAA").AsMapping["account"].AsString); // '@' goes as '#'
+                Assert.Equal("1.0.0", server.Last("CMD_LOGIN_AAA").AsMapping["version"].AsString);
                 Communicate.Disconnect();
                 ui = LoginLevel().GetComponent<LoginUI>();
                 Assert.Equal("keeper@example.com", ui.accountInput.text);
@@ -226,6 +227,32 @@ public class LoginScreensTests
 
 public class BindAccountTests
 {
+    // a bound account's change of password (ModifyPwdURL) goes to the account service once the two new ones agree
+    [Fact]
+    public void ABoundAccountsNewPasswordGoesToTheAccountService()
+    {
+        Assert.True(StartTests.started);
+        using (AccountWeb web = new AccountWeb(17779))
+        {
+            Communicate.AccountInfo.Set("BindAccount", "player@example.com");
+            Communicate.AccountInfo.Set("isBind", "true");
+            GameObject dialog = GameObjectLoader.Instantiate(Resources.Load("prefabs/SystemMenu/ui_bindAccount") as GameObject, GameObject.Find("Model").transform);
+            BindAccount bind = dialog.GetComponent<BindAccount>();
+            Engine.Frame();
+            Assert.True(bind.modifyPwdUI.activeSelf);
+            bind.modifyNewPwdInput.text = "secret1";
+            bind.modifyNewPwdConfirmInput.text = "secret2";
+            bind.modifyPwdbtn.SendMessage("OnClick");
+            Program.RunUntil(() => false, 2);
+            Assert.Equal(L.LOGIN_INPUT_PASSWORD_SAME, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+            Assert.Empty(web.Requests);
+            bind.modifyNewPwdConfirmInput.text = "secret1";
+            bind.modifyPwdbtn.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => web.Requests.Count > 0 && bind == null, 200));
+            Assert.StartsWith("/modify?account=player%23example.com&oldpwd=", web.Requests[0]);
+        }
+    }
+
     [Fact]
     public void BindingAQuickAccountGoesToTheAccountServiceAndShowsItsAnswer()
     {

@@ -1,6 +1,6 @@
 // Stand-in for the game's account web service (not its code; an account service is not rebuilt): listens on
-// 127.0.0.1 at the port of config.txt's BindAccountURL and QuickGameLoginURL, records each request's query and answers
-// {"result":"ok"}, as a bind or a quick-game account that went through.
+// 127.0.0.1 at the port of config.txt's BindAccountURL, QuickGameLoginURL and ModifyPwdURL, records each request's query
+// and answers {"result":"ok","msg":"ok"}, as a bind, a quick-game account or a change of password that went through.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -32,7 +32,7 @@ namespace GameServerStandIn
             Serve(listener, delegate(HttpListenerRequest request)
             {
                 lock (requests) requests.Add(request.Url.PathAndQuery);
-                return "{\"result\":\"ok\"}";
+                return "{\"result\":\"ok\",\"msg\":\"ok\"}";
             });
         }
 
