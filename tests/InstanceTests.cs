@@ -603,14 +603,11 @@ public class InstanceJobTests : IDisposable
         Assert.True(Program.RunUntil(() => InstanceMap.FindRoom(2003).status == InstanceRoom.RoomStatus.OPEN, 100));
         Assert.Equal(new[] { 2002, 2003 }, InstancePathing.FindPath(2001, 2003).ToArray());
 
-        // the user's model stands on the level's mover (its loader is not written), in the first room. A click on the
-        // bridge to 2003, in 2002: the player walks the map's path (InstancePathing), over 2001's anchor towards 2002, to
-        // the point clicked
+        // the level puts up the user's model on its mover, in the first room. A click on the bridge to 2003, in 2002: the
+        // player walks the map's path (InstancePathing), over 2001's anchor towards 2002, to the point clicked
         Transform player = InstanceUserMoveController.instance.transform.parent;
-        GameObject model = new GameObject(ME.GetRid());
-        model.AddComponent<CharModel>().rid = ME.GetRid();
-        model.transform.parent = player;
         Assert.True(Program.RunUntil(() => CharModel.FindModel(ME.GetRid()) != null, 10));
+        Assert.Same(player, CharModel.FindModel(ME.GetRid()).transform.parent);
         GameObject bridge = InstanceMap.GetBridges().First(b => b.toRno == 2003).gameObject;
         // the map's rooms and bridges around the camera, which follows the player, are shown
         Assert.True(Program.RunUntil(() => bridge.activeInHierarchy, 100));

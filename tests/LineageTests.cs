@@ -10,12 +10,10 @@ using Xunit;
 public class LineageTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
-    GameObject user;
 
     public void Dispose()
     {
         MenuFactory.HideMenu();
-        UnityEngine.Object.Destroy(user);
         bag.Dispose();
     }
 
@@ -145,8 +143,6 @@ public class LineageTests : IDisposable
     {
         bag.Enter(2001, "Instance");
         bag.Enter(1002, "Pathing");
-        UnityEngine.Object.Destroy(user);
-        (user = new GameObject(ME.GetRid())).AddComponent<CharModel>().rid = ME.GetRid();
     }
 
     [Fact]

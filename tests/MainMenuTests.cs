@@ -11,7 +11,6 @@ public class MainMenuTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
     readonly List<IRow> rows = new List<IRow>();
-    GameObject user;
 
     public MainMenuTests()
     {
@@ -27,7 +26,6 @@ public class MainMenuTests : IDisposable
         MenuFactory.HideMenu();
         LotteryBoxM.startTime = LotteryBoxM.endTime = 0; // (the lottery's and world boss's times, as a new process has them)
         WorldBossManager.startTime = WorldBossManager.endTime = 0;
-        UnityEngine.Object.Destroy(user);
         bag.Dispose();
     }
 
@@ -164,7 +162,6 @@ public class MainMenuTests : IDisposable
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && !SceneM.IsLoading, 200));
         bag.Push("msg_enter_room", "([\"rno\":1002,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && MainMenu.instance != null, 200));
-        (user = new GameObject(ME.GetRid())).AddComponent<CharModel>().rid = ME.GetRid();
         Assert.True(Program.RunUntil(() => bag.LastState() == 1501, 200));
 
         // five pages of talk, then on to 1510

@@ -8,13 +8,12 @@ using Xunit;
 public class NewbieTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
-    GameObject models, user;
+    GameObject models;
 
     public void Dispose()
     {
         MenuFactory.HideMenu();
         UnityEngine.Object.Destroy(models);
-        UnityEngine.Object.Destroy(user);
         bag.Dispose();
     }
 
@@ -28,10 +27,14 @@ public class NewbieTests : IDisposable
         return monster;
     }
 
-    // the user's model that the city puts up
-    void UserModel()
+    // the city puts up the user's model on the point the user walks there (its mover), where the city's steps look for it
+    [Fact]
+    public void TheCityPutsUpTheUsersModelWhereTheUserWalks()
     {
-        (user = new GameObject(ME.GetRid())).AddComponent<CharModel>().rid = ME.GetRid();
+        Assert.True(Program.RunUntil(() => CharModel.FindModel(ME.GetRid()) != null, 100));
+        CharModel model = CharModel.FindModel(ME.GetRid());
+        Assert.Equal(ME.GetRid(), model.GetComponent<UserGO>().rid);
+        Assert.Same(UserMoveController.instance.transform, model.transform.parent);
     }
 
     [Fact]
@@ -45,7 +48,6 @@ public class NewbieTests : IDisposable
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":1,])");
         bag.SetStep(1400);
         bag.Enter(1002, "Pathing");
-        UserModel();
         Assert.True(Program.RunUntil(() => bag.LastState() == 1401, 200));
         Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1400_3, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), bag.NextPage());
         for (int i = 0; i < 4; i++)
@@ -109,7 +111,6 @@ public class NewbieTests : IDisposable
         // the instance passed, the next step in town begins with the way back to town
         bag.SetStep(1400);
         bag.Enter(1002, "Pathing");
-        UserModel();
         Assert.True(Program.RunUntil(() => bag.LastState() == 1401, 200));
         Assert.NotNull(UnityEngine.Object.FindObjectOfType<NewbieStep1400>().GetComponent<NewbieBackTown>());
     }
@@ -212,7 +213,6 @@ public class NewbieTests : IDisposable
         Assert.Null(boss.GetComponentInChildren<GuideUI>());
 
         bag.Enter(1002, "Pathing");
-        UserModel();
         Program.RunUntil(() => false, 20);
         Assert.Null(UnityEngine.Object.FindObjectOfType<NewbieStep1400>());
         Assert.Null(MenuFactory.dialog);

@@ -19,15 +19,14 @@ public class TaskInstanceTests : IDisposable
         Assert.True(Program.RunUntil(() => NewBie.Step == state, 100));
     }
 
-    // the server puts the user in the layer's exit room; the user's model stands on the level's mover (its loader is not written)
+    // the server puts the user in the layer's exit room; the level puts up the user's model on its mover
     void Enter()
     {
         ME.dbase.Delete("world_map"); // as AbyssAdventureItem does before it enters an abyss (ME.dbase outlives a test's login)
         bag.Push("msg_enter_room", "([\"rno\":610001,\"task_instance\":\"abyss\",])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "TaskInstance" && !SceneM.IsLoading && TaskInstanceMap.bInit, 300));
-        GameObject model = new GameObject(ME.GetRid());
-        model.AddComponent<CharModel>().rid = ME.GetRid();
-        model.transform.parent = GameObject.Find("/模型/player").transform;
+        Assert.True(Program.RunUntil(() => CharModel.FindModel(ME.GetRid()) != null, 10));
+        Assert.Same(GameObject.Find("/模型/player").transform, CharModel.FindModel(ME.GetRid()).transform.parent);
     }
 
     // 610003 holds a wolf, 610004 a money chest behind it, 610005 another wolf

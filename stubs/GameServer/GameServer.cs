@@ -158,6 +158,8 @@ namespace GameServerStandIn
                     dbase.AsMapping["gang_stall"] = LPCValueFactory.CreateMapping();
                     dbase.AsMapping["invitation_info"] = LPCValueFactory.CreateMapping();
                     dbase.AsMapping["oracle_friendly"] = LPCValueFactory.Create(0);
+                    // where it stands in its room: MsgCB puts the city's mover there on a room entered in the city
+                    dbase.AsMapping["pos"] = LPCValueFactory.Create("0,0,0");
                     LPCValue room = LPCValueFactory.CreateMapping();
                     room.AsMapping["rno"] = LPCValueFactory.Create(FirstRoom);
                     Send(c, "msg_enter_room", room);
