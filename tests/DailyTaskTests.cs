@@ -6,8 +6,6 @@ using UnityEngine;
 using Xunit;
 
 // The daily tasks and the seven-day tasks of a logged-in user, their progress given as the server gives it.
-// CALC_DAILY_TASK_BONUS and CALC_DAILY_TASK_ACTIVITY (the selected task's or activity's text) are in no file: selecting
-// one stops there, so the daily screen's texts and the rest of its start after the first selection are not tested.
 public class DailyTaskTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
@@ -73,6 +71,29 @@ public class DailyTaskTests : IDisposable
 
     // the reward button, lit when the selected task is done (its two fields in two updates: greyed, then lit, in one
     // frame), loses its glow when the server's next day starts the task again
+    // every task is listed, each with its reward (the daily_task rows' money a level); an activity box shows its gems
+    // (the daily_activity rows) and is claimed
+    [Fact]
+    public void TheDailyScreenListsEveryTaskWithItsRewardAndItsBoxesClaim()
+    {
+        Daily(40, "0,0,", "0,0,", "0,0,0,");
+        DailyTaskUI ui = Open<DailyTaskUI>("prefabs/DailyTask/DailyTaskUI");
+        DailyTaskGroupItem[] tasks = ui.grid.GetComponentsInChildren<DailyTaskGroupItem>(true);
+        Assert.Equal(new[] { true, true }, tasks.Select(t => t.gameObject.activeSelf));
+        UILabel info = ui.infoPanel.scrollText.GetComponentInChildren<UILabel>();
+        Assert.Equal("daily_task_item_1_desc 0/5\n[ffc75a]" + RewardM.GetTargetName("money") + " x100\ndaily_task_item_1_item", info.text);
+        tasks[1].SendMessage("OnClick");
+        Assert.Contains("[ffc75a]" + RewardM.GetTargetName("money") + " x200", info.text);
+
+        ui.activityList[0].SendMessage("OnClick");
+        Assert.Equal("[ffc75a]" + RewardM.GetTargetName("gem") + " x10", info.text);
+        ui.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.Equal(1, Sent("CMD_FETCH_DAILY_TASK_BONUS"));
+        Assert.Equal("activity", bag.server.Last("CMD_FETCH_DAILY_TASK_BONUS").AsMapping["type"].AsString);
+        Daily(40, "0,0,", "0,0,", "1,0,0,");
+        Assert.True(Program.RunUntil(() => info.text == "[8e8e8e]" + RewardM.GetTargetName("gem") + " x10", 100));
+    }
+
     [Fact]
     public void ADoneTasksRewardGlowGoesWhenTheTaskIsUndone()
     {

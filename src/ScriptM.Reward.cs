@@ -1,0 +1,24 @@
+using Logic;
+using Logic.LPC;
+
+// 日常、签到、膜拜、银行、联盟、排行和活动奖励的公式：数目取 COST 的常量和 gem_cost_config 的行
+public partial class ScriptM
+{
+    // 一项奖励的说明：名字（rewards_type）和数目，已领的置灰
+    static string RewardText(string type, int amount, bool fetched)
+    {
+        return (fetched ? "[8e8e8e]" : "[ffc75a]") + RewardM.GetTargetName(type) + " x" + amount;
+    }
+
+    // 每日任务 id 的奖励说明：每级给 gem_cost_config 的 daily_task<id> 金钱
+    static object CALC_DAILY_TASK_BONUS(int id, int level, bool done, bool fetched)
+    {
+        return RewardText("money", COST.GetConfigValue("daily_task" + id, 0) * level, fetched);
+    }
+
+    // 活跃度宝箱 id 的奖励说明：gem_cost_config 的 daily_activity<id> 魔石
+    static object CALC_DAILY_TASK_ACTIVITY(int id, int level, bool enough, bool fetched)
+    {
+        return RewardText("gem", COST.GetConfigValue("daily_activity" + id, 0), fetched);
+    }
+}
