@@ -21,4 +21,18 @@ public partial class ScriptM
     {
         return RewardText("gem", COST.GetConfigValue("daily_activity" + id, 0), fetched);
     }
+
+    // 签到第 day 天的奖励（state 0 新服签到，1 每月签到）：每天多给一份 gem_cost_config 的 sign_in_newbie 或 sign_in_month 金钱
+    static object CALC_REGISTER_REWARD_INFO(int state, int day)
+    {
+        int amount = COST.GetConfigValue(state == 0 ? "sign_in_newbie" : "sign_in_month", 0) * day;
+        LPCValue bonus = LPCValueFactory.CreateMapping();
+        bonus.AsMapping.Add("type", LPCValueFactory.Create("money"));
+        bonus.AsMapping.Add("icon", LPCValueFactory.Create(RewardM.GetIconName("money")));
+        bonus.AsMapping.Add("name", LPCValueFactory.Create(RewardM.GetTargetName("money") + " x" + amount));
+        bonus.AsMapping.Add("desc", LPCValueFactory.Create(RewardText("money", amount, false)));
+        LPCValue ret = LPCValueFactory.CreateArray();
+        ret.AsArray.Add(bonus);
+        return ret;
+    }
 }

@@ -361,6 +361,27 @@ public class MainMenuTests : IDisposable
         Assert.True(Program.RunUntil(() => ui == null, 10));
         Assert.False(register.tip.gameObject.activeSelf);
     }
+    // the new server's sign-in: its days show their rewards (sign_in_newbie's money a day more each day), the days signed
+    // checked; the next day signs in, a day signed does not
+    [Fact]
+    public void TheSignInShowsItsDaysAndTheNextOneSignsIn()
+    {
+        bag.SetUser("([\"can_sign_in\":2,\"sign_in\":2,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("sign_in") == 2, 100));
+        MainMenu.instance.registerBtn.SendMessage("OnClick");
+        RegisterRewardUI ui = Open<RegisterRewardUI>();
+        string money = RewardM.GetTargetName("money");
+        Assert.Equal(Enumerable.Range(1, 10).Select(d => money + " x" + d * 1000),
+            ui.itemList.Select(i => U3DUtil.FindChildDeep(i.gameObject, "Label").GetComponent<UILabel>().text));
+
+        ui.itemList[0].SendMessage("OnClick");
+        Program.RunUntil(() => false, 5);
+        Assert.Null(bag.server.Last("CMD_DO_SIGN_IN_BONUS"));
+        ui.itemList[2].SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DO_SIGN_IN_BONUS") != null, 100));
+        Assert.Equal("newbie", bag.server.Last("CMD_DO_SIGN_IN_BONUS").AsMapping["arg0"].AsString);
+        Assert.Equal("[ffc75a]" + money + " x3000", ui.GetComponentInChildren<ScrollInfoPanel>().scrollText.GetComponentInChildren<UILabel>().text);
+    }
     // the world boss's button shows while the world boss runs, counting down to the player's next fight, and goes when it ends
     [Fact]
     public void TheWorldBossButtonShowsWhileItRunsAndCountsDownToTheNextFight()
