@@ -35,4 +35,10 @@ public partial class ScriptM
         ret.AsArray.Add(bonus);
         return ret;
     }
+
+    // 膜拜神要比神低的等级数（gem_cost_config 的 worship_level）
+    static object CALC_WORSHIP_LEVEL_DEFFERENCE()
+    {
+        return COST.GetConfigValue("worship_level", 0);
+    }
 }

@@ -442,7 +442,6 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LIGHT_USER_GOD_FIRE") != null, 100));
     }
 
-    // (worshipping itself asks CALC_WORSHIP_LEVEL_DEFFERENCE, which is in no file)
     [Fact]
     public void WithTheFireLitAndWorshipOpenTheFirstWorshipIsFreeAndTheNextCostWhatTheirPriceTableSaysUntilTheFourth()
     {
@@ -461,6 +460,36 @@ public class ActivityTests : IDisposable
             Assert.True(Program.RunUntil(() => cost() == COST.WORSHIP_4.ToString(), 100));
             bag.SetUser("([\"worship_times\":4,])");
             Assert.True(Program.RunUntil(() => GrayCtr.IsGray(ui.infoPanel.GetButton(1)), 100));
+        }
+        finally
+        {
+            GodKingdomM.isWorshipOpen = false;
+        }
+    }
+
+    // worship is refused to a user fewer than worship_level levels below the god (40), and sent for one further below
+    [Fact]
+    public void WorshipIsRefusedCloseToTheGodsLevelAndSentBelowIt()
+    {
+        bag.server.Push("msg_notify_can_worship", LPCRestoreString.RestoreFromString("([\"can_worship\":1,])"));
+        Assert.True(Program.RunUntil(() => GodKingdomM.isWorshipOpen, 100));
+        try
+        {
+            GodKingdomUI ui = OpenGodKingdom("god1");
+            bag.SetUser("([\"level\":31,])");
+            Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == 31, 100));
+            ui.items[0].SendMessage("OnClick");
+            MessageM.Clear();
+            MessageM.Update();
+            Assert.True(bag.Press(ui.infoPanel, ui.worshipIcon.name));
+            Assert.Equal(L.GodKingdomUI_12, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+            Program.RunUntil(() => false, 3);
+            Assert.Null(bag.server.Last("CMD_WORSHIP"));
+
+            bag.SetUser("([\"level\":30,])");
+            Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == 30, 100));
+            Assert.True(bag.Press(ui.infoPanel, ui.worshipIcon.name));
+            Assert.True(Program.RunUntil(() => bag.server.Last("CMD_WORSHIP") != null, 100));
         }
         finally
         {
