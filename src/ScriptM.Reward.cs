@@ -41,4 +41,10 @@ public partial class ScriptM
     {
         return COST.GetConfigValue("worship_level", 0);
     }
+
+    // 当天第 num 次银行兑换换得的金钱：每级 gem_cost_config 的 bank_exchange_money
+    static object CALC_BANK_EXCHANGE_GET(int num, int level)
+    {
+        return COST.GetConfigValue("bank_exchange_money", 0) * level;
+    }
 }

@@ -451,8 +451,7 @@ public class ShopTests : IDisposable
         return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
     }
 
-    // what an exchange brings (CALC_BANK_EXCHANGE_GET) is in no file, so the labels past the cost stay unset; the
-    // cost (CALC_BANK_EXCHANGE_COST over COST) decides the exchange
+    // the cost (CALC_BANK_EXCHANGE_COST over COST) decides the exchange
     [Fact]
     public void AnExchangeIsSentWhenTheGemsPayForItAndOtherwiseGoesToRecharge()
     {
@@ -477,6 +476,20 @@ public class ShopTests : IDisposable
         Bank.instance.GetComponentInChildren<ScrollInfoPanel>().GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BANK_EXCHANGE") != null, 100));
         Assert.Equal(2, bag.server.Last("CMD_BANK_EXCHANGE").AsMapping["i_exc_num_sel"].AsInt);
+    }
+
+    // what the chosen exchanges bring: the level's bank_exchange_money each, with their cost
+    [Fact]
+    public void TheBankShowsWhatTheChosenExchangesBring()
+    {
+        Set("\"level\":10,\"bank_times\":5,\"exchange_money\":9,");
+        UIManager.InitBankExchange();
+        Assert.True(Program.RunUntil(() => Bank.instance != null && Bank.instance.lab_GetMoney.text != "", 100));
+        Program.RunUntil(() => false, 3);
+        Bank bank = Bank.instance;
+        Assert.Equal(new[] { "[ffc75a]10000", "[ffc75a]" + COST.BANK_EXCHANGE_6_TO_10, "[d9d9d9]1" }, new[] { bank.lab_GetMoney.text, bank.lab_CostGem.text, bank.lab_ExcNum.text });
+        bank.btn_AddExcNum.SendMessage("OnClick");
+        Assert.Equal(new[] { "[ffc75a]20000", "[ffc75a]" + 2 * COST.BANK_EXCHANGE_6_TO_10, "[d9d9d9]2" }, new[] { bank.lab_GetMoney.text, bank.lab_CostGem.text, bank.lab_ExcNum.text });
     }
 
     // only the bank with no exchange left, which counts none, is shown
