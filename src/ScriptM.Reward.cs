@@ -47,4 +47,10 @@ public partial class ScriptM
     {
         return COST.GetConfigValue("bank_exchange_money", 0) * level;
     }
+
+    // level 级联盟的人数上限：gem_cost_config 的 gang_member，每升一级多 gang_member_level 人
+    static object GET_GANG_MAX_AMOUNT(int level)
+    {
+        return COST.GetConfigValue("gang_member", 0) + COST.GetConfigValue("gang_member_level", 0) * System.Math.Max(0, level - 1);
+    }
 }

@@ -141,6 +141,29 @@ public class GuildTests : IDisposable
         Assert.Equal("lions", bag.server.Last("CMD_CREATE_GANG").AsMapping["name"].AsString);
     }
 
+    // every guild of the list shows, each with its member cap by level (gang_member, and gang_member_level a level more);
+    // the second, chosen, is asked to join
+    [Fact]
+    public void TheGuildListShowsEveryGuildWithItsCapAndTheSecondIsJoined()
+    {
+        UIManager.InitGroup();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GROUP_LIST") != null, 200));
+        AllGroupPanel list = UnityEngine.Object.FindObjectOfType<AllGroupPanel>();
+        bag.server.Push("msg_notify_group_summary", Lpc("([\"group_list\":({([\"corps_name\":\"wolves\",\"level\":3,\"name\":\"bob\",\"count\":5,]),"
+            + "([\"corps_name\":\"bears\",\"level\":1,\"name\":\"ann\",\"count\":7,]),}),\"is_end\":1,])"));
+        AllGroupItem[] items = list.groupItems.Take(2).Select(i => i.GetComponent<AllGroupItem>()).ToArray();
+        Assert.True(Program.RunUntil(() => items[1].desc.text.Contains("bears"), 100));
+        Assert.Contains("wolves", items[0].desc.text);
+        UILabel info = GroupUI.singleton.infoPanel.scrollText.GetComponentInChildren<UILabel>();
+        Assert.EndsWith(string.Format(L.AllGroupPanel_18, "[ffc75a]", "[d9d9d9]", 5, 30), info.text);
+
+        items[1].SendMessage("OnClick");
+        Assert.EndsWith(string.Format(L.AllGroupPanel_18, "[ffc75a]", "[d9d9d9]", 7, 20), info.text);
+        Assert.True(bag.Press(GroupUI.singleton.infoPanel, "joinBtn"));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_REQUEST_JOIN_GROUP") != null, 100));
+        Assert.Equal("bears", bag.server.Last("CMD_REQUEST_JOIN_GROUP").AsMapping["group_name"].AsString);
+    }
+
     // the server accepts the player's request to join while he looks at the guild list: the join and create buttons go and
     // the list is asked for again
     [Fact]
