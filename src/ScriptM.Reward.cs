@@ -53,4 +53,19 @@ public partial class ScriptM
     {
         return COST.GetConfigValue("gang_member", 0) + COST.GetConfigValue("gang_member_level", 0) * System.Math.Max(0, level - 1);
     }
+
+    // 联盟赌博转盘上的八样奖励：各样的数目是 gem_cost_config 的 gang_gamble_<类型>
+    static object CALC_DONATE_INFO(int type)
+    {
+        string[] types = { "money", "sp", "rep", "faith", "gem", "lineage_point", "totem_chip", "talent" };
+        LPCValue ret = LPCValueFactory.CreateArray();
+        foreach (string t in types)
+        {
+            LPCValue v = LPCValueFactory.CreateMapping();
+            v.AsMapping.Add("type", LPCValueFactory.Create(t));
+            v.AsMapping.Add("amount", LPCValueFactory.Create(COST.GetConfigValue("gang_gamble_" + t, 0)));
+            ret.AsArray.Add(v);
+        }
+        return ret;
+    }
 }

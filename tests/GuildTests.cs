@@ -325,8 +325,7 @@ public class GuildTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FINISH_HUMAN_INVADE") != null, 100));
     }
 
-    // the church donation's three grades cost money, money and gems (CALC_DONATE_CONDITION); once a day. (The gamble's
-    // prizes, CALC_DONATE_INFO, are in no file: the screen's info panel is not built, and only its refusal is tested)
+    // the church donation's three grades cost money, money and gems (CALC_DONATE_CONDITION); once a day
     [Fact]
     public void ADonationIsSentWhenItsMoneyOrGemsPayOnceADayAndNoGambleLeftIsRefused()
     {
@@ -371,7 +370,28 @@ public class GuildTests : IDisposable
         Program.RunUntil(() => false, 3);
         Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_CORPS_DONATE"));
         Assert.Null(bag.server.Last("CMD_GANG_GAMBLE"));
-        UnityEngine.Object.Destroy(ui.gameObject); // (its return button is the info panel's, not built)
+        ui.GetComponentInChildren<ScrollInfoPanel>().GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => ui == null, 10));
+    }
+
+    // the gamble's eight prizes (CALC_DONATE_INFO: the gang_gamble rows) are laid round the wheel; one chosen is described,
+    // and a gamble left is played
+    [Fact]
+    public void TheDonationListsItsGambleAndAGambleLeftIsPlayed()
+    {
+        Set("\"donate\":1,\"gang_gamble\":1,");
+        GroupActivityPanel activities = OpenActivities();
+        activities.menus[0].SendMessage("OnClick");
+        AlliesGambleUI ui = null;
+        Assert.True(Program.RunUntil(() => (ui = UnityEngine.Object.FindObjectOfType<AlliesGambleUI>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(new[] { "10000", "100", "100", "100", "10", "100", "10", "10" }, ui.itemList.Select(i => i.count.text));
+        Assert.Equal(new[] { "money", "sp", "rep", "faith", "gem", "lineage_point", "totem_chip", "talent" }, ui.itemList.Select(i => i.v.AsMapping["type"].AsString));
+
+        ui.itemList[0].SendMessage("OnSelect", true);
+        Assert.Equal(L.MysticalShopM_3 + "\n" + L.MysticalShopM_4, ui.GetComponentInChildren<ScrollInfoPanel>().scrollText.GetComponentInChildren<UILabel>().text);
+        ui.startBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GANG_GAMBLE") != null, 100));
     }
 
     // the guild's info names this member to take over from a leader gone: the take-over button sends it
