@@ -68,4 +68,53 @@ public partial class ScriptM
         }
         return ret;
     }
+
+    // 消费榜的六个礼包（名次段从高到低）：可领的个数是 cost_top_bonus 里礼包号的数，说明写名次段和自己的名次
+    static object CALC_RANK_REWARD()
+    {
+        string[] ranks = { "1", "2-10", "11-20", "21-50", "51-100", "101-200" };
+        string[] steps = { "VI", "V", "IV", "III", "II", "I" };
+        LPCValue bonus = ActivityM.getCostBonus();
+        string rank = ActivityM.GetRankNumber() > 0 ? string.Format(L.CALC_LEVLE_RANK_REWARD_7, ActivityM.GetRankNumber()) : L.CALC_LEVEL_RANK_REWARD_9;
+        LPCValue ret = LPCValueFactory.CreateArray();
+        for (int i = 0; i < ranks.Length; i++)
+        {
+            int id = i + 1;
+            string name = string.Format(L.CALC_LEVEL_RANK_REWARD_1, steps[i]);
+            LPCValue packet = LPCValueFactory.CreateMapping();
+            packet.AsMapping.Add("id", LPCValueFactory.Create(id.ToString()));
+            packet.AsMapping.Add("cnt", LPCValueFactory.Create(bonus != null && bonus.IsMapping && bonus.AsMapping.ContainsKey(id) ? bonus.AsMapping[id].AsInt : 0));
+            packet.AsMapping.Add("icon", LPCValueFactory.Create(40720));
+            packet.AsMapping.Add("name", LPCValueFactory.Create(name));
+            packet.AsMapping.Add("desc", LPCValueFactory.Create(name + "\n" + string.Format(L.CALC_LEVEL_RANK_REWARD_2, ranks[i], rank)));
+            ret.AsArray.Add(packet);
+        }
+        return ret;
+    }
+
+    // 一样奖励的图标、名字和说明（不写数目：数目由服务器定）
+    static LPCValue RewardKind(string type)
+    {
+        LPCValue v = LPCValueFactory.CreateMapping();
+        v.AsMapping.Add("icon", LPCValueFactory.Create(RewardM.GetIconName(type)));
+        v.AsMapping.Add("name", LPCValueFactory.Create(RewardM.GetTargetName(type)));
+        v.AsMapping.Add("desc", LPCValueFactory.Create("[ffc75a]" + RewardM.GetTargetName(type)));
+        return v;
+    }
+
+    // 媒体点卡换得的奖励：魔石
+    static object CALC_MEDIA_CARD_REWARD()
+    {
+        LPCValue ret = LPCValueFactory.CreateArray();
+        ret.AsArray.Add(RewardKind("gem"));
+        return ret;
+    }
+
+    // 充值前提示里充值带来的奖励：魔石
+    static object CALC_ACTIVITY_REWARD()
+    {
+        LPCValue ret = LPCValueFactory.CreateArray();
+        ret.AsArray.Add(RewardKind("gem"));
+        return ret;
+    }
 }

@@ -508,15 +508,39 @@ public class ActivityTests : IDisposable
         Assert.Null(bag.server.Last("CMD_START_GOD_COMBAT"));
     }
 
+    // the spending rank's packets that the server counts for the user (cost_top_bonus) show, the first chosen with its
+    // rank range; the one chosen is claimed
+    [Fact]
+    public void TheRankRewardShowsThePacketsToClaimAndClaimsTheChosenOne()
+    {
+        bag.SetUser("([\"cost_top_bonus\":([2:1,4:2,\"attrib_name\":\"gem\",]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.GetRankRewardCount() == 3, 100));
+        OpenActivityUI();
+        RankReward rank = ActivityUI.singleton.GetComponentsInChildren<RankReward>(true)[0];
+        rank.gameObject.SetActive(true);
+        Program.RunUntil(() => false, 3);
+        ActivityItem[] items = rank.grid.GetComponentsInChildren<ActivityItem>();
+        string second = string.Format(L.CALC_LEVEL_RANK_REWARD_1, "V");
+        Assert.Equal(new[] { second, string.Format(L.CALC_LEVEL_RANK_REWARD_1, "III") }, items.Select(i => i.nameLabel.text));
+        Assert.Equal(second + "\n" + string.Format(L.CALC_LEVEL_RANK_REWARD_2, "2-10", L.CALC_LEVEL_RANK_REWARD_9),
+            ActivityUI.singleton.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+
+        items[1].SendMessage("OnClick");
+        rank.getRewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_COST_TOP_BONUS") != null, 100));
+        Assert.Equal(4, bag.server.Last("CMD_GET_COST_TOP_BONUS").AsMapping["select_packet"].AsInt);
+    }
+
     [Fact]
     public void AMediaCardIsSentOnlyWhenTyped()
     {
         OpenActivityUI();
-        // the activity menu switches the media card panel on (its reward list waits for CALC_MEDIA_CARD_REWARD)
+        // the activity menu switches the media card panel on; its reward list shows what a card brings
         MediaCardReward card = ActivityUI.singleton.GetComponentsInChildren<MediaCardReward>(true)[0];
         card.gameObject.SetActive(true);
         int urls = Application.calls.Count(c => c.StartsWith("OpenURL"));
         Program.RunUntil(() => false, 3);
+        Assert.Equal(new[] { RewardM.GetTargetName("gem") }, card.grid.GetComponentsInChildren<ActivityItem>().Select(i => i.nameLabel.text));
         Assert.True(GrayCtr.IsGray(card.getRewardBtn.gameObject));
         card.getRewardBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 3);
