@@ -117,4 +117,13 @@ public partial class ScriptM
         ret.AsArray.Add(RewardKind("gem"));
         return ret;
     }
+
+    // VIP 商店第 id 件商品的说明（vip_shop 的 desc_script）：名字，限购的再写还能买几件（limit 为 -1 不限购）
+    static object CALC_VIP_SHOP_GOODS_DESC(int id, int limit)
+    {
+        string desc = ColorLPC.GetNGUIColor(MysticalShopM.GetVipShopItemColor(id)) + MysticalShopM.GetVipShopItemName(id);
+        if (limit >= 0)
+            desc += "\n" + string.Format(L.CALC_VIP_SHOP_GOODS_DESC_1, "[d9d9d9]", limit);
+        return desc;
+    }
 }

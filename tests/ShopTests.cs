@@ -329,6 +329,27 @@ public class ShopTests : IDisposable
         Assert.True(Program.RunUntil(() => shop.shopType == "vipShop", 100));
     }
 
+    // a VIP3 player's VIP shop: a good chosen is described by its row's formula (its name, and the purchases left of a
+    // limited one), and bought for its gems
+    [Fact]
+    public void AVipShopItemIsDescribedAndBought()
+    {
+        Set("\"gem\":" + COST.GetConfigValue("vip_shop_1", 0) + ",\"charge_vip\":([\"sum_score\":1000,]),");
+        MysticalShop shop = OpenShop();
+        shop.vipBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => shop.shopType == "vipShop", 100));
+        Program.RunUntil(() => false, 3);
+        Item(shop, 0).SendMessage("OnClick");
+        Assert.Equal(ColorLPC.GetNGUIColor(194) + "VIP礼包1\n" + string.Format(L.CALC_VIP_SHOP_GOODS_DESC_1, "[d9d9d9]", 2),
+            shop.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_VIP_SHOP_BUY") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_VIP_SHOP_BUY").AsMapping["vip_shop_item_id"].AsInt);
+        Assert.Equal(1, bag.server.Last("CMD_VIP_SHOP_BUY").AsMapping["count"].AsInt);
+    }
+
     // a VIP3 player who has looked at the activity and VIP shops logs out: both glow again for another account's VIP3 player
     [Fact]
     public void TheActivityAndVipShopsGlowForAnotherAccountLoggedInAfterALogout()

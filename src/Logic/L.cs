@@ -1817,6 +1817,7 @@ namespace Logic
         public static string CALC_VALENTINE_ACTIVITY_REWARD_7;
         public static string CALC_VALENTINE_ACTIVITY_REWARD_8;
         public static string CALC_VALENTINE_ACTIVITY_REWARD_9;
+        public static string CALC_VIP_SHOP_GOODS_DESC_1;
         public static string CALC_VIP_SHOP_GOODS_DESC_203;
         public static string CALC_WAR_FAME_REWARD_1;
         public static string CALC_WAR_FAME_REWARD_10;
