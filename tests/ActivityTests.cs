@@ -442,7 +442,6 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_LIGHT_USER_GOD_FIRE") != null, 100));
     }
 
-    // (worshipping itself asks CALC_WORSHIP_LEVEL_DEFFERENCE, which is in no file)
     [Fact]
     public void WithTheFireLitAndWorshipOpenTheFirstWorshipIsFreeAndTheNextCostWhatTheirPriceTableSaysUntilTheFourth()
     {
@@ -468,6 +467,36 @@ public class ActivityTests : IDisposable
         }
     }
 
+    // worship is refused to a user fewer than worship_level levels below the god (40), and sent for one further below
+    [Fact]
+    public void WorshipIsRefusedCloseToTheGodsLevelAndSentBelowIt()
+    {
+        bag.server.Push("msg_notify_can_worship", LPCRestoreString.RestoreFromString("([\"can_worship\":1,])"));
+        Assert.True(Program.RunUntil(() => GodKingdomM.isWorshipOpen, 100));
+        try
+        {
+            GodKingdomUI ui = OpenGodKingdom("god1");
+            bag.SetUser("([\"level\":31,])");
+            Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == 31, 100));
+            ui.items[0].SendMessage("OnClick");
+            MessageM.Clear();
+            MessageM.Update();
+            Assert.True(bag.Press(ui.infoPanel, ui.worshipIcon.name));
+            Assert.Equal(L.GodKingdomUI_12, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+            Program.RunUntil(() => false, 3);
+            Assert.Null(bag.server.Last("CMD_WORSHIP"));
+
+            bag.SetUser("([\"level\":30,])");
+            Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == 30, 100));
+            Assert.True(bag.Press(ui.infoPanel, ui.worshipIcon.name));
+            Assert.True(Program.RunUntil(() => bag.server.Last("CMD_WORSHIP") != null, 100));
+        }
+        finally
+        {
+            GodKingdomM.isWorshipOpen = false;
+        }
+    }
+
     [Fact]
     public void TheGodCannotChallengeItself()
     {
@@ -479,15 +508,39 @@ public class ActivityTests : IDisposable
         Assert.Null(bag.server.Last("CMD_START_GOD_COMBAT"));
     }
 
+    // the spending rank's packets that the server counts for the user (cost_top_bonus) show, the first chosen with its
+    // rank range; the one chosen is claimed
+    [Fact]
+    public void TheRankRewardShowsThePacketsToClaimAndClaimsTheChosenOne()
+    {
+        bag.SetUser("([\"cost_top_bonus\":([2:1,4:2,\"attrib_name\":\"gem\",]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.GetRankRewardCount() == 3, 100));
+        OpenActivityUI();
+        RankReward rank = ActivityUI.singleton.GetComponentsInChildren<RankReward>(true)[0];
+        rank.gameObject.SetActive(true);
+        Program.RunUntil(() => false, 3);
+        ActivityItem[] items = rank.grid.GetComponentsInChildren<ActivityItem>();
+        string second = string.Format(L.CALC_LEVEL_RANK_REWARD_1, "V");
+        Assert.Equal(new[] { second, string.Format(L.CALC_LEVEL_RANK_REWARD_1, "III") }, items.Select(i => i.nameLabel.text));
+        Assert.Equal(second + "\n" + string.Format(L.CALC_LEVEL_RANK_REWARD_2, "2-10", L.CALC_LEVEL_RANK_REWARD_9),
+            ActivityUI.singleton.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+
+        items[1].SendMessage("OnClick");
+        rank.getRewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_COST_TOP_BONUS") != null, 100));
+        Assert.Equal(4, bag.server.Last("CMD_GET_COST_TOP_BONUS").AsMapping["select_packet"].AsInt);
+    }
+
     [Fact]
     public void AMediaCardIsSentOnlyWhenTyped()
     {
         OpenActivityUI();
-        // the activity menu switches the media card panel on (its reward list waits for CALC_MEDIA_CARD_REWARD)
+        // the activity menu switches the media card panel on; its reward list shows what a card brings
         MediaCardReward card = ActivityUI.singleton.GetComponentsInChildren<MediaCardReward>(true)[0];
         card.gameObject.SetActive(true);
         int urls = Application.calls.Count(c => c.StartsWith("OpenURL"));
         Program.RunUntil(() => false, 3);
+        Assert.Equal(new[] { RewardM.GetTargetName("gem") }, card.grid.GetComponentsInChildren<ActivityItem>().Select(i => i.nameLabel.text));
         Assert.True(GrayCtr.IsGray(card.getRewardBtn.gameObject));
         card.getRewardBtn.SendMessage("OnClick");
         Program.RunUntil(() => false, 3);

@@ -329,6 +329,27 @@ public class ShopTests : IDisposable
         Assert.True(Program.RunUntil(() => shop.shopType == "vipShop", 100));
     }
 
+    // a VIP3 player's VIP shop: a good chosen is described by its row's formula (its name, and the purchases left of a
+    // limited one), and bought for its gems
+    [Fact]
+    public void AVipShopItemIsDescribedAndBought()
+    {
+        Set("\"gem\":" + COST.GetConfigValue("vip_shop_1", 0) + ",\"charge_vip\":([\"sum_score\":1000,]),");
+        MysticalShop shop = OpenShop();
+        shop.vipBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => shop.shopType == "vipShop", 100));
+        Program.RunUntil(() => false, 3);
+        Item(shop, 0).SendMessage("OnClick");
+        Assert.Equal(ColorLPC.GetNGUIColor(194) + "VIP礼包1\n" + string.Format(L.CALC_VIP_SHOP_GOODS_DESC_1, "[d9d9d9]", 2),
+            shop.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+
+        Item(shop, 0).buyBtn.SendMessage("OnClick");
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_VIP_SHOP_BUY") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_VIP_SHOP_BUY").AsMapping["vip_shop_item_id"].AsInt);
+        Assert.Equal(1, bag.server.Last("CMD_VIP_SHOP_BUY").AsMapping["count"].AsInt);
+    }
+
     // a VIP3 player who has looked at the activity and VIP shops logs out: both glow again for another account's VIP3 player
     [Fact]
     public void TheActivityAndVipShopsGlowForAnotherAccountLoggedInAfterALogout()
@@ -451,8 +472,7 @@ public class ShopTests : IDisposable
         return MessageM.dialog == null ? string.Empty : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
     }
 
-    // what an exchange brings (CALC_BANK_EXCHANGE_GET) is in no file, so the labels past the cost stay unset; the
-    // cost (CALC_BANK_EXCHANGE_COST over COST) decides the exchange
+    // the cost (CALC_BANK_EXCHANGE_COST over COST) decides the exchange
     [Fact]
     public void AnExchangeIsSentWhenTheGemsPayForItAndOtherwiseGoesToRecharge()
     {
@@ -477,6 +497,20 @@ public class ShopTests : IDisposable
         Bank.instance.GetComponentInChildren<ScrollInfoPanel>().GetButton(1).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BANK_EXCHANGE") != null, 100));
         Assert.Equal(2, bag.server.Last("CMD_BANK_EXCHANGE").AsMapping["i_exc_num_sel"].AsInt);
+    }
+
+    // what the chosen exchanges bring: the level's bank_exchange_money each, with their cost
+    [Fact]
+    public void TheBankShowsWhatTheChosenExchangesBring()
+    {
+        Set("\"level\":10,\"bank_times\":5,\"exchange_money\":9,");
+        UIManager.InitBankExchange();
+        Assert.True(Program.RunUntil(() => Bank.instance != null && Bank.instance.lab_GetMoney.text != "", 100));
+        Program.RunUntil(() => false, 3);
+        Bank bank = Bank.instance;
+        Assert.Equal(new[] { "[ffc75a]10000", "[ffc75a]" + COST.BANK_EXCHANGE_6_TO_10, "[d9d9d9]1" }, new[] { bank.lab_GetMoney.text, bank.lab_CostGem.text, bank.lab_ExcNum.text });
+        bank.btn_AddExcNum.SendMessage("OnClick");
+        Assert.Equal(new[] { "[ffc75a]20000", "[ffc75a]" + 2 * COST.BANK_EXCHANGE_6_TO_10, "[d9d9d9]2" }, new[] { bank.lab_GetMoney.text, bank.lab_CostGem.text, bank.lab_ExcNum.text });
     }
 
     // only the bank with no exchange left, which counts none, is shown
