@@ -169,6 +169,32 @@ public class BagTests : IDisposable
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 777, 100));
     }
 
+    // a totem clicked on the bag's totem page shows its tier; its upgrade is refused without the money, then sent
+    [Fact]
+    public void ATotemShowsItsTierAndItsUpgradeIsSentOnceTheUserHasTheMoneyAndChips()
+    {
+        SetUser("([\"totem\":([\"0-0-0\":30,]),\"money\":0,\"totem_chip\":0,])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("totem") != null, 100));
+        OpenBag();
+        BaggageUI.instance.btc.transform.Find("weapon").SendMessage("OnClick");
+        ScrollInfoPanel info = BaggageUI.instance.info;
+        Assert.StartsWith(string.Format(L.PropertyDescM_1, NGUIColor.BLUE, EquipM.GetEquipNameByPos("0-0-0"), 30),
+            info.scrollText.GetComponentInChildren<UILabel>().text);
+
+        Assert.True(Press(info, "btUpgrade"));
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<BoolDialog>());
+        Program.RunUntil(() => false, 3);
+        Assert.Null(server.Last("CMD_UPGRADE_TOTEM"));
+
+        // level 31 costs 31 times gem_cost_config's totem1 money and totem2 chips
+        SetUser("([\"money\":31000,\"totem_chip\":155,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("totem_chip") == 155, 100));
+        Thread.Sleep(5000); // the button takes one press in five seconds
+        Assert.True(Press(info, "btUpgrade"));
+        Assert.True(Program.RunUntil(() => server.Last("CMD_UPGRADE_TOTEM") != null, 100));
+        Assert.Equal("0-0-0", server.Last("CMD_UPGRADE_TOTEM").AsMapping["pos"].AsString);
+    }
+
     [Fact]
     public void TheBagListsTheItemsByPage()
     {

@@ -1,0 +1,24 @@
+using Logic;
+using Logic.LPC;
+
+// 背包图腾、附魔材料、血统名额和恶魔之血要的公式：调用方按名字要它们
+public partial class ScriptM
+{
+    // 图腾 level 级所在档次的颜色（按 CALC_EQUIP_RANK_EFFECT 的分段：0-20 白，21-60 蓝，61 以上黄，满级 95 暗金）
+    static object CALC_BAG_TOTEM_COLOR(int level)
+    {
+        if (level <= 20) return NGUIColor.WHITE;
+        if (level <= 60) return NGUIColor.BLUE;
+        if (level < 95) return NGUIColor.YELLOW;
+        return NGUIColor.DARKGOLDEN;
+    }
+
+    // 图腾升到 level 级要的金钱和图腾碎片：每级的数在 gem_cost_config（totem1 金钱，totem2 碎片）
+    static object CALC_TOTEM_UPGRADE_COST(Property user, string pos, int level)
+    {
+        LPCValue ret = LPCValueFactory.CreateMapping();
+        ret.AsMapping.Add("money", LPCValueFactory.Create(level * COST.GetConfigValue("totem1", 0)));
+        ret.AsMapping.Add("chip", LPCValueFactory.Create(level * COST.GetConfigValue("totem2", 0)));
+        return ret;
+    }
+}
