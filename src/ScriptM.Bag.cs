@@ -21,4 +21,12 @@ public partial class ScriptM
         ret.AsMapping.Add("chip", LPCValueFactory.Create(level * COST.GetConfigValue("totem2", 0)));
         return ret;
     }
+
+    // 附魔材料每天的抽奖次数：免费（free）人人一样，魔石（gem）按 VIP 等级（gem_cost_config 的 enchant_gamble_free 免费次数，enchant_gamble_vip 每级 VIP 的魔石次数）
+    static object CALC_ENCHANT_GAMBLE_MAX_NUM(int vipLevel, string type)
+    {
+        if (type == "free")
+            return COST.GetConfigValue("enchant_gamble_free", 0);
+        return vipLevel * COST.GetConfigValue("enchant_gamble_vip", 0);
+    }
 }

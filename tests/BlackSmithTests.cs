@@ -132,6 +132,27 @@ public class BlackSmithTests : IDisposable
         Assert.Equal(10, cmd.AsMapping["para"].AsMapping["cost_num"].AsInt);
     }
 
+    // the buy button opens the enchant materials in the blacksmith's place: the user's materials, the day's free gambles,
+    // and buying one for money is sent; its return brings the blacksmith back
+    [Fact]
+    public void TheBuyButtonOpensTheEnchantMaterialsWhereBuyingIsSent()
+    {
+        BlackSmithUI smith = OpenBlackSmith("sword-buy", "([\"blacksmith_enchant\":([1:12,]),])");
+        smith.buyBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => EnchantMatUI.singleton != null && !smith.gameObject.activeInHierarchy, 100));
+        EnchantMatUI mat = EnchantMatUI.singleton;
+        Assert.Equal("12", mat.grid.GetComponentsInChildren<EnchantMatItem>().First(i => i.propId == 1).GetComponentInChildren<UILabel>().text);
+        Assert.Equal(string.Format(L.EnchantMatUI_24, 1), mat.vipLab.text); // gem_cost_config's enchant_gamble_free
+
+        mat.btnMoney.SendMessage("OnClick");
+        UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BUY_ENCHANT_MATERIAL") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_BUY_ENCHANT_MATERIAL").AsMapping["arg0"].AsInt);
+
+        mat.infoPanel.GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => EnchantMatUI.singleton == null && smith.gameObject.activeInHierarchy, 100));
+    }
+
     // the weapon's totem at 20 holds two enchantments; at 30 a third may go on
     [Fact]
     public void AnEnchantmentPastWhatTheTotemLevelHoldsIsRefused()
