@@ -29,4 +29,16 @@ public partial class ScriptM
             return COST.GetConfigValue("enchant_gamble_free", 0);
         return vipLevel * COST.GetConfigValue("enchant_gamble_vip", 0);
     }
+
+    // 一个角色的血统格数：空格和可学的血统也占格（gem_cost_config 的 lineage_slot）
+    static object CALC_MAX_LINEAGE_NUM(Property user)
+    {
+        return COST.GetConfigValue("lineage_slot", 0);
+    }
+
+    // 提取一个血统要的魔石（COST 的 LINEAGE_EXTRA_COST）
+    static object CALC_CHAR_LINEAGE_EXTRA_COST(int lineageId)
+    {
+        return COST.LINEAGE_EXTRA_COST;
+    }
 }

@@ -6,7 +6,6 @@ using UnityEngine;
 using Xunit;
 
 // The lineage screen of the user's lineages as the server pushes them, and the newbie step that leads to it
-// (CALC_MAX_LINEAGE_NUM is in no file: the empty slots and the learnable lineage after the user's own are not listed)
 public class LineageTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
@@ -40,8 +39,8 @@ public class LineageTests : IDisposable
         Assert.True(Program.RunUntil(() => LineageM.GetLineageLevel(ME.GetRid(), 1) == 5, 100));
         LineageUI ui = OpenLineage();
 
-        // the rarer one last; the first is selected
-        Assert.Equal(2, ui.sv.GetCount());
+        // the rarer one last, then the empty slots; the first is selected
+        Assert.Equal(4, ui.sv.GetCount());
         Assert.Equal("狼", Item(ui, 0).title.text);
         Assert.Equal("0", Item(ui, 0).level.text);
         Assert.Equal("女武神", Item(ui, 1).title.text);
@@ -103,6 +102,24 @@ public class LineageTests : IDisposable
         Assert.True(Program.RunUntil(() => ui == null && !PlayerSelector.singleton.gameObject.activeSelf, 100));
     }
 
+    // the user's lineages, then the one he may learn, then empty slots up to gem_cost_config's lineage_slot; an
+    // extractable lineage shows the gems its extraction costs
+    [Fact]
+    public void TheScreenShowsTheLearnableLineageAndTheEmptySlotsAndTheExtractionsCost()
+    {
+        bag.SetUser("([\"lineage\":([2:2,72:5,]),\"last_lineage_id\":1,])");
+        Assert.True(Program.RunUntil(() => LineageM.GetLineageLevel(ME.GetRid(), 72) == 5, 100));
+        LineageUI ui = OpenLineage();
+        Assert.Equal(4, ui.sv.GetCount());
+        Assert.Equal(new[] { "狼", "恶魔之血", "女武神", "" }, Enumerable.Range(0, 4).Select(i => ui.sv.GetItem(i).GetComponent<LineageItem>().title.text));
+        Assert.Equal(string.Empty, ui.sv.GetItem(2).GetComponent<LineageItem>().level.text); // to learn: no level yet
+
+        Assert.False(ui.infoPanel.GetButton(2).activeSelf);
+        Item(ui, 1).SendMessage("OnClick");
+        Assert.True(ui.infoPanel.GetButton(2).activeSelf);
+        Assert.Equal(COST.LINEAGE_EXTRA_COST.ToString(), ui.infoPanel.GetButton(2).transform.Find("cost").GetComponent<UILabel>().text);
+    }
+
     // the server moves the player out of the city with the screen open: back in town the screen opened again lists
     // both lineages and selects the one clicked (the first screen's OnDestroy unhooks from the selector left with the city)
     [Fact]
@@ -115,7 +132,7 @@ public class LineageTests : IDisposable
         bag.Enter(1002, "Pathing");
         Program.RunUntil(() => false, 3);
         LineageUI ui = OpenLineage();
-        Assert.Equal(2, ui.sv.GetCount());
+        Assert.Equal("女武神", ui.sv.GetItem(1).GetComponent<LineageItem>().title.text);
         Item(ui, 1).SendMessage("OnClick");
         Assert.Equal(1, ui.lineageId);
         Assert.Equal("女武神", ui.lineageName.text);
@@ -135,9 +152,9 @@ public class LineageTests : IDisposable
         Assert.True(Program.RunUntil(() => !PlayerSelector.singleton.gameObject.activeSelf, 100));
         LineageUI ui = OpenLineage();
         Assert.Equal("line-pet", ui.selectRid);
-        Assert.Equal(1, ui.sv.GetCount());
+        Assert.Equal(string.Empty, ui.sv.GetItem(1).GetComponent<LineageItem>().title.text);
         PlayerSelector.singleton.playerIcons.First(i => i.rid == ME.GetRid()).SendMessage("OnClick");
-        Assert.Equal(2, ui.sv.GetCount());
+        Assert.Equal("女武神", ui.sv.GetItem(1).GetComponent<LineageItem>().title.text);
     }
 
     // back from an instance, where the city's steps start
