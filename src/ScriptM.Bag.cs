@@ -41,4 +41,18 @@ public partial class ScriptM
     {
         return COST.LINEAGE_EXTRA_COST;
     }
+
+    // 可合成的恶魔之血：第 i 个是血统 72+i（血统表从 72 起连着的行），各要 gem_cost_config 的 devil_blood_chip 块碎片（与等级无关）
+    static object CALC_DEVILBLOOD(int level)
+    {
+        LPCValue ret = LPCValueFactory.CreateArray();
+        for (int id = 72; GameConfig_lineage.FindById(id) != null; id++)
+        {
+            LPCValue v = LPCValueFactory.CreateMapping();
+            v.AsMapping.Add("id", LPCValueFactory.Create(id));
+            v.AsMapping.Add("count", LPCValueFactory.Create(COST.GetConfigValue("devil_blood_chip", 0)));
+            ret.AsArray.Add(v);
+        }
+        return ret;
+    }
 }

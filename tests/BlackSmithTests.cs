@@ -263,6 +263,26 @@ public class BlackSmithTests : IDisposable
         return "([\"target_list\":({" + list + "}),\"rob_count\":0,])";
     }
 
+    // the combine tab lists each devil blood with the chips held of those it needs (gem_cost_config's devil_blood_chip);
+    // one chosen shows each chip's count and which slots it has
+    [Fact]
+    public void TheDevilBloodsCombinePanelListsItsChips()
+    {
+        User("([\"lineage_chip\":([72:({1,0,2,0,0,0,}),]),])");
+        Assert.True(Program.RunUntil(() => LineageChipM.GetLineageChipByID(72) == 2, 100));
+        DailyTaskUI.GoToTarget(22);
+        Assert.True(Program.RunUntil(() => DevilBlood.singleton != null, 100));
+        DevilBlood.singleton.combineBtn.GetComponentInChildren<CButton>().SendMessage("OnClick");
+        CombineLineage combine = DevilBlood.singleton.combinePanel.GetComponent<CombineLineage>();
+        Assert.True(Program.RunUntil(() => combine.items[0].transform.Find("Label").GetComponent<UILabel>().text == "2/6", 100));
+        Assert.False(combine.items[1].activeSelf);
+
+        combine.items[0].SendMessage("OnClick");
+        Assert.Equal(new[] { "1", "0", "2", "0", "0", "0" }, combine.chips.Select(c => c.transform.Find("Amount").GetComponent<UILabel>().text));
+        Assert.StartsWith(string.Format(L.CombineLineage_1, "[ffc75a]", "恶魔之血"), DevilBlood.singleton.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+        Assert.True(GrayCtr.IsGray(DevilBlood.singleton.infoPanel.GetButton(1))); // two of six: no combining yet
+    }
+
     [Fact]
     public void ALineageChipIsRobbedFromAPlayerAndTheTargetsRefreshForGems()
     {
