@@ -195,6 +195,16 @@ public class BagTests : IDisposable
         Assert.Equal("0-0-0", server.Last("CMD_UPGRADE_TOTEM").AsMapping["pos"].AsString);
     }
 
+    // an item clicked in the bag is described with its type's name (item_type.txt's row of its item.txt type)
+    [Fact]
+    public void AnItemsDescriptionNamesItsType()
+    {
+        Give("gem-t", 1003, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        OpenBag().items.First(i => i.rid == "gem-t").SendMessage("OnClick");
+        Assert.Contains("宝石 道具", BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text);
+    }
+
     [Fact]
     public void TheBagListsTheItemsByPage()
     {
