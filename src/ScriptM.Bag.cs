@@ -55,4 +55,26 @@ public partial class ScriptM
         }
         return ret;
     }
+
+    // 分解一本 level 级技能书得到的领悟点（每级 gem_cost_config 的 skill_book_decompose 点）
+    static object CALC_SKILL_LEARN_POINT_BY_DECOMPOSE(int level)
+    {
+        return level * COST.GetConfigValue("skill_book_decompose", 0);
+    }
+
+    // 宠物 200、201、202 的魂石说明里代替技能一行的文字
+    static object CALC_STONE_DESC_2()
+    {
+        return L.CALC_STONE_DESC_2;
+    }
+
+    static object CALC_STONE_DESC_3()
+    {
+        return L.CALC_STONE_DESC_3;
+    }
+
+    static object CALC_STONE_DESC_5()
+    {
+        return L.CALC_STONE_DESC_5;
+    }
 }

@@ -205,6 +205,17 @@ public class BagTests : IDisposable
         Assert.Contains("宝石 道具", BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text);
     }
 
+    // a skill book's description tells the learn points its decomposing gives: gem_cost_config's skill_book_decompose a level
+    [Fact]
+    public void ASkillBooksDescriptionTellsTheLearnPointsItDecomposesInto()
+    {
+        Give("book-1", 54507, GameUtil.MakePos(1, 0), 1);
+        Push("msg_object_updated", "([\"rid\":\"book-1\",\"dbase\":([\"ios_skill_book\":1,\"skill_id\":20141,\"skill_level\":3,]),])");
+        Assert.True(Program.RunUntil(() => Rid.FindObjectByRid("book-1") != null && Rid.FindObjectByRid("book-1").Query<int>("skill_level") == 3, 100));
+        OpenBag().items.First(i => i.rid == "book-1").SendMessage("OnClick");
+        Assert.Contains(string.Format(L.PropertyDescM_17, "[d9d9d9]", 300), BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text);
+    }
+
     [Fact]
     public void TheBagListsTheItemsByPage()
     {

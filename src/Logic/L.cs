@@ -1778,6 +1778,9 @@ namespace Logic
         public static string CALC_SEVENDAYSTASK_REWARD_7;
         public static string CALC_SEVENDAYSTASK_REWARD_8;
         public static string CALC_SEVENDAYSTASK_REWARD_9;
+        public static string CALC_STONE_DESC_2;
+        public static string CALC_STONE_DESC_3;
+        public static string CALC_STONE_DESC_5;
         public static string CALC_SYS_COMPENSATION_REWARD_DESC_1;
         public static string CALC_SYS_COMPENSATION_REWARD_DESC_10;
         public static string CALC_SYS_COMPENSATION_REWARD_DESC_11;
