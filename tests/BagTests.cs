@@ -169,6 +169,53 @@ public class BagTests : IDisposable
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 777, 100));
     }
 
+    // a totem clicked on the bag's totem page shows its tier; its upgrade is refused without the money, then sent
+    [Fact]
+    public void ATotemShowsItsTierAndItsUpgradeIsSentOnceTheUserHasTheMoneyAndChips()
+    {
+        SetUser("([\"totem\":([\"0-0-0\":30,]),\"money\":0,\"totem_chip\":0,])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("totem") != null, 100));
+        OpenBag();
+        BaggageUI.instance.btc.transform.Find("weapon").SendMessage("OnClick");
+        ScrollInfoPanel info = BaggageUI.instance.info;
+        Assert.StartsWith(string.Format(L.PropertyDescM_1, NGUIColor.BLUE, EquipM.GetEquipNameByPos("0-0-0"), 30),
+            info.scrollText.GetComponentInChildren<UILabel>().text);
+
+        Assert.True(Press(info, "btUpgrade"));
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<BoolDialog>());
+        Program.RunUntil(() => false, 3);
+        Assert.Null(server.Last("CMD_UPGRADE_TOTEM"));
+
+        // level 31 costs 31 times gem_cost_config's totem1 money and totem2 chips
+        SetUser("([\"money\":31000,\"totem_chip\":155,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("totem_chip") == 155, 100));
+        Thread.Sleep(5000); // the button takes one press in five seconds
+        Assert.True(Press(info, "btUpgrade"));
+        Assert.True(Program.RunUntil(() => server.Last("CMD_UPGRADE_TOTEM") != null, 100));
+        Assert.Equal("0-0-0", server.Last("CMD_UPGRADE_TOTEM").AsMapping["pos"].AsString);
+    }
+
+    // an item clicked in the bag is described with its type's name (item_type.txt's row of its item.txt type)
+    [Fact]
+    public void AnItemsDescriptionNamesItsType()
+    {
+        Give("gem-t", 1003, GameUtil.MakePos(1, 0), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
+        OpenBag().items.First(i => i.rid == "gem-t").SendMessage("OnClick");
+        Assert.Contains("宝石 道具", BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text);
+    }
+
+    // a skill book's description tells the learn points its decomposing gives: gem_cost_config's skill_book_decompose a level
+    [Fact]
+    public void ASkillBooksDescriptionTellsTheLearnPointsItDecomposesInto()
+    {
+        Give("book-1", 54507, GameUtil.MakePos(1, 0), 1);
+        Push("msg_object_updated", "([\"rid\":\"book-1\",\"dbase\":([\"ios_skill_book\":1,\"skill_id\":20141,\"skill_level\":3,]),])");
+        Assert.True(Program.RunUntil(() => Rid.FindObjectByRid("book-1") != null && Rid.FindObjectByRid("book-1").Query<int>("skill_level") == 3, 100));
+        OpenBag().items.First(i => i.rid == "book-1").SendMessage("OnClick");
+        Assert.Contains(string.Format(L.PropertyDescM_17, "[d9d9d9]", 300), BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text);
+    }
+
     [Fact]
     public void TheBagListsTheItemsByPage()
     {

@@ -132,6 +132,27 @@ public class BlackSmithTests : IDisposable
         Assert.Equal(10, cmd.AsMapping["para"].AsMapping["cost_num"].AsInt);
     }
 
+    // the buy button opens the enchant materials in the blacksmith's place: the user's materials, the day's free gambles,
+    // and buying one for money is sent; its return brings the blacksmith back
+    [Fact]
+    public void TheBuyButtonOpensTheEnchantMaterialsWhereBuyingIsSent()
+    {
+        BlackSmithUI smith = OpenBlackSmith("sword-buy", "([\"blacksmith_enchant\":([1:12,]),])");
+        smith.buyBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => EnchantMatUI.singleton != null && !smith.gameObject.activeInHierarchy, 100));
+        EnchantMatUI mat = EnchantMatUI.singleton;
+        Assert.Equal("12", mat.grid.GetComponentsInChildren<EnchantMatItem>().First(i => i.propId == 1).GetComponentInChildren<UILabel>().text);
+        Assert.Equal(string.Format(L.EnchantMatUI_24, 1), mat.vipLab.text); // gem_cost_config's enchant_gamble_free
+
+        mat.btnMoney.SendMessage("OnClick");
+        UnityEngine.Object.FindObjectOfType<OptionDialog>().btn1.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BUY_ENCHANT_MATERIAL") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_BUY_ENCHANT_MATERIAL").AsMapping["arg0"].AsInt);
+
+        mat.infoPanel.GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => EnchantMatUI.singleton == null && smith.gameObject.activeInHierarchy, 100));
+    }
+
     // the weapon's totem at 20 holds two enchantments; at 30 a third may go on
     [Fact]
     public void AnEnchantmentPastWhatTheTotemLevelHoldsIsRefused()
@@ -240,6 +261,26 @@ public class BlackSmithTests : IDisposable
         for (int i = 0; i < 6; i++)
             list += string.Format("({{\"enemy-{0}\",\"enemy{0}\",30,1,\"\",1200,{1},72,2,0,}}),", i, i == 0 ? firstKilled : 0);
         return "([\"target_list\":({" + list + "}),\"rob_count\":0,])";
+    }
+
+    // the combine tab lists each devil blood with the chips held of those it needs (gem_cost_config's devil_blood_chip);
+    // one chosen shows each chip's count and which slots it has
+    [Fact]
+    public void TheDevilBloodsCombinePanelListsItsChips()
+    {
+        User("([\"lineage_chip\":([72:({1,0,2,0,0,0,}),]),])");
+        Assert.True(Program.RunUntil(() => LineageChipM.GetLineageChipByID(72) == 2, 100));
+        DailyTaskUI.GoToTarget(22);
+        Assert.True(Program.RunUntil(() => DevilBlood.singleton != null, 100));
+        DevilBlood.singleton.combineBtn.GetComponentInChildren<CButton>().SendMessage("OnClick");
+        CombineLineage combine = DevilBlood.singleton.combinePanel.GetComponent<CombineLineage>();
+        Assert.True(Program.RunUntil(() => combine.items[0].transform.Find("Label").GetComponent<UILabel>().text == "2/6", 100));
+        Assert.False(combine.items[1].activeSelf);
+
+        combine.items[0].SendMessage("OnClick");
+        Assert.Equal(new[] { "1", "0", "2", "0", "0", "0" }, combine.chips.Select(c => c.transform.Find("Amount").GetComponent<UILabel>().text));
+        Assert.StartsWith(string.Format(L.CombineLineage_1, "[ffc75a]", "恶魔之血"), DevilBlood.singleton.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+        Assert.True(GrayCtr.IsGray(DevilBlood.singleton.infoPanel.GetButton(1))); // two of six: no combining yet
     }
 
     [Fact]
