@@ -231,6 +231,30 @@ public class ArenaTests : IDisposable
         Assert.Null(bag.server.Last("CMD_ARENA_RESET_CHALLENGE_TIMES"));
     }
 
+    // the second reset of the day costs twice gem_cost_config's arena_reset (50): with a gem short it is refused, then sent
+    [Fact]
+    public void NoChallengesLeftOffersTheResetAtItsCostAndSendsItWithTheGems()
+    {
+        Arena arena = EnterArena(0, 1, 2);
+        bag.SetUser("([\"gem\":99,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 99, 100));
+        arena.buttons[3].SendMessage("OnClick");
+        ArenaRecordItem record = arena.recordPanel.grid.GetComponentsInChildren<ArenaRecordItem>().First(r => r.revengeBtn.activeSelf);
+        record.revengeBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(string.Format(L.Arena_15, 100, 1), ME.dbase.Query("current_menu/parsed/content").AsString);
+        Confirm();
+        Assert.True(Program.RunUntil(() => Message() == L.Arena_17, 100));
+        Assert.Null(bag.server.Last("CMD_ARENA_RESET_CHALLENGE_TIMES"));
+
+        bag.SetUser("([\"gem\":100,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 100, 100));
+        record.revengeBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_RESET_CHALLENGE_TIMES") != null && bag.server.Last("CMD_ARENA_REVENGE") != null, 100));
+    }
+
     [Fact]
     public void LadderRankingAndItsBonusThenTheLadderRewardAndALadderFightGoToTheServer()
     {
