@@ -8,4 +8,16 @@ public partial class ScriptM
     {
         return COST.GetConfigValue("arena_reset", 50) * (user.Query<int>("arena/reset_times") + 1);
     }
+
+    // 连斩当天最好成绩 best（斩杀人数）换来的声望：每斩一人 chop_rep
+    static object CALC_CHOP_DAILY_REP_BOUNS(int best)
+    {
+        return COST.GetConfigValue("chop_rep", 20) * best;
+    }
+
+    // 连斩当天最好成绩 best 换来的碎片：每斩一人 chop_chip
+    static object CALC_CHOP_DAILY_CHIP_BOUNS(int best)
+    {
+        return COST.GetConfigValue("chop_chip", 2) * best;
+    }
 }

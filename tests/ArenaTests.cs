@@ -211,6 +211,19 @@ public class ArenaTests : IDisposable
         Assert.True(GrayCtr.IsGray(arena.infoPanel.GetButton(2)));
     }
 
+    // the chop's info: the day's best and yesterday's, each with its bonus, gem_cost_config's chop_rep (20) and chop_chip (2) a kill
+    [Fact]
+    public void TheChopInfoShowsTheDaysBestAndItsBonus()
+    {
+        Arena arena = EnterArena(5, 0, 0);
+        arena.buttons[2].SendMessage("OnClick");
+        bag.SetUser("([\"chop\":([\"best_result\":4,\"best_backup\":3,\"reward_time\":" + Communicate.ServerTime + ",]),])");
+        UILabel info = arena.infoPanel.scrollText.GetComponentInChildren<UILabel>();
+        Assert.True(Program.RunUntil(() => info.text.Contains(string.Format(L.ArenaChopPanel_8, 80, 8, "[ffc75a]")), 100));
+        Assert.Contains(string.Format(L.ArenaChopPanel_11, 60, 6, "[ffc75a]"), info.text);
+        Assert.Equal(string.Format(L.ArenaChopPanel_1, 4), arena.chopPanel.maxRecord.text);
+    }
+
     [Fact]
     public void NoChallengesLeftIsRefusedWithoutAVipOrWhenTheResetsAreUsedUp()
     {
