@@ -20,4 +20,42 @@ public partial class ScriptM
     {
         return COST.GetConfigValue("chop_chip", 2) * best;
     }
+
+    // 决战之塔结束时到达第 step 层得的奖励（名字、说明）：每层 duel_tower_money 金钱、duel_tower_rep 声望
+    static LPCValue DuelTowerReward(int step)
+    {
+        LPCValue bonus = LPCValueFactory.CreateMapping();
+        bonus.AsMapping.Add("money", LPCValueFactory.Create(COST.GetConfigValue("duel_tower_money", 2000) * step));
+        bonus.AsMapping.Add("rep", LPCValueFactory.Create(COST.GetConfigValue("duel_tower_rep", 10) * step));
+        LPCValue ret = LPCValueFactory.CreateMapping();
+        ret.AsMapping.Add("name", LPCValueFactory.Create(string.Format(L.DuelFloor_3, step)));
+        ret.AsMapping.Add("desc", LPCValueFactory.Create(Logic.ActivityM.GetBonusDescByLPCValue(bonus)));
+        return ret;
+    }
+
+    // 决战之塔各档的奖励：到达最高层的五分之一、五分之二……最高层各得的
+    static object CALC_DUEL_TOWER_1()
+    {
+        LPCValue ret = LPCValueFactory.CreateArray();
+        for (int i = 1; i <= 5; i++)
+            ret.AsArray.Add(DuelTowerReward(Logic.DuelM.MAX_STEP * i / 5));
+        return ret;
+    }
+
+    // 决战之塔结束、奖励待领：先是到达的第 bonusStep 层待领的，再是各档
+    static object CALC_DUEL_TOWER()
+    {
+        LPCValue ret = LPCValueFactory.CreateArray();
+        ret.AsArray.Add(DuelTowerReward(Logic.DuelM.bonusStep));
+        ret.AsArray.Append(((LPCValue)CALC_DUEL_TOWER_1()).AsArray);
+        return ret;
+    }
+
+    // 决战之塔第 step 层宝箱里的东西：每层 duel_box_money 金钱
+    static object CALC_DUEL_BONUS(int step)
+    {
+        LPCValue bonus = LPCValueFactory.CreateMapping();
+        bonus.AsMapping.Add("money", LPCValueFactory.Create(COST.GetConfigValue("duel_box_money", 1000) * step));
+        return Logic.ActivityM.GetBonusDescByLPCValue(bonus);
+    }
 }

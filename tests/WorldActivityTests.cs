@@ -199,8 +199,7 @@ public class WorldActivityTests : IDisposable
         hint.Start();
         Assert.True(hint.bonusHint.activeSelf);
 
-        // entered: the bonus is asked for again and the tower screen's reward button fetches it (the screen's floors,
-        // CALC_DUEL_TOWER, are in no file: its Awake stops there)
+        // entered: the bonus is asked for again and the tower screen's reward button fetches it
         Click(3);
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_QUERY_BONUS") != null && DuelTower.singleton != null, 100));
         ScrollInfoPanel info = DuelTower.singleton.GetComponentInChildren<ScrollInfoPanel>();
@@ -215,6 +214,24 @@ public class WorldActivityTests : IDisposable
         info.GetButton(0).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => DuelTower.singleton == null, 100));
         Assert.False(hint.bonusHint.activeSelf);
+    }
+
+    // the tower screen lists the rewards of its five tiers of floors (gem_cost_config's duel_tower_money 2000 and
+    // duel_tower_rep 10 a floor), the first one's shown, and its join button enters the duel
+    [Fact]
+    public void TheDuelTowerListsItsFloorsRewardsAndJoinsTheDuel()
+    {
+        int now = Communicate.ServerTime;
+        bag.Push("msg_duel_time", "([\"start_time\":" + (now - 60) + ",\"end_time\":" + (now + 1800) + ",])");
+        Assert.True(Program.RunUntil(() => DuelM.IsDuelOpen(), 100));
+        Click(3);
+        Assert.True(Program.RunUntil(() => DuelTower.singleton != null, 100));
+        DuelTower tower = DuelTower.singleton;
+        Assert.Equal(new[] { 20, 40, 60, 80, 100 }.Select(f => string.Format(L.DuelFloor_3, f)), tower.items.Select(i => i.nameLabel.text));
+        Assert.Equal(string.Format("[ffc75a]" + L.OpActivityPanel_71, 40000) + "\n" + string.Format("[ffc75a]" + L.OpActivityPanel_76, 200) + "\n",
+            tower.GetComponentInChildren<ScrollInfoPanel>().scrollText.GetComponentInChildren<UILabel>().text);
+        tower.joinBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_ENTER") != null, 100));
     }
 
     [Fact]
