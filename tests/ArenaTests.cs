@@ -482,17 +482,40 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => DuelM.GetDeulStep() == step + 1 && DuelM.GetDeulBonus() == bonused + 1, 100));
     }
 
-    [Fact]
-    public void ADuelFloorIsFoughtOnceItsBoxIsOpenAfterItsCoolDownAndTheTopListAndQuitGoToTheServer()
+    // then the server puts the user in the duel: its level comes up
+    DuelFightUI EnterDuel()
     {
-        // the server puts the user in the duel at the seventh floor: its level shows the floors and the targets
-        Duel(6, 6);
         bag.SetUser("([\"gem\":100,\"level\":12,\"status\":([\"DUEL\":1,]),])");
         Assert.True(Program.RunUntil(() => ME.user.status.CheckStatus("DUEL"), 100));
         bag.Push("msg_enter_room", "([\"rno\":3001,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Arena" && !SceneM.IsLoading && DuelFightUI.singleton != null && DuelFightUI.singleton.infoPanel != null, 200));
         Program.RunUntil(() => false, 3);
-        DuelFightUI duel = DuelFightUI.singleton;
+        return DuelFightUI.singleton;
+    }
+
+    // the level's box of the floor won (gem_cost_config's duel_box_money, 1000 a floor), opened by a tap, then shown open
+    [Fact]
+    public void TheDuelLevelShowsTheFloorsBoxWhichOpensOnceTheFloorIsWon()
+    {
+        Duel(6, 5);
+        DuelInfo info = EnterDuel().GetComponentInChildren<DuelInfo>();
+        Assert.Equal(string.Format("[ffc75a]" + L.OpActivityPanel_71, 7000) + "\n", info.bonusLabel.text);
+        Assert.Equal(string.Format(L.DuelInfo_5, 7), info.boxLabel.text);
+        Assert.Equal("Box1", info.box.GetComponent<UISprite>().spriteName);
+        info.box.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_OPEN_BOX") != null, 100));
+        Duel(6, 6);
+        Assert.Equal("OpenBox1", info.box.GetComponent<UISprite>().spriteName);
+        info.box.SendMessage("OnClick");
+        Assert.Equal(string.Format(L.DuelInfo_2, 8), Message());
+    }
+
+    [Fact]
+    public void ADuelFloorIsFoughtOnceItsBoxIsOpenAfterItsCoolDownAndTheTopListAndQuitGoToTheServer()
+    {
+        // the server puts the user in the duel at the seventh floor: its level shows the floors and the targets
+        Duel(6, 6);
+        DuelFightUI duel = EnterDuel();
         DuelFloor floor = duel.GetComponentInChildren<DuelFloor>();
         Assert.True(floor.floors[1].transform.Find("Hint").gameObject.activeSelf);
         Assert.False(floor.floors[0].transform.Find("Hint").gameObject.activeSelf);
