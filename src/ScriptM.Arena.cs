@@ -58,4 +58,52 @@ public partial class ScriptM
         bonus.AsMapping.Add("money", LPCValueFactory.Create(COST.GetConfigValue("duel_box_money", 1000) * step));
         return Logic.ActivityM.GetBonusDescByLPCValue(bonus);
     }
+
+    // 排位赛段位 rank 一届得的奖励（名字、说明）：每段 qualify_money 金钱、qualify_rep 声望
+    static LPCValue QualifyReward(int rank, string desc)
+    {
+        LPCValue bonus = LPCValueFactory.CreateMapping();
+        bonus.AsMapping.Add("money", LPCValueFactory.Create(COST.GetConfigValue("qualify_money", 10000) * (rank + 1)));
+        bonus.AsMapping.Add("rep", LPCValueFactory.Create(COST.GetConfigValue("qualify_rep", 50) * (rank + 1)));
+        LPCValue ret = LPCValueFactory.CreateMapping();
+        ret.AsMapping.Add("name", LPCValueFactory.Create(Logic.QualifyingM.GetQualityNameByLevel(rank)));
+        ret.AsMapping.Add("desc", LPCValueFactory.Create(desc + Logic.ActivityM.GetBonusDescByLPCValue(bonus)));
+        return ret;
+    }
+
+    // 排位赛的奖励宠物（ios_pet 的 id）：名字按品质上色，说明是 desc
+    static LPCValue QualifyPet(int petId, int color, string desc)
+    {
+        IRow row = GameConfig_ios_pet.instance.FindByKey("id", petId);
+        LPCValue ret = LPCValueFactory.CreateMapping();
+        ret.AsMapping.Add("name", LPCValueFactory.Create(row.Query<string>("name")));
+        ret.AsMapping.Add("color", LPCValueFactory.Create(ColorLPC.GetNGUIColor(color)));
+        ret.AsMapping.Add("desc", LPCValueFactory.Create(desc));
+        return ret;
+    }
+
+    // 排位赛的奖励：玩家所在段位的奖励，和这一段的宠物（段位不到 needLevel 时说要到哪一段）
+    static object CALC_QUALIFY_DESC(int qLevel, string qLevelStr, int needLevel, string needLevelStr, int petId)
+    {
+        LPCValue ret = LPCValueFactory.CreateArray();
+        ret.AsArray.Add(QualifyReward(qLevel, string.Empty));
+        IRow row = GameConfig_ios_pet.instance.FindByKey("id", petId);
+        if (row != null)
+        {
+            string desc = qLevel < needLevel ? string.Format(L.QualifyingFightUI_19, qLevelStr) + "\n" + string.Format(L.QualifyingFightUI_18, needLevelStr)
+                : string.Format(L.QualifyingFightUI_20, qLevelStr) + "\n" + L.QualifyingFightUI_6;
+            ret.AsArray.Add(QualifyPet(petId, row.Query<int>("color"), desc));
+        }
+        return ret;
+    }
+
+    // 上一届排位赛待领的奖励：到达段位 rank、组里第 order 名的奖励，和还没有的奖励宠物（level 级）
+    static object CALC_QUALIFY_REWARD_DESC(int rank, int order, int count, int petId, bool hasPet, int color, int level)
+    {
+        LPCValue ret = LPCValueFactory.CreateArray();
+        ret.AsArray.Add(QualifyReward(rank, string.Format(L.QualifyingFightUI_14, order) + "\n"));
+        if (petId > 0 && !hasPet)
+            ret.AsArray.Add(QualifyPet(petId, color, string.Format(L.DuelTop_3, level)));
+        return ret;
+    }
 }

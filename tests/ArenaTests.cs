@@ -15,7 +15,8 @@ public class ArenaTests : IDisposable
         DuelM.duelInfo = DuelM.topInfo = null;
         QualifyingM.fightersTarget = null;
         QualifyingM.FightTimes = 0;
-        QualifyingM.bonusInfo = null;
+        QualifyingM.bonusInfo = QualifyingM.petList = null;
+        QualifyingM.needLevel = 0;
         Arena.selectedIndex = 0; // (the tab the arena opens on, as a new process has it)
         bag.Dispose();
     }
@@ -460,17 +461,35 @@ public class ArenaTests : IDisposable
         Assert.Single(bag.server.Received, c => c.Key == "CMD_QUALIFY_FIGHT");
     }
 
-    // the last qualifying's bonus (its description, CALC_QUALIFY_REWARD_DESC, is in no file): the screen's reward button fetches it
+    // the last qualifying's bonus: the screen lists it (the grade's reward, gem_cost_config's qualify_money 10000 and qualify_rep
+    // 50 a grade, and the pet the user lacks), asks the server for it, and its reward button fetches it; once fetched it lists the
+    // user's grade's reward and that grade's pet (QualifyingM.petList and needLevel: no file sets them)
     [Fact]
-    public void TheLastQualifyingsBonusIsFetchedFromTheQualifyingScreen()
+    public void TheQualifyingScreenListsTheLastBonusAsksForItAndFetchesIt()
     {
-        bag.Push("msg_qualify_bonus_info", "([\"ver\":3,\"rank\":2,\"group_order\":1,\"count\":8,])");
+        bag.Push("msg_qualify_bonus_info", "([\"ver\":3,\"rank\":2,\"group_order\":1,\"count\":8,\"pet_id\":11,])");
         Assert.True(Program.RunUntil(() => QualifyingM.CanGetReward(), 100));
         QualifyingUI.Show();
-        Assert.True(Program.RunUntil(() => QualifyingUI.singleton != null, 100));
+        Assert.True(Program.RunUntil(() => QualifyingUI.singleton != null && bag.server.Last("CMD_QUALIFY_QUERY_BONUS") != null, 100));
         Program.RunUntil(() => false, 2);
-        Assert.True(bag.Press(QualifyingUI.singleton.GetComponentInChildren<ScrollInfoPanel>(), "rewardBtn"));
+        QualifyingUI ui = QualifyingUI.singleton;
+        ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
+        Assert.Equal(new[] { L.QualifyingM_3, ColorLPC.GetNGUIColor(193) + "白狼" }, ui.items.Where(i => i.gameObject.activeSelf).Select(i => i.nameLabel.text));
+        Assert.Equal(string.Format(L.QualifyingFightUI_14, 1) + "\n" + string.Format("[ffc75a]" + L.OpActivityPanel_71, 30000) + "\n" +
+            string.Format("[ffc75a]" + L.OpActivityPanel_76, 150) + "\n", info.scrollText.GetComponentInChildren<UILabel>().text);
+        Assert.True(bag.Press(info, "rewardBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_FETCH_BONUS") != null, 100));
+
+        QualifyingM.petList = LPCRestoreString.RestoreFromString("({" + string.Concat(Enumerable.Repeat("11,", 16)) + "})");
+        QualifyingM.needLevel = 3;
+        bag.SetUser("([\"qualify\":([\"rank\":1,]),])");
+        Assert.True(Program.RunUntil(() => QualifyingM.GetUserQLevel() == 1, 100));
+        bag.Push("msg_qualify_bonus_info", "([\"ver\":0,])");
+        Assert.True(Program.RunUntil(() => ui.items[0].nameLabel.text == L.QualifyingM_2, 100));
+        Assert.Equal(ColorLPC.GetNGUIColor(193) + "白狼", ui.items[1].nameLabel.text);
+        ui.items[1].SendMessage("OnClick");
+        Assert.Equal(string.Format(L.QualifyingFightUI_19, L.QualifyingM_2) + "\n" + string.Format(L.QualifyingFightUI_18, L.QualifyingM_4),
+            info.scrollText.GetComponentInChildren<UILabel>().text);
     }
 
     // the user's place in the duel tower: the step (the floor less one), the boxes opened (less one), the floor's two targets
