@@ -106,4 +106,20 @@ public partial class ScriptM
             ret.AsArray.Add(QualifyPet(petId, color, string.Format(L.DuelTop_3, level)));
         return ret;
     }
+
+    // 副本抽奖自动翻 times 次的花费：第一次免费，之后每次 instance_gamble_money 金钱；翻四次起按魔石翻，每次 instance_gamble_gem 魔石
+    static object CALC_INSTANCE_GAMBEL_COST(int times)
+    {
+        bool money = times <= 3;
+        LPCValue ret = LPCValueFactory.CreateMapping();
+        ret.AsMapping.Add("cost", LPCValueFactory.Create((times - 1) * (money ? COST.GetConfigValue("instance_gamble_money", 10000) : COST.GetConfigValue("instance_gamble_gem", 10))));
+        ret.AsMapping.Add("tag", LPCValueFactory.Create(money ? L.InstanceRaffleUI_4 : L.InstanceRaffleUI_9));
+        return ret;
+    }
+
+    // 活动副本每天最多扫荡的次数：COST 的活动扫荡价格分到第 30 次
+    static object CALC_ACTIVITY_INSTANCE_MOP_UP_MAX_TIMES()
+    {
+        return 30;
+    }
 }

@@ -287,6 +287,16 @@ public class InstanceJobTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_ACTIVITY_INSTANCE_MOP_UP") == 2, 100));
         Assert.Null(bag.server.Last("CMD_INSTANCE_MOP_UP"));
 
+        // the instance's own mop-ups used up, the raffle's mop-up stands on the day's activity mop-ups: thirty at most
+        foreach (int used in new[] { 30, 29 })
+        {
+            bag.SetUser("([\"ins_mop_up\":([\"森林1\":3,]),\"activity_ins_mop_up\":" + used + ",])");
+            Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("activity_ins_mop_up") == used, 100));
+            UnityEngine.Object.Destroy(FullScreenHardPoint.instance.transform.Find("InstanceRaffle").gameObject);
+            Assert.True(Program.RunUntil(() => InstanceRaffleUI.instance == null, 100));
+            Assert.Equal(used == 30, GrayCtr.IsGray(OpenRaffle().GetComponentInChildren<ScrollInfoPanel>().GetButton(1)));
+        }
+
         // the day's free festival fights used up (by its sort, 0): neither a mop-up nor an entry
         bag.SetUser("([\"ac_ins_fight_times\":([0:" + InstanceM.FEST_FIGHT_FREE_TIMES + ",]),])");
         Assert.True(Program.RunUntil(() => ME.user.Query("ac_ins_fight_times") != null, 100));
@@ -510,6 +520,38 @@ public class InstanceJobTests : IDisposable
         raffle.raffleBtn.SendMessage("OnClick");
         Assert.Equal(L.InstanceRaffleUI_2, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
         Assert.Equal(2, bag.server.Received.Count(c => c.Key == "CMD_GAMBLE_CHOOSE"));
+    }
+
+    // the raffle's settings show each auto draw's cost, gem_cost_config's instance_gamble_money (10000) a paid draw (the first
+    // is free), from four draws on instance_gamble_gem (10); an auto draw of two chosen, the next raffle shows its cost and draws
+    [Fact]
+    public void TheRafflesAutoDrawShowsItsCostAndDraws()
+    {
+        Action clear = () => { for (int i = 0; i < 8; i++) PlayerPrefs.DeleteKey(ME.user.GetName() + "_" + i); };
+        clear();
+        try
+        {
+            bag.SetUser("([\"money\":10000,])");
+            Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("money") == 10000, 100));
+            OpenRaffle().settingBtn.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => InstanceRaffleSetting.setting != null && InstanceRaffleSetting.setting.childObjects.Count == 8, 100));
+            Program.RunUntil(() => false, 3);
+            InstanceRaffleSetting setting = InstanceRaffleSetting.setting;
+            Assert.Equal(string.Format(L.RaffleSettingItem_4, 3, 20000, L.InstanceRaffleUI_4), setting.childObjects[3].content.text);
+            Assert.Equal(string.Format(L.RaffleSettingItem_4, 4, 30, L.InstanceRaffleUI_9), setting.childObjects[4].content.text);
+            setting.childObjects[2].box.box.SendMessage("OnClick");
+            Assert.True(bag.Press(setting.GetComponentInChildren<ScrollInfoPanel>(), setting.confirmIcon.name));
+            FullScreenUICtr.Close();
+            Assert.True(Program.RunUntil(() => InstanceRaffleUI.instance == null, 100));
+
+            InstanceRaffleUI raffle = OpenRaffle();
+            Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GAMBLE_CHOOSE") != null, 400));
+            Assert.Equal("10000", raffle.raffleCost.text);
+        }
+        finally
+        {
+            clear();
+        }
     }
 
     // a raffle setting confirmed (the second sell setting) is ticked when the next raffle's settings open
