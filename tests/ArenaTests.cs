@@ -15,7 +15,8 @@ public class ArenaTests : IDisposable
         DuelM.duelInfo = DuelM.topInfo = null;
         QualifyingM.fightersTarget = null;
         QualifyingM.FightTimes = 0;
-        QualifyingM.bonusInfo = null;
+        QualifyingM.bonusInfo = QualifyingM.petList = null;
+        QualifyingM.needLevel = 0;
         Arena.selectedIndex = 0; // (the tab the arena opens on, as a new process has it)
         bag.Dispose();
     }
@@ -211,6 +212,19 @@ public class ArenaTests : IDisposable
         Assert.True(GrayCtr.IsGray(arena.infoPanel.GetButton(2)));
     }
 
+    // the chop's info: the day's best and yesterday's, each with its bonus, gem_cost_config's chop_rep (20) and chop_chip (2) a kill
+    [Fact]
+    public void TheChopInfoShowsTheDaysBestAndItsBonus()
+    {
+        Arena arena = EnterArena(5, 0, 0);
+        arena.buttons[2].SendMessage("OnClick");
+        bag.SetUser("([\"chop\":([\"best_result\":4,\"best_backup\":3,\"reward_time\":" + Communicate.ServerTime + ",]),])");
+        UILabel info = arena.infoPanel.scrollText.GetComponentInChildren<UILabel>();
+        Assert.True(Program.RunUntil(() => info.text.Contains(string.Format(L.ArenaChopPanel_8, 80, 8, "[ffc75a]")), 100));
+        Assert.Contains(string.Format(L.ArenaChopPanel_11, 60, 6, "[ffc75a]"), info.text);
+        Assert.Equal(string.Format(L.ArenaChopPanel_1, 4), arena.chopPanel.maxRecord.text);
+    }
+
     [Fact]
     public void NoChallengesLeftIsRefusedWithoutAVipOrWhenTheResetsAreUsedUp()
     {
@@ -229,6 +243,30 @@ public class ArenaTests : IDisposable
         Program.RunUntil(() => false, 5);
         Assert.Null(bag.server.Last("CMD_ARENA_REVENGE"));
         Assert.Null(bag.server.Last("CMD_ARENA_RESET_CHALLENGE_TIMES"));
+    }
+
+    // the second reset of the day costs twice gem_cost_config's arena_reset (50): with a gem short it is refused, then sent
+    [Fact]
+    public void NoChallengesLeftOffersTheResetAtItsCostAndSendsItWithTheGems()
+    {
+        Arena arena = EnterArena(0, 1, 2);
+        bag.SetUser("([\"gem\":99,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 99, 100));
+        arena.buttons[3].SendMessage("OnClick");
+        ArenaRecordItem record = arena.recordPanel.grid.GetComponentsInChildren<ArenaRecordItem>().First(r => r.revengeBtn.activeSelf);
+        record.revengeBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal(string.Format(L.Arena_15, 100, 1), ME.dbase.Query("current_menu/parsed/content").AsString);
+        Confirm();
+        Assert.True(Program.RunUntil(() => Message() == L.Arena_17, 100));
+        Assert.Null(bag.server.Last("CMD_ARENA_RESET_CHALLENGE_TIMES"));
+
+        bag.SetUser("([\"gem\":100,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == 100, 100));
+        record.revengeBtn.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ARENA_RESET_CHALLENGE_TIMES") != null && bag.server.Last("CMD_ARENA_REVENGE") != null, 100));
     }
 
     [Fact]
@@ -423,17 +461,35 @@ public class ArenaTests : IDisposable
         Assert.Single(bag.server.Received, c => c.Key == "CMD_QUALIFY_FIGHT");
     }
 
-    // the last qualifying's bonus (its description, CALC_QUALIFY_REWARD_DESC, is in no file): the screen's reward button fetches it
+    // the last qualifying's bonus: the screen lists it (the grade's reward, gem_cost_config's qualify_money 10000 and qualify_rep
+    // 50 a grade, and the pet the user lacks), asks the server for it, and its reward button fetches it; once fetched it lists the
+    // user's grade's reward and that grade's pet (QualifyingM.petList and needLevel: no file sets them)
     [Fact]
-    public void TheLastQualifyingsBonusIsFetchedFromTheQualifyingScreen()
+    public void TheQualifyingScreenListsTheLastBonusAsksForItAndFetchesIt()
     {
-        bag.Push("msg_qualify_bonus_info", "([\"ver\":3,\"rank\":2,\"group_order\":1,\"count\":8,])");
+        bag.Push("msg_qualify_bonus_info", "([\"ver\":3,\"rank\":2,\"group_order\":1,\"count\":8,\"pet_id\":11,])");
         Assert.True(Program.RunUntil(() => QualifyingM.CanGetReward(), 100));
         QualifyingUI.Show();
-        Assert.True(Program.RunUntil(() => QualifyingUI.singleton != null, 100));
+        Assert.True(Program.RunUntil(() => QualifyingUI.singleton != null && bag.server.Last("CMD_QUALIFY_QUERY_BONUS") != null, 100));
         Program.RunUntil(() => false, 2);
-        Assert.True(bag.Press(QualifyingUI.singleton.GetComponentInChildren<ScrollInfoPanel>(), "rewardBtn"));
+        QualifyingUI ui = QualifyingUI.singleton;
+        ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
+        Assert.Equal(new[] { L.QualifyingM_3, ColorLPC.GetNGUIColor(193) + "白狼" }, ui.items.Where(i => i.gameObject.activeSelf).Select(i => i.nameLabel.text));
+        Assert.Equal(string.Format(L.QualifyingFightUI_14, 1) + "\n" + string.Format("[ffc75a]" + L.OpActivityPanel_71, 30000) + "\n" +
+            string.Format("[ffc75a]" + L.OpActivityPanel_76, 150) + "\n", info.scrollText.GetComponentInChildren<UILabel>().text);
+        Assert.True(bag.Press(info, "rewardBtn"));
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_QUALIFY_FETCH_BONUS") != null, 100));
+
+        QualifyingM.petList = LPCRestoreString.RestoreFromString("({" + string.Concat(Enumerable.Repeat("11,", 16)) + "})");
+        QualifyingM.needLevel = 3;
+        bag.SetUser("([\"qualify\":([\"rank\":1,]),])");
+        Assert.True(Program.RunUntil(() => QualifyingM.GetUserQLevel() == 1, 100));
+        bag.Push("msg_qualify_bonus_info", "([\"ver\":0,])");
+        Assert.True(Program.RunUntil(() => ui.items[0].nameLabel.text == L.QualifyingM_2, 100));
+        Assert.Equal(ColorLPC.GetNGUIColor(193) + "白狼", ui.items[1].nameLabel.text);
+        ui.items[1].SendMessage("OnClick");
+        Assert.Equal(string.Format(L.QualifyingFightUI_19, L.QualifyingM_2) + "\n" + string.Format(L.QualifyingFightUI_18, L.QualifyingM_4),
+            info.scrollText.GetComponentInChildren<UILabel>().text);
     }
 
     // the user's place in the duel tower: the step (the floor less one), the boxes opened (less one), the floor's two targets
@@ -445,17 +501,40 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => DuelM.GetDeulStep() == step + 1 && DuelM.GetDeulBonus() == bonused + 1, 100));
     }
 
-    [Fact]
-    public void ADuelFloorIsFoughtOnceItsBoxIsOpenAfterItsCoolDownAndTheTopListAndQuitGoToTheServer()
+    // then the server puts the user in the duel: its level comes up
+    DuelFightUI EnterDuel()
     {
-        // the server puts the user in the duel at the seventh floor: its level shows the floors and the targets
-        Duel(6, 6);
         bag.SetUser("([\"gem\":100,\"level\":12,\"status\":([\"DUEL\":1,]),])");
         Assert.True(Program.RunUntil(() => ME.user.status.CheckStatus("DUEL"), 100));
         bag.Push("msg_enter_room", "([\"rno\":3001,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Arena" && !SceneM.IsLoading && DuelFightUI.singleton != null && DuelFightUI.singleton.infoPanel != null, 200));
         Program.RunUntil(() => false, 3);
-        DuelFightUI duel = DuelFightUI.singleton;
+        return DuelFightUI.singleton;
+    }
+
+    // the level's box of the floor won (gem_cost_config's duel_box_money, 1000 a floor), opened by a tap, then shown open
+    [Fact]
+    public void TheDuelLevelShowsTheFloorsBoxWhichOpensOnceTheFloorIsWon()
+    {
+        Duel(6, 5);
+        DuelInfo info = EnterDuel().GetComponentInChildren<DuelInfo>();
+        Assert.Equal(string.Format("[ffc75a]" + L.OpActivityPanel_71, 7000) + "\n", info.bonusLabel.text);
+        Assert.Equal(string.Format(L.DuelInfo_5, 7), info.boxLabel.text);
+        Assert.Equal("Box1", info.box.GetComponent<UISprite>().spriteName);
+        info.box.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_DUEL_OPEN_BOX") != null, 100));
+        Duel(6, 6);
+        Assert.Equal("OpenBox1", info.box.GetComponent<UISprite>().spriteName);
+        info.box.SendMessage("OnClick");
+        Assert.Equal(string.Format(L.DuelInfo_2, 8), Message());
+    }
+
+    [Fact]
+    public void ADuelFloorIsFoughtOnceItsBoxIsOpenAfterItsCoolDownAndTheTopListAndQuitGoToTheServer()
+    {
+        // the server puts the user in the duel at the seventh floor: its level shows the floors and the targets
+        Duel(6, 6);
+        DuelFightUI duel = EnterDuel();
         DuelFloor floor = duel.GetComponentInChildren<DuelFloor>();
         Assert.True(floor.floors[1].transform.Find("Hint").gameObject.activeSelf);
         Assert.False(floor.floors[0].transform.Find("Hint").gameObject.activeSelf);
