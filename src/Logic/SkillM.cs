@@ -46,6 +46,9 @@ namespace Logic
         // 主动技能有冷却
         public static bool IsActiveSkill(int skillId) { return GetSkillInfo(skillId).Query("cooldown", 0) > 0; }
 
+        // 战斗中可以发动的技能：对象学会的主动技能（与 PetM.GetActiveSkill 同）
+        public static List<int> GetActivateSkills(Property ob) { return PetM.GetActiveSkill(ob); }
+
         // 特殊技能：不能升级的技能
         public static bool IsSpecialSkill(int skillId) { return GetSkillInfo(skillId).Query("skill_upper", 0) == 0; }
 

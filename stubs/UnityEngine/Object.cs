@@ -242,6 +242,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
 
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
