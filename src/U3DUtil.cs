@@ -25,6 +25,12 @@ public static class U3DUtil
         return null;
     }
 
+    // 物体在场景里显示着
+    public static bool IsVisible(GameObject go)
+    {
+        return go != null && go.activeInHierarchy;
+    }
+
     public static T Get<T>(GameObject go) where T : Component
     {
         T c = go.GetComponent<T>();
