@@ -56,6 +56,38 @@ public class SkillTests : IDisposable
         Assert.True(Program.RunUntil(() => GrayCtr.IsGray(info.GetButton(1)), 100));
     }
 
+    // a pet chosen in the selector: its skill on the first active slot, three passive slots open and the rest locked;
+    // the skill's upgrade (its stone in item 52320) tells the growth points and sends its command
+    [Fact]
+    public void APetsSkillsAndPassiveSlotsAreShownAndItsSkillUpgraded()
+    {
+        bag.GivePet("skilled-pet", 6001, 193, "\"skills\":([20141:1,]),");
+        Assert.True(Program.RunUntil(() => PlayerSelector.singleton.playerIcons.Any(i => i.rid == "skilled-pet"), 100));
+        SkillPanelController panel = OpenSkillPanel();
+        PlayerSelector.singleton.playerIcons.First(i => i.rid == "skilled-pet").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => panel.petSkillPanel.activeSkill[0].skillId == 20141, 100));
+        PetSkillPanel pets = panel.petSkillPanel;
+        Assert.Equal(new[] { 20141, 0, 0 }, pets.activeSkill.Take(3).Select(s => s.skillId));
+        Assert.Equal(new[] { 0, 0, 0, -1, -1 }, pets.passiveSkill.Take(5).Select(s => s.skillId));
+        Assert.False(pets.passiveSkill[2].iconLock.activeSelf);
+        Assert.True(pets.passiveSkill[3].iconLock.activeSelf);
+
+        Assert.Equal(20141, panel.selectSkillId);
+        panel.infoPanel.GetButton(1).SendMessage("OnClick");
+        string asked = string.Format(L.SkillPanelController_2, "[FFFFFF]", SkillM.GetSkillColor(1), SkillM.GetSkillName(20141), "技能石", 2);
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<BoolDialog>() != null
+            && UnityEngine.Object.FindObjectOfType<BoolDialog>().GetComponentsInChildren<UILabel>().Any(l => l.text == asked), 100));
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_OPER_PET_SKILL") != null, 100));
+        Assert.Equal("upgrade", bag.server.Last("CMD_OPER_PET_SKILL").AsMapping["arg0"].AsString);
+        Assert.Equal(20141, bag.server.Last("CMD_OPER_PET_SKILL").AsMapping["select_skill_id"].AsInt);
+
+        // its recommended skills (no recommend row for it): its name and skills
+        pets.recommendBtn.SendMessage("OnClick");
+        Assert.StartsWith(string.Format(L.CALC_PET_SKILL_RECOMMEND_DESC_1, "白狼") + "\n血之契约", panel.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+        PetSkillPanel.selectRecommend = false;
+    }
+
     [Fact]
     public void ASkillDroppedOnATacticsSlotIsArrangedMovesBetweenSlotsAndIsDraggedOff()
     {
@@ -126,7 +158,7 @@ public class SkillTests : IDisposable
     {
         OpenSkillPanel();
         Assert.True(PlayerSelector.singleton.gameObject.activeSelf);
-        // as a pet talent's button opens it (the pet page stops before at the moor table, which is not shipped)
+        // as a pet talent's button opens it
         PetSkillPanel.fromSkillPanelGoTo = true;
         PetSkillPanel.OpenPanel("prefabs/Talent/TalentUI");
         Assert.True(Program.RunUntil(() => TalentUI.singleton != null, 100));

@@ -1702,6 +1702,11 @@ namespace Logic
         public static string CALC_PET_EVALUATION_DESC_7;
         public static string CALC_PET_EVALUATION_DESC_8;
         public static string CALC_PET_EVALUATION_DESC_9;
+        public static string CALC_LIBRARY_LAYER_DESC_1;
+        public static string CALC_LIBRARY_LAYER_DESC_2;
+        public static string CALC_LIBRARY_LAYER_DESC_3;
+        public static string CALC_LIBRARY_LAYER_DESC_4;
+        public static string CALC_LIBRARY_LAYER_DESC_5;
         public static string CALC_PET_SKILL_RECOMMEND_DESC_1;
         public static string CALC_PET_SKILL_RECOMMEND_DESC_18;
         public static string CALC_PET_SKILL_RECOMMEND_DESC_19;
