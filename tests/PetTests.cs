@@ -55,11 +55,57 @@ public class PetTests : IDisposable
         Assert.Equal("pet-1", ui.geter.petRid);
         Assert.Equal("[ffc75a]" + L.ScrollInfoPanel_1, ui.cost.price.text);  // the first of the day is free
 
-        // (a second pet on the giver's place previews the growth: CALC_MAIN_PET_DIMENSIONS is in no file)
         // the server's answer to a sacrifice: the pet that grew is shown again
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"pet-1\",\"dbase\":([\"level\":11,]),])"));
         bag.server.Push("msg_upgrade_pet", LPCValueFactory.CreateMapping());
         Assert.True(Program.RunUntil(() => ui.geter.levelLabel.text == "11", 100));
+    }
+
+    // from the new summon screen's sacrifice button: the second pet given previews the growth (a white pet gives 1, and 1
+    // more for each quality the growing pet is not above it in: not its strength); with too few gems for a later
+    // sacrifice a recharge is offered, then it is sent
+    [Fact]
+    public void TheSacrificeFromTheSummonScreenPreviewsTheGrowthAndIsSentOnceTheGemsAreThere()
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"main-pet\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"color\":193,\"str\":20,\"growth_addon\":([\"str\":20,]),\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"given-pet\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-1\",\"level\":10,\"color\":193,\"str\":30,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        bag.SetUser("([\"daily_upgrade_pet\":1,\"gem\":0,])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 2 && ME.user.Query<int>("daily_upgrade_pet") == 1, 100));
+        OptionM.evocationMode = 1;
+        try
+        {
+            UIManager.InitEvocation();
+            Assert.True(Program.RunUntil(() => PetStore.singleton is EvocationNew, 100));
+            Program.RunUntil(() => false, 3);
+            PetStore.singleton.pets[0].SendMessage("OnClick");
+            Assert.True(bag.Press(PetStore.singleton.GetComponentInChildren<ScrollInfoPanel>(), "sacrificeIcon"));
+        }
+        finally
+        {
+            OptionM.evocationMode = 0;
+        }
+        Assert.True(Program.RunUntil(() => PetStore.singleton is PetSacrificeUI && PetStore.singleton.pets[1].rid != string.Empty, 100));
+        PetSacrificeUI ui = (PetSacrificeUI)PetStore.singleton;
+        ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
+        Program.RunUntil(() => false, 2);
+        ui.geter.SendMessage("OnDrop", ui.pets.First(p => p.rid == "main-pet").gameObject);
+        ui.giver.SendMessage("OnDrop", ui.pets.First(p => p.rid == "given-pet").gameObject);
+        Assert.Equal("+4", ui.geter.growLabel.text);
+        Assert.False(GrayCtr.IsGray(info.GetButton(1)));
+
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        MenuFactory.HideMenu();
+        Assert.Null(bag.server.Last("CMD_UPGRADE_PET"));
+        bag.SetUser("([\"gem\":" + COST.PET_SACRIFICE_COST_2_TO_5 + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.PET_SACRIFICE_COST_2_TO_5, 100));
+        info.GetButton(1).SendMessage("OnClick");
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UPGRADE_PET") != null, 100));
+        Assert.Equal("main-pet", bag.server.Last("CMD_UPGRADE_PET").AsMapping["pet_rid"].AsString);
+        Assert.Equal("given-pet", bag.server.Last("CMD_UPGRADE_PET").AsMapping["pet_rid1"].AsString);
     }
 
     // after the day's free one a sacrifice costs COST.PET_SACRIFICE_COST_2_TO_5, unless the server's special offer prices it
@@ -235,7 +281,7 @@ public class PetTests : IDisposable
         UnityEngine.Object.Destroy(ui.gameObject);
     }
 
-    // no pet_evaluate rows: the requirements of the next rank are not shown (their CALC_PET_OTHER_DIMENSIONS is in no file)
+    // no pet_evaluate rows: the requirements of the next rank are not shown
     [Fact]
     public void APetIsEvaluatedForOracleFriendshipAndItsNewRankShown()
     {
