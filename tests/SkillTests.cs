@@ -56,6 +56,21 @@ public class SkillTests : IDisposable
         Assert.True(Program.RunUntil(() => GrayCtr.IsGray(info.GetButton(1)), 100));
     }
 
+    // a Cyclops (style 4) has his own basic skill, named, and learns it
+    [Fact]
+    public void ACyclopsLearnsHisOwnBasicSkill()
+    {
+        bag.SetUser("([\"style\":4,\"skill_point\":1,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("style") == 4 && ME.user.QueryAttrib("skill_point") == 1, 100));
+        SkillPanelController panel = OpenSkillPanel();
+        Assert.Equal(20144, panel.selectSkillId);
+        Assert.Equal("咆哮", panel.baseSkillPanel.transform.Find("Name").GetComponent<UILabel>().text);
+        Assert.False(GrayCtr.IsGray(panel.infoPanel.GetButton(1)));
+        panel.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_LEARN") != null, 100));
+        Assert.Equal(20144, bag.server.Last("CMD_SKILL_LEARN").AsMapping["skill_id"].AsInt);
+    }
+
     // a pet chosen in the selector: its skill on the first active slot, three passive slots open and the rest locked;
     // the skill's upgrade (its stone in item 52320) tells the growth points and sends its command
     [Fact]
