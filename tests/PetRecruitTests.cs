@@ -60,4 +60,30 @@ public class PetRecruitTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INIT_PET") != null, 100));
         Assert.Equal(11, bag.server.Last("CMD_INIT_PET").AsMapping["id"].AsInt);
     }
+
+    // the essence page holds the blue pet (ios_pet row 12, level 10: COST's 1000 blue souls), recruited for blue souls
+    [Fact]
+    public void TheEssencePageRecruitsTheBluePetForBlueSouls()
+    {
+        UIManager.InitPetRecruit();
+        Assert.True(Program.RunUntil(() => RecruitedPetUI.instance != null && bag.server.Last("CMD_FETCH_PET_DATA") != null, 100));
+        Program.RunUntil(() => false, 2);
+        RecruitedPetUI.instance.EcsBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_PET_DATA").AsMapping["id"].AsInt == 12, 100));
+        bag.server.Push("msg_recruit_pet_info", LPCRestoreString.RestoreFromString(
+            "([\"id\":12,\"pet_info\":([\"str\":30,\"vit\":31,\"int\":32,\"dex\":33,\"rtimes\":0,\"lineage\":([]),\"skills\":([]),]),])"));
+        Assert.True(Program.RunUntil(() => RecruitedPetSlots.curSlot.Pet.ID == 12 && !RecruitedPetSlots.curSlot.Pet.isInvalid, 100));
+        Assert.Contains(string.Format(L.RecruitedPet_32, "[df624d]", COST.GetBluePetRecruitCost(10), L.RecruitedPet_20), Info());
+
+        // white souls do not pay for it
+        bag.SetUser("([\"sp\":5000,])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("sp") == 5000, 100));
+        RecruitedPetUI.instance.recruitedBtn.SendMessage("OnClick");
+        Assert.Equal(L.RecruitedPet_46, Message());
+        bag.SetUser("([\"bsp\":" + COST.GetBluePetRecruitCost(10) + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.Query<int>("bsp") == COST.GetBluePetRecruitCost(10), 100));
+        RecruitedPetUI.instance.recruitedBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECRUIT_PET") != null, 100));
+        Assert.Equal(12, bag.server.Last("CMD_RECRUIT_PET").AsMapping["id"].AsInt);
+    }
 }

@@ -108,6 +108,33 @@ public class PetTests : IDisposable
         Assert.Equal("given-pet", bag.server.Last("CMD_UPGRADE_PET").AsMapping["pet_rid1"].AsString);
     }
 
+    // the recruitable pets' gold page holds the gold pet (ios_pet row 13, level 10: COST's 3000 gold souls), recruited into
+    // the growing pet for its gold souls
+    [Fact]
+    public void TheGoldRecruitablePetIsRecruitedIntoThePetThatGrowsForGoldSouls()
+    {
+        GivePet("gold-geter", 0, 10);
+        bag.SetUser("([\"gsp\":" + COST.GetGoldPetRecruitCost(10) + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1 && ME.user.Query<int>("gsp") > 0, 100));
+        PetSacrificeUI ui = Open<PetSacrificeUI>("prefabs/PetStore/PetSacrificeUI");
+        ui.geter.SendMessage("OnDrop", ui.pets[0].gameObject);
+        ui.recruitedBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Received.Any(c => c.Key == "CMD_FETCH_PET_DATA" && c.Value.AsMapping["id"].AsInt == 13), 100));
+        bag.server.Push("msg_recruit_pet_info", LPCRestoreString.RestoreFromString(
+            "([\"id\":13,\"pet_info\":([\"str\":40,\"vit\":41,\"int\":42,\"dex\":43,\"rtimes\":0,\"lineage\":([]),\"skills\":([]),]),])"));
+        Program.RunUntil(() => false, 5);
+        ui.goldBtn.SendMessage("OnClick");
+        Assert.Equal(13, ((PetSacrificeStoreItem)ui.pets[0]).petID);
+        ui.pets[0].SendMessage("OnClick");
+        Assert.Equal(13, ui.giver.pet.ID);
+        ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
+        info.GetButton(1).SendMessage("OnClick");
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECRUIT_AND_UPGRADE_PET") != null, 100));
+        Assert.Equal("gold-geter", bag.server.Last("CMD_RECRUIT_AND_UPGRADE_PET").AsMapping["pet_rid"].AsString);
+        Assert.Equal(13, bag.server.Last("CMD_RECRUIT_AND_UPGRADE_PET").AsMapping["id"].AsInt);
+    }
+
     // after the day's free one a sacrifice costs COST.PET_SACRIFICE_COST_2_TO_5, unless the server's special offer prices it
     [Fact]
     public void ALaterSacrificeCostsGemsAndTheServersSpecialOfferPricesItWithAHint()
