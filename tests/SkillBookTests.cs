@@ -118,7 +118,7 @@ public class SkillBookTests : IDisposable
         ScrollInfoPanel info = SkillBookExpand.singleton.infoPanel;
         // the first floor to extend is the library's second layer
         Assert.Equal(0, SkillBookFloorItem.selectedItem.index);
-        // no other floor or book is marked (the chosen one's own mark comes after CALC_LIBRARY_LAYER_DESC, which no file defines)
+        // no other floor or book is marked
         Assert.DoesNotContain(BagTests.Marked(SkillBookExpand.singleton.gameObject, "Selected"), g => g != SkillBookFloorItem.selectedItem.gameObject);
         Assert.Equal("1888", info.GetButton(1).GetComponentInChildren<UILabel>().text);
         Assert.Equal("10000", info.GetButton(2).GetComponentInChildren<UILabel>().text);
@@ -145,8 +145,7 @@ public class SkillBookTests : IDisposable
         Assert.Equal(1, bag.server.Last("CMD_EXTEND_LIBRARY").AsMapping["floor_num"].AsInt);
         Assert.Equal("skill_learn_point", bag.server.Last("CMD_EXTEND_LIBRARY").AsMapping["type"].AsString);
 
-        // extended: the floor's bonus can be fetched (selected again: the floor's description, CALC_LIBRARY_LAYER_DESC,
-        // is missing, so the panel's start stops before it watches library_floor)
+        // extended: the floor's bonus can be fetched
         GameObject reward = SkillBookExpand.singleton.rewardItem;
         Assert.True(GrayCtr.IsGray(reward));
         bag.SetUser("([\"library_floor\":1,])");
@@ -156,5 +155,28 @@ public class SkillBookTests : IDisposable
         reward.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_EXTEND_LIBRARY_BONUS") != null, 100));
         Assert.Equal(1, bag.server.Last("CMD_GET_EXTEND_LIBRARY_BONUS").AsMapping["index"].AsInt);
+    }
+
+    // each floor tells its number and books, then what its extension costs, that the floor below comes first, or that it is
+    // extended
+    [Fact]
+    public void EachFloorOfTheLibraryTellsWhetherAndForWhatItIsExtended()
+    {
+        bag.SetUser("([\"level\":65,\"skill_learn_point\":20000,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("skill_learn_point") == 20000, 100));
+        Open().skillExpandBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => SkillBookExpand.singleton != null && SkillBookFloorItem.selectedItem != null, 100));
+        Func<string> text = () => SkillBookExpand.singleton.infoPanel.scrollText.GetComponentInChildren<UILabel>().text;
+        Assert.StartsWith(string.Format(L.CALC_LIBRARY_LAYER_DESC_1, 1), text());
+        Assert.EndsWith(string.Format(L.CALC_LIBRARY_LAYER_DESC_5, 1888, 10000), text());
+
+        SkillBookFloorItem first = SkillBookFloorItem.selectedItem;
+        UnityEngine.Object.FindObjectsOfType(typeof(SkillBookFloorItem)).Cast<SkillBookFloorItem>().First(f => f.index == 1).SendMessage("OnClick");
+        Assert.StartsWith(string.Format(L.CALC_LIBRARY_LAYER_DESC_1, 2), text());
+        Assert.EndsWith(L.CALC_LIBRARY_LAYER_DESC_4, text());
+
+        first.SendMessage("OnClick");
+        bag.SetUser("([\"library_floor\":1,])");
+        Assert.True(Program.RunUntil(() => text().EndsWith(L.CALC_LIBRARY_LAYER_DESC_3), 100));
     }
 }
