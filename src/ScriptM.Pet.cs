@@ -47,7 +47,7 @@ public partial class ScriptM
         return Formula<int>("CALC_EXTRA_PET_DIMENSIONS", pet, dimension);
     }
 
-    // 升华加的成长：魔城每过一层多一份
+    // 升华加的成长：魔城到达第 step + 1 层，每层一份（gem_cost_config 的 sublime_growth）
     static object CALC_SUBLIME_GROWTH_ADD(int step)
     {
         return (step + 1) * COST.GetConfigValue("sublime_growth", 1);

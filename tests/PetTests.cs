@@ -276,6 +276,7 @@ public class PetTests : IDisposable
     public void TheGrowthScreenListsThePetsByPageAndSublimesTheChosenOne()
     {
         bag.SetUser("([\"container_size\":([\"0\":16,\"1\":40,\"2\":20,\"143\":20,]),])");
+        bag.Push("msg_task_log_update", "([\"devil@" + ME.GetRid() + "\":([\"step\":3,]),])"); // the demon city's third step reached
         for (int i = 0; i < 9; i++)
             GivePet("grow-" + i, i, 10 + i);
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 9, 100));
@@ -292,8 +293,9 @@ public class PetTests : IDisposable
         Assert.Equal("18", ui.pets[0].levelLabel.text);
         Assert.False(ui.pets[1].gameObject.activeSelf);
 
-        // the chosen pet is sublimed; once sublimed, the button greys
+        // the chosen pet is sublimed, by one growth for each demon city step up to the one reached; once sublimed, the button greys
         ui.pets[0].SendMessage("OnClick");
+        Assert.Equal(string.Format(L.PetGrowth_10, 3) + "\n" + string.Format(L.PetGrowth_11, 1), ui.btnLabel2.text);
         ui.growthCBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_PET_SUBLIME") != null, 100));
         Assert.Equal("grow-8", bag.server.Last("CMD_PET_SUBLIME").AsMapping["selected_rid"].AsString);
