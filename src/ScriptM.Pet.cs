@@ -71,4 +71,23 @@ public partial class ScriptM
             return desc + L.CALC_LIBRARY_LAYER_DESC_4;
         return desc + string.Format(L.CALC_LIBRARY_LAYER_DESC_5, gem, learnPoint);
     }
+
+    // 技能威力系数（百分数）：1 级 100，每升一级多 10（gem_cost_config 的 skill_power_coN），未学的按 1 级说明
+    static object CALC_SKILL_POWER_CO(int level)
+    {
+        level = System.Math.Max(level, 1);
+        return COST.GetConfigValue("skill_power_co" + level, 100 + 10 * (level - 1));
+    }
+
+    // 技能伤害比例：威力系数的倍数
+    static object SKILL_DAMAGE_RATIO(int level)
+    {
+        return Formula<int>("CALC_SKILL_POWER_CO", level) * 0.01f;
+    }
+
+    // 威力系数之外另加的增幅（gem_cost_config 的 skill_increase_ratio，百分数，每级）
+    static object SKILL_INCREASE_RATIO(int level)
+    {
+        return COST.GetConfigValue("skill_increase_ratio", 0) * level * 0.01f;
+    }
 }

@@ -56,6 +56,18 @@ public class SkillTests : IDisposable
         Assert.True(Program.RunUntil(() => GrayCtr.IsGray(info.GetButton(1)), 100));
     }
 
+    // the basic skill's description gives its effects by the skill's power, 100 at the first level and 10 more a level
+    // (the Vampire's: 5 percent of it each), and from the fifth level its extra round
+    [Fact]
+    public void TheBasicSkillsDescriptionGrowsWithItsPower()
+    {
+        SkillPanelController panel = OpenSkillPanel();
+        Func<string> text = () => panel.infoPanel.scrollText.GetComponentInChildren<UILabel>().text;
+        Assert.Contains("5.0 5.0 5.0", text());
+        bag.SetUser("([\"skills\":([20141:5,]),])");
+        Assert.True(Program.RunUntil(() => text().Contains(string.Format("7.0 7.0 7.0" + L.SCRIPT_2057_1, "7.0", "7.0", "7.0", 1)), 100));
+    }
+
     // a Cyclops (style 4) has his own basic skill, named, and learns it
     [Fact]
     public void ACyclopsLearnsHisOwnBasicSkill()
