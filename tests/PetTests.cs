@@ -310,7 +310,20 @@ public class PetTests : IDisposable
         UnityEngine.Object.Destroy(ui.gameObject);
     }
 
-    // no pet_evaluate rows: the requirements of the next rank are not shown
+    // the next rank's requirements (pet_evaluate row 2: a best quality of 30, a worst of 20, skills of 2 levels) beside the
+    // pet's, its qualities with what its equipment and skills add (improvement)
+    [Fact]
+    public void TheNextRanksRequirementsAreShownBesideThePetsQualitiesWithTheirImprovement()
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"ranked-pet\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\","
+            + "\"level\":10,\"evaluate_level\":1,\"str\":28,\"int\":21,\"dex\":22,\"vit\":23,\"improvement\":([\"str\":4,]),\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        PetEvaluation ui = Open<PetEvaluation>("prefabs/PetStore/PetEvaluation");
+        ui.pets[0].SendMessage("OnClick");
+        Assert.Equal(string.Format(L.PetEvaluation_6, 30, 32, "[ffc75a]") + string.Format(L.PetEvaluation_7, 20, 21, "[ffc75a]")
+            + string.Format(L.PetEvaluation_8, 2, 0, "[df624d]"), ui.requestDesc.text);
+    }
+
     [Fact]
     public void APetIsEvaluatedForOracleFriendshipAndItsNewRankShown()
     {
