@@ -55,11 +55,84 @@ public class PetTests : IDisposable
         Assert.Equal("pet-1", ui.geter.petRid);
         Assert.Equal("[ffc75a]" + L.ScrollInfoPanel_1, ui.cost.price.text);  // the first of the day is free
 
-        // (a second pet on the giver's place previews the growth: CALC_MAIN_PET_DIMENSIONS is in no file)
         // the server's answer to a sacrifice: the pet that grew is shown again
         bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"pet-1\",\"dbase\":([\"level\":11,]),])"));
         bag.server.Push("msg_upgrade_pet", LPCValueFactory.CreateMapping());
         Assert.True(Program.RunUntil(() => ui.geter.levelLabel.text == "11", 100));
+    }
+
+    // from the new summon screen's sacrifice button: the second pet given previews the growth (a white pet gives 1, and 1
+    // more for each quality the growing pet is not above it in: not its strength); with too few gems for a later
+    // sacrifice a recharge is offered, then it is sent
+    [Fact]
+    public void TheSacrificeFromTheSummonScreenPreviewsTheGrowthAndIsSentOnceTheGemsAreThere()
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"main-pet\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\",\"level\":10,\"color\":193,\"str\":20,\"growth_addon\":([\"str\":20,]),\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString(
+            "([\"rid\":\"given-pet\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-1\",\"level\":10,\"color\":193,\"str\":30,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        bag.SetUser("([\"daily_upgrade_pet\":1,\"gem\":0,])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 2 && ME.user.Query<int>("daily_upgrade_pet") == 1, 100));
+        OptionM.evocationMode = 1;
+        try
+        {
+            UIManager.InitEvocation();
+            Assert.True(Program.RunUntil(() => PetStore.singleton is EvocationNew, 100));
+            Program.RunUntil(() => false, 3);
+            PetStore.singleton.pets[0].SendMessage("OnClick");
+            Assert.True(bag.Press(PetStore.singleton.GetComponentInChildren<ScrollInfoPanel>(), "sacrificeIcon"));
+        }
+        finally
+        {
+            OptionM.evocationMode = 0;
+        }
+        Assert.True(Program.RunUntil(() => PetStore.singleton is PetSacrificeUI && PetStore.singleton.pets[1].rid != string.Empty, 100));
+        PetSacrificeUI ui = (PetSacrificeUI)PetStore.singleton;
+        ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
+        Program.RunUntil(() => false, 2);
+        ui.geter.SendMessage("OnDrop", ui.pets.First(p => p.rid == "main-pet").gameObject);
+        ui.giver.SendMessage("OnDrop", ui.pets.First(p => p.rid == "given-pet").gameObject);
+        Assert.Equal("+4", ui.geter.growLabel.text);
+        Assert.False(GrayCtr.IsGray(info.GetButton(1)));
+
+        info.GetButton(1).SendMessage("OnClick");
+        Assert.Equal(L.MenuFactory_1, ME.dbase.Query("current_menu/parsed/tip").AsString);
+        MenuFactory.HideMenu();
+        Assert.Null(bag.server.Last("CMD_UPGRADE_PET"));
+        bag.SetUser("([\"gem\":" + COST.PET_SACRIFICE_COST_2_TO_5 + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryGem() == COST.PET_SACRIFICE_COST_2_TO_5, 100));
+        info.GetButton(1).SendMessage("OnClick");
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_UPGRADE_PET") != null, 100));
+        Assert.Equal("main-pet", bag.server.Last("CMD_UPGRADE_PET").AsMapping["pet_rid"].AsString);
+        Assert.Equal("given-pet", bag.server.Last("CMD_UPGRADE_PET").AsMapping["pet_rid1"].AsString);
+    }
+
+    // the recruitable pets' gold page holds the gold pet (ios_pet row 13, level 10: COST's 3000 gold souls), recruited into
+    // the growing pet for its gold souls
+    [Fact]
+    public void TheGoldRecruitablePetIsRecruitedIntoThePetThatGrowsForGoldSouls()
+    {
+        GivePet("gold-geter", 0, 10);
+        bag.SetUser("([\"gsp\":" + COST.GetGoldPetRecruitCost(10) + ",])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1 && ME.user.Query<int>("gsp") > 0, 100));
+        PetSacrificeUI ui = Open<PetSacrificeUI>("prefabs/PetStore/PetSacrificeUI");
+        ui.geter.SendMessage("OnDrop", ui.pets[0].gameObject);
+        ui.recruitedBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Received.Any(c => c.Key == "CMD_FETCH_PET_DATA" && c.Value.AsMapping["id"].AsInt == 13), 100));
+        bag.server.Push("msg_recruit_pet_info", LPCRestoreString.RestoreFromString(
+            "([\"id\":13,\"pet_info\":([\"str\":40,\"vit\":41,\"int\":42,\"dex\":43,\"rtimes\":0,\"lineage\":([]),\"skills\":([]),]),])"));
+        Program.RunUntil(() => false, 5);
+        ui.goldBtn.SendMessage("OnClick");
+        Assert.Equal(13, ((PetSacrificeStoreItem)ui.pets[0]).petID);
+        ui.pets[0].SendMessage("OnClick");
+        Assert.Equal(13, ui.giver.pet.ID);
+        ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
+        info.GetButton(1).SendMessage("OnClick");
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECRUIT_AND_UPGRADE_PET") != null, 100));
+        Assert.Equal("gold-geter", bag.server.Last("CMD_RECRUIT_AND_UPGRADE_PET").AsMapping["pet_rid"].AsString);
+        Assert.Equal(13, bag.server.Last("CMD_RECRUIT_AND_UPGRADE_PET").AsMapping["id"].AsInt);
     }
 
     // after the day's free one a sacrifice costs COST.PET_SACRIFICE_COST_2_TO_5, unless the server's special offer prices it
@@ -203,6 +276,7 @@ public class PetTests : IDisposable
     public void TheGrowthScreenListsThePetsByPageAndSublimesTheChosenOne()
     {
         bag.SetUser("([\"container_size\":([\"0\":16,\"1\":40,\"2\":20,\"143\":20,]),])");
+        bag.Push("msg_task_log_update", "([\"devil@" + ME.GetRid() + "\":([\"step\":3,]),])"); // the demon city's third step reached
         for (int i = 0; i < 9; i++)
             GivePet("grow-" + i, i, 10 + i);
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 9, 100));
@@ -219,8 +293,9 @@ public class PetTests : IDisposable
         Assert.Equal("18", ui.pets[0].levelLabel.text);
         Assert.False(ui.pets[1].gameObject.activeSelf);
 
-        // the chosen pet is sublimed; once sublimed, the button greys
+        // the chosen pet is sublimed, by one growth for each demon city step up to the one reached; once sublimed, the button greys
         ui.pets[0].SendMessage("OnClick");
+        Assert.Equal(string.Format(L.PetGrowth_10, 3) + "\n" + string.Format(L.PetGrowth_11, 1), ui.btnLabel2.text);
         ui.growthCBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_PET_SUBLIME") != null, 100));
         Assert.Equal("grow-8", bag.server.Last("CMD_PET_SUBLIME").AsMapping["selected_rid"].AsString);
@@ -235,7 +310,20 @@ public class PetTests : IDisposable
         UnityEngine.Object.Destroy(ui.gameObject);
     }
 
-    // no pet_evaluate rows: the requirements of the next rank are not shown (their CALC_PET_OTHER_DIMENSIONS is in no file)
+    // the next rank's requirements (pet_evaluate row 2: a best quality of 30, a worst of 20, skills of 2 levels) beside the
+    // pet's, its qualities with what its equipment and skills add (improvement)
+    [Fact]
+    public void TheNextRanksRequirementsAreShownBesideThePetsQualitiesWithTheirImprovement()
+    {
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"ranked-pet\",\"dbase\":([\"class_id\":6001,\"pos\":\"2-0-0\","
+            + "\"level\":10,\"evaluate_level\":1,\"str\":28,\"int\":21,\"dex\":22,\"vit\":23,\"improvement\":([\"str\":4,]),\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        PetEvaluation ui = Open<PetEvaluation>("prefabs/PetStore/PetEvaluation");
+        ui.pets[0].SendMessage("OnClick");
+        Assert.Equal(string.Format(L.PetEvaluation_6, 30, 32, "[ffc75a]") + string.Format(L.PetEvaluation_7, 20, 21, "[ffc75a]")
+            + string.Format(L.PetEvaluation_8, 2, 0, "[df624d]"), ui.requestDesc.text);
+    }
+
     [Fact]
     public void APetIsEvaluatedForOracleFriendshipAndItsNewRankShown()
     {

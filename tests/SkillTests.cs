@@ -56,6 +56,65 @@ public class SkillTests : IDisposable
         Assert.True(Program.RunUntil(() => GrayCtr.IsGray(info.GetButton(1)), 100));
     }
 
+    // the basic skill's description gives its effects by the skill's power, 100 at the first level and 10 more a level
+    // (the Vampire's: 5 percent of it each), and from the fifth level its extra round
+    [Fact]
+    public void TheBasicSkillsDescriptionGrowsWithItsPower()
+    {
+        SkillPanelController panel = OpenSkillPanel();
+        Func<string> text = () => panel.infoPanel.scrollText.GetComponentInChildren<UILabel>().text;
+        Assert.Contains("5.0 5.0 5.0", text());
+        bag.SetUser("([\"skills\":([20141:5,]),])");
+        Assert.True(Program.RunUntil(() => text().Contains(string.Format("7.0 7.0 7.0" + L.SCRIPT_2057_1, "7.0", "7.0", "7.0", 1)), 100));
+    }
+
+    // a Cyclops (style 4) has his own basic skill, named, and learns it
+    [Fact]
+    public void ACyclopsLearnsHisOwnBasicSkill()
+    {
+        bag.SetUser("([\"style\":4,\"skill_point\":1,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("style") == 4 && ME.user.QueryAttrib("skill_point") == 1, 100));
+        SkillPanelController panel = OpenSkillPanel();
+        Assert.Equal(20144, panel.selectSkillId);
+        Assert.Equal("咆哮", panel.baseSkillPanel.transform.Find("Name").GetComponent<UILabel>().text);
+        Assert.False(GrayCtr.IsGray(panel.infoPanel.GetButton(1)));
+        panel.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SKILL_LEARN") != null, 100));
+        Assert.Equal(20144, bag.server.Last("CMD_SKILL_LEARN").AsMapping["skill_id"].AsInt);
+    }
+
+    // a pet chosen in the selector: its skill on the first active slot, three passive slots open and the rest locked;
+    // the skill's upgrade (its stone in item 52320) tells the growth points and sends its command
+    [Fact]
+    public void APetsSkillsAndPassiveSlotsAreShownAndItsSkillUpgraded()
+    {
+        bag.GivePet("skilled-pet", 6001, 193, "\"skills\":([20141:1,]),");
+        Assert.True(Program.RunUntil(() => PlayerSelector.singleton.playerIcons.Any(i => i.rid == "skilled-pet"), 100));
+        SkillPanelController panel = OpenSkillPanel();
+        PlayerSelector.singleton.playerIcons.First(i => i.rid == "skilled-pet").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => panel.petSkillPanel.activeSkill[0].skillId == 20141, 100));
+        PetSkillPanel pets = panel.petSkillPanel;
+        Assert.Equal(new[] { 20141, 0, 0 }, pets.activeSkill.Take(3).Select(s => s.skillId));
+        Assert.Equal(new[] { 0, 0, 0, -1, -1 }, pets.passiveSkill.Take(5).Select(s => s.skillId));
+        Assert.False(pets.passiveSkill[2].iconLock.activeSelf);
+        Assert.True(pets.passiveSkill[3].iconLock.activeSelf);
+
+        Assert.Equal(20141, panel.selectSkillId);
+        panel.infoPanel.GetButton(1).SendMessage("OnClick");
+        string asked = string.Format(L.SkillPanelController_2, "[FFFFFF]", SkillM.GetSkillColor(1), SkillM.GetSkillName(20141), "技能石", 2);
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<BoolDialog>() != null
+            && UnityEngine.Object.FindObjectOfType<BoolDialog>().GetComponentsInChildren<UILabel>().Any(l => l.text == asked), 100));
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_OPER_PET_SKILL") != null, 100));
+        Assert.Equal("upgrade", bag.server.Last("CMD_OPER_PET_SKILL").AsMapping["arg0"].AsString);
+        Assert.Equal(20141, bag.server.Last("CMD_OPER_PET_SKILL").AsMapping["select_skill_id"].AsInt);
+
+        // its recommended skills (no recommend row for it): its name and skills
+        pets.recommendBtn.SendMessage("OnClick");
+        Assert.StartsWith(string.Format(L.CALC_PET_SKILL_RECOMMEND_DESC_1, "白狼") + "\n血之契约", panel.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+        PetSkillPanel.selectRecommend = false;
+    }
+
     [Fact]
     public void ASkillDroppedOnATacticsSlotIsArrangedMovesBetweenSlotsAndIsDraggedOff()
     {
@@ -126,7 +185,7 @@ public class SkillTests : IDisposable
     {
         OpenSkillPanel();
         Assert.True(PlayerSelector.singleton.gameObject.activeSelf);
-        // as a pet talent's button opens it (the pet page stops before at the moor table, which is not shipped)
+        // as a pet talent's button opens it
         PetSkillPanel.fromSkillPanelGoTo = true;
         PetSkillPanel.OpenPanel("prefabs/Talent/TalentUI");
         Assert.True(Program.RunUntil(() => TalentUI.singleton != null, 100));
