@@ -48,9 +48,16 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material = new Material();
         public Material[] materials = new Material[0];
         public Bounds bounds;
+        Material own;
+
+        // the renderer's own material, as Unity's renderer.material is: a clone of a prefab does not share it
+        public Material material
+        {
+            get { return own ?? (own = new Material()); }
+            set { own = value; }
+        }
     }
 
     public class MeshRenderer : Renderer { }
