@@ -107,10 +107,9 @@ public class ActivityPanel : MonoBehaviour
             ActivityUI.singleton.infoPanel.UpdateText(data != null && data.IsMapping && data.AsMapping["desc"] != null ? data.AsMapping["desc"].AsString : string.Empty);
     }
 
-    // 菜单上显示还能领几个奖励
+    // 菜单项（menuHint，ActivityUI 给的）上显示还能领几个奖励
     protected void UpdateMenuHint(int num)
     {
-        menuHint.text = num.ToString();
-        menuHint.gameObject.SetActive(num > 0);
+        menuHint.GetComponent<ActivityMenuHint>().ShowHint(num);
     }
 }

@@ -126,4 +126,47 @@ public partial class ScriptM
             desc += "\n" + string.Format(L.CALC_VIP_SHOP_GOODS_DESC_1, "[d9d9d9]", limit);
         return desc;
     }
+
+    // 水晶控的礼包：gem_cost_config 的 crystal_gift_num 个，第 id 个充值满 crystal_gift_<id> 魔石可领
+    static object CALC_CRYSTAL_GIFT_ACTIVITY_REWARD()
+    {
+        LPCValue ret = LPCValueFactory.CreateArray();
+        for (int id = 1; id <= COST.GetConfigValue("crystal_gift_num", 0); id++)
+        {
+            LPCValue v = LPCValueFactory.CreateMapping();
+            v.AsMapping.Add("gemNum", LPCValueFactory.Create(COST.GetConfigValue("crystal_gift_" + id, 0)));
+            ret.AsArray.Add(v);
+        }
+        return ret;
+    }
+
+    // 悬赏的头目：gem_cost_config 的 wanted_num 个，第 id 个是怪物 wanted_<id>，击杀后领 wanted_bonus_<id> 魔石
+    static object CALC_WANTED_ACTIVITY_REWARD()
+    {
+        LPCValue ret = LPCValueFactory.CreateArray();
+        for (int id = 1; id <= COST.GetConfigValue("wanted_num", 0); id++)
+        {
+            string name = AttribM.GetMonsterName(COST.GetConfigValue("wanted_" + id, 0));
+            LPCValue v = RewardKind("gem");
+            v.AsMapping.Add("id", LPCValueFactory.Create(id));
+            v.AsMapping["name"] = LPCValueFactory.Create(name);
+            v.AsMapping["desc"] = LPCValueFactory.Create("[ffc75a]" + name + "\n" + RewardText("gem", COST.GetConfigValue("wanted_bonus_" + id, 0), ActivityM.GetWantedBonus(id)));
+            ret.AsArray.Add(v);
+        }
+        return ret;
+    }
+
+    // 终极回馈的各档：vip_feedback 的行，VIP 等级过了 vip_require 的可领
+    static object CALC_FEEDBACK_ACTIVITY_REWARD()
+    {
+        LPCValue ret = LPCValueFactory.CreateArray();
+        foreach (IRow row in GameConfig_vip_feedback.instance.Values)
+        {
+            LPCValue v = LPCValueFactory.CreateMapping();
+            v.AsMapping.Add("id", LPCValueFactory.Create(row.Query<int>("id")));
+            v.AsMapping.Add("vip_require", LPCValueFactory.Create(row.Query<int>("vip_require")));
+            ret.AsArray.Add(v);
+        }
+        return ret;
+    }
 }

@@ -15,24 +15,43 @@ public class ActivityTests : IDisposable
     {
         ActivityM.curFestivalType = ActivityM.FestivalType.None;
         ActivityM.midAutumnData = null;
+        ActivityM.wantedFinishTime = ActivityM.vipFeedbackFinishTime = InviteFriend.startTime = InviteFriend.endTime = 0;
         bag.Dispose();
     }
 
-    // the activity screen as ChargeBefore opens it
+    // the activity screen as the city's activity button opens it
     void OpenActivityUI()
     {
-        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
+        Program.RunUntil(() => false, 2); // (the city's buttons hooked)
+        GameObject.Find("/新界面/主界面/Panel/DownButtons/活动").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => ActivityUI.singleton != null, 100));
         Program.RunUntil(() => false, 3);
     }
 
-    // the activity screen's invite panel, which its menu switches on
+    // a page chosen by its menu entry: it alone shows
+    static T Choose<T>(T page = null) where T : ActivityPanel
+    {
+        page = page ?? ActivityUI.singleton.pages.OfType<T>().Single();
+        page.menuHint.SendMessage("OnClick");
+        Assert.Equal(new ActivityPanel[] { page }, ActivityUI.singleton.GetComponentsInChildren<ActivityPanel>());
+        Program.RunUntil(() => false, 3);
+        return page;
+    }
+
+    // the count of rewards waiting on a page's menu entry
+    static UILabel Hint(ActivityPanel page)
+    {
+        return page.menuHint.GetComponent<ActivityMenuHint>().hint;
+    }
+
+    // the activity screen's invite page, while the invitation runs
     InviteFriend OpenInvite()
     {
+        bag.server.Push("msg_notify_activity_time", LPCRestoreString.RestoreFromString(
+            "([\"task_name\":\"invitation\",\"start_time\":" + (Communicate.ServerTime - 10) + ",\"end_time\":" + (Communicate.ServerTime + 3600) + ",])"));
+        Assert.True(Program.RunUntil(() => InviteFriend.IsInvite, 100));
         OpenActivityUI();
-        InviteFriend invite = ActivityUI.singleton.GetComponentsInChildren<InviteFriend>(true)[0];
-        invite.gameObject.SetActive(true);
-        return invite;
+        return Choose<InviteFriend>();
     }
 
     // operating activities 7 and 8 open (8 started first), 9 over; each with rewards for reaching levels 1, 5 and 10
@@ -62,16 +81,101 @@ public class ActivityTests : IDisposable
         Assert.False(FullScreenHardPoint.instance.transform.Find("Mask").gameObject.activeSelf);
     }
 
+    void ActivityRuns(string name)
+    {
+        bag.server.Push("msg_notify_activity_time", LPCRestoreString.RestoreFromString(
+            "([\"task_name\":\"" + name + "\",\"start_time\":0,\"end_time\":" + (Communicate.ServerTime + 3600) + ",])"));
+    }
+
+    // the city's activity button counts the rewards waiting: the crystal gift's packets, a wanted target killed and a VIP
+    // feedback reached while their activities run; it opens the activity screen
+    [Fact]
+    public void TheCitysActivityButtonCountsTheRewardsWaitingAndOpensTheScreen()
+    {
+        ActivityBtnHint button = GameObject.Find("/新界面/主界面/Panel/DownButtons/活动").GetComponent<ActivityBtnHint>();
+        Func<int> count = () => button.hint.activeSelf ? int.Parse(button.hintNum.text) : 0;
+        bag.SetUser("([\"charge_vip\":([\"sum_score\":1000,]),])");
+        Assert.True(Program.RunUntil(() => VipM.GetUserVipRankLevel() == 3, 100));
+        Program.RunUntil(() => false, 2);
+        int before = count();
+        // two of the first packet and one of the second waiting
+        bag.SetUser("([\"crystal_gift_bonus\":" + (2 | 1 << 5) + ",])");
+        Assert.True(Program.RunUntil(() => count() == before + 3, 100));
+        // the first wanted target killed
+        bag.SetUser("([\"wanted_finish\":1,])");
+        ActivityRuns("wanted");
+        Assert.True(Program.RunUntil(() => count() == before + 4, 100));
+        // VIP 3 has the first feedback only (above VIP 0, not above 3)
+        ActivityRuns("vip_feedback");
+        Assert.True(Program.RunUntil(() => count() == before + 5, 100));
+
+        OpenActivityUI();
+    }
+
+    // the menu lists the running activities' entries and shows the first page alone; an entry chosen shows its page alone
+    [Fact]
+    public void TheMenuListsTheRunningActivitiesAndShowsTheChosenPageAlone()
+    {
+        OpenActivityUI();
+        ActivityPanel[] listed = ActivityUI.singleton.pages.Where(p => p.menuHint.gameObject.activeSelf).ToArray();
+        Assert.Equal(new ActivityPanel[] { listed[0] }, ActivityUI.singleton.GetComponentsInChildren<ActivityPanel>());
+        Assert.DoesNotContain(listed, p => p is WantedReward || p is InviteFriend);
+        Choose<RankReward>();
+        ActivityUI.singleton.returnBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton == null, 100));
+
+        ActivityRuns("wanted");
+        Assert.True(Program.RunUntil(() => ActivityM.wantedFinishTime > Communicate.ServerTime, 100));
+        OpenActivityUI();
+        Choose<WantedReward>();
+    }
+
+    // the wanted targets: a killed one is fetched by its id, and refused with a full bag
+    [Fact]
+    public void AKilledWantedTargetsBonusIsFetchedButNotIntoAFullBag()
+    {
+        ActivityRuns("wanted");
+        bag.SetUser("([\"wanted_finish\":1,])");
+        Assert.True(Program.RunUntil(() => ActivityM.GetWantedFinished(1) && ActivityM.wantedFinishTime > 0, 100));
+        OpenActivityUI();
+        WantedReward wanted = Choose<WantedReward>();
+        Assert.Equal(new[] { AttribM.GetMonsterName(9316), AttribM.GetMonsterName(5001) }, wanted.items.Select(i => i.nameLabel.text));
+        Assert.Equal(new[] { true, false }, wanted.items.Select(i => i.killedOb.activeSelf));
+        Assert.Equal("1", Hint(wanted).text);
+        // the second is not killed yet
+        wanted.items[1].SendMessage("OnClick");
+        Assert.True(GrayCtr.IsGray(wanted.getRewardBtn.gameObject));
+
+        wanted.items[0].SendMessage("OnClick");
+        Assert.False(GrayCtr.IsGray(wanted.getRewardBtn.gameObject));
+        bag.SetUser("([\"container_size\":([\"1\":0,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(1) == 0, 100));
+        wanted.getRewardBtn.SendMessage("OnClick");
+        Assert.Equal(L.WantedReward_10, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Program.RunUntil(() => false, 3);
+        Assert.Null(bag.server.Last("CMD_FETCH_WANTED_BONUS"));
+        bag.SetUser("([\"container_size\":([\"1\":40,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageSize(1) == 40, 100));
+        wanted.getRewardBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_WANTED_BONUS") != null, 100));
+        Assert.Equal(1, bag.server.Last("CMD_FETCH_WANTED_BONUS").AsMapping["selected_id"].AsInt);
+
+        // the server marks it fetched
+        bag.SetUser("([\"wanted_bonus\":1,])");
+        Assert.True(Program.RunUntil(() => GrayCtr.IsGray(wanted.getRewardBtn.gameObject) && !Hint(wanted).gameObject.activeSelf, 100));
+    }
+
     [Fact]
     public void OpenOperatingActivitiesAreListedByTimeAndAReachedBonusIsFetched()
     {
         OpActivities(Communicate.ServerTime + 3600);
         OpenActivityUI();
-        Assert.Equal(new[] { "t8", "t7" }, ActivityUI.singleton.opPanels.Select(p => p.title.text));
-        OpActivityPanel panel = ActivityUI.singleton.opPanels[1];
+        Assert.Equal(new[] { "a8", "a7" }, ActivityUI.singleton.opPanels.Select(p => p.menuHint.name));
+        OpActivityPanel panel = Choose(ActivityUI.singleton.opPanels[1]);
+        Assert.Equal("a7", panel.menuHint.name);
         Assert.Equal(3, panel.items.Count);
         Assert.True(panel.items[0].completedOb.activeSelf);
-        Assert.Equal("1", panel.menuHint.text);
+        Assert.Equal("1", Hint(panel).text);
 
         panel.items[1].SendMessage("OnClick");
         Assert.StartsWith("[ffc75a]lv5", panel.items[1].data.AsMapping["desc"].AsString);
@@ -82,7 +186,7 @@ public class ActivityTests : IDisposable
 
         // the server marks it taken
         bag.SetUser("([\"op_activity\":([\"7\":([\"progress\":({({5,}),({5,}),({5,}),}),\"bonus\":({1,1,0,}),]),]),])");
-        Assert.True(Program.RunUntil(() => panel.items[1].completedOb.activeSelf && !panel.menuHint.gameObject.activeSelf, 100));
+        Assert.True(Program.RunUntil(() => panel.items[1].completedOb.activeSelf && !Hint(panel).gameObject.activeSelf, 100));
     }
 
     [Fact]
@@ -90,7 +194,7 @@ public class ActivityTests : IDisposable
     {
         OpActivities(Communicate.ServerTime + 3600);
         OpenActivityUI();
-        OpActivityPanel panel = ActivityUI.singleton.opPanels[1];
+        OpActivityPanel panel = Choose(ActivityUI.singleton.opPanels[1]);
         panel.items[2].SendMessage("OnClick");
         panel.getRewardBtn.SendMessage("OnClick");
         panel.items[0].SendMessage("OnClick");
@@ -119,7 +223,7 @@ public class ActivityTests : IDisposable
         bag.SetUser("([\"op_activity\":([\"7\":([\"progress\":({({30,}),}),\"bonus\":({0,}),]),]),])");
         Assert.True(Program.RunUntil(() => ActivityM.InOpActivity(7) && ME.user.Query("op_activity/7") != null, 100));
         OpenActivityUI();
-        ActivityUI.singleton.opPanels[0].items[0].SendMessage("OnClick");
+        Choose(ActivityUI.singleton.opPanels[0]).items[0].SendMessage("OnClick");
         string[] lines = ActivityUI.singleton.infoPanel.scrollText.GetComponentInChildren<UILabel>().text.Split('\n');
         Assert.Contains(" 30 100", lines[1]);
         Assert.EndsWith(" 50", lines[2]);
@@ -171,7 +275,7 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => ActivityM.levelRankMinLevel == 10, 100));
         OpenActivityUI();
         // the screen's panels ask for their data as it opens
-        LevelRank rank = ActivityUI.singleton.GetComponentInChildren<LevelRank>();
+        LevelRank rank = Choose<LevelRank>();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LEVEL_RANKING_INFO") != null, 100));
         bag.server.Push("msg_notify_level_ranking_info", LPCRestoreString.RestoreFromString("([\"rank\":7,\"level_ranking_info\":({([\"user_name\":\"top1\",\"level\":50,]),}),])"));
         Assert.True(Program.RunUntil(() => ActivityM.GetLevelRank() == 7 && rank.items.Count == 5, 100));
@@ -290,9 +394,9 @@ public class ActivityTests : IDisposable
         bag.SetUser("([\"gem\":2000,\"wr_total\":600,\"wr_bonus\":" + (1 | 1 << 4) + ",])");
         Valentine(Communicate.ServerTime + 3600, 0);
         OpenActivityUI();
-        WeekRebate week = ActivityUI.singleton.GetComponentInChildren<WeekRebate>();
+        WeekRebate week = Choose<WeekRebate>();
         Assert.Equal(6, week.items.Count);
-        Assert.Equal("2", week.menuHint.text);
+        Assert.Equal("2", Hint(week).text);
         Assert.Equal(1, week.selectPacket);
         // no free bag slot: refused (the festival's notice put away first)
         MessageM.Clear();
@@ -309,10 +413,10 @@ public class ActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT") != null, 100));
         Assert.Equal(1, bag.server.Last("CMD_FETCH_WEEKLY_RETURN_GIFT").AsMapping["select_packet"].AsInt);
         bag.SetUser("([\"wr_bonus\":" + (1 << 4) + ",])");
-        Assert.True(Program.RunUntil(() => week.selectPacket == 2 && week.menuHint.text == "1", 100));
+        Assert.True(Program.RunUntil(() => week.selectPacket == 2 && Hint(week).text == "1", 100));
 
         // valentine: bought with gems after confirming, then its reward fetched
-        ValentineActivity valentine = ActivityUI.singleton.GetComponentInChildren<ValentineActivity>();
+        ValentineActivity valentine = Choose<ValentineActivity>();
         valentine.buyBtn.SendMessage("OnClick");
         Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_FETCH_VALENTINE_BONUS") != null, 100));
@@ -329,12 +433,12 @@ public class ActivityTests : IDisposable
         bag.SetUser("([\"gem\":10,\"wr_total\":50,\"wr_bonus\":0,])");
         Valentine(Communicate.ServerTime + 3600, 0);
         OpenActivityUI();
-        WeekRebate week = ActivityUI.singleton.GetComponentInChildren<WeekRebate>();
+        WeekRebate week = Choose<WeekRebate>();
         Assert.True(GrayCtr.IsGray(week.getRewardBtn.gameObject));
-        Assert.False(week.menuHint.gameObject.activeSelf);
+        Assert.False(Hint(week).gameObject.activeSelf);
 
         // too few gems: the charge offer instead of the purchase
-        ValentineActivity valentine = ActivityUI.singleton.GetComponentInChildren<ValentineActivity>();
+        ValentineActivity valentine = Choose<ValentineActivity>();
         valentine.buyBtn.SendMessage("OnClick");
         Assert.Equal(L.ValentineActivity_11, ME.dbase.Query("current_menu/parsed/tip").AsString);
         // the activity over (the festival's own notice put away first)
@@ -516,9 +620,7 @@ public class ActivityTests : IDisposable
         bag.SetUser("([\"cost_top_bonus\":([2:1,4:2,\"attrib_name\":\"gem\",]),])");
         Assert.True(Program.RunUntil(() => ActivityM.GetRankRewardCount() == 3, 100));
         OpenActivityUI();
-        RankReward rank = ActivityUI.singleton.GetComponentsInChildren<RankReward>(true)[0];
-        rank.gameObject.SetActive(true);
-        Program.RunUntil(() => false, 3);
+        RankReward rank = Choose<RankReward>();
         ActivityItem[] items = rank.grid.GetComponentsInChildren<ActivityItem>();
         string second = string.Format(L.CALC_LEVEL_RANK_REWARD_1, "V");
         Assert.Equal(new[] { second, string.Format(L.CALC_LEVEL_RANK_REWARD_1, "III") }, items.Select(i => i.nameLabel.text));
@@ -535,9 +637,11 @@ public class ActivityTests : IDisposable
     public void AMediaCardIsSentOnlyWhenTyped()
     {
         OpenActivityUI();
-        // the activity menu switches the media card panel on; its reward list shows what a card brings
-        MediaCardReward card = ActivityUI.singleton.GetComponentsInChildren<MediaCardReward>(true)[0];
-        card.gameObject.SetActive(true);
+        // the media card's own Init keeps its menu entry hidden (MediaCardReward.cs:67): the page selected as its entry
+        // would; its reward list shows what a card brings
+        MediaCardReward card = ActivityUI.singleton.pages.OfType<MediaCardReward>().Single();
+        Assert.False(card.menuHint.gameObject.activeSelf);
+        ActivityUI.singleton.Select(card);
         int urls = Application.calls.Count(c => c.StartsWith("OpenURL"));
         Program.RunUntil(() => false, 3);
         Assert.Equal(new[] { RewardM.GetTargetName("gem") }, card.grid.GetComponentsInChildren<ActivityItem>().Select(i => i.nameLabel.text));

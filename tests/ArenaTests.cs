@@ -18,6 +18,7 @@ public class ArenaTests : IDisposable
         QualifyingM.bonusInfo = QualifyingM.petList = null;
         QualifyingM.needLevel = 0;
         Arena.selectedIndex = 0; // (the tab the arena opens on, as a new process has it)
+        ActivityM.warfameStartTime = ActivityM.warfamekEndTime = 0;
         bag.Dispose();
     }
 
@@ -272,10 +273,16 @@ public class ArenaTests : IDisposable
     [Fact]
     public void LadderRankingAndItsBonusThenTheLadderRewardAndALadderFightGoToTheServer()
     {
-        // the ladder ranking activity, in the activity screen as ChargeBefore opens it; its panel asks for the ranking
+        // the ladder ranking activity, running, in the activity screen as ChargeBefore opens it: its menu entry shows its
+        // page, which asks for the ranking
+        bag.server.Push("msg_notify_server_condition", LPCRestoreString.RestoreFromString(
+            "([\"type\":\"ladder_ranking\",\"extra_data\":([\"start_time\":0,\"end_time\":" + (Communicate.ServerTime + 3600) + ",]),])"));
+        Assert.True(Program.RunUntil(() => ActivityM.warfamekEndTime > 0, 100));
         FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.InstantiateLayer(prefab, FullScreenHardPoint.instance.transform));
         Assert.True(Program.RunUntil(() => ActivityUI.singleton != null, 100));
-        WarFame fame = ActivityUI.singleton.GetComponentInChildren<WarFame>();
+        Program.RunUntil(() => false, 2);
+        WarFame fame = ActivityUI.singleton.pages.OfType<WarFame>().Single();
+        fame.menuHint.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_LADDER_RANKING_INFO") != null, 100));
         bag.server.Push("msg_notify_ladder_ranking_info", LPCRestoreString.RestoreFromString("([\"rank\":3,\"ladder_ranking_info\":({([\"name\":\"foe1\",\"level\":20,]),}),])"));
         Assert.True(Program.RunUntil(() => ActivityM.GetWarFameRank() == 3 && fame.items.Count == 5, 100));

@@ -87,7 +87,8 @@ public class HintTests : IDisposable
 
         dialog.btnViewDetails.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && dialog == null, 100));
-        Assert.True(Program.RunUntil(() => ActivityUI.singleton.GetComponentInChildren<LordPetReward>() != null, 10));
+        // on the lord pet's page alone
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton.GetComponentsInChildren<ActivityPanel>().Select(p => p.GetType()).SequenceEqual(new[] { typeof(LordPetReward) }), 10));
         Assert.True(InstanceTouchMove.listening);
 
         // the activity already running: a later reward is not followed by the dialog
