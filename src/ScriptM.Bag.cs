@@ -1,7 +1,7 @@
 using Logic;
 using Logic.LPC;
 
-// 背包图腾、附魔材料、血统名额和恶魔之血要的公式：调用方按名字要它们
+// 背包图腾、附魔材料、血统名额、恶魔之血和魔装属性要的公式：调用方按名字要它们
 public partial class ScriptM
 {
     // 图腾 level 级所在档次的颜色（按 CALC_EQUIP_RANK_EFFECT 的分段：0-20 白，21-60 蓝，61 以上黄，满级 95 暗金）
@@ -54,6 +54,31 @@ public partial class ScriptM
             ret.AsArray.Add(v);
         }
         return ret;
+    }
+
+    // 魔装的属性（equipment 行的 devil_prop）：levels 是主部件和各副部件的等级；部件都到 10 级起先给一条星级属性
+    // （最低等级取整到十，每十级 gem_cost_config 的 devil_star 点，属性 520），再给各部件一条（每级 devil_part 点，属性 25）
+    static object CALC_DEVIL(LPCArray levels)
+    {
+        LPCValue ret = LPCValueFactory.CreateArray();
+        int star = 10000;
+        foreach (LPCValue v in levels.Values)
+            star = System.Math.Min(star, v.AsInt);
+        if (star >= 10)
+            ret.AsArray.Add(DevilProp(520, star / 10 * COST.GetConfigValue("devil_star", 0)));
+        foreach (LPCValue v in levels.Values)
+            ret.AsArray.Add(DevilProp(25, v.AsInt * COST.GetConfigValue("devil_part", 0)));
+        return ret;
+    }
+
+    static LPCValue DevilProp(int id, int value)
+    {
+        LPCValue prop = LPCValueFactory.CreateArray();
+        prop.AsArray.Add(LPCValueFactory.Create(id));
+        prop.AsArray.Add(LPCValueFactory.Create(value));
+        LPCValue v = LPCValueFactory.CreateMapping();
+        v.AsMapping.Add("prop", prop);
+        return v;
     }
 
     // 分解一本 level 级技能书得到的领悟点（每级 gem_cost_config 的 skill_book_decompose 点）

@@ -195,6 +195,20 @@ public class BagTests : IDisposable
         Assert.Equal("0-0-0", server.Last("CMD_UPGRADE_TOTEM").AsMapping["pos"].AsString);
     }
 
+    // a totem names its slot (equip_part), and an upgrade reaching level 15 announces what it opens
+    [Fact]
+    public void ATotemNamesItsSlotAndItsUpgradeTo15IsAnnounced()
+    {
+        SetUser("([\"totem\":([\"0-0-0\":14,]),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("totem") != null, 100));
+        OpenBag();
+        BaggageUI.instance.btc.transform.Find("weapon").SendMessage("OnClick");
+        Assert.StartsWith(string.Format(L.PropertyDescM_1, NGUIColor.WHITE, "武器", 14), BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text);
+        SetUser("([\"totem\":([\"0-0-0\":15,]),])");
+        Assert.True(Program.RunUntil(() => MessageIconDialog.instance != null && MessageIconDialog.instance.infoTitle.text == L.BaggageTotemContainer_17, 100));
+        Assert.Equal(string.Format(L.BaggageTotemContainer_18, "武器"), MessageIconDialog.instance.contentOb.text);
+    }
+
     // an item clicked in the bag is described with its type's name (item_type.txt's row of its item.txt type)
     [Fact]
     public void AnItemsDescriptionNamesItsType()
@@ -203,6 +217,33 @@ public class BagTests : IDisposable
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 1, 100));
         OpenBag().items.First(i => i.rid == "gem-t").SendMessage("OnClick");
         Assert.Contains("宝石 道具", BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text);
+    }
+
+    // equipment is described with its type (equip_basic), a pet book with its properties by level (its book_prop), a
+    // devil equipment by its name with each part's properties (its devil_prop)
+    [Fact]
+    public void EquipmentDescriptionsNameTheirTypeTheBooksPropertiesAndTheDevilEquipment()
+    {
+        Give("sword-d", 2001, GameUtil.MakePos(1, 0), 1);
+        Push("msg_object_updated", "([\"rid\":\"book-d\",\"dbase\":([\"class_id\":3012,\"pos\":\"1-0-1\",\"amount\":1,\"book_level\":2,\"domain_address\":\"" + ME.GetRid() + "\",]),])");
+        Push("msg_object_updated", "([\"rid\":\"devil-d\",\"dbase\":([\"class_id\":49302,\"pos\":\"1-0-2\",\"amount\":1,\"devil_sub\":({3,1,3,1,1,1,1,}),\"sub_num\":7,\"domain_address\":\"" + ME.GetRid() + "\",]),])");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 3, 100));
+        BaggageContainerUI ui = OpenBag();
+        Func<string, string> desc = rid =>
+        {
+            ui.items.First(i => i.rid == rid).SendMessage("OnClick");
+            return BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text;
+        };
+        Assert.Contains("武器", desc("sword-d"));
+        Assert.DoesNotContain("Unknown", desc("sword-d"));
+        // level 2: the first level's property (prop 25: 30 a level) held, the sixth's greyed
+        string book = desc("book-d");
+        Assert.Contains(L.PropertyDescM_64 + "prop25 60", book);
+        Assert.Contains("[8e8e8e]" + string.Format(L.PropertyDescM_65, 6, "prop2767 ?"), book);
+        // the main part at 3, the sub parts at their levels (gem_cost_config's devil_part 30 a level)
+        string devil = desc("devil-d");
+        Assert.Contains("魔王之铠", devil);
+        Assert.Contains("魔铠3" + L.PropertyDescM_119 + "prop25 90", devil);
     }
 
     // a skill book's description tells the learn points its decomposing gives: gem_cost_config's skill_book_decompose a level

@@ -153,6 +153,38 @@ public class BlackSmithTests : IDisposable
         Assert.True(Program.RunUntil(() => EnchantMatUI.singleton == null && smith.gameObject.activeInHierarchy, 100));
     }
 
+    // the materials' gamble dialog shows the free and gem gambles left and greys one with none left: the free one, once
+    // used, is not sent again; a user below VIP has no gem gamble
+    [Fact]
+    public void TheGambleDialogShowsTheGamblesLeftAndGreysOneWithNoneLeft()
+    {
+        BlackSmithUI smith = OpenBlackSmith("sword-gamble", "([\"enchant_gamble_time\":([]),])");
+        smith.buyBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => EnchantMatUI.singleton != null, 100));
+        EnchantMatUI mat = EnchantMatUI.singleton;
+        mat.btnVip.SendMessage("OnClick");
+        OptionDialog dialog = UnityEngine.Object.FindObjectOfType<OptionDialog>();
+        Assert.Equal(string.Format(L.EnchantMatUI_14, 1), dialog.lblTimes1.text);
+        Assert.Equal(L.EnchantMatUI_21, dialog.lblTimes2.text);
+        Assert.True(GrayCtr.IsGray(dialog.btn2.gameObject));
+        dialog.btn2.SendMessage("OnClick");
+        dialog.btn1.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENCHANT_GAMBLE") != null, 100));
+        Assert.Equal("free", bag.server.Last("CMD_ENCHANT_GAMBLE").AsMapping.Values.First().AsString);
+
+        User("([\"enchant_gamble_time\":([\"free\":1,]),])");
+        Assert.True(Program.RunUntil(() => BlackSmithUIM.GetFreeGambleTime() == 0, 100));
+        Program.RunUntil(() => false, 2);
+        mat.btnVip.SendMessage("OnClick");
+        dialog = UnityEngine.Object.FindObjectOfType<OptionDialog>();
+        Assert.Equal(string.Format(L.EnchantMatUI_14, 0), dialog.lblTimes1.text);
+        dialog.btn1.SendMessage("OnClick");
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(1, Count("CMD_ENCHANT_GAMBLE"));
+        dialog.btnClose.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => dialog == null, 10));
+    }
+
     // the weapon's totem at 20 holds two enchantments; at 30 a third may go on
     [Fact]
     public void AnEnchantmentPastWhatTheTotemLevelHoldsIsRefused()
