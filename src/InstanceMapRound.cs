@@ -23,7 +23,6 @@ public class InstanceMapRound
     // 进度id → 进度状态
     public Dictionary<int, int> RoundBonusID = new Dictionary<int, int>();
     protected string cn = string.Empty;
-    LPCMapping extra = new LPCMapping();
 
     public InstanceMapRound()
     {
@@ -42,10 +41,7 @@ public class InstanceMapRound
             Vigor = row.Query<int>("vigor");
             PanelIconPath = row.Query<string>("type");
             Texture = row.Query<string>("category");
-            LPCValue d = LPCRestoreString.RestoreFromString(row.Query<string>("dbase"));
-            if (d != null && d.IsMapping)
-                extra = d.AsMapping;
-            Icon = extra["icon"] != null ? extra["icon"].AsInt : 0;
+            Icon = Extra("icon") != null ? Extra("icon").AsInt : 0;
         }
         LoadBonus();
     }
@@ -154,19 +150,27 @@ public class InstanceMapRound
         }
     }
 
+    // 关卡行 dbase 里的一项（周末关卡这样不经普通构造的子类也按 Cn() 的行读）
+    LPCValue Extra(string key)
+    {
+        IRow row = GameConfig_instance.FindByName(Cn());
+        LPCValue d = row == null ? null : LPCRestoreString.RestoreFromString(row.Query<string>("dbase"));
+        return d != null && d.IsMapping ? d.AsMapping[key] : null;
+    }
+
     public int MopupRemain
     {
-        get { return (extra["mopup_times"] != null ? extra["mopup_times"].AsInt : 0) - ME.user.Query<int>("ins_mop_up/" + En); }
+        get { return (Extra("mopup_times") != null ? Extra("mopup_times").AsInt : 0) - ME.user.Query<int>("ins_mop_up/" + En); }
     }
 
     public LPCArray MopupCost
     {
-        get { return extra["mopup_cost"] != null ? extra["mopup_cost"].AsArray : new LPCArray(); }
+        get { return Extra("mopup_cost") != null ? Extra("mopup_cost").AsArray : new LPCArray(); }
     }
 
     public LPCArray AcMopupCost
     {
-        get { return extra["ac_mopup_cost"] != null ? extra["ac_mopup_cost"].AsArray : new LPCArray(); }
+        get { return Extra("ac_mopup_cost") != null ? Extra("ac_mopup_cost").AsArray : new LPCArray(); }
     }
 
     // 打开了但还没通关的关卡：玩家当前要打的那一关

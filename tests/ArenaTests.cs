@@ -142,8 +142,9 @@ public class ArenaTests : IDisposable
         Assert.True(Program.RunUntil(() => ME.user.status.CheckStatus("ARENA") == status.Contains("ARENA"), 100));
     }
 
-    // the daily arena tasks' go buttons (pressed as BagTests.OpenBag does): each starts the arena, which the server's move
-    // into the arena room opens on the task's tab: the challenges (16, 17), the chop (18), the ladder (19)
+    // the daily screen, as the city's 日常 button opens it, lists every task the server has not closed (the task
+    // instances' 23 and 24 from level 30); the arena tasks' go buttons each start the arena, which the server's move into
+    // the arena room opens on the task's tab: the challenges (16, 17), the chop (18), the ladder (19)
     [Fact]
     public void TheDailyArenaGoButtonsOpenTheArenaOnTheirTab()
     {
@@ -152,7 +153,15 @@ public class ArenaTests : IDisposable
         foreach (var (task, tab) in new[] { (18, 2), (16, 1), (19, 0), (17, 1) })
         {
             int sent = bag.server.Received.Count(c => c.Key == "CMD_START_ARENA");
-            DailyTaskUI.GoToTarget(task);
+            Program.RunUntil(() => false, 2);
+            GameObject.Find("/新界面/主界面/Panel/DownButtons/日常").SendMessage("OnClick");
+            DailyTaskUI ui = null;
+            Assert.True(Program.RunUntil(() => (ui = UnityEngine.Object.FindObjectOfType<DailyTaskUI>()) != null, 100));
+            Program.RunUntil(() => false, 3);
+            DailyTaskGroupItem[] tasks = ui.grid.GetComponentsInChildren<DailyTaskGroupItem>();
+            Assert.Equal(Enumerable.Range(1, 37).Except(new[] { 23, 24 }), tasks.Select(t => t.taskID).OrderBy(t => t));
+            tasks.Single(t => t.taskID == task).SendMessage("OnClick");
+            ui.infoPanel.GetButton(2).SendMessage("OnClick");
             Assert.True(Program.RunUntil(() => bag.server.Received.Count(c => c.Key == "CMD_START_ARENA") == sent + 1, 100));
             Status("([\"ARENA\":1,])");
             bag.Enter(3001, "Arena");

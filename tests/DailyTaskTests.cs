@@ -46,7 +46,7 @@ public class DailyTaskTests : IDisposable
         Daily(20, "5,1,", "1,0,", "0,0,0,");
         DailyTaskUI ui = Open<DailyTaskUI>("prefabs/DailyTask/DailyTaskUI");
         DailyTaskGroupItem[] tasks = ui.grid.GetComponentsInChildren<DailyTaskGroupItem>(true);
-        Assert.Equal(new[] { false, true }, tasks.Select(t => t.gameObject.activeSelf));
+        Assert.Equal(new[] { false, true }, tasks.Take(2).Select(t => t.gameObject.activeSelf));
         Assert.Equal("1/3", tasks[1].progressLabel.text);
         Assert.Equal(2, ui.selectedTask);
 
@@ -79,7 +79,9 @@ public class DailyTaskTests : IDisposable
         Daily(40, "0,0,", "0,0,", "0,0,0,");
         DailyTaskUI ui = Open<DailyTaskUI>("prefabs/DailyTask/DailyTaskUI");
         DailyTaskGroupItem[] tasks = ui.grid.GetComponentsInChildren<DailyTaskGroupItem>(true);
-        Assert.Equal(new[] { true, true }, tasks.Select(t => t.gameObject.activeSelf));
+        // the server opens tasks 1 and 2 only
+        Assert.Equal(new[] { true, true }, tasks.Take(2).Select(t => t.gameObject.activeSelf));
+        Assert.DoesNotContain(tasks.Skip(2), t => t.gameObject.activeSelf);
         UILabel info = ui.infoPanel.scrollText.GetComponentInChildren<UILabel>();
         Assert.Equal("daily_task_item_1_desc 0/5\n[ffc75a]" + RewardM.GetTargetName("money") + " x100\ndaily_task_item_1_item", info.text);
         tasks[1].SendMessage("OnClick");
@@ -87,11 +89,14 @@ public class DailyTaskTests : IDisposable
 
         ui.activityList[0].SendMessage("OnClick");
         Assert.Equal("[ffc75a]" + RewardM.GetTargetName("gem") + " x10", info.text);
+        Assert.DoesNotContain(ui.activityList, box => box.completedOb.activeSelf);
         ui.infoPanel.GetButton(1).SendMessage("OnClick");
         Assert.Equal(1, Sent("CMD_FETCH_DAILY_TASK_BONUS"));
         Assert.Equal("activity", bag.server.Last("CMD_FETCH_DAILY_TASK_BONUS").AsMapping["type"].AsString);
         Daily(40, "0,0,", "0,0,", "1,0,0,");
         Assert.True(Program.RunUntil(() => info.text == "[8e8e8e]" + RewardM.GetTargetName("gem") + " x10", 100));
+        // the box fetched only shows as taken
+        Assert.Equal(new[] { true, false, false, false }, ui.activityList.Select(box => box.completedOb.activeSelf));
     }
 
     [Fact]
@@ -121,8 +126,7 @@ public class DailyTaskTests : IDisposable
         Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<Bank>() != null, 100));
     }
 
-    // a daily task's go button with the screen closed first. The daily screen holds only the tasks of its config rows (1
-    // and 2), so the other tasks' buttons are pressed as BagTests.OpenBag presses the bag task's
+    // a daily task's go button with the screen closed first, pressed as BagTests.OpenBag presses the bag task's
     static void Go(int task)
     {
         FullScreenUICtr.Close();
@@ -237,8 +241,8 @@ public class DailyTaskTests : IDisposable
     [Fact]
     public void ADaysBonusIsFetchedWhenItsTasksAreDone()
     {
-        // day 2 of seven; the first day's two tasks done, the second day's not
-        bag.SetUser("([\"seven_days_task_data\":3,\"seven_days_bonus_data\":([\"day\":2,\"bonus_day\":({}),]),])");
+        // day 2 of seven; the first day's four tasks done, the second day's not
+        bag.SetUser("([\"seven_days_task_data\":" + (1 | 1 << 1 | 1 << 3 | 1 << 4) + ",\"seven_days_bonus_data\":([\"day\":2,\"bonus_day\":({}),]),])");
         Assert.True(Program.RunUntil(() => ActivityM.GetSevenDaysStatus() == 1, 100));
         SevenDaysTaskUI ui = Open<SevenDaysTaskUI>("prefabs/SevenDaysTask/SevenDaysTaskUI");
         UILabel info = ui.infoPanel.scrollText.GetComponentInChildren<UILabel>();
@@ -251,7 +255,7 @@ public class DailyTaskTests : IDisposable
 
         ui.details[0].SendMessage("OnClick");
         SDTGroupItem[] tasks = ui.groupGrid.GetComponentsInChildren<SDTGroupItem>();
-        Assert.Equal(new[] { "[ffc75a]seven_days_task_1", "[ffc75a]seven_days_task_2" }, tasks.Select(t => t.groupName.text));
+        Assert.Equal(new[] { 1, 2, 4, 5 }.Select(t => "[ffc75a]seven_days_task_" + t), tasks.Select(t => t.groupName.text));
         Assert.All(tasks, t => Assert.Equal("[b6ff83]" + L.SDTGroupItem_1, t.btnName.text));
         ActivityItem[] rewards = ui.rewardGrid.GetComponentsInChildren<ActivityItem>();
         Assert.Equal(4, rewards.Length);
@@ -273,6 +277,26 @@ public class DailyTaskTests : IDisposable
         rewards[1].SendMessage("OnClick");
         Assert.Equal(new[] { rewards[1] }, rewards.Where(r => r.selectedOb.activeSelf));
     }
+    // each day's page lists that day's tasks, four a day
+    [Fact]
+    public void TheSevenDayScreenListsEachDaysTasks()
+    {
+        bag.SetUser("([\"seven_days_bonus_data\":([\"day\":7,\"bonus_day\":({}),]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.GetSevenDaysStatus() == 6 && GameObject.Find("/新界面/主界面/Panel/grid/SevenDaysTask") != null, 100));
+        Program.RunUntil(() => false, 2);
+        GameObject.Find("/新界面/主界面/Panel/grid/SevenDaysTask").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => SevenDaysTaskUI.singleton != null, 100));
+        Program.RunUntil(() => false, 3);
+        int[][] days = { new[] { 1, 2, 4, 5 }, new[] { 3, 6, 7, 10 }, new[] { 8, 9, 11, 12 }, new[] { 13, 14, 15, 16 }, new[] { 17, 18, 19, 20 },
+            new[] { 21, 22, 23, 24 }, new[] { 25, 26, 27, 28 } };
+        for (int day = 0; day < 7; day++)
+        {
+            SevenDaysTaskUI.singleton.details[day].SendMessage("OnClick");
+            Assert.Equal(days[day].Select(t => "[ffc75a]seven_days_task_" + t),
+                SevenDaysTaskUI.singleton.groupGrid.GetComponentsInChildren<SDTGroupItem>().Select(t => t.groupName.text));
+        }
+    }
+
     // a seven-day task's go button, pressed on the screen the main menu opens (on the given day's page)
     void GoTo(int day, string task)
     {

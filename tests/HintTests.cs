@@ -56,9 +56,21 @@ public class HintTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
         Assert.Equal("周末1", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
 
-        bag.SetUser("([\"weekend_cp\":1,])");
-        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_cp") == 1, 100));
+        bag.SetUser("([\"weekend_cp\":1,\"money\":100,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_cp") == 1 && ME.user.QueryAttrib("money") == 100, 100));
         Assert.True(Item(1).data.EnterEnable);
+
+        // the first room passed: its mop-up shows its cost (the row's ac_mopup_cost) and is sent
+        InstancePanel2.Hide();
+        Program.RunUntil(() => false, 2);
+        OpenWeekend();
+        Item(0).background.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        Assert.Equal("100", InstancePanel2.instance.info.GetButton(2).GetComponentInChildren<UILabel>().text);
+        Engine.Frame(6f);
+        InstancePanel2.instance.info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ACTIVITY_INSTANCE_MOP_UP") != null, 100));
+        Assert.Equal("周末1", bag.server.Last("CMD_ACTIVITY_INSTANCE_MOP_UP").AsMapping.Values.First().AsString);
     }
 
     RewardDialog Reward()

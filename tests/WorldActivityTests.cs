@@ -31,6 +31,8 @@ public class WorldActivityTests : IDisposable
         WorldCupM.startTime = WorldCupM.endTime = 0;
         EscortManager.startTime = EscortManager.endTime = 0;
         DuelM.startTime = DuelM.endTime = DuelM.bonusStep = 0;
+        ActivityM.curFestivalType = ActivityM.FestivalType.None;
+        ActivityM.festivalActivityEndTime = 0;
         MessageM.Clear();
         MessageM.Update();
         bag.Dispose();
@@ -71,6 +73,19 @@ public class WorldActivityTests : IDisposable
     string Message()
     {
         return MessageM.dialog == null ? null : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
+    }
+
+    // while the national day runs, a user of level 40 finds the festival's entry, which opens its chapter's instances
+    [Fact]
+    public void TheFestivalEntryOpensItsChaptersInstances()
+    {
+        Level(40);
+        Activity("national_day@common_instance", 0, Communicate.ServerTime + 4 * 24 * 3600);
+        Click(2);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(new[] { "国庆1", "国庆2" }, Enumerable.Range(0, InstancePanel2.instance.itemParent.transform.childCount)
+            .Select(i => InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>().data.Cn()));
     }
 
     // the map opens on one page, its entries alone; the activity page chosen and then the main line again, the main
