@@ -1,14 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// 主城里玩家的走动：一格一个单位，ShiftTo 直接放到那一格，MoveToExit 走过去
+/// 主城里玩家的走动：位置是地形的格子（Terrain），ShiftTo 直接放到那一格，MoveToExit 按 AStar 找的路一格格走过去
 /// </summary>
 public class UserMoveController : MonoBehaviour
 {
     public static UserMoveController instance;
     public float speed = 5f;
     bool walking;
-    Vector3 target;
+    LogicPos[] path;
+    int step;
 
     void Awake()
     {
@@ -23,7 +24,7 @@ public class UserMoveController : MonoBehaviour
 
     static Vector3 ToWorld(LogicPos pos)
     {
-        return new Vector3(pos.x, 0f, pos.y);
+        return Terrain.TerrainToWorldPos(pos);
     }
 
     public void ShiftTo(LogicPos pos)
@@ -32,17 +33,21 @@ public class UserMoveController : MonoBehaviour
         transform.position = ToWorld(pos);
     }
 
+    // 找不到路（障碍围住、没有地形）就不走
     public void MoveToExit(LogicPos pos)
     {
-        target = ToWorld(pos);
-        walking = true;
+        path = AStar.FindPath(Terrain.WorldToTerrainPos(transform.position), pos);
+        step = 0;
+        walking = path != null && path.Length > 0;
     }
 
     void Update()
     {
         if (!walking)
             return;
+        Vector3 target = ToWorld(path[step]);
         transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
-        walking = transform.position != target;
+        if (transform.position == target && ++step == path.Length)
+            walking = false;
     }
 }

@@ -27,14 +27,27 @@ public class NewbieTests : IDisposable
         return monster;
     }
 
-    // the city puts up the user's model on the point the user walks there (its mover), where the city's steps look for it
+    // the city puts up the user's model on the point the user walks there (its mover), where the city's steps look for it;
+    // the model is its class's, the one new_char gives its style (1)
     [Fact]
     public void TheCityPutsUpTheUsersModelWhereTheUserWalks()
     {
         Assert.True(Program.RunUntil(() => CharModel.FindModel(ME.GetRid()) != null, 100));
         CharModel model = CharModel.FindModel(ME.GetRid());
+        Assert.Equal(1, model.modelID);
         Assert.Equal(ME.GetRid(), model.GetComponent<UserGO>().rid);
         Assert.Same(UserMoveController.instance.transform, model.transform.parent);
+    }
+
+    // the city loads its terrain (map_980); a press on its ground walks the user's model to the pressed cell
+    [Fact]
+    public void APressOnTheCitysGroundWalksTheUsersModelThere()
+    {
+        Assert.True(Program.RunUntil(() => Terrain.mapId == 980 && CharModel.FindModel(ME.GetRid()) != null, 100));
+        Vector3 there = Terrain.TerrainToWorldPos(new LogicPos(20, 10));
+        UICamera.lastHit = new RaycastHit { point = there };
+        UnityEngine.Object.FindObjectOfType<Map>().ground.SendMessage("OnPress", true);
+        Assert.True(Program.RunUntil(() => CharModel.FindModel(ME.GetRid()).transform.position == there, 200));
     }
 
     [Fact]
@@ -44,8 +57,9 @@ public class NewbieTests : IDisposable
         bag.Enter(710000, "Newbie");
         Assert.True(NewBie.InNewbie);
 
-        // back in the city after the instance it had to finish: step 1400 talks, then points at the skill button
-        bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"skill_point\":1,])");
+        // back in the city after the instance it had to finish (in the Newbie chapter): step 1400 talks, then points at
+        // the skill button
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_1\",\"chapter_cp\":\"Newbie\",\"skill_point\":1,])");
         bag.SetStep(1400);
         bag.Enter(1002, "Pathing");
         Assert.True(Program.RunUntil(() => bag.LastState() == 1401, 200));
@@ -89,11 +103,16 @@ public class NewbieTests : IDisposable
         Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1400_17, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), bag.NextPage());
         bag.SetUser("([\"vigor\":10,])");
         bag.Pointed("/新界面/主界面/Panel/WorldMap/世界地图").SendMessage("OnClick");
-        InstanceTests.ChooseOnTheWorldMap("Forest");
+        InstanceTests.ChooseOnTheWorldMap("Newbie");
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null, 100));
-        bag.Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1").SendMessage("OnClick");
+        // the guide chooses the chapter's fourth instance, the one after NewbieStep1400_1, and points at its enter button
+        GameObject enter = bag.Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+        Assert.Equal("NewbieStep1400_2", InstancePanel2.instance.itemParent.transform.FindChild("3").GetComponent<InstancePanel_Item>().data.Cn());
+        Assert.Equal(3, InstancePanel2.instance.Selected);
+        enter.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.LastState() == 1500, 100));
-        Assert.Equal("森林3", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
+        Assert.Equal("NewbieStep1400_2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
     }
 
     [Fact]
@@ -147,11 +166,12 @@ public class NewbieTests : IDisposable
     }
 
     // back in town at 1510 (its talk heard before): the guide points at the reputation button; pressed, it opens the
-    // reputation screen, where the guide points at the upgrade button, which moves the step on to 1520
+    // reputation screen, where the guide points at the upgrade button, which moves the step on to 1520; the screen's
+    // close leads to the world map, where in the Newbie chapter the instance after NewbieStep1500_1 is entered
     [Fact]
     public void AtTheReputationStepThePointedButtonOpensTheScreenAndItsUpgradeButtonMovesOn()
     {
-        bag.SetUser("([\"mainline_cp\":\"NewbieStep1500_1\",])");
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1500_1\",\"chapter_cp\":\"Newbie\",\"vigor\":10,])");
         bag.SetStep(1510);
         bag.Enter(2001, "Instance");
         bag.Enter(1002, "Pathing");
@@ -161,6 +181,18 @@ public class NewbieTests : IDisposable
         Assert.Equal(1511, bag.LastState());
         upgrade.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.LastState() == 1520, 100));
+
+        bag.SetStep(1520);
+        bag.Pointed("/新界面/全屏界面挂载点/Reputation(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/0").SendMessage("OnClick");
+        Assert.Equal("[d9d9d9]" + string.Format(L.NewbieStep1500_17, PlayerStyle.DescCN(ME.user.Query<int>("style")), "[e4751b]"), bag.NextPage());
+        bag.Pointed("/新界面/主界面/Panel/WorldMap/世界地图").SendMessage("OnClick");
+        InstanceTests.ChooseOnTheWorldMap("Newbie");
+        GameObject enter = bag.Pointed("/新界面/全屏界面挂载点/InstancePanel2(Clone)/InfoPanel(Clone)/Panel/按钮(右->左)/1");
+        Assert.Equal("NewbieStep1500_2", InstancePanel2.instance.itemParent.transform.FindChild("4").GetComponent<InstancePanel_Item>().data.Cn());
+        Assert.Equal(4, InstancePanel2.instance.Selected);
+        enter.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.LastState() == 1600 && bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
+        Assert.Equal("NewbieStep1500_2", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
     }
 
     // logged in again at a step from 410 to 440 (the user logs out through the system menu): the client sends the

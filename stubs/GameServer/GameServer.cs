@@ -146,6 +146,8 @@ namespace GameServerStandIn
                     LPCValue dbase = LPCValueFactory.CreateMapping();
                     foreach (object k in user.AsMapping.Keys) dbase.AsMapping[k] = user.AsMapping[k];
                     dbase.AsMapping["account"] = LPCValueFactory.Create(account);
+                    // its class: the model that new_char gives its style (the one CharCreate sends with the style)
+                    dbase.AsMapping["class_id"] = LPCValueFactory.Create(GameConfig_new_char.instance.FindByKey("style", user.AsMapping["style"].AsInt).Query<int>("model"));
                     dbase.AsMapping["level"] = LPCValueFactory.Create(1);
                     dbase.AsMapping["container_size"] = LPCRestoreString.RestoreFromString("([\"0\":16,\"1\":40,\"2\":5,\"143\":20,])");
                     dbase.AsMapping["moor_cp"] = LPCValueFactory.Create(new byte[0]); // no moor explored yet (the world map reads it)
