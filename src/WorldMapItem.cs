@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 世界地图上的一个入口：在第几页，对应哪个章节（instanceName），点了进入（精英章节按精英副本进）
+/// 世界地图上的一个入口：在第几页，对应哪个章节（instanceName），点了进入（精英章节按精英副本进，野外探险按野外进）
 /// </summary>
 public class WorldMapItem : MonoBehaviour
 {
@@ -23,7 +23,8 @@ public class WorldMapItem : MonoBehaviour
 
     protected virtual void OnClickEventHandler(GameObject sender)
     {
-        InstancePanel2.Show(instanceName, Logic.InstanceM.IsEliteInstance(instanceName) ? Logic.InstanceM.InstanceType.Elite : Logic.InstanceM.InstanceType.NORMAL);
+        InstancePanel2.Show(instanceName, Logic.InstanceM.isMoorInstance(instanceName) ? Logic.InstanceM.InstanceType.WILDERNESS
+            : Logic.InstanceM.IsEliteInstance(instanceName) ? Logic.InstanceM.InstanceType.Elite : Logic.InstanceM.InstanceType.NORMAL);
         WorldMapControl.lastInstance = instanceName;
     }
 

@@ -13,6 +13,7 @@ public class HintTests : IDisposable
     public void Dispose()
     {
         ActivitySceneM.weekendData = null;
+        InstanceM.mopData = null; // (the round mopped up last, as a new process has it: none)
         ArenaBtnHint.isShow = false;
         bag.Dispose();
     }

@@ -125,6 +125,8 @@ public class PetTests : IDisposable
         Program.RunUntil(() => false, 5);
         ui.goldBtn.SendMessage("OnClick");
         Assert.Equal(13, ((PetSacrificeStoreItem)ui.pets[0]).petID);
+        // its name in its colour (the gold pet's LPC colour as NGUI's)
+        Assert.Equal(NGUIColor.YELLOW + "金狼", ((PetSacrificeStoreItem)ui.pets[0]).nameLabel.text);
         ui.pets[0].SendMessage("OnClick");
         Assert.Equal(13, ui.giver.pet.ID);
         ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();

@@ -55,6 +55,16 @@ public class ReachTests : IDisposable
         Assert.Equal(2, bag.server.Last("CMD_ENTER_TASK_INSTANCE").AsMapping["step"].AsInt);
     }
 
+    // the first floors' extras button (devil_instance row 1's function, sublime) opens the growth screen
+    [Fact]
+    public void TheDemonCitysExtrasButtonOpensTheGrowthScreen()
+    {
+        DemonCity city = EnterDemonMap(2, 0);
+        city.ExtrasBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => PetStore.singleton is PetGrowthUI, 100));
+        UnityEngine.Object.Destroy(PetStore.singleton.gameObject);
+    }
+
     [Fact]
     public void AFloorInItsCoolDownAndTheTreasureBeforeAllFloorsArePassedAreRefused()
     {

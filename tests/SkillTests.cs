@@ -21,6 +21,41 @@ public class SkillTests : IDisposable
         return SkillPanelController.singleton;
     }
 
+    // a pet's skill page: finishing the moor DevilInstitute (the server's moor_cp) shows its evaluation icon, finishing
+    // AncientLibrary lights the recommendation's skill book button, which opens the library, whose floors name their books
+    [Fact]
+    public void FinishedMoorsShowThePetsEvaluationAndLightTheSkillLibraryWithItsBooks()
+    {
+        bag.GivePet("moor-pet", 6001, 193, "");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        SkillPanelController panel = OpenSkillPanel();
+        Func<PetSkillPanel> pet = () =>
+        {
+            PlayerSelector.singleton.playerIcons.First(i => i.rid == ME.GetRid()).SendMessage("OnClick");
+            PlayerSelector.singleton.playerIcons.First(i => i.rid == "moor-pet").SendMessage("OnClick");
+            PetSkillPanel page = null;
+            Assert.True(Program.RunUntil(() => (page = UnityEngine.Object.FindObjectOfType<PetSkillPanel>()) != null, 100));
+            Program.RunUntil(() => false, 2);
+            page.recommendBtn.SendMessage("OnClick");
+            return page;
+        };
+        Assert.False(pet().evaluate.gameObject.activeSelf);
+        Assert.True(GrayCtr.IsGray(panel.infoPanel.GetButton(1)));
+
+        // both moors' two instances done
+        bag.SetUser("([\"moor_cp\":<22>,])");
+        Assert.True(Program.RunUntil(() => InstanceM.isFinishMoor("AncientLibrary"), 100));
+        Assert.True(pet().evaluate.gameObject.activeSelf);
+        Assert.False(GrayCtr.IsGray(panel.infoPanel.GetButton(1)));
+        panel.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => SkillBookUI.instance != null, 100));
+        Program.RunUntil(() => false, 2);
+        SkillBookUI.instance.skillExpandBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => SkillBookExpand.singleton != null && SkillBookFloorItem.selectedItem != null, 100));
+        Assert.StartsWith(string.Format(L.CALC_LIBRARY_LAYER_DESC_1, 1) + string.Format(L.CALC_LIBRARY_LAYER_DESC_2, "诅咒、咒语"),
+            SkillBookExpand.singleton.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+    }
+
     [Fact]
     public void TheBasicSkillIsLearnedWithAPointAndDegradedOnceLearned()
     {
@@ -108,6 +143,16 @@ public class SkillTests : IDisposable
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_OPER_PET_SKILL") != null, 100));
         Assert.Equal("upgrade", bag.server.Last("CMD_OPER_PET_SKILL").AsMapping["arg0"].AsString);
         Assert.Equal(20141, bag.server.Last("CMD_OPER_PET_SKILL").AsMapping["select_skill_id"].AsInt);
+
+        // at level 2 the next upgrade takes the second level's stone (item 52321)
+        bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"skilled-pet\",\"dbase\":([\"skills\":([20141:2,]),]),])"));
+        Assert.True(Program.RunUntil(() => Rid.FindObjectByRid("skilled-pet").GetSkill(20141) == 2, 100));
+        pets.activeSkill[0].SendMessage("OnClick");
+        Assert.False(GrayCtr.IsGray(panel.infoPanel.GetButton(1)));
+        panel.infoPanel.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(BoolDialog)).Cast<BoolDialog>()
+            .Any(d => d.GetComponentsInChildren<UILabel>().Any(l => l.text.Contains("技能石2"))), 100));
+        U3DUtil.FindChildDeep(UnityEngine.Object.FindObjectOfType<BoolDialog>().gameObject, "cancelButton").SendMessage("OnClick");
 
         // its recommended skills (no recommend row for it): its name and skills
         pets.recommendBtn.SendMessage("OnClick");

@@ -75,6 +75,27 @@ public class WorldActivityTests : IDisposable
         return MessageM.dialog == null ? null : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
     }
 
+    // with a moor explored (the first moor's progress in moor_cp), the moor tab shows and lists the moor chapters; a
+    // chapter opens its instances as a wilderness
+    [Fact]
+    public void TheMoorTabListsItsChaptersAndAChapterOpensAsAWilderness()
+    {
+        Assert.False(WorldMapControl.singleton.btnMoor.gameObject.activeSelf);
+        bag.SetUser("([\"moor_cp\":<10>,])");
+        Assert.True(Program.RunUntil(() => InstanceM.GetMoorInstanceProgress(1) == 1, 100));
+        WorldMapControl.singleton.btnMain.SendMessage("OnClick");
+        WorldMapControl.singleton.btnMoor.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        WorldMapItem[] chapters = WorldMapControl.singleton.NodeMoorParent.GetComponentsInChildren<WorldMapItem>();
+        Assert.Equal(new[] { "AncientLibrary", "DevilInstitute", "MainMenu_1" }, chapters.Select(c => c.instanceName).OrderBy(c => c));
+        chapters.Single(c => c.instanceName == "DevilInstitute").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.Equal(InstanceM.InstanceType.WILDERNESS, InstancePanel2.instance.instanceType);
+        Assert.Equal(new[] { "DevilInstitute1", "DevilInstitute2" }, Enumerable.Range(0, InstancePanel2.instance.itemParent.transform.childCount)
+            .Select(i => InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>().data.Cn()));
+    }
+
     // while the national day runs, a user of level 40 finds the festival's entry, which opens its chapter's instances
     [Fact]
     public void TheFestivalEntryOpensItsChaptersInstances()
