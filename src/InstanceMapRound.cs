@@ -41,7 +41,7 @@ public class InstanceMapRound
             Vigor = row.Query<int>("vigor");
             PanelIconPath = row.Query<string>("type");
             Texture = row.Query<string>("category");
-            Icon = Extra("icon") != null ? Extra("icon").AsInt : 0;
+            Icon = Extra["icon"] != null ? Extra["icon"].AsInt : 0;
         }
         LoadBonus();
     }
@@ -150,27 +150,30 @@ public class InstanceMapRound
         }
     }
 
-    // 关卡行 dbase 里的一项（周末关卡这样不经普通构造的子类也按 Cn() 的行读）
-    LPCValue Extra(string key)
+    // 关卡行的 dbase（周末关卡这样不经普通构造的子类也按 Cn() 的行读）
+    LPCMapping Extra
     {
-        IRow row = GameConfig_instance.FindByName(Cn());
-        LPCValue d = row == null ? null : LPCRestoreString.RestoreFromString(row.Query<string>("dbase"));
-        return d != null && d.IsMapping ? d.AsMapping[key] : null;
+        get
+        {
+            IRow row = GameConfig_instance.FindByName(Cn());
+            LPCValue d = row == null ? null : LPCRestoreString.RestoreFromString(row.Query<string>("dbase"));
+            return d != null && d.IsMapping ? d.AsMapping : new LPCMapping();
+        }
     }
 
     public int MopupRemain
     {
-        get { return (Extra("mopup_times") != null ? Extra("mopup_times").AsInt : 0) - ME.user.Query<int>("ins_mop_up/" + En); }
+        get { LPCValue times = Extra["mopup_times"]; return (times != null ? times.AsInt : 0) - ME.user.Query<int>("ins_mop_up/" + En); }
     }
 
     public LPCArray MopupCost
     {
-        get { return Extra("mopup_cost") != null ? Extra("mopup_cost").AsArray : new LPCArray(); }
+        get { LPCValue cost = Extra["mopup_cost"]; return cost != null ? cost.AsArray : new LPCArray(); }
     }
 
     public LPCArray AcMopupCost
     {
-        get { return Extra("ac_mopup_cost") != null ? Extra("ac_mopup_cost").AsArray : new LPCArray(); }
+        get { LPCValue cost = Extra["ac_mopup_cost"]; return cost != null ? cost.AsArray : new LPCArray(); }
     }
 
     // 打开了但还没通关的关卡：玩家当前要打的那一关

@@ -147,10 +147,11 @@ public partial class ScriptM
         for (int id = 1; id <= COST.GetConfigValue("wanted_num", 0); id++)
         {
             string name = AttribM.GetMonsterName(COST.GetConfigValue("wanted_" + id, 0));
-            LPCValue v = RewardKind("gem");
+            LPCValue v = LPCValueFactory.CreateMapping();
             v.AsMapping.Add("id", LPCValueFactory.Create(id));
-            v.AsMapping["name"] = LPCValueFactory.Create(name);
-            v.AsMapping["desc"] = LPCValueFactory.Create("[ffc75a]" + name + "\n" + RewardText("gem", COST.GetConfigValue("wanted_bonus_" + id, 0), ActivityM.GetWantedBonus(id)));
+            v.AsMapping.Add("icon", LPCValueFactory.Create(RewardM.GetIconName("gem")));
+            v.AsMapping.Add("name", LPCValueFactory.Create(name));
+            v.AsMapping.Add("desc", LPCValueFactory.Create("[ffc75a]" + name + "\n" + RewardText("gem", COST.GetConfigValue("wanted_bonus_" + id, 0), ActivityM.GetWantedBonus(id))));
             ret.AsArray.Add(v);
         }
         return ret;

@@ -7,8 +7,7 @@ public class UserMoveController : MonoBehaviour
 {
     public static UserMoveController instance;
     public float speed = 5f;
-    bool walking;
-    LogicPos[] path;
+    LogicPos[] path;    // 在走的路，走完或没有时为 null
     int step;
 
     void Awake()
@@ -29,7 +28,7 @@ public class UserMoveController : MonoBehaviour
 
     public void ShiftTo(LogicPos pos)
     {
-        walking = false;
+        path = null;
         transform.position = ToWorld(pos);
     }
 
@@ -38,16 +37,15 @@ public class UserMoveController : MonoBehaviour
     {
         path = AStar.FindPath(Terrain.WorldToTerrainPos(transform.position), pos);
         step = 0;
-        walking = path != null && path.Length > 0;
     }
 
     void Update()
     {
-        if (!walking)
+        if (path == null || step >= path.Length)
             return;
         Vector3 target = ToWorld(path[step]);
         transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
-        if (transform.position == target && ++step == path.Length)
-            walking = false;
+        if (transform.position == target)
+            step++;
     }
 }
