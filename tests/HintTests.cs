@@ -13,7 +13,8 @@ public class HintTests : IDisposable
     public void Dispose()
     {
         ActivitySceneM.weekendData = null;
-        InstanceM.mopData = null; // (the round mopped up last, as a new process has it: none)
+        InstanceM.mopData = null; // (the round mopped up last, as a new process has it: none, and no mop-up)
+        InstanceM.isMop = false;
         ArenaBtnHint.isShow = false;
         bag.Dispose();
     }
