@@ -87,10 +87,23 @@ public class InstanceMapRound
         return Title;
     }
 
-    // 精英关卡（category 为 elite）按精英章节的通关数开启
+    // 精英关卡（category 为 elite）按精英章节的通关数开启；野外探险的关卡按本章的探险进度（moor_cp，同 isFinishMoor），
+    // 节日关卡按 ac_ins_cp（同 AcMopUpEnable）开启
     public virtual bool EnterEnable
     {
-        get { return step != -1 || (Texture == "elite" ? InstanceM.EnableEliteInstance(cn, index) : InstanceM.IsInstanceEnable(cn)); }
+        get
+        {
+            if (step != -1)
+                return true;
+            if (Texture == "elite")
+                return InstanceM.EnableEliteInstance(cn, index);
+            string chapter = GameConfig_instance.FindByName(cn).Query<string>("belong");
+            if (Texture == "moor")
+                return index <= InstanceM.GetMoorInstanceProgress(GameConfig_moor.instance.FindByKey("chapter", InstanceM.GetCnNameByEn(chapter)).Query<int>("order"));
+            if (Texture == "festival")
+                return InstanceM.AcMopUpEnable(index, chapter, InstanceM.InstanceType.FestivalActivity);
+            return InstanceM.IsInstanceEnable(cn);
+        }
     }
 
     public int GetSort()

@@ -143,7 +143,7 @@ public class HintTests : IDisposable
     [Fact]
     public void TheLordPetsGoButtonLeadsToTheStepsInstanceAndThenToItsPartInTheBag()
     {
-        bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_2\",\"chapter_cp\":\"Lord\",\"task_pet\":([\"bulkathos\":([\"step\":0,]),]),])");
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1600_2\",\"chapter_cp\":\"Lord\",\"task_pet\":([\"bulkathos\":([\"step\":0,]),]),])");
         bag.Give("go-leg", 45751, GameUtil.MakePos(1, 0), 1);
         Assert.True(Program.RunUntil(() => ActivityM.GetLordPetStep() == 0 && ME.user.baggage.GetPageCarry(1).Count == 1, 100));
         ActivityUI.quickSelectMenu = "LordPetReward";

@@ -627,6 +627,20 @@ public class InstanceJobTests : IDisposable
         Assert.Equal(sent, bag.server.Received.Count);
     }
 
+    // the server puts the player into the first room of 森林2, an elite, a newbie, the lord's, a weekend, a festival and a
+    // moor instance: each loads the Instance level with its chapter's map, which holds that room
+    [Fact]
+    public void EachInstancesRoomLoadsTheInstanceLevelWithItsRooms()
+    {
+        foreach (int rno in new[] { 2101, 8001, 7101, 9001, 5001, 5201, 6001 })
+        {
+            bag.Enter(rno, "Instance");
+            Assert.True(Program.RunUntil(() => InstanceMap.bInit, 300));
+            Assert.Equal(rno, InstanceMap.FindRoom(rno).rno);
+            bag.Enter(1002, "Pathing");
+        }
+    }
+
     [Fact]
     public void InAnInstanceTheMapLoadsRoomsOpenAsExploredAndThePlayerWalksItsPathsByClickOrAutoAndIsTransported()
     {

@@ -165,8 +165,8 @@ public class LineageTests : IDisposable
     [Fact]
     public void Step1600TalksThenPointsAtTheLineageButtonAndMovesOnWhenTheScreenOpens()
     {
-        // back in town after the instance that starts it
-        bag.SetUser("([\"mainline_cp\":\"NewbieStep1600_1\",\"lineage\":([2:0,]),])");
+        // back in town after the instance that step 1500 entered, passed (NewbieStep1500_2)
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1500_2\",\"lineage\":([2:0,]),])");
         bag.SetStep(1600);
         EnterCity();
         Assert.True(Program.RunUntil(() => bag.LastState() == 1601, 200));

@@ -155,10 +155,10 @@ public class MainMenuTests : IDisposable
     [Fact]
     public void Step1500TalksThenRevealsTheReputationButtonAndPointsAtIt()
     {
-        bag.SetUser("([\"mainline_cp\":\"NewbieStep1500_1\",])");
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_2\",])");
         bag.SetStep(1500);
-        // back in town from an instance
-        bag.Push("msg_enter_room", "([\"rno\":2001,])");
+        // back in town from the instance that step 1400 entered, passed (NewbieStep1400_2), as the server moves him
+        bag.Push("msg_enter_room", "([\"rno\":7101,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Instance" && !SceneM.IsLoading, 200));
         bag.Push("msg_enter_room", "([\"rno\":1002,])");
         Assert.True(Program.RunUntil(() => SceneM.CurrScene == "Pathing" && !SceneM.IsLoading && MainMenu.instance != null, 200));

@@ -167,11 +167,11 @@ public class NewbieTests : IDisposable
 
     // back in town at 1510 (its talk heard before): the guide points at the reputation button; pressed, it opens the
     // reputation screen, where the guide points at the upgrade button, which moves the step on to 1520; the screen's
-    // close leads to the world map, where in the Newbie chapter the instance after NewbieStep1500_1 is entered
+    // close leads to the world map, where in the Newbie chapter the instance after NewbieStep1400_2 is entered
     [Fact]
     public void AtTheReputationStepThePointedButtonOpensTheScreenAndItsUpgradeButtonMovesOn()
     {
-        bag.SetUser("([\"mainline_cp\":\"NewbieStep1500_1\",\"chapter_cp\":\"Newbie\",\"vigor\":10,])");
+        bag.SetUser("([\"mainline_cp\":\"NewbieStep1400_2\",\"chapter_cp\":\"Newbie\",\"vigor\":10,])");
         bag.SetStep(1510);
         bag.Enter(2001, "Instance");
         bag.Enter(1002, "Pathing");

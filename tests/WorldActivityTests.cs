@@ -75,38 +75,72 @@ public class WorldActivityTests : IDisposable
         return MessageM.dialog == null ? null : MessageM.dialog.GetComponent<MessageDialog>().contentOb.text;
     }
 
+    InstancePanel_Item Item(int i)
+    {
+        return InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>();
+    }
+
     // with a moor explored (the first moor's progress in moor_cp), the moor tab shows and lists the moor chapters; a
-    // chapter opens its instances as a wilderness
+    // chapter opens its instances as a wilderness. A round opens by its chapter's progress (the second moor's, nothing
+    // yet): the first is entered, the second waits for it
     [Fact]
-    public void TheMoorTabListsItsChaptersAndAChapterOpensAsAWilderness()
+    public void TheMoorTabListsItsChaptersAndAChapterOpensAsAWildernessWhoseRoundsOpenByItsProgress()
     {
         Assert.False(WorldMapControl.singleton.btnMoor.gameObject.activeSelf);
-        bag.SetUser("([\"moor_cp\":<10>,])");
+        bag.SetUser("([\"moor_cp\":<10>,\"vigor\":10,])");
         Assert.True(Program.RunUntil(() => InstanceM.GetMoorInstanceProgress(1) == 1, 100));
         WorldMapControl.singleton.btnMain.SendMessage("OnClick");
         WorldMapControl.singleton.btnMoor.SendMessage("OnClick");
         Program.RunUntil(() => false, 2);
         WorldMapItem[] chapters = WorldMapControl.singleton.NodeMoorParent.GetComponentsInChildren<WorldMapItem>();
         Assert.Equal(new[] { "AncientLibrary", "DevilInstitute", "MainMenu_1" }, chapters.Select(c => c.instanceName).OrderBy(c => c));
-        chapters.Single(c => c.instanceName == "DevilInstitute").SendMessage("OnClick");
+        chapters.Single(c => c.instanceName == "AncientLibrary").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
         Program.RunUntil(() => false, 3);
         Assert.Equal(InstanceM.InstanceType.WILDERNESS, InstancePanel2.instance.instanceType);
-        Assert.Equal(new[] { "DevilInstitute1", "DevilInstitute2" }, Enumerable.Range(0, InstancePanel2.instance.itemParent.transform.childCount)
-            .Select(i => InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>().data.Cn()));
+        Assert.Equal(new[] { "AncientLibrary1", "AncientLibrary2" }, Enumerable.Range(0, InstancePanel2.instance.itemParent.transform.childCount)
+            .Select(i => Item(i).data.Cn()));
+        Assert.False(Item(1).data.EnterEnable);
+        Assert.Equal(0, InstancePanel2.instance.Selected);
+        InstancePanel2.instance.info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
+        Assert.Equal("AncientLibrary1", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+        bag.SetUser("([\"moor_cp\":<11>,])");
+        Assert.True(Program.RunUntil(() => Item(1).data.EnterEnable, 100));
     }
 
-    // while the national day runs, a user of level 40 finds the festival's entry, which opens its chapter's instances
+    // while the national day runs, a user of level 40 finds the festival's entry, which opens its chapter's instances;
+    // they open by the festival progress (ac_ins_cp): the first is entered, then, passed, mopped up, and the second opens
     [Fact]
-    public void TheFestivalEntryOpensItsChaptersInstances()
+    public void TheFestivalEntryOpensItsChaptersInstancesWhichOpenByTheFestivalProgress()
     {
+        bag.SetUser("([\"vigor\":10,])");
         Level(40);
         Activity("national_day@common_instance", 0, Communicate.ServerTime + 4 * 24 * 3600);
         Click(2);
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
         Program.RunUntil(() => false, 3);
         Assert.Equal(new[] { "国庆1", "国庆2" }, Enumerable.Range(0, InstancePanel2.instance.itemParent.transform.childCount)
-            .Select(i => InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>().data.Cn()));
+            .Select(i => Item(i).data.Cn()));
+        Assert.False(Item(1).data.EnterEnable);
+        InstancePanel2.instance.info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
+        Assert.Equal("国庆1", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+
+        // passed: back from it, the entry opens the chapter again
+        bag.SetUser("([\"ac_ins_cp\":1,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("ac_ins_cp") == 1, 100));
+        InstancePanel2.Hide();
+        Program.RunUntil(() => false, 2);
+        Click(2);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.True(Item(1).data.EnterEnable);
+        Item(0).background.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        InstancePanel2.instance.info.GetButton(2).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ACTIVITY_INSTANCE_MOP_UP") != null, 100));
+        Assert.Equal("国庆1", bag.server.Last("CMD_ACTIVITY_INSTANCE_MOP_UP").AsMapping.Values.First().AsString);
     }
 
     // the map opens on one page, its entries alone; the activity page chosen and then the main line again, the main
