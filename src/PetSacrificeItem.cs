@@ -73,7 +73,7 @@ public class PetSacrificeItem : MonoBehaviour
         petRid = string.Empty;
         pet = recruited;
         ResourceCtr.DownLoad(TextureLoader.GetMonsterIconbyClassId(pet.PetClassID), icon);
-        nameLabel.text = ColorLPC.GetNGUIColor(pet.color) + pet.Name;
+        nameLabel.text = ColorLPC.GetNGUIColor(pet.petType) + pet.Name;
         levelLabel.text = pet.level.ToString();
         EnableDrag(false);
     }

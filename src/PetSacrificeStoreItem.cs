@@ -26,7 +26,7 @@ public class PetSacrificeStoreItem : PetStoreItem
         gameObject.SetActive(true);
         U3DUtil.Get<UIDragItem>(gameObject).canDrag = false;
         ResourceCtr.DownLoad(TextureLoader.GetMonsterIconbyClassId(pet.PetClassID), icon);
-        nameLabel.text = ColorLPC.GetNGUIColor(pet.color) + pet.Name;
+        nameLabel.text = ColorLPC.GetNGUIColor(pet.petType) + pet.Name;
         levelLabel.text = pet.level.ToString();
         fighter.SetActive(false);
         SetSelected((PetStore.singleton as PetSacrificeUI).selectedPetID == petID);

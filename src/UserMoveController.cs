@@ -6,13 +6,21 @@ using UnityEngine;
 public class UserMoveController : MonoBehaviour
 {
     public static UserMoveController instance;
-    public float speed = 5f;
+    public float speed = 5f;    // 每秒走的格子数
     LogicPos[] path;    // 在走的路，走完或没有时为 null
     int step;
 
     void Awake()
     {
         instance = this;
+    }
+
+    // 主城载入时站到玩家的位置（pos，同 MsgCB 在主城里进房间时）
+    void Start()
+    {
+        int x, y, z;
+        POS.Read(Logic.ME.user.Query<string>("pos"), out x, out y, out z);
+        ShiftTo(new LogicPos(x, y));
     }
 
     void OnDestroy()
@@ -44,7 +52,7 @@ public class UserMoveController : MonoBehaviour
         if (path == null || step >= path.Length)
             return;
         Vector3 target = ToWorld(path[step]);
-        transform.position = Vector3.MoveTowards(transform.position, target, speed * Time.deltaTime);
+        transform.position = Vector3.MoveTowards(transform.position, target, speed * Terrain.CELL * Time.deltaTime);
         if (transform.position == target)
             step++;
     }

@@ -238,6 +238,7 @@ public class BagTests : IDisposable
         Assert.DoesNotContain("Unknown", desc("sword-d"));
         // level 2: the first level's property (prop 25: 30 a level) held, the sixth's greyed
         string book = desc("book-d");
+        Assert.Contains("造化水晶 宝典", book);
         Assert.Contains(L.PropertyDescM_64 + "prop25 60", book);
         Assert.Contains("[8e8e8e]" + string.Format(L.PropertyDescM_65, 6, "prop2767 ?"), book);
         // the main part at 3, the sub parts at their levels (gem_cost_config's devil_part 30 a level)

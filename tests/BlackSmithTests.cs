@@ -55,7 +55,7 @@ public class BlackSmithTests : IDisposable
 
     // past the newbie steps a function's help (its function_illustration rows) shows the first time it opens, and the server is told
     [Fact]
-    public void PastTheNewbieStepsTheBlacksmithsHelpShowsTheFirstTimeOnly()
+    public void PastTheNewbieStepsTheBlacksmithsAndItsMaterialsHelpShowsTheFirstTimeOnly()
     {
         // (the helps shown, as a new process has them: none, and no help dialog left from an earlier test's screens)
         Program.RunUntil(() => false, 20);
@@ -81,6 +81,11 @@ public class BlackSmithTests : IDisposable
             Program.RunUntil(() => false, 20);
             Assert.Single(bag.server.Received, c => c.Key == "CMD_MENU_FIRST_CLICK");
             Assert.True(HelpDialogUI.instance == null);
+
+            // the enchant materials, from its buy button, show theirs the first time
+            BlackSmithUI.singleton.buyBtn.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => HelpDialogUI.instance != null && HelpDialogUI.instance.trans.GetComponentsInChildren<UILabel>().Any(l => l.text == "EnchantMatUI"), 100));
+            HelpDialogUI.instance.okBtn.SendMessage("OnClick");
         }
         finally
         {

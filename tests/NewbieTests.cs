@@ -39,15 +39,24 @@ public class NewbieTests : IDisposable
         Assert.Same(UserMoveController.instance.transform, model.transform.parent);
     }
 
-    // the city loads its terrain (map_980); a press on its ground walks the user's model to the pressed cell
+    // back in the city from an instance, the user stands at the server's pos; the city loads its terrain (map_980); a
+    // press on its ground walks the user's model to the pressed cell, five cells a second
     [Fact]
-    public void APressOnTheCitysGroundWalksTheUsersModelThere()
+    public void BackInTheCityTheUserStandsAtHisPosAndAPressOnTheGroundWalksHimThere()
     {
+        bag.Push("msg_notify_pos_updated", "([\"rid\":\"" + ME.GetRid() + "\",\"pos\":\"7,3,0\",])");
+        bag.Enter(2001, "Instance");
+        bag.Enter(1002, "Pathing");
         Assert.True(Program.RunUntil(() => Terrain.mapId == 980 && CharModel.FindModel(ME.GetRid()) != null, 100));
+        Transform model = CharModel.FindModel(ME.GetRid()).transform;
+        Vector3 start = Terrain.TerrainToWorldPos(new LogicPos(7, 3));
+        Assert.Equal(start, model.position);
         Vector3 there = Terrain.TerrainToWorldPos(new LogicPos(20, 10));
         UICamera.lastHit = new RaycastHit { point = there };
         UnityEngine.Object.FindObjectOfType<Map>().ground.SendMessage("OnPress", true);
-        Assert.True(Program.RunUntil(() => CharModel.FindModel(ME.GetRid()).transform.position == there, 200));
+        Program.RunUntil(() => false, 30);
+        Assert.InRange(Vector3.Distance(start, model.position), 4 * Terrain.CELL, 5 * Terrain.CELL + 0.001f);
+        Assert.True(Program.RunUntil(() => model.position == there, 200));
     }
 
     [Fact]

@@ -129,6 +129,8 @@ public class PetTests : IDisposable
         Assert.Equal(NGUIColor.YELLOW + "金狼", ((PetSacrificeStoreItem)ui.pets[0]).nameLabel.text);
         ui.pets[0].SendMessage("OnClick");
         Assert.Equal(13, ui.giver.pet.ID);
+        // chosen, it keeps its gold name
+        Assert.Equal(NGUIColor.YELLOW + "金狼", ui.giver.nameLabel.text);
         ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
         info.GetButton(1).SendMessage("OnClick");
         bag.Confirm();
@@ -271,6 +273,30 @@ public class PetTests : IDisposable
         finally
         {
             OptionM.evocationMode = 0;
+        }
+    }
+
+    // the new summon screen opens whole: past the newbie steps its help shows the first time
+    [Fact]
+    public void TheNewSummonScreenOpensWithItsHelpTheFirstTime()
+    {
+        Program.RunUntil(() => false, 20);
+        if (HelpDialogUI.instance != null)
+            UnityEngine.Object.Destroy(HelpDialogUI.instance.gameObject);
+        int shown = HelpDialogUIM.firstFlag;
+        HelpDialogUIM.firstFlag = 0;
+        OptionM.evocationMode = 1;
+        try
+        {
+            bag.SetStep(2000);
+            UIManager.InitEvocation();
+            Assert.True(Program.RunUntil(() => HelpDialogUI.instance != null && HelpDialogUI.instance.trans.GetComponentsInChildren<UILabel>().Any(l => l.text == "EvocationNew"), 100));
+            HelpDialogUI.instance.okBtn.SendMessage("OnClick");
+        }
+        finally
+        {
+            OptionM.evocationMode = 0;
+            HelpDialogUIM.firstFlag = shown;
         }
     }
 

@@ -33,6 +33,8 @@ public class WorldActivityTests : IDisposable
         DuelM.startTime = DuelM.endTime = DuelM.bonusStep = 0;
         ActivityM.curFestivalType = ActivityM.FestivalType.None;
         ActivityM.festivalActivityEndTime = 0;
+        InstanceM.mopData = null; // (the round mopped up last, as a new process has it: none)
+        InstanceM.isMop = false;
         MessageM.Clear();
         MessageM.Update();
         bag.Dispose();
