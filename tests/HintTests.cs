@@ -164,6 +164,31 @@ public class HintTests : IDisposable
             && BaggageContainerUI.instance.selected.rid == "go-leg", 100));
     }
 
+    // the later steps' go buttons open the Lord chapter on the step's instance (5-1, 5-3, 5-7), and the last one is entered
+    [Fact]
+    public void TheLordPetsLaterGoButtonsOpenTheirStepsInstance()
+    {
+        foreach (var step in new[] { Tuple.Create(2, "ActivityM_6", 1), Tuple.Create(3, "ActivityM_7", 2), Tuple.Create(4, "ActivityM_9", 4) })
+        {
+            bag.SetUser("([\"vigor\":10,\"mainline_cp\":\"" + step.Item2 + "\",\"chapter_cp\":\"Lord\",\"task_pet\":([\"bulkathos\":([\"step\":" + step.Item1 + ",]),]),])");
+            Assert.True(Program.RunUntil(() => ActivityM.GetLordPetStep() == step.Item1, 100));
+            ActivityUI.quickSelectMenu = "LordPetReward";
+            FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.gameObject.transform));
+            LordPetReward page = null;
+            Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && (page = ActivityUI.singleton.GetComponentInChildren<LordPetReward>()) != null, 100));
+            Program.RunUntil(() => false, 3);
+            page.btnGoTo.SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected == step.Item3, 100));
+            Assert.Equal("Lord", InstancePanel2.instance.instanceName);
+            Program.RunUntil(() => false, 3);
+        }
+        InstancePanel2.instance.info.GetButton(1).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_ENTER_INSTANCE") != null, 100));
+        Assert.Equal("ActivityM_10", bag.server.Last("CMD_ENTER_INSTANCE").AsMapping["name"].AsString);
+        bag.Enter(9401, "Instance");
+        Assert.True(Program.RunUntil(() => InstanceMap.bInit && InstanceMap.FindRoom(9401) != null, 300));
+    }
+
     // the lord pet the last of five pets, the bar's sixth icon (the player's first, then the pets by place, four a line):
     // its second part's go button brings the bag with the bar's second line shown and the lord pet chosen on it
     [Fact]

@@ -182,6 +182,29 @@ public class InstanceJobTests : IDisposable
         Assert.False(bag.Press(info, "bonus1"));
     }
 
+    // the chapter's progress: with all three rounds of the forest passed, its pass offers the chapter's bonus once
+    [Fact]
+    public void AChapterWhoseRoundsAreAllPassedOffersItsBonus()
+    {
+        bag.SetUser("([\"mainline_cp\":\"森林2\",\"ins_bonus\":({1,0,0,0,1,}),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("ins_bonus") != null, 100));
+        ScrollInfoPanel info = OpenForest(0);
+        InstancePass pass = InstancePanel2.instance.GetComponentInChildren<InstancePass>();
+        Assert.Equal("2/3", pass.progress.text);
+        pass.SendMessage("OnClick");
+        Assert.False(bag.Press(info, "btBonus"));
+
+        bag.SetUser("([\"mainline_cp\":\"森林3\",\"ins_bonus\":({1,0,0,0,1,1,}),])");
+        Assert.True(Program.RunUntil(() => pass.progress.text == "3/3", 100));
+        pass.SendMessage("OnClick");
+        Assert.Contains("InstancePanel2Opt_4", info.scrollText.GetComponentInChildren<UILabel>().text);
+        Assert.True(bag.Press(info, "btBonus"));
+        Program.RunUntil(() => false, 3);
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_FETCH_INSTANCE_GROUP_BONUS");
+        Assert.Equal("Forest", bag.server.Last("CMD_FETCH_INSTANCE_GROUP_BONUS").AsMapping["group"].AsString);
+        Assert.Equal("InstancePanel2Opt_4", bag.server.Last("CMD_FETCH_INSTANCE_GROUP_BONUS").AsMapping["step"].AsString);
+    }
+
     [Fact]
     public void APassedInstanceIsMoppedUpForItsCostWithRoomInTheBag()
     {

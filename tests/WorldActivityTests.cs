@@ -111,6 +111,50 @@ public class WorldActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => Item(1).data.EnterEnable, 100));
     }
 
+    // a moor chapter's functions (its moor.txt row): not yet explored, they are grey and name the chapter; explored, each
+    // opens its screen
+    [Fact]
+    public void AMoorChaptersFunctionsOpenTheirScreensOnceTheChapterIsExplored()
+    {
+        Func<WorldMoorFunc[]> open = () =>
+        {
+            WorldMapControl.singleton.btnMain.SendMessage("OnClick");
+            WorldMapControl.singleton.btnMoor.SendMessage("OnClick");
+            Program.RunUntil(() => false, 2);
+            WorldMapControl.singleton.NodeMoorParent.GetComponentsInChildren<WorldMapItem>().Single(c => c.instanceName == "AncientLibrary").SendMessage("OnClick");
+            Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+            Program.RunUntil(() => false, 3);
+            return InstancePanel2.instance.optGrid.GetComponentsInChildren<WorldMoorFunc>();
+        };
+        bag.SetUser("([\"moor_cp\":<10>,])");
+        Assert.True(Program.RunUntil(() => InstanceM.GetMoorInstanceProgress(1) == 1, 100));
+        WorldMoorFunc[] opts = open();
+        Assert.Equal(new[] { "pet", "jigsaw", "enhance", "exchange", "extract", "grab", "evaluate" }, opts.Select(o => o.icon.spriteName));
+        Assert.True(opts.All(o => GrayCtr.IsGray(o.gameObject)));
+        opts[1].SendMessage("OnClick");
+        Assert.Equal(string.Format(L.InstancePanel2_5, "AncientLibrary"), Message());
+        InstancePanel2.Hide();
+        Program.RunUntil(() => false, 2);
+
+        bag.SetUser("([\"moor_cp\":<22>,])");
+        Assert.True(Program.RunUntil(() => InstanceM.isFinishMoor("AncientLibrary"), 100));
+        opts = open();
+        Assert.False(GrayCtr.IsGray(opts[0].gameObject));
+        Type[] screens = { typeof(RecruitedHeroUI), typeof(JigsawUI), typeof(PetSacrificeUI), typeof(SkillBookUI), typeof(SkillBookUI), typeof(DevilBlood), typeof(PetEvaluation) };
+        for (int i = 0; i < screens.Length; i++)
+        {
+            opts[i].SendMessage("OnClick");
+            Component screen = null;
+            Assert.True(Program.RunUntil(() => (screen = (Component)UnityEngine.Object.FindObjectOfType(screens[i])) != null, 100), screens[i].Name);
+            if (i == 0)
+                Assert.Equal("蓝狼", ((RecruitedHeroUI)screen).nameLabel.text);
+            if (i == 1)
+                Assert.Equal("AncientLibrary", ((JigsawUI)screen).nameLabel.text);
+            UnityEngine.Object.Destroy(screen.gameObject);
+            Program.RunUntil(() => false, 2);
+        }
+    }
+
     // while the national day runs, a user of level 40 finds the festival's entry, which opens its chapter's instances;
     // they open by the festival progress (ac_ins_cp): the first is entered, then, passed, mopped up, and the second opens
     [Fact]
