@@ -22,6 +22,7 @@ public class InstanceRoom : MonoBehaviour
     public float activeDistance = 3f;
     public GameObject lightOb;
     public GameObject guideOb;
+    GameObject monsterNpc;
 
     // 副本的出口房间（exit_rno），同 TaskInstanceRoom.isExist
     public bool isExist
@@ -49,6 +50,24 @@ public class InstanceRoom : MonoBehaviour
             : InstanceM.IsOpen(rno) || System.Array.Exists(InstanceM.OpenedList, r => InstanceM.IsAdjacent(r, rno)) ? RoomStatus.OPEN : RoomStatus.DISABLE;
         foreach (InstanceRoomAni ani in GetComponentsInChildren<InstanceRoomAni>(true))
             ani.Init();
+    }
+
+    // 房间里看得见的怪（msg_notify_instance_visible）：模型挂在场景的 模型/怪物模型 下，以怪的名字命名（同 TaskInstanceRoom）；打过了撤掉
+    void Update()
+    {
+        Dbase dbase = InstanceM.GetVisibleData(rno);
+        if (dbase == null || dbase.Query("fighted", 0) == 1 || dbase.Query("class_id", 0) == 0)
+        {
+            if (monsterNpc != null)
+                Destroy(monsterNpc);
+            return;
+        }
+        GameObject monsters = monsterNpc == null ? GameObject.Find("模型/怪物模型") : null;
+        if (monsters != null)
+        {
+            monsterNpc = NpcGO.Create(dbase, monsters.transform, BuiltinResourceM.Get("temp_model") as GameObject, -1).transform.parent.gameObject;
+            monsterNpc.transform.position = transform.position;
+        }
     }
 
     public bool CheckActive(Vector3 cameraPos)

@@ -8,22 +8,19 @@ using Xunit;
 public class NewbieTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
-    GameObject models;
 
     public void Dispose()
     {
         MenuFactory.HideMenu();
-        UnityEngine.Object.Destroy(models);
         bag.Dispose();
     }
 
-    // the monster model the instance map puts up, where NewbieBoss looks for it
+    // the server shows the room's monster (the boss, by its name): the instance map puts up its model, where NewbieBoss looks for it
     GameObject Monster(string name)
     {
-        GameObject monsters = new GameObject("怪物模型");
-        monsters.transform.parent = (models = new GameObject("模型")).transform;
-        GameObject monster = new GameObject(name);
-        monster.transform.parent = monsters.transform;
+        bag.Push("msg_notify_instance_visible", "([\"visible_data\":({([\"rno\":2001,\"class_id\":6001,\"name\":\"" + name + "\",]),}),])");
+        GameObject monster = null;
+        Assert.True(Program.RunUntil(() => (monster = GameObject.Find("/模型/怪物模型/" + name)) != null, 100));
         return monster;
     }
 

@@ -173,4 +173,29 @@ public class TaskInstanceTests : IDisposable
         Assert.True(Program.RunUntil(() => (next = GameObject.Find("/模型/怪物模型/" + L.NewbieAbyss_2)) != null && next.GetComponentInChildren<GuideUI>() != null, 400));
         Assert.Equal(GuideUI.DIRS.RightUp, next.GetComponentInChildren<GuideUI>().Dir);
     }
+
+    // the newbie's last rooms: past the third monster the guide points at 610007's red crystal (its texture on the crystal's
+    // mesh), then at the boss of 610006; hovering a room lights it
+    [Fact]
+    public void TheNewbieAbyssLeadsThroughTheCrystalRoomToTheLastBoss()
+    {
+        SetStep(1710);
+        Enter();
+        string beaten = "610003:([\"fighted\":1,]),610004:([\"fighted\":1,]),610005:([\"fighted\":1,]),";
+        string boss = "610006:([\"name\":\"" + L.NewbieAbyss_3 + "\",\"class_id\":6001,\"fighted\":0,]),";
+        bag.Push("msg_taskinstance_monsters", "([" + beaten + "610007:([\"appearance\":\"red_crystal\",\"fighted\":0,])," + boss + "])");
+        GameObject crystal = null;
+        Assert.True(Program.RunUntil(() => (crystal = GameObject.Find("/Map/格子/格子元素/610007/传送光效挂载点/ep_ef_ui_025(Clone)")) != null
+            && crystal.GetComponentInChildren<GuideUI>() != null, 400));
+        Assert.Equal(GuideUI.DIRS.RightUp, crystal.GetComponentInChildren<GuideUI>().Dir);
+        Assert.Equal("ef_ui_025_red", crystal.GetComponentInChildren<SkinnedMeshRenderer>().material.mainTexture.name);
+
+        bag.Push("msg_taskinstance_monsters", "([" + beaten + "610007:([\"appearance\":\"red_crystal\",\"fighted\":1,])," + boss + "])");
+        GameObject last = null;
+        Assert.True(Program.RunUntil(() => (last = GameObject.Find("/模型/怪物模型/" + L.NewbieAbyss_3)) != null && last.GetComponentInChildren<GuideUI>() != null, 400));
+        Assert.Equal(GuideUI.DIRS.LeftDown, last.GetComponentInChildren<GuideUI>().Dir);
+
+        TaskInstanceMap.FindRoom(610006).transform.Find("地面").SendMessage("OnHover", true);
+        Assert.NotNull(TaskInstanceMap.FindRoom(610006).transform.Find("hover"));
+    }
 }

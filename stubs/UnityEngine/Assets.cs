@@ -183,6 +183,12 @@ namespace UnityEngine
                     g.transform.localPosition = ParseVector(name.Substring(eq + 1));
                     continue;
                 }
+                // "name=X": the name the prefab's object is saved under, where it is not its file's (a bundled effect)
+                if (name.StartsWith("name="))
+                {
+                    g.name = name.Substring(eq + 1).Trim();
+                    continue;
+                }
                 if (eq > 0 && last != null)
                 {
                     FieldInfo f = last.GetType().GetField(name.Substring(0, eq).Trim(), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
