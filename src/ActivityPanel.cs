@@ -17,7 +17,7 @@ public class ActivityPanel : MonoBehaviour
     public UITexture image;
     public CButton getRewardBtn;
 
-    // 面板开着时领奖按钮领奖（InviteFriend、QQInvite 有自己的 Awake）
+    // 面板开着时领奖按钮领奖（InviteFriend、QQInvite 有自己的 Awake）；面板显示时刷新领奖按钮
     void OnEnable()
     {
         if (getRewardBtn != null)
@@ -25,6 +25,7 @@ public class ActivityPanel : MonoBehaviour
             getRewardBtn.ClickHandler -= RewardClick;
             getRewardBtn.ClickHandler += RewardClick;
         }
+        UpdateRewardBtn();
     }
 
     void RewardClick(GameObject sender)

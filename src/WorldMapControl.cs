@@ -138,6 +138,9 @@ public class WorldMapControl : MonoBehaviour
             });
         else if (singleton != null)
         {
+            // 回到世界地图：收起开在它上面的全屏界面
+            foreach (Transform screen in singleton.transform.parent)
+                if (screen != singleton.transform && screen.name != "Mask") U3DUtil.DelayDestroy(screen.gameObject);
             singleton.gameObject.SetActive(true);
         }
         LPCValue moor = Logic.ME.user.Query("moor_bonus");

@@ -437,8 +437,11 @@ public class ActivityTests : IDisposable
         Assert.True(GrayCtr.IsGray(week.getRewardBtn.gameObject));
         Assert.False(Hint(week).gameObject.activeSelf);
 
-        // too few gems: the charge offer instead of the purchase
+        // not bought yet: the page shown, its reward button is grey and its buy button says buy
         ValentineActivity valentine = Choose<ValentineActivity>();
+        Assert.True(GrayCtr.IsGray(valentine.getRewardBtn.gameObject));
+        Assert.Equal(L.ValentineActivity_7, valentine.buyBtn.GetComponentInChildren<UILabel>().text);
+        // too few gems: the charge offer instead of the purchase
         valentine.buyBtn.SendMessage("OnClick");
         Assert.Equal(L.ValentineActivity_11, ME.dbase.Query("current_menu/parsed/tip").AsString);
         // the activity over (the festival's own notice put away first)
@@ -485,6 +488,18 @@ public class ActivityTests : IDisposable
         ui.items[2].SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => GodKingdomSetSkill.singleton != null, 100));
         Assert.Equal(SkillM.GetSkillName(20141), GodKingdomSetSkill.singleton.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+        // its three layers, each lit once the one above is chosen, give one of the eight god skills, which its confirm sets
+        GodKingdomSetSkill set = GodKingdomSetSkill.singleton;
+        Func<int, GameObject> cell = i => U3DUtil.FindChildDeep(set.gameObject, i.ToString());
+        cell(21).SendMessage("OnClick");
+        Assert.False(cell(21).transform.Find("selectedOb").gameObject.activeSelf);
+        foreach (int i in new[] { 12, 21, 32 })
+            cell(i).SendMessage("OnClick");
+        Assert.True(cell(21).transform.Find("selectedOb").gameObject.activeSelf);
+        Assert.Equal(SkillM.GetSkillName(GodKingdomM.GodSkillId[5]), set.infoPanel.scrollText.GetComponentInChildren<UILabel>().text);
+        set.confirmBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_SET_GOD_SKILL_ID") != null, 100));
+        Assert.Equal(GodKingdomM.GodSkillId[5], bag.server.Last("CMD_SET_GOD_SKILL_ID").AsMapping["skill_id"].AsInt);
 
         ui.noteBtn.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_GET_GOD_KINGDOM_LOG") != null, 100));

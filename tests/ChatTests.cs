@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Logic;
 using Logic.LPC;
 using UnityEngine;
@@ -10,6 +11,17 @@ public class ChatTests : IDisposable
     readonly BagTests bag = new BagTests();
 
     public void Dispose() { bag.Dispose(); }
+
+    // the forum button opens the official forum's address (config.txt's OfficialBBS)
+    [Fact]
+    public void TheForumButtonOpensTheForum()
+    {
+        ChatUI chat = UnityEngine.Object.FindObjectOfType<ChatUI>();
+        Program.RunUntil(() => false, 2);
+        chat.forumBtn.SendMessage("OnClick");
+        Assert.Equal("OpenURL " + LocalConfigM.GetConfigValue("OfficialBBS"), Application.calls.Last());
+        Assert.StartsWith("http://127.0.0.1:", LocalConfigM.GetConfigValue("OfficialBBS"));
+    }
 
     [Fact]
     public void WorldChatNeedsLevel19AndCoolsDownAndWhatTheServerSendsIsShownWithBannedWordsMasked()

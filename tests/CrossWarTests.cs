@@ -105,6 +105,38 @@ public class CrossWarTests : IDisposable
         Assert.True(Program.RunUntil(() => PlanesWar.instance == null, 100));
     }
 
+    // from the world map's planes page the rules and my server's teams open over the map; their return puts them away
+    [Fact]
+    public void TheRulesAndTheServerTeamsReturnToTheWorldMap()
+    {
+        bag.SetUser("([\"level\":20,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == 20, 100));
+        Stage("sign_up");
+        WorldMapControl.Show();
+        Assert.True(Program.RunUntil(() => WorldMapControl.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        WorldMapControl map = WorldMapControl.singleton;
+        map.btnMain.SendMessage("OnClick");
+        map.btnPlanes.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => PlanesWar.instance != null, 100));
+        Program.RunUntil(() => false, 2);
+
+        PlanesWar.instance.infoBtn.SendMessage("OnClick");
+        CrossWarRules rules = null;
+        Assert.True(Program.RunUntil(() => (rules = UnityEngine.Object.FindObjectOfType<CrossWarRules>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        rules.GetComponentInChildren<ScrollInfoPanel>().GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<CrossWarRules>() == null, 10));
+        Assert.True(map.gameObject.activeInHierarchy);
+
+        PlanesWar.instance.serverTeamBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => CrossWarTeamViewList.singleton != null, 100));
+        Program.RunUntil(() => false, 2);
+        CrossWarTeamViewList.singleton.GetComponentInChildren<ScrollInfoPanel>().GetButton(0).SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => CrossWarTeamViewList.singleton == null, 10));
+        Assert.Same(map, WorldMapControl.singleton);
+    }
+
     [Fact]
     public void TheStageAndItsTimesShowOnThePlanesPageAndTheRulesPage()
     {

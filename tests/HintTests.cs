@@ -128,8 +128,7 @@ public class HintTests : IDisposable
         Assert.Equal(ScriptM.Formula<LPCValue>("CALC_LORD_PET_REWARD").AsArray.Count, page.items.Count(i => i.gameObject.activeSelf));
         Assert.DoesNotContain(page.items, i => i.completedOb.activeSelf); // no step done yet
 
-        page.getRewardBtn.SendMessage("OnClick");
-        Assert.Equal(L.LordPetReward_3, MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+        Assert.True(GrayCtr.IsGray(page.getRewardBtn.gameObject));
         bag.SetUser("([\"mainline_cp\":\"ActivityM_10\",\"task_pet\":([\"bulkathos\":([\"step\":4,]),]),])");
         Assert.True(Program.RunUntil(() => ActivityM.curLordPetStatus == ActivityM.LordPetStatus.S11 && !GrayCtr.IsGray(page.getRewardBtn.gameObject), 100));
         Assert.Null(bag.server.Last("CMD_GET_TASK_PET_BONUS"));

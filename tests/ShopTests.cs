@@ -89,6 +89,33 @@ public class ShopTests : IDisposable
         Assert.Equal(new[] { "goods", "attrib" }, bag.server.Received.Where(c => c.Key == "CMD_FETCH_SHOP_LIST").Skip(2).Select(c => c.Value.AsMapping["shop_type"].AsString).ToArray());
     }
 
+    // the special goods the server lets the player buy (can_buy_special_item, a bit an ios_special_shop id) come first,
+    // priced by CALA_SPECIAL_ITEM_PTICE, and are bought by their id
+    [Fact]
+    public void TheSpecialGoodsThePlayerMayBuyComeFirstInTheList()
+    {
+        Set("\"gem\":100,");
+        MysticalShop shop = OpenShop();
+        bag.Push("MSG_NOTIFY_BUYABLE_ITEMS", "([\"type\":\"special_item\",\"can_buy_special_item\":" + (1 | 1 << 2) + ",])");
+        bag.server.Push("msg_notify_shop_list", Lpc(AttribList));
+        Assert.True(Program.RunUntil(() => Item(shop, 3).money.text == "[d9d9d9]1000", 100));
+        try
+        {
+            Assert.Equal(new[] { 1, 3 }, new[] { Item(shop, 0).index, Item(shop, 1).index });
+            Assert.Equal("[ffc75a]28", Item(shop, 0).money.text);
+            Item(shop, 1).buyBtn.SendMessage("OnClick");
+            Confirm();
+            Assert.True(Program.RunUntil(() => bag.server.Last("CMD_BUY_ITEM") != null, 100));
+            Assert.Equal("special_item", bag.server.Last("CMD_BUY_ITEM").AsMapping["type"].AsString);
+            Assert.Equal(3, bag.server.Last("CMD_BUY_ITEM").AsMapping["index"].AsInt);
+        }
+        finally
+        {
+            MysticalShopM.shopBuyableItems = 0;
+            MysticalShopM.SetSpecialShopItemsData();
+        }
+    }
+
     // the title counts down to the next refresh, an hour after the list's refresh_time
     [Fact]
     public void TheShopsTitleShowsTheTimeToItsNextRefresh()

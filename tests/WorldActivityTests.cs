@@ -277,6 +277,33 @@ public class WorldActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<WorldBossUI>() != null, 100));
     }
 
+    // the boss screen, its fight over with a reward waiting: the top players, the killer and the join reward, each with
+    // its CALC_WORLDBOSS_BONUS; its return puts it away
+    [Fact]
+    public void TheWorldBossScreenListsTheTopTheKillerAndTheJoinRewardAndReturns()
+    {
+        int now = Communicate.ServerTime;
+        Activity("world_boss", now - 7200, now - 3600);
+        Func<string, int, string> player = (name, score) => "([\"user_name\":\"" + name + "\",\"user_style\":1,\"user_level\":30,\"score\":" + score + ",])";
+        bag.SetUser("([\"world_boss\":([\"reward\":1,\"boss_id\":1,\"total_hp\":1000,\"top\":({" + player("甲", 500) + "," + player("乙", 250)
+            + ",}),\"killer\":" + player("丙", 10) + ",]),])");
+        Assert.True(Program.RunUntil(() => WorldBossManager.CanGetReward(), 100));
+        Click(4);
+        WorldBossUI ui = null;
+        Assert.True(Program.RunUntil(() => (ui = UnityEngine.Object.FindObjectOfType<WorldBossUI>()) != null, 100));
+        Program.RunUntil(() => false, 2);
+        WorldBossRewardItem[] items = ui.grid.GetComponentsInChildren<WorldBossRewardItem>();
+        Assert.Equal(new[] { "1", "2", "11", "12" }, items.Select(i => i.name));
+        Assert.Equal("[ffc75a]" + string.Format(L.WorldBoss_22, "甲", PlayerStyle.DescCN(1), 30, 500, "50.00"), items[0].lbInfo.text);
+        Assert.Equal("[ffc75a]x800000", items[0].lbRewardNum1.text);
+        Assert.True(items[2].lastAttackReward.activeSelf);
+        Assert.Equal("[d9d9d9]x300000", items[2].lbRewardNum1.text);
+        Assert.Equal(L.WorldBoss_23, items[3].lbInfo.text);
+        Assert.Equal("[d9d9d9]x150000", items[3].lbRewardNum1.text);
+        ui.returnBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => !WorldBossUI.isShow && UnityEngine.Object.FindObjectOfType<WorldBossUI>() == null, 10));
+    }
+
     // a player who may finish his missed world boss fight logs out: another account's former fighter, closed, is refused
     [Fact]
     public void TheMissedWorldBossFightIsNotOfferedToAnotherAccountLoggedInAfterALogout()
@@ -368,6 +395,8 @@ public class WorldActivityTests : IDisposable
         Activity("world_cup", now - 10, now + 3600);
         Click(5);
         Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<WorldCupUI>() != null, 100));
+        UnityEngine.Object.FindObjectOfType<WorldCupUI>().returnBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<WorldCupUI>() == null, 10));
     }
 
     [Fact]
