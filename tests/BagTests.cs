@@ -254,8 +254,11 @@ public class BagTests : IDisposable
         Give("book-1", 54507, GameUtil.MakePos(1, 0), 1);
         Push("msg_object_updated", "([\"rid\":\"book-1\",\"dbase\":([\"ios_skill_book\":1,\"skill_id\":20141,\"skill_level\":3,]),])");
         Assert.True(Program.RunUntil(() => Rid.FindObjectByRid("book-1") != null && Rid.FindObjectByRid("book-1").Query<int>("skill_level") == 3, 100));
-        OpenBag().items.First(i => i.rid == "book-1").SendMessage("OnClick");
+        BaggageItem item = OpenBag().items.First(i => i.rid == "book-1");
+        item.SendMessage("OnClick");
         Assert.Contains(string.Format(L.PropertyDescM_17, "[d9d9d9]", 300), BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text);
+        // it shows its skill's icon (moor_skill_desc)
+        Assert.True(Program.RunUntil(() => item.iconOb.mainTexture != null && item.iconOb.mainTexture.name == "skillicon_20141", 100));
     }
 
     [Fact]
@@ -285,7 +288,7 @@ public class BagTests : IDisposable
         // the server's count shows on the item; at 0 the item leaves the bag
         BaggageItem last = bag.items.First(i => i.rid == "potion-9");
         Assert.Equal("*10", last.amountOb.text);
-        Assert.Equal("itemicon_0", last.iconOb.mainTexture.name); // its row's icon (none: 0), where the scripts that name the path look
+        Assert.Equal("itemicon_1001", last.iconOb.mainTexture.name); // its own icon (its row's icon), where the scripts that name the path look
         Push("msg_object_updated", "([\"rid\":\"potion-9\",\"dbase\":([\"amount\":2,]),])");
         Assert.True(Program.RunUntil(() => last.amountOb.text == "*2", 100));
         Push("msg_object_updated", "([\"rid\":\"potion-9\",\"dbase\":([\"amount\":0,]),])");
@@ -999,6 +1002,24 @@ public class BagExSkillBookTests : IDisposable
         Assert.Equal(string.Format(L.BaggageContainerUI_48, "pet", "C", "血之契约"), bag.Use(ui, "apibook-1", "apipet-1"));
         Program.RunUntil(() => false, 3);
         Assert.Null(bag.server.Last("CMD_APPLY"));
+    }
+
+    // an inheritance book whose skill's attribute is the pet's style (monster 6001, style 1: BaggageItem_1) is applied for its
+    // growth points; one of another attribute is refused for a pet not orange
+    [Fact]
+    public void AnInheritanceBookOfThePetsAttributeIsAppliedAndAnotherRefused()
+    {
+        foreach (string[] book in new[] { new[] { "fitbook", "20141", "1-0-0" }, new[] { "otherbook", "20142", "1-0-1" } })
+            bag.server.Push("msg_object_updated", LPCRestoreString.RestoreFromString("([\"rid\":\"" + book[0] + "\",\"dbase\":([\"class_id\":54507,\"pos\":\""
+                + book[2] + "\",\"amount\":1,\"ios_skill_book\":1,\"skill_id\":" + book[1] + ",\"skill_level\":1,\"domain_address\":\"" + ME.GetRid() + "\",]),])"));
+        bag.GivePet("bookpet", 6001, 193, "\"name\":\"pet\",\"growth_point\":999,");
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 2 && ME.user.baggage.GetPageCarry(2).Count == 1, 100));
+        BaggageContainerUI ui = bag.OpenBag();
+        Assert.Equal(string.Format(L.BaggageContainerUI_11, "pet", L.BaggageItem_2), bag.Use(ui, "otherbook", "bookpet"));
+        Assert.Equal(string.Empty, bag.Use(ui, "fitbook", "bookpet"));
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_APPLY") != null, 100));
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_APPLY");
     }
 
     // a book of skill 26 in the bag, the pet with those fields on the pet page, the bag open with the pet chosen

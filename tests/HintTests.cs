@@ -24,6 +24,17 @@ public class HintTests : IDisposable
         return InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>();
     }
 
+    // the activity screen opened on the lord pet's page, as the lord pet dialog opens it
+    LordPetReward OpenLordPetPage()
+    {
+        ActivityUI.quickSelectMenu = "LordPetReward";
+        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.gameObject.transform));
+        LordPetReward page = null;
+        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && (page = ActivityUI.singleton.GetComponentInChildren<LordPetReward>()) != null, 100));
+        Program.RunUntil(() => false, 3);
+        return page;
+    }
+
     void OpenWeekend()
     {
         // as the world map's weekend entry (WorldActivityItem) opens the first day
@@ -119,12 +130,7 @@ public class HintTests : IDisposable
     {
         bag.SetUser("([\"task_pet\":([\"bulkathos\":([\"step\":0,]),]),])");
         Assert.True(Program.RunUntil(() => ActivityM.GetLordPetStep() == 0, 100));
-        // as the lord pet dialog opens it
-        ActivityUI.quickSelectMenu = "LordPetReward";
-        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.gameObject.transform));
-        LordPetReward page = null;
-        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && (page = ActivityUI.singleton.GetComponentInChildren<LordPetReward>()) != null, 100));
-        Program.RunUntil(() => false, 3);
+        LordPetReward page = OpenLordPetPage();
         Assert.Equal(ScriptM.Formula<LPCValue>("CALC_LORD_PET_REWARD").AsArray.Count, page.items.Count(i => i.gameObject.activeSelf));
         Assert.DoesNotContain(page.items, i => i.completedOb.activeSelf); // no step done yet
 
@@ -145,11 +151,7 @@ public class HintTests : IDisposable
         bag.SetUser("([\"mainline_cp\":\"NewbieStep1600_2\",\"chapter_cp\":\"Lord\",\"task_pet\":([\"bulkathos\":([\"step\":0,]),]),])");
         bag.Give("go-leg", 45751, GameUtil.MakePos(1, 0), 1);
         Assert.True(Program.RunUntil(() => ActivityM.GetLordPetStep() == 0 && ME.user.baggage.GetPageCarry(1).Count == 1, 100));
-        ActivityUI.quickSelectMenu = "LordPetReward";
-        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.gameObject.transform));
-        LordPetReward page = null;
-        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && (page = ActivityUI.singleton.GetComponentInChildren<LordPetReward>()) != null, 100));
-        Program.RunUntil(() => false, 3);
+        LordPetReward page = OpenLordPetPage();
         Assert.Equal(ActivityM.LordPetStatus.S1, ActivityM.curLordPetStatus);
         page.btnGoTo.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected >= 0, 100));
@@ -171,12 +173,7 @@ public class HintTests : IDisposable
         {
             bag.SetUser("([\"vigor\":10,\"mainline_cp\":\"" + step.Item2 + "\",\"chapter_cp\":\"Lord\",\"task_pet\":([\"bulkathos\":([\"step\":" + step.Item1 + ",]),]),])");
             Assert.True(Program.RunUntil(() => ActivityM.GetLordPetStep() == step.Item1, 100));
-            ActivityUI.quickSelectMenu = "LordPetReward";
-            FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.gameObject.transform));
-            LordPetReward page = null;
-            Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && (page = ActivityUI.singleton.GetComponentInChildren<LordPetReward>()) != null, 100));
-            Program.RunUntil(() => false, 3);
-            page.btnGoTo.SendMessage("OnClick");
+            OpenLordPetPage().btnGoTo.SendMessage("OnClick");
             Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.Selected == step.Item3, 100));
             Assert.Equal("Lord", InstancePanel2.instance.instanceName);
             Program.RunUntil(() => false, 3);
@@ -199,11 +196,7 @@ public class HintTests : IDisposable
             bag.GivePet("pet-" + i, 6001, 193, "\"pos\":\"2-0-" + i + "\",");
         bag.GivePet("lord-4", 9316, 193, "\"pos\":\"2-0-4\",");
         Assert.True(Program.RunUntil(() => ActivityM.curLordPetStatus == ActivityM.LordPetStatus.S5 && ME.user.baggage.GetPageCarry(2).Count == 5, 100));
-        ActivityUI.quickSelectMenu = "LordPetReward";
-        FullScreenUICtr.Open("prefabs/Activity/ActivityUI", prefab => GameObjectLoader.Instantiate(prefab, FullScreenHardPoint.instance.gameObject.transform));
-        LordPetReward page = null;
-        Assert.True(Program.RunUntil(() => ActivityUI.singleton != null && (page = ActivityUI.singleton.GetComponentInChildren<LordPetReward>()) != null, 100));
-        Program.RunUntil(() => false, 3);
+        LordPetReward page = OpenLordPetPage();
         page.btnGoTo.SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => BaggageContainerUI.instance != null && BaggageUI.player == "lord-4", 100));
         Assert.Equal(new[] { ME.GetRid(), "pet-0", "pet-1", "pet-2", "pet-3", "lord-4" }, PlayerSelector.singleton.playerIcons.Select(i => i.rid));

@@ -110,6 +110,14 @@ public class LoginTests
                 create.btnRandomName.SendMessage("OnClick");
                 string random = create.edtName.text;
                 Assert.NotEqual(typed, random);
+                // pressed again, it draws from all the key's lines: more than one name comes up
+                System.Collections.Generic.HashSet<string> drawn = new System.Collections.Generic.HashSet<string>();
+                for (int i = 0; i < 20; i++)
+                {
+                    create.btnRandomName.SendMessage("OnClick");
+                    drawn.Add(create.edtName.text);
+                }
+                Assert.True(drawn.Count > 1);
                 U3DUtil.FindChild(create.objHalfIcons[0], "btn").SendMessage("OnClick");
                 Assert.NotEqual(random, create.edtName.text);
                 U3DUtil.FindChild(create.objHalfIcons[3], "btn").SendMessage("OnClick");

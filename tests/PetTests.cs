@@ -114,7 +114,7 @@ public class PetTests : IDisposable
     public void TheGoldRecruitablePetIsRecruitedIntoThePetThatGrowsForGoldSouls()
     {
         GivePet("gold-geter", 0, 10);
-        bag.SetUser("([\"gsp\":" + COST.GetGoldPetRecruitCost(10) + ",])");
+        bag.SetUser("([\"gsp\":" + COST.GetGoldPetRecruitCost(10) + ",\"gem\":100000,])");
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(2).Count == 1 && ME.user.Query<int>("gsp") > 0, 100));
         PetSacrificeUI ui = Open<PetSacrificeUI>("prefabs/PetStore/PetSacrificeUI");
         ui.geter.SendMessage("OnDrop", ui.pets[0].gameObject);
@@ -132,6 +132,10 @@ public class PetTests : IDisposable
         // chosen, it keeps its gold name
         Assert.Equal(NGUIColor.YELLOW + "金狼", ui.giver.nameLabel.text);
         ScrollInfoPanel info = ui.GetComponentInChildren<ScrollInfoPanel>();
+        // its roll's strength only 2 above the pet's base (ios_pet's str 38): rolling it again is offered
+        Assert.True(bag.Press(info, ui.refreshIcon.name));
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_INIT_PET") != null, 100));
+        Assert.Equal(13, bag.server.Last("CMD_INIT_PET").AsMapping["id"].AsInt);
         info.GetButton(1).SendMessage("OnClick");
         bag.Confirm();
         Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECRUIT_AND_UPGRADE_PET") != null, 100));

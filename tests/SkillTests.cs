@@ -103,6 +103,33 @@ public class SkillTests : IDisposable
         Assert.True(Program.RunUntil(() => text().Contains(string.Format("7.0 7.0 7.0" + L.SCRIPT_2057_1, "7.0", "7.0", "7.0", 1)), 100));
     }
 
+    // from level 15, past the newbie's skill steps, the physical and magic tabs show the style's skills at their places
+    // (skill_pos), the first with its arrow to the next, and choose the first with the panel's buttons
+    [Fact]
+    public void ThePhysicalAndMagicTabsShowTheStylesSkillsAtTheirPlaces()
+    {
+        bag.SetUser("([\"level\":15,])");
+        Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("level") == 15, 100));
+        bag.SetStep(2001);
+        try
+        {
+            SkillPanelController panel = OpenSkillPanel();
+            panel.skillTypeSelector.phyicalBtn.SendMessage("OnClick");
+            SkillIcon[] icons = panel.phyicalPanel.skillIcons.GetComponentsInChildren<SkillIcon>();
+            Assert.Equal(new[] { 21111, 21112 }, icons.Select(i => i.skillId));
+            Assert.True(icons[0].transform.Find("down").gameObject.activeSelf);
+            Assert.False(icons[1].transform.Find("down").gameObject.activeSelf);
+            Assert.Equal(21111, panel.selectSkillId);
+            Assert.True(panel.infoPanel.isExsitButton(1));
+            panel.skillTypeSelector.magicBtn.SendMessage("OnClick");
+            Assert.Equal(21121, panel.selectSkillId);
+        }
+        finally
+        {
+            SkillTypeSelector.selectedType = default(SkillPanelType);
+        }
+    }
+
     // a Cyclops (style 4) has his own basic skill, named, and learns it
     [Fact]
     public void ACyclopsLearnsHisOwnBasicSkill()
@@ -153,6 +180,12 @@ public class SkillTests : IDisposable
         Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectsOfType(typeof(BoolDialog)).Cast<BoolDialog>()
             .Any(d => d.GetComponentsInChildren<UILabel>().Any(l => l.text.Contains("技能石2"))), 100));
         U3DUtil.FindChildDeep(UnityEngine.Object.FindObjectOfType<BoolDialog>().gameObject, "cancelButton").SendMessage("OnClick");
+
+        // its refine (the refine stone, item 52330, is in the item table): the refine's warning, then the extract sent
+        Assert.False(GrayCtr.IsGray(panel.infoPanel.GetButton(2)));
+        panel.infoPanel.GetButton(2).SendMessage("OnClick");
+        bag.Confirm();
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_OPER_PET_SKILL").AsMapping["arg0"].AsString == "extract", 100));
 
         // its recommended skills (no recommend row for it): its name and skills
         pets.recommendBtn.SendMessage("OnClick");
