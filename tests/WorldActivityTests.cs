@@ -82,6 +82,15 @@ public class WorldActivityTests : IDisposable
         return InstancePanel2.instance.itemParent.transform.FindChild(i.ToString()).GetComponent<InstancePanel_Item>();
     }
 
+    // the moor tab's chapter entries, the tab pressed (from the main line's)
+    WorldMapItem[] MoorChapters()
+    {
+        WorldMapControl.singleton.btnMain.SendMessage("OnClick");
+        WorldMapControl.singleton.btnMoor.SendMessage("OnClick");
+        Program.RunUntil(() => false, 2);
+        return WorldMapControl.singleton.NodeMoorParent.GetComponentsInChildren<WorldMapItem>();
+    }
+
     // with a moor explored (the first moor's progress in moor_cp), the moor tab shows and lists the moor chapters; a
     // chapter opens its instances as a wilderness. A round opens by its chapter's progress (the second moor's, nothing
     // yet): the first is entered, the second waits for it
@@ -91,10 +100,7 @@ public class WorldActivityTests : IDisposable
         Assert.False(WorldMapControl.singleton.btnMoor.gameObject.activeSelf);
         bag.SetUser("([\"moor_cp\":<10>,\"vigor\":10,])");
         Assert.True(Program.RunUntil(() => InstanceM.GetMoorInstanceProgress(1) == 1, 100));
-        WorldMapControl.singleton.btnMain.SendMessage("OnClick");
-        WorldMapControl.singleton.btnMoor.SendMessage("OnClick");
-        Program.RunUntil(() => false, 2);
-        WorldMapItem[] chapters = WorldMapControl.singleton.NodeMoorParent.GetComponentsInChildren<WorldMapItem>();
+        WorldMapItem[] chapters = MoorChapters();
         Assert.Equal(new[] { "AncientLibrary", "DevilInstitute", "MainMenu_1" }, chapters.Select(c => c.instanceName).OrderBy(c => c));
         chapters.Single(c => c.instanceName == "AncientLibrary").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
@@ -118,10 +124,7 @@ public class WorldActivityTests : IDisposable
     {
         Func<WorldMoorFunc[]> open = () =>
         {
-            WorldMapControl.singleton.btnMain.SendMessage("OnClick");
-            WorldMapControl.singleton.btnMoor.SendMessage("OnClick");
-            Program.RunUntil(() => false, 2);
-            WorldMapControl.singleton.NodeMoorParent.GetComponentsInChildren<WorldMapItem>().Single(c => c.instanceName == "AncientLibrary").SendMessage("OnClick");
+            MoorChapters().Single(c => c.instanceName == "AncientLibrary").SendMessage("OnClick");
             Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
             Program.RunUntil(() => false, 3);
             return InstancePanel2.instance.optGrid.GetComponentsInChildren<WorldMoorFunc>();
