@@ -76,13 +76,13 @@ public class InstancePanel_Data
 
     public int PerfectProgress { get { return Progress(2); } }
 
-    // 章节里所有关卡都通过了这个进度
+    // 章节里所有关卡都通过了这个进度，整章奖励还没领
     public bool AllBonusEnable(string progress)
     {
         foreach (InstanceMapRound r in rounds)
             if (!r.CheckStatus(progress, InstanceMapRound.PASSED))
                 return false;
-        return rounds.Count > 0;
+        return rounds.Count > 0 && !HasRevAllBonus(progress);
     }
 
     // 整章奖励领过了：ins_group_bonus/章节/进度

@@ -164,7 +164,7 @@ public class DailyTaskTests : IDisposable
 
     // the world map tasks: the wilderness ones (4, 5) open the map on the wilderness tab, the main line ones (29-31) on
     // the main line tab (its tab the only one marked), the chapter task (12) the chapter of the last main line instance
-    // passed. (The talent tree task's wilderness, 6, is in no config file.)
+    // passed, the talent tree task (6) its wilderness chapter
     [Fact]
     public void TheDailyWorldMapGoButtonsOpenTheMapOnTheirTabOrChapter()
     {
@@ -185,6 +185,11 @@ public class DailyTaskTests : IDisposable
         Go(12);
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.instanceName == "Forest" && WorldMapControl.singleton != null, 100));
         Assert.Equal(InstanceM.InstanceType.NORMAL, InstancePanel2.instance.instanceType);
+
+        Go(6);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.instanceName == "TalentTree", 100));
+        Assert.Equal(InstanceM.InstanceType.WILDERNESS, InstancePanel2.instance.instanceType);
+        Assert.Equal(2, InstancePanel2.instance.data.RoundCount);
     }
 
     // the task instance tasks: angel's blessing (23, 25) and war soul (24, 26) enter their task instance from the city

@@ -182,7 +182,7 @@ public class InstanceJobTests : IDisposable
         Assert.False(bag.Press(info, "bonus1"));
     }
 
-    // the chapter's progress: with all three rounds of the forest passed, its pass offers the chapter's bonus once
+    // the chapter's progress: with all three rounds of the forest passed, its pass offers the chapter's bonus until it is taken
     [Fact]
     public void AChapterWhoseRoundsAreAllPassedOffersItsBonus()
     {
@@ -203,6 +203,15 @@ public class InstanceJobTests : IDisposable
         Assert.Single(bag.server.Received, c => c.Key == "CMD_FETCH_INSTANCE_GROUP_BONUS");
         Assert.Equal("Forest", bag.server.Last("CMD_FETCH_INSTANCE_GROUP_BONUS").AsMapping["group"].AsString);
         Assert.Equal("InstancePanel2Opt_4", bag.server.Last("CMD_FETCH_INSTANCE_GROUP_BONUS").AsMapping["step"].AsString);
+
+        // the server marks it taken: the pass's refresh and a later press offer it no more
+        bag.SetUser("([\"ins_group_bonus\":([\"Forest\":([\"InstancePanel2Opt_4\":1,]),]),])");
+        Assert.True(Program.RunUntil(() => ME.user.Query("ins_group_bonus/Forest/InstancePanel2Opt_4") != null, 100));
+        Program.RunUntil(() => false, 80);
+        Assert.False(bag.Press(info, "btBonus"));
+        pass.SendMessage("OnClick");
+        Assert.False(bag.Press(info, "btBonus"));
+        Assert.Single(bag.server.Received, c => c.Key == "CMD_FETCH_INSTANCE_GROUP_BONUS");
     }
 
     [Fact]

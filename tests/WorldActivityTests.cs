@@ -101,7 +101,7 @@ public class WorldActivityTests : IDisposable
         bag.SetUser("([\"moor_cp\":<10>,\"vigor\":10,])");
         Assert.True(Program.RunUntil(() => InstanceM.GetMoorInstanceProgress(1) == 1, 100));
         WorldMapItem[] chapters = MoorChapters();
-        Assert.Equal(new[] { "AncientLibrary", "DevilInstitute", "MainMenu_1" }, chapters.Select(c => c.instanceName).OrderBy(c => c));
+        Assert.Equal(new[] { "AncientLibrary", "DevilInstitute", "TalentTree" }, chapters.Select(c => c.instanceName).OrderBy(c => c));
         chapters.Single(c => c.instanceName == "AncientLibrary").SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
         Program.RunUntil(() => false, 3);
@@ -117,8 +117,28 @@ public class WorldActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => Item(1).data.EnterEnable, 100));
     }
 
+    // a moor bonus from the server: the map, shown again (a chapter's back), puts up the bonus and every moor chapter's
+    // progress; its close takes it away and leaves the map
+    [Fact]
+    public void AMoorBonusShowsTheMoorsProgressOverTheMapUntilClosed()
+    {
+        bag.SetUser("([\"moor_cp\":<10>,\"moor_bonus\":({([\"money\":50,]),}),])");
+        Assert.True(Program.RunUntil(() => InstanceM.GetMoorInstanceProgress(1) == 1 && ME.user.Query("moor_bonus") != null, 100));
+        MoorChapters().Single(c => c.instanceName == "DevilInstitute").SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
+        Program.RunUntil(() => false, 3);
+        Assert.True(bag.Press(InstancePanel2.instance.info, "btBack"));
+        InstanceMoorProgress panel = null;
+        Assert.True(Program.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<InstanceMoorProgress>()) != null, 100));
+        Assert.Equal(RewardM.GetTargetName("money") + "+50", panel.bonus.text);
+        Assert.Equal("DevilInstitute 1/2\nAncientLibrary 0/2\n天赋之树 0/2", panel.progress.text);
+        panel.closeBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<InstanceMoorProgress>() == null, 100));
+        Assert.True(WorldMapControl.singleton.gameObject.activeInHierarchy);
+    }
+
     // a moor chapter's functions (its moor.txt row): not yet explored, they are grey and name the chapter; explored, each
-    // opens its screen
+    // opens its screen (the pet's recruits it and returns to the map)
     [Fact]
     public void AMoorChaptersFunctionsOpenTheirScreensOnceTheChapterIsExplored()
     {
@@ -143,15 +163,27 @@ public class WorldActivityTests : IDisposable
         Assert.True(Program.RunUntil(() => InstanceM.isFinishMoor("AncientLibrary"), 100));
         opts = open();
         Assert.False(GrayCtr.IsGray(opts[0].gameObject));
-        Type[] screens = { typeof(RecruitedHeroUI), typeof(JigsawUI), typeof(PetSacrificeUI), typeof(SkillBookUI), typeof(SkillBookUI), typeof(DevilBlood), typeof(PetEvaluation) };
+        // the moor's pet (ios_pet 12) with its special, recruited by the recruit command; its return leaves the map
+        opts[0].SendMessage("OnClick");
+        RecruitedHeroUI hero = null;
+        Assert.True(Program.RunUntil(() => (hero = UnityEngine.Object.FindObjectOfType<RecruitedHeroUI>()) != null, 100));
+        Assert.Equal("蓝狼", hero.nameLabel.text);
+        Assert.Equal("[ffc75a]远古图书馆的守护者", hero.desc.heroDesc.text);
+        hero.recruitBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => bag.server.Last("CMD_RECRUIT_PET") != null, 100));
+        Assert.Equal(12, bag.server.Last("CMD_RECRUIT_PET").AsMapping["id"].AsInt);
+        hero.returnBtn.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => UnityEngine.Object.FindObjectOfType<RecruitedHeroUI>() == null && InstancePanel2.instance == null, 100));
+        Assert.True(WorldMapControl.singleton.gameObject.activeInHierarchy);
+
+        opts = open();
+        Type[] screens = { typeof(JigsawUI), typeof(PetSacrificeUI), typeof(SkillBookUI), typeof(SkillBookUI), typeof(DevilBlood), typeof(PetEvaluation) };
         for (int i = 0; i < screens.Length; i++)
         {
-            opts[i].SendMessage("OnClick");
+            opts[i + 1].SendMessage("OnClick");
             Component screen = null;
             Assert.True(Program.RunUntil(() => (screen = (Component)UnityEngine.Object.FindObjectOfType(screens[i])) != null, 100), screens[i].Name);
             if (i == 0)
-                Assert.Equal("蓝狼", ((RecruitedHeroUI)screen).nameLabel.text);
-            if (i == 1)
                 Assert.Equal("AncientLibrary", ((JigsawUI)screen).nameLabel.text);
             UnityEngine.Object.Destroy(screen.gameObject);
             Program.RunUntil(() => false, 2);
