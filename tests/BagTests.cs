@@ -219,6 +219,13 @@ public class BagTests : IDisposable
         Assert.Contains("宝石 道具", BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text);
     }
 
+    // the description the bag's info panel shows for an item pressed in the open bag
+    string Describe(string rid)
+    {
+        BaggageContainerUI.instance.items.First(i => i.rid == rid).SendMessage("OnClick");
+        return BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text;
+    }
+
     // equipment is described with its type (equip_basic), a pet book with its properties by level (its book_prop), a
     // devil equipment by its name with each part's properties (its devil_prop)
     [Fact]
@@ -228,23 +235,34 @@ public class BagTests : IDisposable
         Push("msg_object_updated", "([\"rid\":\"book-d\",\"dbase\":([\"class_id\":3012,\"pos\":\"1-0-1\",\"amount\":1,\"book_level\":2,\"domain_address\":\"" + ME.GetRid() + "\",]),])");
         Push("msg_object_updated", "([\"rid\":\"devil-d\",\"dbase\":([\"class_id\":49302,\"pos\":\"1-0-2\",\"amount\":1,\"devil_sub\":({3,1,3,1,1,1,1,}),\"sub_num\":7,\"domain_address\":\"" + ME.GetRid() + "\",]),])");
         Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 3, 100));
-        BaggageContainerUI ui = OpenBag();
-        Func<string, string> desc = rid =>
-        {
-            ui.items.First(i => i.rid == rid).SendMessage("OnClick");
-            return BaggageUI.instance.info.scrollText.GetComponentInChildren<UILabel>().text;
-        };
-        Assert.Contains("武器", desc("sword-d"));
-        Assert.DoesNotContain("Unknown", desc("sword-d"));
+        OpenBag();
+        Assert.Contains("武器", Describe("sword-d"));
+        Assert.DoesNotContain("Unknown", Describe("sword-d"));
         // level 2: the first level's property (prop 25: 30 a level) held, the sixth's greyed
-        string book = desc("book-d");
+        string book = Describe("book-d");
         Assert.Contains("造化水晶 宝典", book);
         Assert.Contains(L.PropertyDescM_64 + "prop25 60", book);
         Assert.Contains("[8e8e8e]" + string.Format(L.PropertyDescM_65, 6, "prop2767 ?"), book);
         // the main part at 3, the sub parts at their levels (gem_cost_config's devil_part 30 a level)
-        string devil = desc("devil-d");
+        string devil = Describe("devil-d");
         Assert.Contains("魔王之铠", devil);
         Assert.Contains("魔铠3" + L.PropertyDescM_119 + "prop25 90", devil);
+    }
+
+    // the items the bag handles by their class id (a composable pet's part, the scrolls, the lineage book) show their names
+    // and descriptions
+    [Fact]
+    public void ItemsTheBagUsesByClassIdShowTheirNamesAndDescriptions()
+    {
+        Give("part-d", 48052, GameUtil.MakePos(1, 0), 1);
+        Give("scroll-d", 52376, GameUtil.MakePos(1, 1), 1);
+        Give("book-d", 52600, GameUtil.MakePos(1, 2), 1);
+        Assert.True(Program.RunUntil(() => ME.user.baggage.GetPageCarry(1).Count == 3, 100));
+        OpenBag();
+        Assert.Contains("墨菲斯托之角", Describe("part-d"));
+        Assert.Contains("白虎洗练卷轴", Describe("scroll-d"));
+        Assert.Contains("重新洗练暗金宠物的属性", Describe("scroll-d"));
+        Assert.Contains("传承之书", Describe("book-d"));
     }
 
     // a skill book's description tells the learn points its decomposing gives: gem_cost_config's skill_book_decompose a level

@@ -185,6 +185,17 @@ public class HintTests : IDisposable
         Assert.True(Program.RunUntil(() => InstanceMap.bInit && InstanceMap.FindRoom(9401) != null, 300));
     }
 
+    // the third part (48034) won but not in the bag: the go button brings the bag and names the part
+    [Fact]
+    public void TheLordPetsGoButtonNamesALaterPartThatIsNotInTheBag()
+    {
+        bag.SetUser("([\"mainline_cp\":\"ActivityM_8\",\"task_pet\":([\"bulkathos\":([\"step\":2,\"items\":({48034,}),]),]),])");
+        Assert.True(Program.RunUntil(() => ActivityM.curLordPetStatus == ActivityM.LordPetStatus.S7, 100));
+        OpenLordPetPage().btnGoTo.SendMessage("OnClick");
+        Assert.True(Program.RunUntil(() => MessageM.dialog != null, 100));
+        Assert.Equal(string.Format(L.BaggageUI_0, "祖先兽右前腿"), MessageM.dialog.GetComponent<MessageDialog>().contentOb.text);
+    }
+
     // the lord pet the last of five pets, the bar's sixth icon (the player's first, then the pets by place, four a line):
     // its second part's go button brings the bag with the bar's second line shown and the lord pet chosen on it
     [Fact]

@@ -198,4 +198,23 @@ public class TaskInstanceTests : IDisposable
         TaskInstanceMap.FindRoom(610006).transform.Find("地面").SendMessage("OnHover", true);
         Assert.NotNull(TaskInstanceMap.FindRoom(610006).transform.Find("hover"));
     }
+
+    // past the first monster the guide's arrow stands on 610004's crystal; walking back to the exit greys that room, the
+    // arrow with it (the sprite's material has a shader to be asked)
+    [Fact]
+    public void WalkingBackOutOfTheNewbieAbyssGreysTheRoomThatHoldsTheGuidesArrow()
+    {
+        SetStep(1710);
+        Enter();
+        bag.Push("msg_taskinstance_monsters", "([610003:([\"fighted\":1,]),610004:([\"appearance\":\"red_crystal\",\"fighted\":0,]),])");
+        GuideUI arrow = null;
+        Assert.True(Program.RunUntil(() => (arrow = TaskInstanceMap.FindRoom(610004).GetComponentInChildren<GuideUI>()) != null, 400));
+        Click(610003);
+        Assert.True(Program.RunUntil(() => TaskInstanceMap.GetModelRno() == 610003, 200));
+        Program.RunUntil(() => false, 5);
+        Assert.Equal(1f, arrow.GetComponentInChildren<UISprite>().color.r);
+        Click(610001);
+        Assert.True(Program.RunUntil(() => TaskInstanceMap.GetModelRno() == 610001, 200));
+        Assert.True(Program.RunUntil(() => arrow.GetComponentInChildren<UISprite>().color.r == 0.5f, 10));
+    }
 }

@@ -50,7 +50,7 @@ namespace UnityEngine
     {
         public Texture mainTexture = new Texture2D();
         public Color color = Color.white;
-        public Shader shader;
+        public Shader shader = new Shader(); // (every material has one)
 
         public bool HasProperty(string propertyName) { return propertyName == "_Color" || propertyName == "_MainTex"; }
 
