@@ -119,7 +119,7 @@ public class AlliesGambleItem : MonoBehaviour
 			    ResourceCtr.DownLoad(TextureLoader.GetItemIconTexture("embattle_num"),(p)=>{
 				    if(icon != null)
 				    {
-					    icon.renderer.material.mainTexture = p as Texture;
+					    icon.mainTexture = p as Texture;
 				    }
 			    } );
 			    count.text = bonus.AsMapping["amount"].AsInt.ToString();
