@@ -86,6 +86,7 @@ public class AnimationRewardDialog : MonoBehaviour
 
     void OnDestroy()
     {
+        RewardDialog.isWait = false;
         DestroyDialog();
         MsgM.eventDisconnect -= DestroyDialog;
     }
