@@ -54,7 +54,7 @@ public class Announcement : MonoBehaviour
 			yield return null;
 		}
 		yield return new WaitForSeconds(1);
-		if(www.text != null)
+		if(string.IsNullOrEmpty(www.error) && !string.IsNullOrEmpty(www.text))
 		{
 			panel.SetActive(true);
 			SetAnnouncement(www.text);
