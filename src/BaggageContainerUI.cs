@@ -396,7 +396,7 @@ public class BaggageContainerUI : MonoBehaviour
         int count = Mathf.Min((ME.user.baggage.GetPageSize(1) - page * PAGE_SIZE),PAGE_SIZE);
         
         
-        for (int j = 1; j < count; j++) {
+        for (int j = 0; j < count; j++) {
             if (this.items [j] != null) {
                 BoxCollider box = this.items [j].gameObject.GetComponent<BoxCollider>();
                 box.enabled = true;
