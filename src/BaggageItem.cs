@@ -405,7 +405,7 @@ public class BaggageItem : MonoBehaviour
         else if (Logic.PropertyM.IsSkillBook(ob))
         {
             // 显示带颜色的等级(如:E级, 蓝色)
-            if (ob.Query("skill_level") != null)
+            if (ob.Query("skill_level") != null && ob.QueryAttrib("skill_level") > 0)
             {
                 SetLv(ob.QueryAttrib("skill_level"), Logic.SkillShopM.skillBookColor[ob.QueryAttrib("skill_level") - 1], RIGHT_DOWN);
             }
