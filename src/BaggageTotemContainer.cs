@@ -132,6 +132,11 @@ public class BaggageTotemContainer : MonoBehaviour
 
     private void SetBonusBtn(object para, object[] list)
     {
+        if (_selected == null)
+        {
+            return;
+        }
+
         Logic.LPC.LPCValue totemBonus = ME.user.Query("totem_bonus");
 
         bool isvalid = false;
@@ -311,6 +316,11 @@ public class BaggageTotemContainer : MonoBehaviour
     {
         ti = 0;
         Redraw();
+
+        if (_selected == null)
+        {
+            return;
+        }
 
         if (BaggageUI.instance != null)
         {
