@@ -495,7 +495,7 @@ public class BaggageUI : MonoBehaviour {
             }
 
             if (pages.Contains(container.pageSwitch.page)) {
-                continue;
+                yield return new WaitForMSeconds(100);
             }
             else {
                 pages.Add(container.pageSwitch.page);
@@ -632,12 +632,12 @@ public class BaggageUI : MonoBehaviour {
         NewbieModelPanel.ShowModel(true);
         EffectHintTool.Get(owner).AttachEffect("EffectPrefabs/" + effectName, owner.transform, pos, scale);
         GameObject effectOb = null;
-        float waitTime = GameUtil.Tick;
+        float waitTime = 0;
         bool hasRequest = false;
         while (effectOb == null) {
             effectOb = EffectHintTool.Get(owner).effectOb;
             waitTime += 100;
-            if (!hasRequest && GameUtil.Tick - waitTime >= 3000) {
+            if (!hasRequest && waitTime >= 3000) {
                 NewbieModelPanel.ShowModel(false);
                 Operation.CmdApply.Go(itemOb.Query<string>("rid"), ob.Query<string>("domain_address"));
                 SoundPlay.Play("ef_btn_025", false, false, SoundPlay.SoundPlayMode.INTERRUPT);
