@@ -239,7 +239,7 @@ public class BindAccount : MonoBehaviour
     IEnumerator onModifyPwd()
     {
         string account = Logic.Communicate.AccountInfo.Query("BindAccount", string.Empty);
-        string oldPassword = string.Empty;
+        string oldPassword = modifyPwdInput.text.Trim();
         string newPassword = modifyNewPwdInput.text.Trim();
         string confNewPassword = modifyNewPwdConfirmInput.text.Trim();
         GameObject button = modifyPwdbtn.transform.parent.gameObject;
