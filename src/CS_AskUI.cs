@@ -130,8 +130,10 @@ using Logic.LPC;public class CS_AskUI : MonoBehaviour
 		while (!www.isDone)
 			yield return null;
 
-		if (!string.IsNullOrEmpty(www.error) || string.IsNullOrEmpty(www.text.Trim())) 
+		if (!string.IsNullOrEmpty(www.error) || string.IsNullOrEmpty(www.text.Trim())) {
+			GrayCtr.StopGray(sender);
 			yield break;
+		}
 			
 		if (www.text.Contains("\"ret\":1")) {
 			OptionClickHandler(options[0]);
