@@ -112,6 +112,7 @@ public class ChallengePanel : MonoBehaviour {
                 if (ChallengePlayerIcon.selectedIcon != null)
                 {
                     ChallengePlayerIcon.selectedIcon.SetSelected(false);
+                    ChallengePlayerIcon.selectedIcon = null;
                 }
                 if (ME.user.QueryAttrib("gem") < 20)
                 {
