@@ -112,17 +112,25 @@ public class ChatScrollableContainer
 
 	protected Transform CreateFirstOne()
 	{
-		ScrollableItem item = GetScrollableItem(0);
+		int first = int.MaxValue;
+		foreach (int k in scrollableItems.Keys)
+		{
+			if (k < first)
+			{
+				first = k;
+			}
+		}
+		ScrollableItem item = GetScrollableItem(first);
 		if (item == null)
 		{
 			return null;
 		}
 		GameObject go = GameObjectLoader.Instantiate(ScrollItemPrefab, ScrollableParent);
-		go.name = "0";
-		_transform_table.Add(go.transform, 0);
+		go.name = first.ToString();
+		_transform_table.Add(go.transform, first);
 		item.itemGameObject = go;
 		item.Appear();
-		topIndex++;
+		topIndex = first;
 		return go.transform;
 	}
 
@@ -198,17 +206,26 @@ public class ChatScrollableContainer
 
 	public ScrollableItem InsertItem()
 	{
-		Transform current_bottom = GetScrollableItem(bottomIndex).itemGameObject.transform;
+		ScrollableItem last = GetScrollableItem(bottomIndex);
+		Transform current_bottom = last == null ? null : last.itemGameObject.transform;
 		ScrollableItem item = CreateScrollableItem();
 		if (item == null)
 		{
 			return null;
 		}
-		if (!U3DUtil.IsVisible (current_bottom.gameObject)) {
-			current_bottom = current_bottom.FindChild (current_bottom.gameObject.GetInstanceID () + "yOb");
+		GameObject go;
+		if (current_bottom == null)
+		{
+			go = GameObjectLoader.Instantiate(ScrollItemPrefab, ScrollableParent);
 		}
-		Vector3 newPos = new Vector3(current_bottom.position.x, current_bottom.position.y, current_bottom.position.z + _z_offset);
-		GameObject go = InstantiateScrollableItemGameObject(newPos);
+		else
+		{
+			if (!U3DUtil.IsVisible (current_bottom.gameObject)) {
+				current_bottom = current_bottom.FindChild (current_bottom.gameObject.GetInstanceID () + "yOb");
+			}
+			Vector3 newPos = new Vector3(current_bottom.position.x, current_bottom.position.y, current_bottom.position.z + _z_offset);
+			go = InstantiateScrollableItemGameObject(newPos);
+		}
 		go.name = item.index.ToString();
 		_transform_table.Add(go.transform, item.index);
 		item.itemGameObject = go;
