@@ -78,9 +78,9 @@ public class CombatExpBonus : MonoBehaviour
         while (olv < nlv)
         {
             if (PropertyM.IsUser(target))
-                bonus += ExpM.GetUserExp(olv);
+                bonus += ExpM.GetUserExp(olv + 1);
             else
-                bonus += ExpM.GetPetExp(olv);
+                bonus += ExpM.GetPetExp(olv + 1);
             olv++;
         }
         return bonus + ndata["exp"].AsInt - odata["exp"].AsInt;
@@ -101,7 +101,7 @@ public class CombatExpBonus : MonoBehaviour
             addExp = addExp - addValue;
             if (addExp < 0)
             {
-                currExp += addExp;
+                currExp += addValue + addExp;
                 addExp = 0;
             }
             else
