@@ -21,6 +21,7 @@ public class CombineLineage : MonoBehaviour {
 
 	private int page = 1;
 	private int MaxPage = 1;
+	private int selectedPage = 1;
 	
 	private void Awake()
 	{
@@ -48,7 +49,11 @@ public class CombineLineage : MonoBehaviour {
         
 			for (int i=0; i<items.Count;++i)
 			{
-				items[i].GetComponent<CButton>().ClickHandler += SetSelected;
+				items[i].GetComponent<CButton>().ClickHandler += delegate(GameObject sender)
+				{
+					selectedPage = page;
+					SetSelected(sender);
+				};
 			}
 			
 			ME.user.dbase.RegisterTriggerField(gameObject.GetInstanceID().ToString(), new string[]{"lineage_chip","level"},
@@ -113,7 +118,7 @@ public class CombineLineage : MonoBehaviour {
 		if(sender == null)
 			return;
         selected = sender;
-		int index = items.IndexOf(selected) + (page - 1) * items.Count;
+		int index = items.IndexOf(selected) + (selectedPage - 1) * items.Count;
 		int maxCount = data.AsArray[index].AsMapping["count"].AsInt;
 		lineageId = data.AsArray[index].AsMapping["id"].AsInt;
 		LPCValue debriss = LineageChipM.GetLineageByID(lineageId);
