@@ -390,6 +390,10 @@ public class CrossWarFinalMatch : MonoBehaviour
             int teamIndex = page * 8 + i;
             if (CrossWarM.IsLastFourMatch(levelStage))
             {
+                if (i >= finalTeam.Count)
+                {
+                    continue;
+                }
                 teamIndex = finalTeam[i];
             }
             
