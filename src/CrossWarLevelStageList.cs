@@ -55,6 +55,12 @@ public class CrossWarLevelStageList : MonoBehaviour
 
     public void InitLevelStageList(List<string> lvStageList)
     {
+        foreach (GameObject oldItem in itemList)
+        {
+            oldItem.transform.parent = null;
+            GameObject.Destroy(oldItem);
+        }
+        itemList.Clear();
         foreach (string stage in lvStageList)
         {
             GameObject scrollItem = GameObjectLoader.InstantiateLayer(itemPrefabs, grid.transform);
