@@ -125,6 +125,7 @@ public class CrossWarTeam : MonoBehaviour
         }
         //队长就是在线的人中第一个小号rid
         int minIndex = 6;
+        playerRid = Logic.LPC.LPCValueFactory.CreateArray();
         for (int i = 0;i<playerData.Count;i++)
         {
             if (playerRid.AsArray.Count <= i)
