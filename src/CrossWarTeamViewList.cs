@@ -64,6 +64,7 @@ public class CrossWarTeamViewList : MonoBehaviour {
 	private void OnDestroy() {
 		Scheduler.Call(() => {
 			MsgM.RemoveDoneHook("MSG_CROSS_NOTIFY_MY_TEAMS", gameObject.GetInstanceID().ToString());
+			ChatRoomM.eventNewChat -= OnNewChat;
 			MsgM.RemoveDoneHook("MSG_CROSS_FINAL_RESULT", gameObject.GetInstanceID().ToString());			
 			if(ME.isInGame) {
 				ME.user.dbase.RemoveTriggerField(gameObject.GetInstanceID().ToString());
@@ -197,9 +198,13 @@ public class CrossWarTeamViewList : MonoBehaviour {
 	
 	private void OnMemberClick(GameObject sender) {
 		int index = teamMemberInfos.IndexOf(sender);
+		if(curSelectedTeamData == null)
+			return;
 		var mems = curSelectedTeamData["team_member"].AsArray;
 		string rid = mems.Count>index? mems[index].AsString  : string.Empty;
 		var info = CrossWarM.GetMyServerTeamMemberInfo(curSelectedTeamData["team_rid"].AsString, rid);
+		if(info == null)
+			return;
 		List<string> details = new List<string>();
 		details.Add("[e4751b]" + info["name"].AsString);
 		details.Add(string.Format(L.CrossWarTeam_9, (info.ContainsKey("rank")&&!info["rank"].IsUndefined)?info["rank"].AsInt : 0,"[d9d9d9]"));
@@ -219,6 +224,8 @@ public class CrossWarTeamViewList : MonoBehaviour {
 			string rid = mems.Count>i? mems[i].AsString  : string.Empty;
 			var info = CrossWarM.GetMyServerTeamMemberInfo(teamInfo["team_rid"].AsString, rid);
 			SetMemberUI(teamMemberInfos[i], info);
+			if(info == null)
+				continue;
 			text.Add (string.Format(L.CrossWarGroup_8, info["name"].AsString, info["level"].AsInt, PlayerStyle.DescCN(info["style"].AsInt), info["arena_score"].AsInt));
 		}
 		ShowInfo(text);
