@@ -31,6 +31,7 @@ public class DuelFighterItem : MonoBehaviour {
 			return;
 		}
 
+		gameObject.SetActive(true);
 		nameLabel.text = "[b6ff83]" + data.AsMapping["name"].AsString;
 		level.text = data.AsMapping["level"].AsString;
 		win.text = string.Format("[ffc75a]" + L.DuelFightUI_9, data.AsMapping["win"].AsInt, data.AsMapping["lose"].AsInt);
