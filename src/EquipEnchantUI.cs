@@ -307,7 +307,7 @@ public class EquipEnchantUI : MonoBehaviour
         UISprite color = U3DUtil.FindChildDeep(equipItem, "Color").GetComponent<UISprite>();
         UITexture icon = U3DUtil.FindChildDeep(equipItem, "Icon").GetComponent<UITexture>();
 
-        Logic.LPC.LPCValue enchase = BlackSmithUI.singleton.GetEquipProp().Query("enchase_cost");
+        Logic.LPC.LPCValue enchase = prop == null ? null : prop.Query("enchase_cost");
         if (enchase == null || !enchase.IsArray || enchase.AsArray.Count <= 0)
             SetEnchaseItem(enchaseItem, null, true);
         else
