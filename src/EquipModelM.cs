@@ -17,9 +17,11 @@ public static class EquipModelM
 
     public static void EquipWeapon(string name, string body, string textureName, string bone, GameObject model, string effectName, bool isGod)
     {
-        GameObject point = U3DUtil.FindChildDeep(model, bone) ?? model;
-        for (int i = point.transform.childCount - 1; i >= 0; i--)
-            Object.Destroy(point.transform.GetChild(i).gameObject);
+        GameObject bonePoint = U3DUtil.FindChildDeep(model, bone);
+        GameObject point = bonePoint ?? model;
+        if (bonePoint != null)
+            for (int i = point.transform.childCount - 1; i >= 0; i--)
+                Object.Destroy(point.transform.GetChild(i).gameObject);
         PhoneTool.LoadModel("Weapon/" + name, delegate(Object prefab)
         {
             if (point == null || prefab as GameObject == null)
