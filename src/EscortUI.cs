@@ -169,6 +169,11 @@ public class EscortUI : MonoBehaviour
     {
         if (Communicate.ServerTime >= EscortManager.startTime)
         {
+            if (!EscortManager.IsOpen() && EscortManager.HasReward() <= 0)
+            {
+                lbTip2.text = string.Empty;
+                return;
+            }
             CancelInvoke("UpdateRemainTime");
             SetTipInfo();
             SetButton();
