@@ -40,7 +40,8 @@ public class GDCombatInfo : MonoBehaviour
 			Dictionary<string ,object> monster = monsters[i];
 			int classId = monster.ContainsKey("class_id")?(int)monster["class_id"]:0;
 			GUI.Label(new Rect(20, y + 5, 100, 20), "class_id：");			
-			monster["class_id"] = Convert.ToInt32(GUI.TextField(new Rect(80, y + 5, 80, 20),classId.ToString()));
+			int newClassId;
+			monster["class_id"] = int.TryParse(GUI.TextField(new Rect(80, y + 5, 80, 20),classId.ToString()), out newClassId) ? newClassId : classId;
 			LPCValue nameValue = PropertyM.BasicQuery((int)monster["class_id"],"name");
 			if(nameValue == null || !nameValue.IsString)
 			{
@@ -63,7 +64,8 @@ public class GDCombatInfo : MonoBehaviour
 				Dictionary<int ,int> skills = monster["skills"] as Dictionary<int, int>;
  				for(int j = 1 ;j <= skills.Count ;j ++)
  				{
-					skills[j] = Convert.ToInt32(GUI.TextField(new Rect(10 + (j-1)*150, y + 30, 60, 20),skills[j].ToString()));
+					int skillId;
+					skills[j] = int.TryParse(GUI.TextField(new Rect(10 + (j-1)*150, y + 30, 60, 20),skills[j].ToString()), out skillId) ? skillId : skills[j];
 					Dbase skillInfo = SkillM.GetSkillInfo(skills[j]);
 					if(skillInfo == null || skillInfo.Query("name",string.Empty) == string.Empty)
 					{
