@@ -37,6 +37,6 @@ public class GameConfig_skill : GameConfigBase
         if (instance==null){
             return null;
         }
-        return instance.FindByKey("skill_id",type);
+        return instance.FindByKey("type_desc",type);
     }
 }
