@@ -367,7 +367,7 @@ public class GodKingdomUI : MonoBehaviour
 
     void GodFireChange()
     {
-        ShowDesc(GodKingdomItem.selectedItem.index);
+        ShowDesc(GodKingdomItem.selectedItem != null ? GodKingdomItem.selectedItem.index : 3);
         SetButtonStatus();
     }
 
@@ -786,7 +786,7 @@ public class GodSetSkillItem : MonoBehaviour
         List<GameObject> items = GodKingdomSetSkill.singleton.items;
         if (items != null && items.Count > 0)
         {
-            if ((GrayCtr.IsGray(items[2]) && index > 30) || (GrayCtr.IsGray(items[1]) && index > 20))
+            if ((GrayCtr.IsGray(items[2]) && index >= 30) || (GrayCtr.IsGray(items[1]) && index >= 20))
             {
                 return false;
             }
