@@ -710,13 +710,13 @@ public class GroupM : MonoBehaviour
                 break;
 
             case "max_lo_lineage_level":
-                descList.Add(string.Format(L.GroupM_20, "[ffc75a]", LineageM.GetLineageName(lineageIds[0])));
-                descList.Add(string.Format(L.GroupM_21, "[8e8e8e]", GetShopItemCount(id).ToString(), GetShopItemTotal(id).ToString(), LineageM.GetLineageName(lineageIds[0])));
+                descList.Add(string.Format(L.GroupM_20, "[ffc75a]", lineageIds.Count > 0 ? LineageM.GetLineageName(lineageIds[0]) : string.Empty));
+                descList.Add(string.Format(L.GroupM_21, "[8e8e8e]", GetShopItemCount(id).ToString(), GetShopItemTotal(id).ToString(), lineageIds.Count > 0 ? LineageM.GetLineageName(lineageIds[0]) : string.Empty));
                 break;
 
             case "max_hi_lineage_level":
-                descList.Add(string.Format(L.GroupM_22, "[ffc75a]", LineageM.GetLineageName(lineageIds[lineageIds.Count - 1])));
-                descList.Add(string.Format(L.GroupM_23, "[8e8e8e]", GetShopItemCount(id).ToString(), GetShopItemTotal(id).ToString(), LineageM.GetLineageName(lineageIds[lineageIds.Count - 1])));
+                descList.Add(string.Format(L.GroupM_22, "[ffc75a]", lineageIds.Count > 0 ? LineageM.GetLineageName(lineageIds[lineageIds.Count - 1]) : string.Empty));
+                descList.Add(string.Format(L.GroupM_23, "[8e8e8e]", GetShopItemCount(id).ToString(), GetShopItemTotal(id).ToString(), lineageIds.Count > 0 ? LineageM.GetLineageName(lineageIds[lineageIds.Count - 1]) : string.Empty));
                 break;
         }
         return descList;
@@ -869,11 +869,11 @@ public class GroupM : MonoBehaviour
                 break;
 
             case "max_lo_lineage_level":
-                strDialog = string.Format(L.GroupM_27, GetShopItemPrice(id), "[ffc75a]", "[d9d9d9]", LineageM.GetLineageName(lineageIds[0]));
+                strDialog = string.Format(L.GroupM_27, GetShopItemPrice(id), "[ffc75a]", "[d9d9d9]", lineageIds.Count > 0 ? LineageM.GetLineageName(lineageIds[0]) : string.Empty);
                 break;
 
             case "max_hi_lineage_level":
-                strDialog = string.Format(L.GroupM_28, GetShopItemPrice(id), "[ffc75a]", "[d9d9d9]", LineageM.GetLineageName(lineageIds[lineageIds.Count - 1]));
+                strDialog = string.Format(L.GroupM_28, GetShopItemPrice(id), "[ffc75a]", "[d9d9d9]", lineageIds.Count > 0 ? LineageM.GetLineageName(lineageIds[lineageIds.Count - 1]) : string.Empty);
                 break;
         }
 
