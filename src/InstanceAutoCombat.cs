@@ -268,7 +268,11 @@ public class InstanceAutoCombat : MonoBehaviour {
 			}
 			
 			//去这个房间
-			InstanceUserMoveController.MoveTo( targetRno, InstanceArrestPoint.GetPoints( targetRno )[0], false );
+			var points = InstanceArrestPoint.GetPoints( targetRno );
+			if( points == null ){
+				continue;
+			}
+			InstanceUserMoveController.MoveTo( targetRno, points[0], false );
 
 			yield return new WaitForMSeconds( 500 );
 
