@@ -170,7 +170,7 @@ public class InstanceBridge : MonoBehaviour {
 			//目标房间未开启
 			var step = InstanceMap.FindRoom( b.toRno ).status;
 			if( step == InstanceRoom.RoomStatus.CLOSE ){
-				return result;
+				continue;
 			}
 
 			//只要通往目标房间的桥
