@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 [ExecuteInEditMode]
@@ -43,9 +44,9 @@ public class InstanceEffectEditor : MonoBehaviour
 			
 			//分割
 			result += string.Format ( "{0}", path.path);
-			result += string.Format ( "&{0}#{1}#{2}", path.gameObject.transform.localPosition.x, path.gameObject.transform.localPosition.y, path.gameObject.transform.localPosition.z );
-			result += string.Format ( "&{0}#{1}#{2}", path.gameObject.transform.localEulerAngles.x, path.gameObject.transform.localEulerAngles.y, path.gameObject.transform.localEulerAngles.z );
-			result += string.Format ( "&{0}#{1}#{2}", path.gameObject.transform.localScale.x, path.gameObject.transform.localScale.y, path.gameObject.transform.localScale.z );
+			result += string.Format ( CultureInfo.InvariantCulture, "&{0}#{1}#{2}", path.gameObject.transform.localPosition.x, path.gameObject.transform.localPosition.y, path.gameObject.transform.localPosition.z );
+			result += string.Format ( CultureInfo.InvariantCulture, "&{0}#{1}#{2}", path.gameObject.transform.localEulerAngles.x, path.gameObject.transform.localEulerAngles.y, path.gameObject.transform.localEulerAngles.z );
+			result += string.Format ( CultureInfo.InvariantCulture, "&{0}#{1}#{2}", path.gameObject.transform.localScale.x, path.gameObject.transform.localScale.y, path.gameObject.transform.localScale.z );
 			paths.Add( result );
 
 			//孩子删除
@@ -65,15 +66,15 @@ public class InstanceEffectEditor : MonoBehaviour
 		
 		//pos
 		string[] pp = Logic.GameUtil.Explode(items [1], "#");
-		Vector3 pos = new Vector3 ( System.Convert.ToSingle( pp[0] ), System.Convert.ToSingle( pp[1] ), System.Convert.ToSingle( pp[2] ) );
+		Vector3 pos = new Vector3 ( System.Convert.ToSingle( pp[0], CultureInfo.InvariantCulture ), System.Convert.ToSingle( pp[1], CultureInfo.InvariantCulture ), System.Convert.ToSingle( pp[2], CultureInfo.InvariantCulture ) );
 		
 		//axes
 		pp = Logic.GameUtil.Explode(items [2], "#");
-		Vector3 rotate = new Vector3 ( System.Convert.ToSingle( pp[0] ), System.Convert.ToSingle( pp[1] ), System.Convert.ToSingle( pp[2] ) );
+		Vector3 rotate = new Vector3 ( System.Convert.ToSingle( pp[0], CultureInfo.InvariantCulture ), System.Convert.ToSingle( pp[1], CultureInfo.InvariantCulture ), System.Convert.ToSingle( pp[2], CultureInfo.InvariantCulture ) );
 		
 		//scale
 		pp = Logic.GameUtil.Explode(items [3], "#");
-		Vector3 scale = new Vector3 ( System.Convert.ToSingle( pp[0] ), System.Convert.ToSingle( pp[1] ), System.Convert.ToSingle( pp[2] ) );
+		Vector3 scale = new Vector3 ( System.Convert.ToSingle( pp[0], CultureInfo.InvariantCulture ), System.Convert.ToSingle( pp[1], CultureInfo.InvariantCulture ), System.Convert.ToSingle( pp[2], CultureInfo.InvariantCulture ) );
 
 		ResourceCtr.DownLoad (effect, new ResourceCtr.DownLoadHook (delegate(UnityEngine.Object ob) {
 			
