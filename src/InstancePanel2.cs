@@ -316,6 +316,10 @@ public class InstancePanel2 : MonoBehaviour
         {
             curPage = 3;
         }
+        else
+        {
+            curPage = 0;
+        }
 		instanceType = type;
 		data = new InstancePanel_Data(instance, type);
 
