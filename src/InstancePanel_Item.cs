@@ -446,6 +446,7 @@ public class InstancePanel_Item : MonoBehaviour
                 if (3 - fightTimes == 0)
                 {
                     MessageM.ShowMessage(L.InstancePanel_Item_54);
+                    return;
                 }
             }
             else
