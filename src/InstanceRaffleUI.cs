@@ -351,6 +351,8 @@ public class InstanceRaffleUI : MonoBehaviour
     {
         if (!isLoopFinish)
             return;
+        if (InstanceRaffleSlot.lastSlot == null || string.IsNullOrEmpty(InstanceRaffleSlot.lastSlot.rid))
+            return;
         int protype = Rid.FindObjectByRid(InstanceRaffleSlot.lastSlot.rid).GetClassID();
         Dbase dbase = PropertyM.QueryItemBase(protype);
         int pay_amt = dbase.Query("sell_price/money", 0);
@@ -1012,7 +1014,7 @@ public class InstanceRaffleUI : MonoBehaviour
                                                 , delegate (GameObject Dialog)
                                                 {
                                                     //gem not enought
-                                                    if (ME.user.QueryGem() < remindTimes.AsArray[0].AsInt + cost[1].AsInt)
+                                                    if (ME.user.QueryGem() < remindTimes.AsArray[0].AsInt + (cost[0].AsString == "gem" ? cost[1].AsInt : 0))
                                                     {
                                                         MenuFactory.ShowRechargeDialog();
                                                         return;
