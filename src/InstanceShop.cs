@@ -134,6 +134,14 @@ public class InstanceShop : MonoBehaviour
 
         LPCValue goodsList = info.AsMapping["exchange_list"];
 
+        foreach (GameObject old in items)
+        {
+            if (old == null) continue;
+            old.transform.parent = null;
+            Destroy(old);
+        }
+        items.Clear();
+
         for (int i = goodsList.AsArray.Count - 1;i >= 0; i--)
         {
             GameObject item = GameObjectLoader.InstantiateLayer(shopItem, grid.transform);
