@@ -276,7 +276,10 @@ public class InstanceShopItem : MonoBehaviour
 
         LPCValue condition = LPCRestoreString.RestoreFromString(data.Query<string>("condition"));
         if (condition == null || !condition.IsArray)
+        {
+            exchangeEnable = true;
             return;
+        }
         for (int i = 0; i < condition.AsArray.Count; i++)
         {
             LPCValue info = condition.AsArray[i];
