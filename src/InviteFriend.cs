@@ -177,7 +177,7 @@ public class InviteFriend : ActivityPanel
         }
 
         Logic.LPC.LPCValue data = ME.user.Query("invitation_info");
-        if (data.AsMapping != null && data.AsMapping["is_bonus"] != null && !IsReward)
+        if (data != null && data.AsMapping != null && data.AsMapping["is_bonus"] != null && !IsReward)
         {
             items[0].SetCompleted(true);
 
@@ -252,7 +252,7 @@ public class InviteFriend : ActivityPanel
 
             title.text = L.InviteFriend_1;
             label1.text = string.Format(L.InviteFriend_2, id);
-            label2.text = string.Format(L.InviteFriend_3, data.AsMapping == null || data.AsMapping["invitation_num"] == null ? 0 : data.AsMapping["invitation_num"].AsInt, ruleLevel);
+            label2.text = string.Format(L.InviteFriend_3, data == null || data.AsMapping == null || data.AsMapping["invitation_num"] == null ? 0 : data.AsMapping["invitation_num"].AsInt, ruleLevel);
             label3.text = L.InviteFriend_4;
         }
         else
@@ -326,7 +326,7 @@ public class InviteFriend : ActivityPanel
 
             int invitationNum = 0;
 
-            if (lpcActivity.IsMapping && lpcActivity.AsMapping.ContainsKey("invitation_num"))
+            if (lpcActivity != null && lpcActivity.IsMapping && lpcActivity.AsMapping.ContainsKey("invitation_num"))
             {
                 invitationNum = lpcActivity.AsMapping["invitation_num"].AsInt;
             }
