@@ -1238,11 +1238,11 @@ namespace Logic
 
             int start = info.AsArray[1].AsInt;
             DateTime currentStart = GameUtil.GetServerTime(start);
-            currentStart = new DateTime(currentStart.Year, currentStart.Month, currentStart.Day, 5, 0, 0);
             if (currentStart.Hour < 5)//计算整点以前money,gem消费.
             {
-                currentStart.AddDays(-1);
+                currentStart = currentStart.AddDays(-1);
             }
+            currentStart = new DateTime(currentStart.Year, currentStart.Month, currentStart.Day, 5, 0, 0);
             DateTime currentEnd = GameUtil.GetServerTime(Communicate.ServerTime);
             TimeSpan ts = currentEnd - currentStart;
             if (index > 0)
