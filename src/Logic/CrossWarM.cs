@@ -307,7 +307,7 @@ namespace Logic
 
 		public static Logic.LPC.LPCMapping GetMyServerTeamInfo(string teamRid)
 		{
-			if (myServerTeamsData.AsMapping.ContainsKey(teamRid)) {
+			if (myServerTeamsData != null && myServerTeamsData.AsMapping.ContainsKey(teamRid)) {
 				return myServerTeamsData.AsMapping[teamRid].AsMapping;
 			}
 
@@ -496,6 +496,9 @@ namespace Logic
 
 		public static int GetTeamResult(int side)
 		{
+			if (crossFightingDetail == null)
+				return 0;
+
 			Logic.LPC.LPCValue result = crossFightingDetail.AsMapping["result"];
 			if (result == null || !result.IsArray || result.AsArray.Count <= 4)
 				return 0;
@@ -635,6 +638,9 @@ namespace Logic
 					return list[i];
 				}
 			}
+
+			if (list.Count == 0)
+				return levelStage;
 
 			return list[0];
 		}
@@ -781,7 +787,7 @@ namespace Logic
 
 		public static Logic.LPC.LPCValue GetFinalRoundStage(string levelStage)
 		{
-			if (!finalRoundStage.AsMapping.ContainsKey(levelStage))
+			if (finalRoundStage == null || !finalRoundStage.AsMapping.ContainsKey(levelStage))
 				return null;
 
 			return finalRoundStage.AsMapping[levelStage];
