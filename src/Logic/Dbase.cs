@@ -45,11 +45,14 @@ namespace Logic
             data = m;
             foreach (Trigger t in triggers.ToArray())
                 foreach (string f in t.fields)
-                    if (old.ContainsKey(f) || m.ContainsKey(f))
+                {
+                    LPCValue nv = new Dbase(m).Query(f);
+                    if (new Dbase(old).Query(f) != null || nv != null)
                     {
-                        t.task.Go(f, m[f]);
+                        t.task.Go(f, nv);
                         break;
                     }
+                }
         }
 
         public LPCValue Query(string path)
