@@ -67,6 +67,7 @@ namespace Logic
 				List<string> layers = new List<string>();
 				if (!Enable)return null;
 				LPCValue task = TaskM.GetTaskInfo("devil@"+ME.GetRid());
+				if (task == null)return layers;
 				int maxDevil = task.AsMapping["step"].AsInt;
 
 				foreach (IRow devil in GameConfig_devil_instance.instance.Values)
@@ -86,6 +87,7 @@ namespace Logic
 			get
 			{
 				LPCValue task = TaskM.GetTaskInfo("devil@"+ME.GetRid());
+				if (task == null)return 0;
 				return task.AsMapping["step"].AsInt;
 			}
 		}
@@ -106,8 +108,10 @@ namespace Logic
 			{
 				LPCValue task = TaskM.GetTaskInfo("devil@"+ME.GetRid());
 				if (task == null)return string.Empty;
-				int step = task.AsMapping["cur_step"].AsInt;
-				return DemonCityM.GetInstanceInfo(step).Query<string>("belong");
+				int step = CurrStep;
+				IRow row = DemonCityM.GetInstanceInfo(step);
+				if (row == null)return string.Empty;
+				return row.Query<string>("belong");
 			}
 		}
 		///通过的本次挑战到达的层belong
