@@ -1016,7 +1016,7 @@ namespace Logic
         {
             if (roomTypes.ContainsKey(rno))
             {
-                return (roomTypes[rno] % (1 << 8));
+                return (roomTypes[rno] % (1 << 2));
             }
             return INSTANCE_EVENT_SCALE_SMALL;
         }
