@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Logic.LPC;
 
@@ -60,7 +61,7 @@ namespace Logic
         public static void SetModelPos(int rno, Vector3 pos, Vector3 euler)
         {
             dbase.Set("model_rno", rno);
-            dbase.Set("model_pos", string.Format("{0},{1},{2},{3},{4},{5}", pos.x, pos.y, pos.z, euler.x, euler.y, euler.z));
+            dbase.Set("model_pos", string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4},{5}", pos.x, pos.y, pos.z, euler.x, euler.y, euler.z));
         }
 
         public static bool GetModelPos(ref int rno, ref Vector3 pos, ref Vector3 euler)
@@ -68,8 +69,8 @@ namespace Logic
             string[] v = dbase.Query<string>("model_pos", string.Empty).Split(',');
             if (v.Length < 6) return false;
             rno = dbase.Query<int>("model_rno");
-            pos = new Vector3(float.Parse(v[0]), float.Parse(v[1]), float.Parse(v[2]));
-            euler = new Vector3(float.Parse(v[3]), float.Parse(v[4]), float.Parse(v[5]));
+            pos = new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), float.Parse(v[2], CultureInfo.InvariantCulture));
+            euler = new Vector3(float.Parse(v[3], CultureInfo.InvariantCulture), float.Parse(v[4], CultureInfo.InvariantCulture), float.Parse(v[5], CultureInfo.InvariantCulture));
             return rno >= 0;
         }
     }
