@@ -540,6 +540,7 @@ namespace Logic
         {
             if (string.IsNullOrEmpty(rid) || !InstanceM.isFinishMoor("DevilInstitute")) return false;
             Monster pet = Rid.FindObjectByRid(rid) as Monster;
+            if (pet == null) return false;
             int level = 0;
             if (pet != null && pet.Query("evaluate_level") != null)
             {
