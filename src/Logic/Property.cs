@@ -52,7 +52,7 @@ namespace Logic
         // 属性值就是数据库里同名的整数
         public int QueryAttrib(string name) { return Query<int>(name); }
 
-        public int QueryAttrib(string name, bool raw) { return QueryAttrib(name); }
+        public int QueryAttrib(string name, bool raw) { return Query<int>(name, raw); }
 
         // 技能等级
         public int GetSkill(int skillId) { return skill.GetFixedSkill(skillId); }
