@@ -130,7 +130,7 @@ namespace Logic
         public static bool IsCanSell(int classId)
         {
             LPCValue price = BasicQuery(classId, "sell_price");
-            return price != null && price.IsString ? price.AsString.Length > 0 && price.AsString != "0" : price != null;
+            return price != null && price.IsString ? price.AsString.Length > 0 && price.AsString != "0" : price != null && (!price.IsInt || price.AsInt != 0);
         }
 
         // 巴尔克斯装备的额外属性
