@@ -20,6 +20,10 @@ public class SubmitPropertyM {
 		clue = LPCValueFactory.CreateMapping();
 
                 Dbase rules = ParseRule(ruleID);
+		if (rules == null)
+		{
+			return false;
+		}
 		object ret = CheckProperties(rules, properties, indexes);
 		if (ret is bool && (bool)ret)
 		{
