@@ -19,6 +19,11 @@ public class LotteryBox : MonoBehaviour {
         });
     }
 
+    void OnDestroy()
+    {
+        Logic.LotteryBoxM.timeChange -= UpdateTime;
+    }
+
     void SetLab()
     {
 		title.text = L.LotteryBox_5;
