@@ -397,6 +397,7 @@ public class MenuFactory
 
         ME.dbase.Set("current_menu/parsed", lpcValue);
         ShowMenu();
+        showDialog = null;
 
         return dialog;
 	}
@@ -412,6 +413,7 @@ public class MenuFactory
 
         ME.dbase.Set("current_menu/parsed", lpcValue);
         ShowMenu();
+        showDialog = null;
 
         return dialog;
     }
