@@ -412,6 +412,10 @@ public class ModelM
     public static string GetIdleNameByClassID(int classID)
     {        
         IRow objInfo = FindObjectModel(classID);
+        if (objInfo == null)
+        {
+            return string.Empty;
+        }
         int modelID = objInfo.Query<int>("model_id");
 
         return GetIdleNameByID(modelID);
