@@ -435,7 +435,7 @@ public class MysticalShop : MonoBehaviour
 
         int newFlag = info.AsMapping["new_flag"].AsInt;
 
-        maxPage = Mathf.CeilToInt(list.Count * 1.0f / pageSize);
+        maxPage = Mathf.Max(Mathf.CeilToInt(list.Count * 1.0f / pageSize), 1);
         pageLabel.text = curPage + "/" + maxPage;
 
         MysticalItem mItem = null;
@@ -625,6 +625,11 @@ public class MysticalShop : MonoBehaviour
 			for (int i = 0; i < pageSize; i++) {
 				item = items[i].GetComponent<MysticalItem>();
 				int index = ((curPage - 1) * pageSize + i);
+				if (index >= vipItemID.Count) {
+					item.SetEmpty(true);
+					item.SetNew(false);
+					continue;
+				}
 				if (MysticalShopM.GetVipShopItemRow(vipItemID[index]) == null) {
 					item.SetEmpty(true);
 				}
@@ -640,7 +645,9 @@ public class MysticalShop : MonoBehaviour
 				}
 			}
 
-			pageLabel.text = string.Format(L.MysticalItem_4, VipM.GetRankByLevel(MysticalShopM.GetVipShopItemNeedVip(vipItemID[(curPage-1)*pageSize])));
+			if ((curPage - 1) * pageSize < vipItemID.Count) {
+				pageLabel.text = string.Format(L.MysticalItem_4, VipM.GetRankByLevel(MysticalShopM.GetVipShopItemNeedVip(vipItemID[(curPage-1)*pageSize])));
+			}
 			grid.Reposition();
 		});
 	}
