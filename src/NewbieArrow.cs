@@ -33,7 +33,7 @@ public class NewbieArrow : MonoBehaviour
     }
     public static void SetNewArrow(GameObject go, Vector3 offset, Vector3 scale, bool left, OnClickHandle onClick)
     {
-        SetNewArrow(go, offset, Vector3.one, LayerMask.NameToLayer("model"), left, onClick);
+        SetNewArrow(go, offset, scale, LayerMask.NameToLayer("model"), left, onClick);
     }
     public static void SetNewArrow(GameObject go, Vector3 offset, Vector3 scale, int newLayer, bool left, OnClickHandle onClick)
     {
@@ -73,7 +73,7 @@ public class NewbieArrow : MonoBehaviour
     }
     public static void SetNewArrow(GameObject go, Vector3 offset, Vector3 scale, GuideUI.DIRS dir, OnClickHandle onClick)
     {
-        SetNewArrow(go, offset, Vector3.one, LayerMask.NameToLayer("model"), dir, onClick);
+        SetNewArrow(go, offset, scale, LayerMask.NameToLayer("model"), dir, onClick);
     }
     public static void SetNewArrow(GameObject go, Vector3 offset, Vector3 scale, int newLayer, GuideUI.DIRS dir, OnClickHandle onClick)
     {
@@ -154,6 +154,8 @@ public class NewbieArrow : MonoBehaviour
                     button.gameObject.layer = newLayer;
                     button.ClickHandler += delegate(GameObject sender)
                     {
+                        if (this == null)
+                            return;
                         if (onClickHandle != null)
                             onClickHandle(sender);
                         if (this != null && gameObject != null)
