@@ -286,6 +286,11 @@ public class NewbieStep1400 : MonoBehaviour
         Debug.Log("step == 1400 - 19");
 
         NewbieModel.HideModel(instance);
+        if( null == InstancePanel2.instance )
+        {
+            Coroutine.DispatchService(Step1500(), this.gameObject, null, string.Empty);
+            yield break;
+        }
         InstancePanel2.instance.Selected = 3;
         yield return null;
 
