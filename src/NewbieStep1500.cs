@@ -152,10 +152,12 @@ public class NewbieStep1500 : MonoBehaviour
                 "easeType", iTween.EaseType.easeOutQuad,
                 "time", 1.0f,
                 "delay", 1.0f));
-            while( !object.Equals(newFuncBtn.transform.localPosition, destPos) )
+            float tweenEndTime = Time.time + 2.0f;
+            while( Time.time < tweenEndTime && newFuncBtn.transform.localPosition != destPos )
             {
                 yield return null;
             }
+            newFuncBtn.transform.localPosition = destPos;
             if( null != menuItem )
             {
                 menuItem.enabled = true;
@@ -283,6 +285,12 @@ public class NewbieStep1500 : MonoBehaviour
         Debug.Log("step == 1500 - 16");
 
         NewbieModel.HideModel(instance);
+
+        if( null == InstancePanel2.instance )
+        {
+            Coroutine.DispatchService(Step1600(), this.gameObject, null, string.Empty);
+            yield break;
+        }
 
         InstancePanel2.instance.Selected = 4;
         yield return null;
