@@ -156,6 +156,9 @@ public class NoticeMsgUI : MonoBehaviour {
 
     void ShowInfo()
     {
+        if (IsPlaying)
+            return;
+        IsPlaying = true;
         Coroutine.DispatchService(_ShowInfo(), gameObject, delegate()
         {  
             IsPlaying = false;
