@@ -175,7 +175,10 @@ public class OpActivityPanel : ActivityPanel
         {
             LPCValue condVal = GetData()[i].AsMapping["cond"];
             if (condVal == null || !condVal.IsArray || condVal.AsArray.Count <= 0)
-                return;
+            {
+                itemsDesc.Add(string.Empty);
+                continue;
+            }
 
             LPCArray progressVal = LPCValueFactory.CreateArray().AsArray;
             if (GetRate().AsMapping["progress"] == null
@@ -367,6 +370,8 @@ public class OpActivityPanel : ActivityPanel
                     }
                 }
             }
+            if (itemsDesc.Count <= i)
+                itemsDesc.Add(string.Empty);
         }
     }
 
