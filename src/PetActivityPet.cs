@@ -46,6 +46,7 @@ public class PetActivityPet : MonoBehaviour
 
                 if (pets.Count > 0)
                 {
+                    lastSelected = -1;
                     OnClick(pets[0].gameObject);
                 }
             }));
