@@ -29,6 +29,8 @@ public class PetActivityPetIcon : MonoBehaviour
         }
 
 
+        petSkillList.Clear();
+        petSkillLvList.Clear();
         foreach(int key in LPCRestoreString.RestoreFromString(temp.Query<string>("init_skills")).AsMapping.Keys)
         {
             petSkillList.Add(key);
