@@ -304,7 +304,7 @@ public class PetEvaluation : PetStore
 
     void HandleGemBtnClickHandler(GameObject sender)
     {
-        if (giftTimes >= Logic.PetM.maxDailyGiftTimes)
+        if (giftTimes >= (PetEvaluationM.FavourableEnable() ? PetEvaluationM.maxDailyGiftTimes : Logic.PetM.maxDailyGiftTimes))
         {
             MessageM.ShowMessage(L.PetEvaluation_3);
             return;
