@@ -16,6 +16,7 @@ public class PetGrowthUI : PetStore
     public CButton growthCBtn;
     public UILabel btnLabel1;
     public UILabel btnLabel2;
+    Logic.Monster registeredPet;
 
     Logic.Monster pet
     {
@@ -105,11 +106,13 @@ public class PetGrowthUI : PetStore
     protected override void ShowButtons()
     {
         SetStore(singleton.selectedRid);
-        if (pet != null)
+        if (registeredPet != null)
         {
-            pet.dbase.RemoveTriggerField(gameObject.GetInstanceID().ToString() + "PetGrowthUI");
+            registeredPet.dbase.RemoveTriggerField(gameObject.GetInstanceID().ToString() + "PetGrowthUI");
         }
-        pet.dbase.RegisterTriggerField(gameObject.GetInstanceID().ToString() + "PetGrowthUI", new string[] { "growth_point" }, new Task(delegate(object cmd, object[] para)
+        registeredPet = pet;
+        if (registeredPet != null)
+        registeredPet.dbase.RegisterTriggerField(gameObject.GetInstanceID().ToString() + "PetGrowthUI", new string[] { "growth_point" }, new Task(delegate(object cmd, object[] para)
         {
             if (growthBtn.activeInHierarchy)
             {
@@ -122,9 +125,9 @@ public class PetGrowthUI : PetStore
     protected override void ClearOnDestroy()
     {
         ME.user.dbase.RemoveTriggerField(gameObject.GetInstanceID().ToString() + "PetGrowthUI");
-        if (pet != null)
+        if (registeredPet != null)
         {
-            pet.dbase.RemoveTriggerField(gameObject.GetInstanceID().ToString() + "PetGrowthUI");
+            registeredPet.dbase.RemoveTriggerField(gameObject.GetInstanceID().ToString() + "PetGrowthUI");
         }
     }
 
