@@ -66,6 +66,7 @@ public class QualifyingFightUI : MonoBehaviour
         Scheduler.Call(delegate()
         {
             MsgM.RemoveDoneHook("MSG_QUALIFY_COMBAT_BONUS", gameObject.GetInstanceID().ToString());
+            ChatRoomM.eventNewChat -= OnNewChat;
         });
     }
 
