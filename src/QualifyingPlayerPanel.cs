@@ -61,6 +61,7 @@ public class QualifyingPlayerPanel : MonoBehaviour
                 {
                     maxPage = (data.AsArray.Count - 1) / PAGE_SIZE + 1;
                 }
+                if (curPage >= maxPage) curPage = maxPage - 1;
                 SetCurPagePanel();              
             });
             MsgM.RegisterDoneHook("MSG_QUALIFY_TRIGGER_EXTRA_BONUS", gameObject.GetInstanceID().ToString(), (cmd, para) =>
