@@ -106,6 +106,7 @@ public class RankUI : MonoBehaviour
 			}
 			menus[i].GetComponent<CButton>().ClickHandler += delegate(GameObject sender) {
 				pageIndex = 0;
+				if (this.selectedIndex == menus.IndexOf(sender)) { ShowRecords(0); return; }
 				ShowRankData(sender);
 			};
 		}
