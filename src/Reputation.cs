@@ -97,13 +97,13 @@ public class Reputation : MonoBehaviour {
     void UpdateReputatiomItem(object para, object[] list)
     {
         int level = Logic.ReputationM.GetReputationLevel();
-        if (level > 0)
+        if (level > 1)
         {
-            items[level - 1].UpdateData();
+            items[level - 2].UpdateData();
         }
         if (level < Logic.ReputationM.GetReputationMaxLevel())
         {
-            items[level].UpdateData();
+            items[level - 1].UpdateData();
         }
 
         if (level >= realLevel)
