@@ -14,6 +14,8 @@ public class ReputationProgress : MonoBehaviour {
     public UILabel levelLabel;
     public UILabel salary;
     public int interval;
+    private bool fullScaleSaved = false;
+    private float fullScaleX;
 
     // Use this for initialization
 	void Start () {
@@ -46,7 +48,12 @@ public class ReputationProgress : MonoBehaviour {
         }
         exp.text = string.Format("{0}/{1}", curExp-last, next-last);
         Vector3 scale = progressBar.transform.localScale;
-        progressBar.transform.localScale = new Vector3((Mathf.Min((next-last), (curExp-last))) * scale.x / (next - last), scale.y, scale.z);
+        if (!fullScaleSaved)
+        {
+            fullScaleX = scale.x;
+            fullScaleSaved = true;
+        }
+        progressBar.transform.localScale = new Vector3((Mathf.Min((next-last), (curExp-last))) * fullScaleX / (next - last), scale.y, scale.z);
         
     }
 }
