@@ -117,7 +117,7 @@ public class RewardDialog : MonoBehaviour
 	{
 		Scheduler.Call( delegate() {
 			if(Input.GetMouseButtonDown(0)||Input.GetKeyDown( KeyCode.Return )||Input.GetKeyDown(KeyCode.Escape)){
-				if( index == counter ) //最新一个弹出款为准
+				if( index == counter && !( Input.GetMouseButtonDown(0) && UICamera.hoveredObject == confirmBtn.gameObject ) ) //最新一个弹出款为准
 					ButtonClicked(gameObject);
 			}
 		});

@@ -277,6 +277,7 @@ public class UICamera : MonoBehaviour
     public static Camera currentCamera;
     public static Vector2 lastTouchPosition;
     public static GameObject selectedObject;
+    public static GameObject hoveredObject;
 }
 
 public class UIRoot : MonoBehaviour
