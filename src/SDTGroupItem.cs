@@ -230,7 +230,7 @@ public class SDTGroupItem : MonoBehaviour
             var root = FullScreenHardPoint.instance.gameObject;
             if (SevenDaysTaskUI.singleton != null)
             {
-                Destroy(SevenDaysTaskUI.singleton);
+                Destroy(SevenDaysTaskUI.singleton.gameObject);
             }
             var ob = GameObjectLoader.Instantiate(prefab, root.transform);
             if (ob != null)
