@@ -401,11 +401,17 @@ public class SevenDaysTaskUI : UnityEngine.MonoBehaviour
 
         if (groupNum < groupItems.Count)
         {
-            groupItems[groupItems.Count - 1].gameObject.SetActive(false);
+            for (int i = 0; i < groupItems.Count; i++)
+            {
+                groupItems[i].gameObject.SetActive(i < groupNum);
+            }
         }
         else
         {
-            groupItems[groupItems.Count - 1].gameObject.SetActive(true);
+            for (int i = 0; i < groupItems.Count; i++)
+            {
+                groupItems[i].gameObject.SetActive(true);
+            }
         }
         groupGrid.Reposition();
     }
