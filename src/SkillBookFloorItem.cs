@@ -71,7 +71,7 @@ public class SkillBookFloorItem : MonoBehaviour
         this.index = index;
 
         var num = string.Empty;
-        if (SkillBookExpand.SkillM_LAYER_NUM.Length >= index)
+        if (SkillBookExpand.SkillM_LAYER_NUM.Length > index)
         {
             num = SkillBookExpand.SkillM_LAYER_NUM[index];
         }
