@@ -79,7 +79,7 @@ public class SkillBookShopItem : MonoBehaviour
         var iconID = data.Query<int>("icon");
         ResourceCtr.DownLoad("Textures/itemIcon/itemicon_" + iconID, delegate(UnityEngine.Object ob)
         {
-            if (null != icon && data.Query<int>("icon") == iconID)
+            if (null != icon && null != data && data.Query<int>("icon") == iconID)
             {
                 icon.mainTexture = ob as Texture;
             }
