@@ -127,7 +127,7 @@ public class SkillConfig : MonoBehaviour
     
     public void InitSkillConfig(string rid)
     {
-        Property pro = Rid.FindObjectByRid(rid);
+        Property pro = Rid.FindObjectByRid(this.rid);
         if (pro != null)
         {
             pro.dbase.RemoveTriggerField("SkillConfig");
