@@ -467,6 +467,8 @@ public class InstanceJobTests : IDisposable
         PetActivityPet pets = null;
         Assert.True(Program.RunUntil(() => (pets = UnityEngine.Object.FindObjectOfType<PetActivityPet>()) != null && pets.pets.Count == 1, 200));
         Assert.Equal(11, pets.pets[0].PetID);
+        // the first pet chosen as the screen opens: drawn, with no lineage slots for a pet without one
+        Assert.False(pets.lineageSlot.gameObject.activeSelf);
         UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<InstanceShopItemView>().gameObject);
         info.GetButton(0).SendMessage("OnClick");
         Assert.True(Program.RunUntil(() => InstanceShop.singleton == null, 10));
@@ -621,6 +623,11 @@ public class InstanceJobTests : IDisposable
     {
         bag.SetUser("([\"weekend_cp\":1,\"weekend_chip\":4,\"gem\":5,])");
         Assert.True(Program.RunUntil(() => ME.user.QueryAttrib("weekend_chip") == 4, 100));
+        // a later day's page seen before: the panel shown again counts its boxes from the first page
+        InstancePanel2.Show("Weekendday2", InstanceM.InstanceType.WEEKEND);
+        Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.curPage == 1, 100));
+        InstancePanel2.Hide();
+        Program.RunUntil(() => false, 2);
         InstancePanel2.Show("Forest", InstanceM.InstanceType.WEEKEND);
         Assert.True(Program.RunUntil(() => InstancePanel2.instance != null && InstancePanel2.instance.info != null, 100));
         Program.RunUntil(() => false, 3);
