@@ -5,7 +5,7 @@ using Logic.LPC;
 using UnityEngine;
 using Xunit;
 
-// The system menu, level-up, help pages and the common dialogs of the main city (issue 20)
+// The system menu, level-up, help pages and the common dialogs of the main city
 public class MenuTests : IDisposable
 {
     readonly BagTests bag = new BagTests();
