@@ -399,19 +399,9 @@ public class SevenDaysTaskUI : UnityEngine.MonoBehaviour
             SDTGroupItem.selectedItem.SetSelected(true);
         }
 
-        if (groupNum < groupItems.Count)
+        for (int i = 0; i < groupItems.Count; i++)
         {
-            for (int i = 0; i < groupItems.Count; i++)
-            {
-                groupItems[i].gameObject.SetActive(i < groupNum);
-            }
-        }
-        else
-        {
-            for (int i = 0; i < groupItems.Count; i++)
-            {
-                groupItems[i].gameObject.SetActive(true);
-            }
+            groupItems[i].gameObject.SetActive(i < groupNum);
         }
         groupGrid.Reposition();
     }

@@ -46,8 +46,8 @@ namespace Logic
             foreach (Trigger t in triggers.ToArray())
                 foreach (string f in t.fields)
                 {
-                    LPCValue nv = new Dbase(m).Query(f);
-                    if (new Dbase(old).Query(f) != null || nv != null)
+                    LPCValue nv = ExpressQuery<LPCValue>(f, m, null);
+                    if (ExpressQuery<LPCValue>(f, old, null) != null || nv != null)
                     {
                         t.task.Go(f, nv);
                         break;
